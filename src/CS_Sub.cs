@@ -1,0 +1,10 @@
+using UnityEngine;
+using FMODUnity;
+
+/// <summary>
+/// Holds no members.
+/// </summary>
+public class CS_Sub : MonoBehaviour
+{
+    
+}

@@ -1,0 +1,9 @@
+using JetBrains.Annotations;
+using UnityEngine;
+
+/// <summary>
+/// Empty component with no members.
+/// </summary>
+public class CharacterHelper : MonoBehaviour
+{
+}

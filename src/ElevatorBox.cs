@@ -1,0 +1,313 @@
+using System;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+// Token: 0x02000BEA RID: 3050
+public class ElevatorBox : MonoBehaviour
+{
+	// Token: 0x06005155 RID: 20821 RVA: 0x002F20CD File Offset: 0x002F02CD
+	private void Awake()
+	{
+		// Awake runs before MMC may exist; in that case the refresh is deferred to Update through
+		// lateFloorIndicatorsRefreshFlag.
+		this.UpdateFloorIndicators();
+	}
+
+	// Token: 0x06005156 RID: 20822 RVA: 0x002F20D8 File Offset: 0x002F02D8
+	private void Start()
+	{
+		// A non-end-level box yields to the elevator carried over from the previous scene: the
+		// carried one takes this box's position and rotation, and this one is hidden.
+		if (!this.isEndLevel && ElevatorBox.currentElevator != null)
+		{
+			base.gameObject.SetActive(false);
+			ElevatorBox.currentElevator.transform.position = base.transform.position;
+			ElevatorBox.currentElevator.transform.rotation = base.transform.rotation;
+			base.gameObject.name += " (disabled and or replaced)";
+			// Clears the lock set when the end-level trigger fired, a tenth of a second after the
+			// handover.
+			base.Invoke("LateUnlock", 0.1f);
+		}
+		if (this.isEndLevel)
+		{
+			ElevatorBox.currentEndLevelElevator = this;
+		}
+		this.UpdateFloorIndicators();
+	}
+
+	// Token: 0x06005157 RID: 20823 RVA: 0x002F0B67 File Offset: 0x002EED67
+	public void LateUnlock()
+	{
+		ElevatorBox.elevatorLocked = false;
+	}
+
+	// Token: 0x06005158 RID: 20824 RVA: 0x002F21A0 File Offset: 0x002F03A0
+	private void Update()
+	{
+		// fl is set only by ForceOpen: 1 forces open, 2 forces closed, 0 leaves the doors to
+		// player distance. While forced, only doorSystems[0] is driven.
+		if (this.fl > 0)
+		{
+			this.isOpen = (this.fl == 1);
+			// Doors stay shut while the player rides the elevator, overriding both forced and
+			// proximity opening.
+			if (MainPlayer.IsOnElevator())
+			{
+				this.isOpen = false;
+			}
+			this.doorSystems[0].SetIsOpen(this.isOpen);
+			return;
+		}
+		if (this.lateFloorIndicatorsRefreshFlag && MMC.instance)
+		{
+			this.RefreshIndicators();
+		}
+		if (MainPlayer.instance)
+		{
+			ElevatorDoorSystem elevatorDoorSystem;
+			// End-level boxes use door 0 and keep door 1 shut; other boxes do the reverse. The
+			// shut door is set directly, so it plays no sound.
+			if (this.isEndLevel)
+			{
+				elevatorDoorSystem = this.doorSystems[0];
+				this.doorSystems[1].isOpen = false;
+				this.ShowEndLevelGPS();
+			}
+			else
+			{
+				elevatorDoorSystem = this.doorSystems[1];
+				this.doorSystems[0].isOpen = false;
+			}
+			float num = Vector3.Distance(elevatorDoorSystem.transform.position, MainPlayer.instance.transform.position);
+			if (this.isKeyLockedElevator)
+			{
+				// Within 2.5 units a key-locked door only unlocks if the player holds the key; it
+				// opens on a later frame, since this branch leaves isOpen unchanged.
+				if (num < 2.5f && MainPlayer.instance.HasElevatorKey())
+				{
+					this.isKeyLockedElevator = false;
+				}
+			}
+			else
+			{
+				this.isOpen = (num < 2.5f);
+			}
+			if (MainPlayer.IsOnElevator())
+			{
+				this.isOpen = false;
+			}
+			elevatorDoorSystem.SetIsOpen(this.isOpen);
+			return;
+		}
+		if (this.fl > 0)
+		{
+			this.isOpen = (this.fl == 1);
+			this.doorSystems[1].SetIsOpen(this.isOpen);
+		}
+	}
+
+	// Token: 0x06005159 RID: 20825 RVA: 0x002F22D9 File Offset: 0x002F04D9
+	public void ForceOpen(bool openIt)
+	{
+		if (openIt)
+		{
+			this.fl = 1;
+			return;
+		}
+		this.fl = 2;
+	}
+
+	// Token: 0x0600515A RID: 20826 RVA: 0x002F22F0 File Offset: 0x002F04F0
+	private void ShowEndLevelGPS()
+	{
+		if (!MainPlayer.instance || !MainPlayer.instance.IsPlayable())
+		{
+			return;
+		}
+		if (PlayerDataHelper.instance.HasUpgrade(HeroUpgradeGeneral.HeroUpgradeType.EndlevelGPS))
+		{
+			// The exit marker shows only in standard mode with no streamer mode, wide blockers,
+			// cutscene or movement lock. Without the upgrade, the marker is neither shown nor
+			// hidden here.
+			bool flag = !MainPlayer.IsOnElevator() && ElevatorBox.currentEndLevelElevator != null;
+			bool onStreamerMode = StreamerScreen.IsOnStreamerMode();
+			bool needsWideBlockers = InGameHud.NeedsWideBlockers();
+			bool isOnCutscene = CutsceneSkipper.isOnCutscene;
+			bool cutscenePlaying = InGameHud.instance.cutsceneSys.IsPlaying();
+			bool playerLocked = !MainPlayer.instance.IsPlayable() || MainPlayer.instance.IsPlayerMovementLocked();
+			MadMulletCopTM.IsCurrentlyOnCutsceneOfAnyKind();
+			bool flag2 = onStreamerMode | needsWideBlockers | isOnCutscene | cutscenePlaying | playerLocked;
+			if (!MainPlayer.instance.IsOnStandardMode() || flag2)
+			{
+				flag = false;
+			}
+			if (flag)
+			{
+				InGameHud.instance.ShowGPSAt(base.transform.position);
+				return;
+			}
+			InGameHud.instance.HideGPS();
+		}
+	}
+
+	// Token: 0x0600515B RID: 20827 RVA: 0x002F23D3 File Offset: 0x002F05D3
+	public void ShowPanelScreenSprite(int spriteCode)
+	{
+		// spriteCode indexes countingScreenSprites directly and must be within its bounds.
+		this.screenSprite.sprite = this.countingScreenSprites[spriteCode];
+	}
+
+	// Token: 0x0600515C RID: 20828 RVA: 0x002F23E8 File Offset: 0x002F05E8
+	internal void ChangeElevator(ElevatorBox eb)
+	{
+		// The player's local offset is saved and restored so they keep their spot inside the box.
+		// The CharacterController is off meanwhile so it does not override the direct transform
+		// writes.
+		Vector3 localPosition = MainPlayer.instance.transform.localPosition;
+		MainPlayer.instance.GetComponent<CharacterController>().enabled = false;
+		base.transform.position = eb.transform.position;
+		base.transform.parent = eb.transform.parent;
+		MainPlayer.instance.transform.localPosition = localPosition;
+		// Cleared so the next scene's Start does not move this box again.
+		ElevatorBox.currentElevator = null;
+		UnityEngine.Object.Destroy(eb.gameObject);
+		MainPlayer.instance.GetComponent<CharacterController>().enabled = true;
+		// Returns this box from the persistent scene to the active one, so it unloads with the
+		// level.
+		SceneManager.MoveGameObjectToScene(base.gameObject, SceneManager.GetActiveScene());
+		eb.isEndLevel = false;
+		this.UpdateFloorIndicators();
+	}
+
+	// Token: 0x0600515D RID: 20829 RVA: 0x002A0DCD File Offset: 0x0029EFCD
+	internal void FlagAsEndLevel()
+	{
+	}
+
+	// Token: 0x0600515E RID: 20830 RVA: 0x002F24B8 File Offset: 0x002F06B8
+	private void OnTriggerEnter(Collider other)
+	{
+		// endLevelTriggered makes this fire once per box, and only for the living main player.
+		if (this.isEndLevel && !this.endLevelTriggered && MainPlayer.IsMainPlayer(other.gameObject) && MainPlayer.instance.IsAlive())
+		{
+			this.endLevelTriggered = true;
+			ElevatorBox.elevatorLocked = true;
+			Debug.DrawLine(other.transform.position, base.transform.position + Vector3.up * 6f, Color.yellow, 5f);
+			// The player is parented to the box so it rides along; the box itself is unparented
+			// first because DontDestroyOnLoad applies only to root objects.
+			other.transform.parent = base.transform;
+			if (ElevatorBox.currentElevator != null)
+			{
+				// Only one carried elevator survives a load.
+				UnityEngine.Object.Destroy(ElevatorBox.currentElevator.gameObject);
+			}
+			base.transform.parent = null;
+			UnityEngine.Object.DontDestroyOnLoad(base.gameObject);
+			ElevatorBox.currentElevator = this;
+			MainPlayer.ReachedElevator(this);
+		}
+	}
+
+	// Token: 0x0600515F RID: 20831 RVA: 0x002F2592 File Offset: 0x002F0792
+	public void UpdateFloorIndicators()
+	{
+		if (!MMC.instance)
+		{
+			this.lateFloorIndicatorsRefreshFlag = true;
+			return;
+		}
+		this.RefreshIndicators();
+	}
+
+	// Token: 0x06005160 RID: 20832 RVA: 0x002F25AC File Offset: 0x002F07AC
+	private void RefreshIndicators()
+	{
+		string currentFloorNumber = MMC.instance.GetCurrentFloorNumber();
+		if (this.floorIndicators != null)
+		{
+			foreach (TextMesh textMesh in this.floorIndicators)
+			{
+				if (textMesh)
+				{
+					textMesh.text = currentFloorNumber;
+				}
+			}
+		}
+		this.lateFloorIndicatorsRefreshFlag = false;
+	}
+
+	// Token: 0x06005161 RID: 20833 RVA: 0x002F2607 File Offset: 0x002F0807
+	public static void DestroyOnLoad(GameObject aGO)
+	{
+		// The shared root is created in the active scene, and reparenting under it moves the
+		// object into that scene. Once an unload destroys the root, Unity's null check reports it
+		// gone and a new one is made.
+		if (ElevatorBox.m_DestroyOnLoadGO == null)
+		{
+			ElevatorBox.m_DestroyOnLoadGO = new GameObject("DestroyOnLoad").transform;
+		}
+		aGO.transform.parent = ElevatorBox.m_DestroyOnLoadGO;
+	}
+
+	// Token: 0x06005162 RID: 20834 RVA: 0x002F2634 File Offset: 0x002F0834
+	internal void DestroyOnLoadFalse()
+	{
+		ElevatorBox.DestroyOnLoad(base.gameObject);
+	}
+
+	// Token: 0x040056B7 RID: 22199
+	public ElevatorDoorSystem[] doorSystems;
+
+	// Token: 0x040056B8 RID: 22200
+	public SpriteRenderer screenSprite;
+
+	// Token: 0x040056B9 RID: 22201
+	public Sprite[] countingScreenSprites;
+
+	// Token: 0x040056BA RID: 22202
+	public static ElevatorBox currentElevator;
+
+	// Token: 0x040056BB RID: 22203
+	public Transform playerStopPointRef;
+
+	// Token: 0x040056BC RID: 22204
+	public TextMesh[] floorIndicators;
+
+	// Token: 0x040056BD RID: 22205
+	public bool isKeyLockedElevator;
+
+	// Token: 0x040056BE RID: 22206
+	public static ElevatorBox currentEndLevelElevator;
+
+	// Token: 0x040056BF RID: 22207
+	public bool isCheckpointElevator;
+
+	// Token: 0x040056C0 RID: 22208
+	public bool isChapterSkipElevator;
+
+	// Token: 0x040056C1 RID: 22209
+	public bool isStreamerShopSkip;
+
+	/// <summary>
+	/// Set when the player enters an end-level elevator; cleared by LateUnlock in the next scene.
+	/// </summary>
+	public static bool elevatorLocked;
+
+	// Token: 0x040056C7 RID: 22215
+	private bool isOpen;
+
+	// Token: 0x040056C8 RID: 22216
+	private int fl;
+
+	// Token: 0x040056C9 RID: 22217
+	public bool isEndLevel;
+
+	// Token: 0x040056CA RID: 22218
+	private bool endLevelTriggered;
+
+	// Token: 0x040056CB RID: 22219
+	private bool lateFloorIndicatorsRefreshFlag;
+
+	// Token: 0x040056CC RID: 22220
+	private static Transform m_DestroyOnLoadGO;
+}

@@ -1,0 +1,76 @@
+using System.Net;
+using System.Net.Mail;
+using System.Net.Security;
+using System.Security.Cryptography.X509Certificates;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class FeedbackForm : BaseWindowUI
+{
+    public InputField userMailField;
+    public InputField userMessageField;
+
+    public GameObject sentMessage;
+
+    private bool isSending;
+
+    private bool mailSentFlag;
+
+    private void OnEnable()
+    {
+        isSending = false;
+        mailSentFlag = false;
+        sentMessage.SetActive(false);
+    }
+
+    public void SendForm()
+    {
+        // Guards against repeated clicks; the flag resets only on OnEnable.
+        if (isSending)
+        {
+            return;
+        }
+
+        this.isSending = true;
+
+        string mail = userMailField.text;
+
+        MailMessage mailMessage = new MailMessage();
+        // The address typed by the player becomes both the sender and the credential user name.
+        mailMessage.From = new System.Net.Mail.MailAddress(mail);
+        mailMessage.To.Add("feedback@studio-mail.example"); //<== Sends email to this address
+        mailMessage.Subject = "Email de feedback do MMC";
+        mailMessage.Body = userMessageField.text;
+
+        SmtpClient smtp = new SmtpClient("smtp.gmail.com");//<=== Server name
+        smtp.Port = 587;
+        smtp.Credentials = new NetworkCredential(mail, "Password_of_from_email");
+        smtp.EnableSsl = true;
+
+        // A process-wide callback. It marks the form as sent when the TLS handshake validates, not
+        // when delivery completes.
+        ServicePointManager.ServerCertificateValidationCallback = 
+            delegate
+            (object s, X509Certificate certificate, X509Chain chain, SslPolicyErrors sslPolicyErrors)
+            {
+                this.mailSentFlag = true;
+                return sslPolicyErrors == SslPolicyErrors.None;
+            };
+        // Send is synchronous and blocks the frame until the server responds or throws.
+        smtp.Send(mailMessage);
+    }
+
+    private void Update()
+    {
+        // The result is shown from the main thread, since the flag may be set during the send.
+        if(isSending && mailSentFlag)
+        {
+            ShowHappyResult();
+        }
+    }
+
+    private void ShowHappyResult()
+    {
+        sentMessage.SetActive(true);
+    }
+}

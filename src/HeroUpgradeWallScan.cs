@@ -1,0 +1,10 @@
+using UnityEngine;
+
+/// <summary>
+/// Has no behaviour of its own; everything comes from ShopButtonHeroUpgrade.
+/// </summary>
+public class HeroUpgradeWallScan : ShopButtonHeroUpgrade
+{
+
+
+}

@@ -1,0 +1,18 @@
+using UnityEngine;
+
+public class RigidbodyHelper : MonoBehaviour
+{
+   
+    /// <summary>
+    /// Empty component.
+    /// </summary>
+    void Start()
+    {
+        
+    }
+
+    void Update()
+    {
+        
+    }
+}

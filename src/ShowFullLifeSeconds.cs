@@ -1,0 +1,26 @@
+using UnityEngine;
+using UI = UnityEngine.UI;
+
+public class ShowFullLifeSeconds : MonoBehaviour
+{
+	UI.Text textfield;
+
+	void OnEnable()
+	{
+		if(!textfield)
+		{
+			textfield = GetComponent<UI.Text>();
+		}
+		// Offline mode shows a fixed +100 life text in place of the seconds bonus.
+		if(MainPlayer.instance && MainPlayer.instance.OnOfflineMode())
+		{
+			string str = "+100 "+StringMap.getText("PHONE_LIFE");
+			textfield.text = str;
+			return;
+		}
+
+		string textKey = StringMap.getText("SCORE_SECONDS_BONUS");
+		textKey = textKey.Replace("[SEC]", "+" + MainPlayer.instance.GetMaxTime());
+		textfield.text = textKey;
+	}
+}

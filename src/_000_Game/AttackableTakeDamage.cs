@@ -1,0 +1,27 @@
+using UnityEngine;
+
+namespace _000_Game
+{
+    public class AttackableTakeDamage : MonoBehaviour, IAttackable
+    {
+        IHealth _health;
+        IDestructible[] _destructibles;
+
+        private void Awake()
+        {
+            // Looks only on this object, not children, for destructibles and health.
+            var destructibles = GetComponents<IDestructible>();
+            var health = GetComponent<IHealth>();
+            _destructibles = destructibles;
+            _health = health;
+        }
+
+        public void OnAttacked(GameObject attacker, RaycastHit hit, Vector3 dir, Bullet b)
+        {
+        }
+
+        public void OnAttacked(GameObject attacker, Collider collider, Vector3 dir, Bullet bullet)
+        {
+        }
+    }
+}

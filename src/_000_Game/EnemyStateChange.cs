@@ -1,0 +1,12 @@
+using UnityEngine;
+
+namespace _000_Game
+{
+    public class EnemyStateChange : StateMachineBehaviour
+    {
+        // OnStateEnter is called when a transition starts and the state machine starts to evaluate this state
+        override public void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
+        {
+        }
+    }
+}

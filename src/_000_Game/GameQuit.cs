@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace _000_Game
+{
+	public class GameQuit : MonoBehaviour
+	{
+		public void Quit()
+		{
+		}
+	}
+}

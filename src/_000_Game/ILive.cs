@@ -1,0 +1,10 @@
+namespace _000_Game
+{
+    /// <summary>
+    /// Exposes only a read-only alive flag; implementers decide how it follows health.
+    /// </summary>
+    public interface ILive
+    {
+        bool IsAlive { get; }
+    }
+}

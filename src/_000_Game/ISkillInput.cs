@@ -1,0 +1,7 @@
+namespace _000_Game
+{
+    public interface ISkillInput 
+    {
+        bool IsUsingSkill { get; }
+    }
+}

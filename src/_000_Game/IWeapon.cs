@@ -1,0 +1,9 @@
+namespace _000_Game
+{
+    public interface IWeapon
+    {
+        WeaponScriptable Weapon();
+        WeaponRangedConfiguration RangedConfig();
+        WeaponMeleeConfiguration MeleeConfig();
+    }
+}

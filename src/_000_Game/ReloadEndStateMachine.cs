@@ -1,0 +1,23 @@
+using UnityEngine;
+
+namespace _000_Game
+{
+    public class ReloadEndStateMachine : StateMachineBehaviour
+    {
+        private WeaponRangedConfiguration _weaponRanged;
+
+        public override void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
+        {
+            if (_weaponRanged == null)
+                _weaponRanged = animator.GetComponent<WeaponRangedConfiguration>();
+        }
+
+        /// <summary>
+        /// Reload completion fires when the state is left, using the configuration cached on entry.
+        /// </summary>
+        public override void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
+        {
+            _weaponRanged.ReloadEnd();
+        }
+    }
+}
