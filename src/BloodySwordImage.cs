@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.Rendering;
 
 /// <summary>
 /// Drives a weapon icon: picks the clean or bloody sprite from the weapon's state, and as a flame

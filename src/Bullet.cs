@@ -5,7 +5,6 @@ using _000_Game;
 using Steamworks;
 using System;
 using System.Runtime.CompilerServices;
-using PixelInventory;
 
 /// <summary>
 /// Moves itself each frame by raycasting the swept segment, handling ricochet, piercing and damage,

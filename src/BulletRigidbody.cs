@@ -1,3 +1,4 @@
+using pelderen;
 using UnityEngine;
 using UnityEngine.Events;
 

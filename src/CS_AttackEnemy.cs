@@ -66,7 +66,7 @@ public class CS_AttackEnemy : CS_Base
                 // Pickups are cleared first so the fatality uses only the configured pickup, or
                 // none.
                 MainPlayer.instance.ResetPickups();
-                if (pickupType != Pickup.PickupType.None)
+                if (pickupType != Pickup.PickupType.Nothing)
                 {
                     MainPlayer.instance.CollectPickup(pickupType, true, true);
                 }

@@ -1,7 +1,6 @@
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.UIElements;
 using pelderen;
 
 public class ChapterTotalTime : MonoBehaviour {

@@ -2188,7 +2188,7 @@ public class CharacterBasic : CharacterZero
     {
     }
 
-    internal virtual void Attack(CharacterBasic currentTarget, bool triggerDown)
+    internal virtual void Attack(CharacterBasic currentTarget, bool triggerDown = false)
     {
     }
 

@@ -37,7 +37,7 @@ public class EnemyControllerDroneBoss : EnemyController {
         base.AwakeController();
         // Pre-fills the pool with one volley's worth of radial bullets so the first volley can
         // draw from the pool.
-        PoolManager.Instance.FillPool(attackRadialBullet.transform, numRadialBullets);
+        _000_Game.PoolManager.Instance.FillPool(attackRadialBullet.transform, numRadialBullets);
         charboss = character as CharacterDroneBoss;
     }
     /// <summary>
@@ -189,7 +189,7 @@ public class EnemyControllerDroneBoss : EnemyController {
         for (int i = 0; i < num; ++i) {
             float numberAngle = div * i;
             var fac =  Quaternion.identity;
-            var go = PoolManager.Instance.GetInstance(attackRadialBullet.transform).gameObject;
+            var go = _000_Game.PoolManager.Instance.GetInstance(attackRadialBullet.transform).gameObject;
             go.transform.position = attack0SpawnPos.position;
             if (tweakForBillboard) {
                 go.transform.parent = attack0SpawnPos;

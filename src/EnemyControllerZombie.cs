@@ -205,7 +205,7 @@ public class EnemyControllerZombie : EnemyController
 		if ((bool)currentTarget)
 		{
 			character.AimAt(currentTarget.GetCenterPos());
-			character.Attack(currentTarget, shoot: true);
+			character.Attack(currentTarget, triggerDown: true);
 		}
 		attackInterval = 0.625f;
 		character.JustAddStaggerTime(0.45f);

@@ -22,7 +22,7 @@ public class EnemyControllerZombieOnCar : EnemyControllerZombie
 	public override void StartController()
 	{
 		base.StartController();
-		character.LockCharacterMovement(_lock: true);
+		character.LockCharacterMovement(lockIt: true);
 	}
 
 	internal override void UpdateDeadOne()
@@ -114,11 +114,11 @@ public class EnemyControllerZombieOnCar : EnemyControllerZombie
 		if ((bool)currentTarget)
 		{
 			character.AimAt(currentTarget.GetCenterPos());
-			character.Attack(currentTarget, shoot: true);
+			character.Attack(currentTarget, triggerDown: true);
 		}
 		character.JustAddStaggerTime(0.45f);
 		character.PlayJumpTouchGround();
-		character.LockCharacterMovement(_lock: true);
+		character.LockCharacterMovement(lockIt: true);
 	}
 
 	internal override void AttackTurnFinished()
@@ -143,7 +143,7 @@ public class EnemyControllerZombieOnCar : EnemyControllerZombie
 		localJumpOffset = PlayerCar.instance.enemyLandingAreaReference.forward * Utils.Random(-0.5f, 0.5f);
 		Vector3 position = base.transform.position + Vector3.up * 1.125f;
 		character.SetPosition(position);
-		character.LockCharacterMovement(_lock: false);
+		character.LockCharacterMovement(lockIt: false);
 		Vector3 position2 = currentTarget.transform.position;
 		Vector3 b = currentTarget.transform.position - base.transform.position;
 		DoAJump();

@@ -15,7 +15,7 @@ public class EquipNewPickup : MonoBehaviour
         // Clearing first means the player holds only the new pickup afterwards.
         MainPlayer.instance.ResetPickups();
         MainPlayer.instance.CollectPickup(this.pickupType,
-            shouldEquip: true,
+            forceIt: true,
             dontShowOnHud: this.dontShowOnHud);
         // Deactivating lets the object be enabled again later to repeat the equip.
         this.gameObject.SetActive(false);

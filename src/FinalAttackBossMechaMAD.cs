@@ -49,7 +49,7 @@ public class FinalAttackBossMechaMAD : MonoBehaviour
         // Assumes the upper bound is exclusive, so every launcher can be chosen.
         int whichToShoot = pelderen.Utils.Random(0, multiRockets.Length);
 
-        BulletHomingMissile bulletHomingMissile = multiRockets[whichToShoot].ShootBullet(sound: false) as BulletHomingMissile;
+        BulletHomingMissile bulletHomingMissile = multiRockets[whichToShoot].ShootBullet(forceAnimation: false) as BulletHomingMissile;
 
         Vector3 targetPos = pelderen.Utils.RandomVec3(5f);
 

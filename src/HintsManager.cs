@@ -98,7 +98,7 @@ public class HintsManager : MonoBehaviour {
 
         if (JustHowToPlay) {
             MenuShortcuts.ShowReturnOpt();
-            PlayerInput player = PlayerInput.GetDefaultPlayer();
+            PlayerData player = PlayerInput.GetDefaultPlayer();
             if (player.PressedCancel()) {
                 GetComponent<BaseWindowUI>().BackToHistory();
             }

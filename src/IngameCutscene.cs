@@ -1,6 +1,5 @@
 using UnityEngine;
 using InControl;
-using Pathfinding;
 
 /// <summary>
 /// Plays child objects in order: a part counts as finished once its object switches itself off, and

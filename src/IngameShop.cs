@@ -344,7 +344,7 @@ public class IngameShop : MonoBehaviour
         {
             SortShopList();
         }
-        if (twitchIntegration.ShopState == TwitchShopState.NeedStartPoll)
+        if (twitchIntegration.ShopState == TwitchShopState.InitialTwitchOn)
         {
             Invoke("StartPoll", 4);
         }
@@ -375,7 +375,7 @@ public class IngameShop : MonoBehaviour
         twitchIntegration.UpdateTwitchMode(openOnBegin);
         openOnBegin = false;
 
-        if (twitchIntegration.ShopState != TwitchShopState.NeedStartPoll &&
+        if (twitchIntegration.ShopState != TwitchShopState.InitialTwitchOn &&
             (!MainPlayer.instance || !MainPlayer.IsOnElevator()))
         {
             //shop is probably open on the first frame of being instantiated by prefab.

@@ -1,4 +1,4 @@
-using MadMulletCopTM;
+using static MadMulletCopTM;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;

@@ -1,4 +1,3 @@
-using Ports;
 using Ports.Utils;
 using System;
 using System.Collections.Generic;

@@ -1,8 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Ports.Engine;
-using Ports.Lightbug;
-using Ports.RageDust;
 using Ports.Utils;
 using UnityEngine;
 

@@ -1,4 +1,3 @@
-using Ports.Lightbug;
 using Ports.Utils;
 using UnityEngine;
 

@@ -950,7 +950,7 @@ public class MadMulletCopTM : MonoBehaviour
 		}
 		if ((bool)MenuShortcuts.instance)
 		{
-			MenuShortcuts.ShowNoGamepad(show: true);
+			MenuShortcuts.ShowNoGamepad(v: true);
 		}
 	}
 
@@ -960,7 +960,7 @@ public class MadMulletCopTM : MonoBehaviour
 		if (withoutGamepadLock)
 		{
 			withoutGamepadLock = false;
-			MenuShortcuts.ShowNoGamepad(show: false);
+			MenuShortcuts.ShowNoGamepad(v: false);
 		}
 	}
 
@@ -1960,14 +1960,14 @@ public class MadMulletCopTM : MonoBehaviour
 	{
 		if ((bool)SpeedrunTimerSys.instance)
 		{
-			SpeedrunTimerSys.instance.ShowTimer(show: false);
+			SpeedrunTimerSys.instance.ShowTimer(v: false);
 		}
 		InGameHud.instance.SetupReturnToMainMenu(secondwind);
 		FinalbossMastermind.skipFallIntroFlag = false;
 		if ((bool)MainPlayer.instance)
 		{
 			MainPlayer.instance.DisableResetGoodbye();
-			MainPlayer.instance.ResetFmodParams(force: true);
+			MainPlayer.instance.ResetFmodParams(alsoPlayerHealth: true);
 			InGameHud.instance.fadeControl.Reset();
 			InGameHud.instance.cutsceneSys.ResetGeneral();
 			MainPlayer.instance.gameObject.SetActive(value: false);
@@ -2011,7 +2011,7 @@ public class MadMulletCopTM : MonoBehaviour
 			InGameHud.instance.SetupReturnToMainMenu();
 			if ((bool)MainPlayer.instance)
 			{
-				MainPlayer.instance.ResetFmodParams(force: true);
+				MainPlayer.instance.ResetFmodParams(alsoPlayerHealth: true);
 				MainPlayer.instance.gameObject.SetActive(value: false);
 			}
 			MusicPlayer.ResetMusicIfAny();

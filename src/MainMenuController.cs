@@ -784,7 +784,7 @@ public class MMC : MonoBehaviour
     /// target with the same held-activation progress bar. Main menu loads get extra cleanup before
     /// and after.
     /// </summary>
-    public static IEnumerator LoadYourAsyncScene(string sceneName, System.Action afterLoading)
+    public static IEnumerator LoadYourAsyncScene(string sceneName, System.Action afterLoading = null)
     {
         float currentValue = 0;
         float progressAnimationMultiplier = 1f;
@@ -824,7 +824,7 @@ public class MMC : MonoBehaviour
         yield return 0;
         if (isLoadingMainMenu)
         {
-            MadMulletCopTM.instance.ClearForMainMenuReturn(cleanupFinished:true);
+            MadMulletCopTM.instance.ClearForMainMenuReturn(secondwind:true);
         }
 
         Debug.Log("--++pronto, descarregou (na verdade carregou uma cena em branco). na proxima vai a cena " + sceneName);

@@ -1,12 +1,9 @@
 using UnityEngine;
 using UnityEngine.UI;
 using System;
-using zMusic;
 using System.Collections.Generic;
 using TwitchIntegration;
-using Random = zl.Utils;
-using _000_Scripts.PublicCode.Helpers;
-using _000_Scripts.Code.PublicCode.Helpers.JackVoice;
+using Random = pelderen.Utils;
 using _000_Game;
 
 public class MainPlayer : CharacterBasic
@@ -3238,7 +3235,7 @@ public class MainPlayer : CharacterBasic
         // reduce time.
         if (isInvincible || !isKilleable)
         {
-            if (damageType == DamageType.Bullet)
+            if (damageType == DamageType.Standard)
             {
                 GameObject fx = Instantiate(reflectBulletEffect, contactPoint, transform.rotation) as GameObject;
                 Destroy(fx, 5);

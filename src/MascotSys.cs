@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using TMPro;
-using Febucci.UI;
 
 /// <summary>
 /// Speech balloon for a mascot. It reveals text letter by letter, paced either by voice audio or by

@@ -194,7 +194,7 @@ public class MenuShortcuts : MonoBehaviour
 		instance.ShowButton(GlobalActionsSet.PlayerActionSetRef.UpgradesWindow, StringMap.getText("KEYCONFIG_UPGRADES"));
 	}
 
-	public static void ShowShopRefresh(int refreshOrSkip)
+	public static void ShowShopRefresh(int refreshOrSkip = 0)
 	{
 		if (!instance)
 		{

@@ -26,8 +26,8 @@ public class PercentBuffButton : BaseShopButton
             return false;
         }
         bool checkInfinity = true;
-        // Ammo upgrades are not offered while the current weapon has infinite ammo.
-        if (upgradeType == PlayerDataHelper.IncrementalUpgrades.Ammo && MainPlayer.instance.CurrentWeaponHasInfiniteAmmo())
+        // Bigger clips are not offered while the current weapon has infinite ammo.
+        if (upgradeType == PlayerDataHelper.IncrementalUpgrades.biggerClips && MainPlayer.instance.CurrentWeaponHasInfiniteAmmo())
         {
             checkInfinity = false;
         }

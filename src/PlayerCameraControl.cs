@@ -738,7 +738,7 @@ public class PlayerCameraControl : MonoBehaviour {
     /// The shock effect lasts 0.4 s, after which Update clears it. The particle effect plays only
     /// when screen flashes are allowed, but the sound always plays.
     /// </summary>
-    public void ShowShockEffect(bool showIt) {
+    public void ShowShockEffect(bool showIt = true) {
         if (showIt) {
             if (MadMulletCopTM.instance.GetScreenFlashRatio() > 0) {
                 shockDamageEffect.Play();
@@ -752,7 +752,7 @@ public class PlayerCameraControl : MonoBehaviour {
         }
     }
 
-    public void ShowShockEffectWithoutHud(bool showIt) {
+    public void ShowShockEffectWithoutHud(bool showIt = true) {
         if (showIt) {
             PlayerSoundHelper.instance.PlayShockHazardDamage();
             shockEffectTimer = 0.4f;

@@ -812,7 +812,7 @@ public class PlayerControl : MonoBehaviour
 
     private void CheckHandyPickupUseCondition(bool isDash = true)
     {
-        if (player.GetCurrentPickup() != Pickup.PickupType.None)
+        if (player.GetCurrentPickup() != Pickup.PickupType.Nothing)
         {
             for (int i = 0; i < handyRefs.Length; i++)
             {
@@ -2054,7 +2054,7 @@ public class PlayerControl : MonoBehaviour
                 forceFullKick = true;
             }
  
-            bool wasFlashlight = MainPlayer.instance.GetFatalityPickup() != Pickup.PickupType.None;
+            bool wasFlashlight = MainPlayer.instance.GetFatalityPickup() != Pickup.PickupType.Nothing;
         
             if (!forceFullKick && wasFlashlight && !onDeskTravelState && !onVentTravelState && MainPlayer.instance.IsPossibleFinishMove())
             {

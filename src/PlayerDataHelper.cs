@@ -335,13 +335,13 @@ public class PlayerDataHelper : MonoBehaviour
 		if (alsoDisableNOW)
 		{
 			InGameHud.instance.newWeaponIndicator.HideIt();
-			weaponsHandler.EnableWeaponsLayer(enable: false);
+			weaponsHandler.EnableWeaponsLayer(v: false);
 		}
 	}
 
 	internal void ShowWeaponsLayer()
 	{
-		weaponsHandler.EnableWeaponsLayer(enable: true);
+		weaponsHandler.EnableWeaponsLayer(v: true);
 	}
 
 	internal void ForceHideWeapons()
@@ -698,7 +698,7 @@ public class PlayerDataHelper : MonoBehaviour
 			{
 				HeroUpgradeGeneral.HeroUpgradeType heroUpgradeType = (HeroUpgradeGeneral.HeroUpgradeType)Enum.Parse(typeof(HeroUpgradeGeneral.HeroUpgradeType), text2);
 				Debug.Log("adding enum to perms list: " + heroUpgradeType);
-				permanentUpgrades.Add(new GeneralUpgradeData(heroUpgradeType, value: true));
+				permanentUpgrades.Add(new GeneralUpgradeData(heroUpgradeType, val: true));
 			}
 		}
 		for (int j = 0; j < weaponUpgrades.Length; j++)

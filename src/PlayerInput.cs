@@ -754,7 +754,7 @@ public class PlayerInput : MonoBehaviour
     }
 
     float tf = 0;
-    internal static void FlagShake(float screenShakeIntensity)
+    internal static void FlagShake(float screenShakeIntensity = 1f)
     {
         // Vibration is forced to zero unless the vibrator setting is exactly 1.
         if (MadMulletCopTM.instance.GetPropertyFloat(MadMulletCopTM.PropertyType.gamepadVibrator) != 1) screenShakeIntensity = 0;

@@ -26,7 +26,9 @@ public class PoolManager : MonoBehaviour
         IceBlood,
         Chain,
         Cardboard,
-        YellowSteel
+        YellowSteel,
+        Fire1,
+        Fire2
     }
 
     public static PoolManager instance;

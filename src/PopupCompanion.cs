@@ -7,11 +7,11 @@ public class PopupCompanion : MonoBehaviour
     /// </summary>
     private void OnEnable()
     {
-        MadMulletCopTM.FlagPlayerIsPlayable(blin: false);
+        MadMulletCopTM.FlagPlayerIsPlayable(playerIsPlayable: false);
     }
 
     private void OnDisable()
     {
-        MadMulletCopTM.FlagPlayerIsPlayable(blin: true);
+        MadMulletCopTM.FlagPlayerIsPlayable(playerIsPlayable: true);
     }
 }

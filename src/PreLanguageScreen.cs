@@ -72,7 +72,7 @@ public class PreLanguageScreen : MonoBehaviour
         currentLangDisplayed.anchoredPosition = anchoredPosition;
         Text componentInChildren = currentLangDisplayed.GetComponentInChildren<Text>();
         // Any language other than English shows Portuguese.
-        if (StringMap.GetLanguage() == StringMap.Language.English)
+        if (StringMap.GetLanguage() == Language.English)
         {
             componentInChildren.text = "ENGLISH";
         }

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using UnityEngine.Rendering;
 using pelderen;
 
 public class RandomSkyboxSelector : MonoBehaviour

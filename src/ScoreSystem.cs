@@ -40,7 +40,9 @@ public class ScoreSystem : MonoBehaviour
         SeeYa = 28,
         GoreLovers = 29,
         KickDrone = 30,
-        RestInPieceLaserBonus = 31
+        RestInPieceLaserBonus = 31,
+        KillsAll = 32,
+        ComboFiveKillGoodToGo = 33
     }
     public ScoreData[] scoreData;
     public static ScoreSystem instance;

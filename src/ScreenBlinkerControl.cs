@@ -51,7 +51,7 @@ public class ScreenBlinkerControl : MonoBehaviour
 	/// A time of 0 divides to infinity or NaN. The alpha goes straight to its end value, or the
 	/// fade never ends on NaN.
 	/// </summary>
-	public void ShowWhiteFade(float time, bool fadeout){
+	public void ShowWhiteFade(float time, bool fadeout = true){
 		if (!MadMulletCopTM.instance.IsScreenWhitefadeAllowed()) return;
 		blinkTimer=0;
 		b=true;

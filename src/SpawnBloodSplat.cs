@@ -1,6 +1,5 @@
 using _000_Game;
 using UnityEngine;
-using UnityEngine.Serialization;
 
 public class SpawnBloodSplat : MonoBehaviour, ISpawnable
 {

@@ -9,7 +9,7 @@ public class StreamerTimerHelper : MonoBehaviour {
 	{
 		// The timer is hidden by alpha, not by disabling the object, so this Update keeps running
 		// and can show it again.
-		if(	HideStreamerTimecount.NeedToHide || MadMulletCopTM.instance.gameDifficulty == GameDifficulty.DemoMode) 
+		if(	HideStreamerTimecount.NeedToHide || GameDataHelper.IsDemo()) 
 		{
 			cg.alpha = 0;
 		}

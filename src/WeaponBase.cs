@@ -1,4 +1,3 @@
-using FMOD_Helper;
 using FMODUnity;
 using System;
 using UnityEngine;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using EnemyAISpace;
 using UnityEngine.UI;
 
 /// <summary>

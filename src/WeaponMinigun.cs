@@ -1,5 +1,4 @@
 using UnityEngine;
-using EnemyAISpace;
 
 /// <summary>
 /// Spins up a ratio over about 3 seconds while the engine sound plays and winds it down after.

@@ -1,5 +1,4 @@
 using UnityEngine;
-using EnemyAISpace;
 
 /// <summary>
 /// Fires multiShots bullets in a fan around the weapon's facing.

@@ -1,9 +1,6 @@
 using UnityEngine;
-using Tacticsoft;
 using UnityEngine.U2D;
-using DarkTonic.MasterAudio;
 using FMODUnity;
-using EasyButtons;
 
 /// <summary>
 /// Holds the weapon handlers per weapon and upgrade and loads their objects on demand.

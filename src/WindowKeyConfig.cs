@@ -127,7 +127,7 @@ public class WindowKeyConfig : BaseWindowUI
 
     private void UpdatePlatformSwitch()
     {
-        if (windowPlatform == InControlInputName.PlatformType.Windows)
+        if (windowPlatform == InControlInputName.PlatformType.KeyboardMouse)
         {
             if (!PlayerInput.IsMouseMode())
             {

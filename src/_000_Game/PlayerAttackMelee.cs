@@ -198,13 +198,13 @@ namespace _000_Game
         
         private void OnDrawGizmos()
         {
-            Gizmos.color = Color.red;
+            UnityEngine.Gizmos.color = Color.red;
             var transform1 = transform;
 
             var pos = transform1.position;
             var forward = transform1.forward;
             
-            Gizmos.DrawWireSphere(pos + attackOffsetPosition + forward * attackDistance, attackRadius);
+            UnityEngine.Gizmos.DrawWireSphere(pos + attackOffsetPosition + forward * attackDistance, attackRadius);
         }
     }
 }

@@ -88,8 +88,8 @@ namespace _000_Game
         }
         private void OnDrawGizmos()
         {
-            Gizmos.color = Color.magenta;
-            Gizmos.DrawWireCube(transform.position + center, halfExtents);
+            UnityEngine.Gizmos.color = Color.magenta;
+            UnityEngine.Gizmos.DrawWireCube(transform.position + center, halfExtents);
         }
 
     }

@@ -56,7 +56,7 @@ namespace _000_Game
             Show(showOriginal);
         }
 
-        private void bShow(bool b)
+        public void Show(bool b)
         {
             
             // A zero scale z means that layout was never captured, so nothing is applied until

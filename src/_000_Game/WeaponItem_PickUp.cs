@@ -151,8 +151,8 @@ namespace _000_Game
         
         private void OnDrawGizmos()
         {
-            Gizmos.color = Color.yellow;
-            Gizmos.DrawWireSphere(transform.position, 0.1f);
+            UnityEngine.Gizmos.color = Color.yellow;
+            UnityEngine.Gizmos.DrawWireSphere(transform.position, 0.1f);
         }
 
         public void ImVisible(bool vis)

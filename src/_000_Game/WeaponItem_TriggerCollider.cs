@@ -25,6 +25,10 @@ namespace _000_Game
             pickUp?.PickUp();
         }
 
+        public void CheckVisibility()
+        {
+        }
+
         public void ImVisible(bool isVisible)
         {
             IsVisible = isVisible;

@@ -1,5 +1,3 @@
-using NaughtyAttributes;
-using Sirenix.OdinInspector;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -69,7 +69,7 @@ namespace PortsShared.Leaderboard
 
         public override void RequestEntries(LeaderboardRequestType settings, int st, int en)
         {
-            SteamAPICall_t handle = SteamUserStats.DownloadLeaderboardEntries(currentLeaderboard, settings, st, en);
+            SteamAPICall_t handle = SteamUserStats.DownloadLeaderboardEntries(currentLeaderboard, (ELeaderboardDataRequest)settings, st, en);
             m_callResultDownloadScore.Set(handle);
         }
 
