@@ -3,7 +3,6 @@ using InControl;
 using UnityEngine.UI;
 
 using UnityEngine.EventSystems;
-using InControl.UnityDeviceProfiles;
 
 public class TempDifficultSwitcher : MonoBehaviour
 {

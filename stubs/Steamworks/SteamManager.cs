@@ -11,7 +11,14 @@ public class SteamManager : MonoBehaviour
 
     protected static SteamManager Instance
     {
-        get { return s_instance ? s_instance : new GameObject("SteamManager").AddComponent<SteamManager>(); }
+        get
+        {
+            if (!s_instance)
+            {
+                s_instance = new GameObject("SteamManager").AddComponent<SteamManager>();
+            }
+            return s_instance;
+        }
     }
 
     public static bool Initialized
@@ -21,7 +28,7 @@ public class SteamManager : MonoBehaviour
 
     protected virtual void Awake()
     {
-        if (s_instance)
+        if (s_instance && s_instance != this)
         {
             Destroy(gameObject);
             return;

@@ -84,11 +84,6 @@ namespace UnityEngine
             EngineLoop.Broadcast(Msg.OnApplicationQuit, null);
         }
 
-        public static void SendApplicationPause(bool pause)
-        {
-            EngineLoop.Broadcast(Msg.OnApplicationPause, pause);
-        }
-
         public static void SendApplicationFocus(bool focus)
         {
             EngineLoop.Broadcast(Msg.OnApplicationFocus, focus);
@@ -197,6 +192,16 @@ namespace UnityEngine
         public static void TwitchChat(string userName, string message)
         {
             TwitchChatConnect.Client.TwitchChatClient.instance?.Receive(userName, message);
+        }
+
+        #endregion
+
+        #region Animator (physics-anim helper)
+
+        public static void AddStateBehaviour(Animator animator, StateMachineBehaviour behaviour, string stateName = null)
+        {
+            behaviour.state = stateName;
+            animator.behaviours.Add(behaviour);
         }
 
         #endregion

@@ -83,7 +83,6 @@ namespace UnityEngine
         public bool GetBool(int id) { return Get(id) != 0f; }
         public void SetFloat(string name, float value) { values[StringToHash(name)] = value; }
         public void SetFloat(int id, float value) { values[id] = value; }
-        public float GetFloat(string name) { return Get(StringToHash(name)); }
         public float GetFloat(int id) { return Get(id); }
         public void SetInteger(string name, int value) { values[StringToHash(name)] = value; }
         public void SetInteger(int id, int value) { values[id] = value; }

@@ -8,7 +8,7 @@ using UnityEngine.SceneManagement;
 
 namespace UnityEngine
 {
-    internal enum Msg { Awake, OnEnable, Start, FixedUpdate, Update, LateUpdate, OnDisable, OnDestroy, OnApplicationQuit, OnApplicationPause, OnApplicationFocus }
+    internal enum Msg { Awake, OnEnable, Start, FixedUpdate, Update, LateUpdate, OnDisable, OnDestroy, OnApplicationQuit, OnApplicationFocus }
 
     internal static class EngineLoop
     {
@@ -43,7 +43,7 @@ namespace UnityEngine
             Type type = target.GetType();
             if (!messages.TryGetValue(type, out MethodInfo[] table))
             {
-                table = messages[type] = names.Select((n, i) => FindMethod(type, n, i >= (int)Msg.OnApplicationPause ? 1 : 0)).ToArray();
+                table = messages[type] = names.Select((n, i) => FindMethod(type, n, i >= (int)Msg.OnApplicationFocus ? 1 : 0)).ToArray();
             }
             return table[(int)msg];
         }
@@ -53,7 +53,7 @@ namespace UnityEngine
             MethodInfo method = Message(target, msg);
             if (method != null)
             {
-                Call(target, method, msg >= Msg.OnApplicationPause ? new[] { arg } : null);
+                Call(target, method, msg >= Msg.OnApplicationFocus ? new[] { arg } : null);
             }
         }
 

@@ -66,6 +66,7 @@ namespace UnityEngine
                 return transform as RectTransform ?? transform.BecomeRect();
             }
             var c = (Component)Activator.CreateInstance(componentType, true);
+            Object.FillSerialized(c, 0);
             c.gameObject = this;
             components.Add(c);
             EngineLoop.Enable(c);
@@ -144,20 +145,25 @@ namespace UnityEngine
 
         public void SendMessage(string methodName, object value = null)
         {
+            if (!Deliver(methodName, value))
+            {
+                Debug.LogError("SendMessage " + methodName + " has no receiver!");
+            }
+        }
+
+        internal bool Deliver(string methodName, object value)
+        {
             bool received = false;
             foreach (Component c in components.ToArray())
             {
                 var method = EngineLoop.FindMethod(c.GetType(), methodName, 1) ?? EngineLoop.FindMethod(c.GetType(), methodName, 0);
-                if (method != null)
+                if (method != null && !c.destroyed)
                 {
                     received = true;
                     EngineLoop.Call(c, method, method.GetParameters().Length == 0 ? null : new[] { value });
                 }
             }
-            if (!received)
-            {
-                Debug.LogError("SendMessage " + methodName + " has no receiver!");
-            }
+            return received;
         }
 
         public static GameObject Find(string name)

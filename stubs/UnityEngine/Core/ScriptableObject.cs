@@ -6,6 +6,7 @@ namespace UnityEngine
         public static T CreateInstance<T>() where T : ScriptableObject
         {
             var so = (T)System.Activator.CreateInstance(typeof(T), true);
+            FillSerialized(so, 0);
             EngineLoop.Send(so, Msg.Awake);
             EngineLoop.Send(so, Msg.OnEnable);
             return so;

@@ -18,7 +18,7 @@ namespace UnityEngine
         public Rigidbody attachedRigidbody { get { return GetComponentInParent<Rigidbody>(); } }
         public Bounds bounds { get { return WorldBounds(); } }
 
-        internal bool live { get { return this && enabled && gameObject.activeInHierarchy; } }
+        internal bool live { get { return this && enabled && !gameObject.held && gameObject.activeInHierarchy; } }
 
         internal virtual Bounds WorldBounds()
         {

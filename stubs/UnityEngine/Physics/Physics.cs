@@ -254,6 +254,8 @@ namespace UnityEngine
                 r.Step(Time.fixedDeltaTime);
             }
             List<Collider> live = Live(AllLayers);
+            Bounds[] bounds = live.ConvertAll(c => c.bounds).ToArray();
+            Rigidbody[] bodies = live.ConvertAll(c => c.attachedRigidbody).ToArray();
             var now = new Dictionary<(Collider, Collider), bool>();
             for (int i = 0; i < live.Count; i++)
             {
@@ -261,11 +263,11 @@ namespace UnityEngine
                 {
                     Collider a = live[i];
                     Collider b = live[j];
-                    Rigidbody ra = a.attachedRigidbody;
-                    Rigidbody rb = b.attachedRigidbody;
+                    Rigidbody ra = bodies[i];
+                    Rigidbody rb = bodies[j];
                     bool trigger = a.isTrigger || b.isTrigger;
                     bool pairs = trigger ? ra != null || rb != null || a is CharacterController || b is CharacterController : Dynamic(ra) || Dynamic(rb);
-                    if (pairs && (ra == null || ra != rb) && !Ignored(a, b) && a.bounds.Intersects(b.bounds))
+                    if (pairs && (ra == null || ra != rb) && bounds[i].Intersects(bounds[j]) && !Ignored(a, b))
                     {
                         now[(a, b)] = trigger;
                     }

@@ -52,7 +52,7 @@ namespace UnityEngine
 
         internal void Step(float dt)
         {
-            if (isKinematic || !gameObject.activeInHierarchy)
+            if (isKinematic || gameObject.held || !gameObject.activeInHierarchy)
             {
                 return;
             }

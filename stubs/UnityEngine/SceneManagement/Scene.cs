@@ -6,7 +6,6 @@ namespace UnityEngine.SceneManagement
     internal sealed class SceneData
     {
         public string name, path;
-        public int handle;
         public bool isLoaded, unloaded;
     }
 
@@ -22,7 +21,6 @@ namespace UnityEngine.SceneManagement
         public string name { get { return data?.name; } }
         public string path { get { return data?.path; } }
         public bool isLoaded { get { return data != null && data.isLoaded; } }
-        public int handle { get { return data == null ? 0 : data.handle; } }
 
         public bool IsValid()
         {
@@ -37,26 +35,6 @@ namespace UnityEngine.SceneManagement
             }
             SceneData d = data;
             return GameObject.all.Where(g => g.transform.parent == null && g.sceneData == d).ToArray();
-        }
-
-        public static bool operator ==(Scene lhs, Scene rhs)
-        {
-            return lhs.handle == rhs.handle;
-        }
-
-        public static bool operator !=(Scene lhs, Scene rhs)
-        {
-            return lhs.handle != rhs.handle;
-        }
-
-        public override bool Equals(object other)
-        {
-            return other is Scene s && s == this;
-        }
-
-        public override int GetHashCode()
-        {
-            return handle;
         }
     }
 }

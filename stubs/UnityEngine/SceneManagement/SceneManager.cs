@@ -19,7 +19,6 @@ namespace UnityEngine.SceneManagement
         static readonly List<AsyncOperation> queue = new List<AsyncOperation>();
         internal static SceneData active, target;
         static SceneData dontDestroyOnLoad;
-        static int lastHandle;
 
         public static event Action<Scene, LoadSceneMode> sceneLoaded;
 
@@ -30,14 +29,9 @@ namespace UnityEngine.SceneManagement
             return "Assets/Scenes/" + name + ".unity";
         }
 
-        static SceneData NewScene(string name, string path)
-        {
-            return new SceneData { name = name, path = path, handle = ++lastHandle };
-        }
-
         internal static SceneData DontDestroyOnLoadScene()
         {
-            return dontDestroyOnLoad ?? (dontDestroyOnLoad = new SceneData { name = "DontDestroyOnLoad", path = "", handle = ++lastHandle, isLoaded = true });
+            return dontDestroyOnLoad ?? (dontDestroyOnLoad = new SceneData { name = "DontDestroyOnLoad", path = "", isLoaded = true });
         }
 
         public static Scene GetActiveScene()
@@ -111,7 +105,7 @@ namespace UnityEngine.SceneManagement
                 Debug.LogError("Scene '" + sceneName + "' couldn't be loaded because it has not been added to the build settings or the AssetBundle has not been loaded.\nTo add a scene to the build settings use the menu File->Build Settings...");
                 return null;
             }
-            SceneData scene = NewScene(builders[index].Key, PathOf(builders[index].Key));
+            var scene = new SceneData { name = builders[index].Key, path = PathOf(builders[index].Key) };
             scenes.Add(scene);
             var op = new AsyncOperation();
             op.activate = () => Build(scene, builders[index].Value, mode);
@@ -230,8 +224,7 @@ namespace UnityEngine.SceneManagement
             queue.Clear();
             dontDestroyOnLoad = target = null;
             sceneLoaded = null;
-            active = NewScene("", "");
-            active.isLoaded = true;
+            active = new SceneData { name = "", path = "", isLoaded = true };
             scenes.Add(active);
         }
     }

@@ -1,4 +1,4 @@
-// Stand-in for Unity's Application (UnityEngine): a player on Windows; the host sets the data folder and reads the quit request.
+// Stand-in for Unity's Application (UnityEngine): a release player; the host sets the data folder and reads the quit request.
 // Host side: Application.SetDataPath(path) sets persistentDataPath (creating the folder); Application.quitRequested is set by Quit().
 using System;
 using System.IO;

@@ -1,0 +1,71 @@
+// Typed commands of the start program: the keyboard, pad and mouse of the engine stand-in.
+using System;
+using UnityEngine;
+
+public static class Commands
+{
+    // Runs one command line; false ends the program.
+    public static bool Run(string line)
+    {
+        string[] w = line.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+        if (w.Length == 0)
+        {
+            return true;
+        }
+        switch (w[0])
+        {
+            case "quit":
+                return false;
+            case "wait":
+                Frames(Count(w, 1, 1));
+                break;
+            case "press":
+                Host.Press(Key(w[1]));
+                Scenes.Frame();
+                Host.Release(Key(w[1]));
+                Scenes.Frame();
+                break;
+            case "hold":
+                Host.Press(Key(w[1]));
+                Frames(Count(w, 2, 1));
+                Host.Release(Key(w[1]));
+                break;
+            case "click":
+                if (!Host.Click(w[1]))
+                {
+                    Console.WriteLine("nothing to click: " + w[1]);
+                }
+                Scenes.Frame();
+                break;
+            case "screen":
+                foreach (string text in Host.ScreenTexts())
+                {
+                    Console.WriteLine("| " + text.Replace("\n", " "));
+                }
+                break;
+            default:
+                Console.WriteLine("unknown command: " + w[0] + " (wait N, press KEY, hold KEY N, click NAME, screen, quit)");
+                break;
+        }
+        return true;
+    }
+
+    static void Frames(int n)
+    {
+        for (int i = 0; i < n; i++)
+        {
+            Scenes.Frame();
+        }
+    }
+
+    static int Count(string[] w, int index, int fallback)
+    {
+        int n;
+        return w.Length > index && int.TryParse(w[index], out n) ? n : fallback;
+    }
+
+    static KeyCode Key(string name)
+    {
+        return (KeyCode)Enum.Parse(typeof(KeyCode), name, true);
+    }
+}

@@ -1,0 +1,55 @@
+// The start program: does Unity's part for the game's scripts. It sets the data folder, registers
+// the scenes' builders, loads the boot scene, runs frames and reads typed commands (the stand-in's
+// keyboard, pad and mouse) from standard input; the engine's log goes to standard output.
+using System;
+using System.IO;
+using System.Threading;
+using UnityEngine;
+
+public static class Program
+{
+    public static int Main(string[] args)
+    {
+        Host.Reset(Path.Combine(Environment.CurrentDirectory, "data"));
+        Scenes.Register();
+        Host.LoadScene(Scenes.Boot);
+        var lines = new System.Collections.Concurrent.BlockingCollection<string>();
+        var reader = new Thread(() =>
+        {
+            string line;
+            while ((line = Console.In.ReadLine()) != null)
+            {
+                lines.Add(line);
+            }
+            lines.CompleteAdding();
+        });
+        reader.IsBackground = true;
+        reader.Start();
+        while (!Host.quitRequested)
+        {
+            if (Scenes.BootFinished() && !Scenes.TitleHasContent)
+            {
+                break;
+            }
+            string line;
+            if (lines.TryTake(out line, 0))
+            {
+                if (!Commands.Run(line))
+                {
+                    break;
+                }
+            }
+            else if (lines.IsCompleted)
+            {
+                break;
+            }
+            else
+            {
+                Scenes.Frame();
+                Thread.Sleep((int)(Host.frameTime * 1000));
+            }
+        }
+        Host.SendApplicationQuit();
+        return 0;
+    }
+}

@@ -1,0 +1,39 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// Each test starts from an empty world, a fresh data folder and the start program's scenes.
+public abstract class World : IDisposable
+{
+    protected readonly string dataPath;
+
+    protected World()
+    {
+        dataPath = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+        Host.Reset(dataPath);
+        Scenes.Register();
+    }
+
+    protected static void Frames(int n)
+    {
+        for (int i = 0; i < n; i++)
+        {
+            Scenes.Frame();
+        }
+    }
+
+    public void Dispose()
+    {
+        Host.Reset(dataPath);
+        try
+        {
+            Directory.Delete(dataPath, true);
+        }
+        catch (IOException)
+        {
+        }
+    }
+}
