@@ -65,7 +65,8 @@ namespace UnityEngine
                 var list = new List<AnimatorControllerParameter>();
                 foreach (int id in values.Keys)
                 {
-                    list.Add(new AnimatorControllerParameter { name = names[id] });
+                    string name;
+                    list.Add(new AnimatorControllerParameter { name = names.TryGetValue(id, out name) ? name : id.ToString() });
                 }
                 return list.ToArray();
             }
@@ -98,16 +99,9 @@ namespace UnityEngine
 
         public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity)
         {
-            Play(StringToHash(stateName), layer, normalizedTime);
-        }
-
-        public void Play(int stateNameHash, int layer = -1, float normalizedTime = float.NegativeInfinity)
-        {
-            string name;
-            names.TryGetValue(stateNameHash, out name);
             layer = Mathf.Max(layer, 0);
             AnimatorStateInfo old = GetCurrentAnimatorStateInfo(layer);
-            if (old.name == name && float.IsNegativeInfinity(normalizedTime))
+            if (old.name == stateName && float.IsNegativeInfinity(normalizedTime))
             {
                 return;
             }
@@ -115,7 +109,7 @@ namespace UnityEngine
             {
                 states.Add(new AnimatorStateInfo { layer = states.Count });
             }
-            AnimatorStateInfo now = new AnimatorStateInfo { name = name, layer = layer, normalizedTime = Mathf.Max(normalizedTime, 0f) };
+            AnimatorStateInfo now = new AnimatorStateInfo { name = stateName, layer = layer, normalizedTime = Mathf.Max(normalizedTime, 0f) };
             states[layer] = now;
             foreach (StateMachineBehaviour b in behaviours.ToArray())
             {
@@ -126,16 +120,11 @@ namespace UnityEngine
             }
             foreach (StateMachineBehaviour b in behaviours.ToArray())
             {
-                if (b.state == null || b.state == name)
+                if (b.state == null || b.state == stateName)
                 {
                     b.OnStateEnter(this, now, layer);
                 }
             }
-        }
-
-        public void CrossFade(string stateName, float normalizedTransitionDuration, int layer = -1, float normalizedTimeOffset = float.NegativeInfinity)
-        {
-            Play(stateName, layer, normalizedTimeOffset);
         }
 
         public void Update(float deltaTime)

@@ -23,8 +23,7 @@ namespace UnityEngine
             {
                 return CollisionFlags.None;
             }
-            Vector3 start = transform.position;
-            transform.position = start + motion;
+            transform.position += motion;
             isGrounded = false;
             Bounds me = bounds;
             Bounds reach = me;
@@ -33,10 +32,15 @@ namespace UnityEngine
             var hits = new List<Collider>();
             foreach (Collider c in all.ToArray())
             {
-                if (c.live && !c.isTrigger && !Own(c) && !Physics.Ignored(this, c) && c.bounds.Intersects(reach))
+                if (!c.live || c.isTrigger || Own(c) || Physics.Ignored(this, c))
+                {
+                    continue;
+                }
+                Bounds b = c.bounds;
+                if (b.Intersects(reach))
                 {
                     hits.Add(c);
-                    float y = c.bounds.max.y;
+                    float y = b.max.y;
                     if (motion.y <= 0f && y <= me.center.y)
                     {
                         top = Mathf.Max(top, y);
