@@ -9,6 +9,11 @@ public static partial class Scenes
 {
     public const string Boot = "BOOT";
     public const string Title = "TITLE";
+    public const string Blank = "Blank4Loading";
+    public const string Hud = "HUD";
+    // The stages MMC's chapter data lists (built by the same stage builder).
+    public const string Stage1 = "STAGE1";
+    public const string Stage2 = "STAGE2";
 
     // Length of the boot intro animation; its animation event calls BootScene.AnimationCompleted.
     public const float IntroSeconds = 1f;
