@@ -148,18 +148,9 @@ public class EnemyController : BaseController
 		{
 			this.outlineByHighlight -= Time.deltaTime;
 		}
-		if (flag)
-		{
-			// The color is written before the null check on outline, so an enemy without an
-			// outline fails here.
-			this.outline.color = 2;
-		}
-		else
-		{
-			this.outline.color = 1;
-		}
 		if (this.outline)
 		{
+			this.outline.color = (flag ? 2 : 1);
 			this.outline.enabled = (this.character.IsAlive() && (this.outlineByProximity | flag));
 		}
 	}

@@ -12,6 +12,9 @@ public class FeedbackForm : BaseWindowUI
 
     public GameObject sentMessage;
 
+    public string smtpHost = "smtp.gmail.com";
+    public int smtpPort = 587;
+
     private bool isSending;
 
     private bool mailSentFlag;
@@ -42,8 +45,8 @@ public class FeedbackForm : BaseWindowUI
         mailMessage.Subject = "Email de feedback do MMC";
         mailMessage.Body = userMessageField.text;
 
-        SmtpClient smtp = new SmtpClient("smtp.gmail.com");//<=== Server name
-        smtp.Port = 587;
+        SmtpClient smtp = new SmtpClient(smtpHost);//<=== Server name
+        smtp.Port = smtpPort;
         smtp.Credentials = new NetworkCredential(mail, "Password_of_from_email");
         smtp.EnableSsl = true;
 

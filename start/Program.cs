@@ -11,6 +11,7 @@ public static class Program
     public static int Main(string[] args)
     {
         Host.Reset(Path.Combine(Environment.CurrentDirectory, "data"));
+        Host.resourcesPath = Scenes.ResourcesFolder();
         Scenes.Register();
         Host.LoadScene(Scenes.Boot);
         var lines = new System.Collections.Concurrent.BlockingCollection<string>();

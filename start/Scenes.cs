@@ -18,7 +18,7 @@ public static partial class Scenes
     // Length of the boot intro animation; its animation event calls BootScene.AnimationCompleted.
     public const float IntroSeconds = 1f;
 
-    public static bool TitleHasContent = false;
+    public static bool TitleHasContent = true;
 
     static BootScene introPlaying;
     static float introStart;
@@ -28,6 +28,9 @@ public static partial class Scenes
         Host.ClearRegistrations();
         Host.RegisterScene(Boot, BuildBoot);
         Host.RegisterScene(Title, BuildTitle);
+        RegisterStage();
+        RegisterCombatPrefabs();
+        RegisterTitle();
     }
 
     // One frame of the engine, plus the animation events the host stands in for.
@@ -40,6 +43,7 @@ public static partial class Scenes
             introPlaying = null;
             boot.AnimationCompleted();
         }
+        TitleFrame();
     }
 
     public static bool BootFinished()
@@ -62,9 +66,5 @@ public static partial class Scenes
         boot.destroyOnAni = intro;
         introPlaying = boot;
         introStart = Time.time;
-    }
-
-    static void BuildTitle()
-    {
     }
 }

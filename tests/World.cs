@@ -14,6 +14,7 @@ public abstract class World : IDisposable
     {
         dataPath = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
         Host.Reset(dataPath);
+        Host.resourcesPath = Scenes.ResourcesFolder();
         Scenes.Register();
     }
 

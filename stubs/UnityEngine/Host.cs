@@ -205,5 +205,15 @@ namespace UnityEngine
         }
 
         #endregion
+
+        #region Resources (options helper)
+
+        public static string resourcesPath
+        {
+            get { return Resources.resourcesPath; }
+            set { Resources.resourcesPath = value; }
+        }
+
+        #endregion
     }
 }

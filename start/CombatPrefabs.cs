@@ -1,0 +1,199 @@
+// Combat: the Resources prefabs the game loads for weapons and enemies (a player pistol, the enemies
+// EnemyPositionTool spawns, their bullets), the effect pools, and the stage's props: doors, breakables, hazards.
+using System.Reflection;
+using UnityEngine;
+
+public static partial class Scenes
+{
+    public const string PlayerPistol = "Pistol";
+    public const int LayerDefault = 0, LayerPlayer = 8, LayerEnemy = 9, LayerDeadBody = 11, LayerHazard = 12, LayerShootable = 13;
+    public const int SolidMask = 1 << LayerDefault | 1 << LayerShootable;
+    public const int PlayerBulletMask = SolidMask | 1 << LayerEnemy;
+    public const int EnemyBulletMask = SolidMask | 1 << LayerPlayer;
+
+    static void RegisterCombatPrefabs()
+    {
+        Host.RegisterPrefab("playerWeapons/" + PlayerPistol, () => BuildGun(PlayerPistol, false, 6, 0.25f));
+        Host.RegisterPrefab("enemies/" + EnemyPositionTool.EnemyType.Enemy_WhiteSuit, () => BuildShooter("Enemy_WhiteSuit", 2f));
+        Host.RegisterPrefab("enemies/" + EnemyPositionTool.EnemyType.Enemy_BlackSuit, () => BuildShooter("Enemy_BlackSuit", 4f));
+    }
+
+    static void CombatSet(object target, string field, object value)
+    {
+        target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target, value);
+    }
+
+    public static Bullet BuildBullet(string name, bool isPlayer, float damage)
+    {
+        GameObject go = new GameObject(name);
+        Bullet b = go.AddComponent<Bullet>();
+        b.isPlayer = isPlayer;
+        b.damage = damage;
+        b.speed = isPlayer ? 240f : 40f;
+        b.drawBlood = false;
+        b.usesOldDamagemethod = false;
+        b.usesOldSpawnmethod = false;
+        b.damageType = CharacterZero.DamageType.Standard;
+        CombatSet(b, "layerMask", (LayerMask)(isPlayer ? PlayerBulletMask : EnemyBulletMask));
+        return b;
+    }
+
+    // A gun: WeaponBase with its GRI_Base animator helper and the bullet it fires (built inside a prefab's
+    // builder, so the bullet is an asset of its own).
+    public static GameObject BuildGun(string name, bool isEnemy, int magazine, float secondsBetweenShots)
+    {
+        GameObject go = new GameObject(name);
+        go.AddComponent<Animator>();
+        GRI_Base gri = go.AddComponent<GRI_Base>();
+        gri.isEnemy = isEnemy;
+        WeaponBase w = go.AddComponent<WeaponBase>();
+        w.griBase = gri;
+        w.magazineSize = magazine;
+        w.msBetweenShots = secondsBetweenShots;
+        w.msToReload = 1f;
+        w.spreadRatio = 0f;
+        w.isMainWeapon = !isEnemy;
+        w.bulletObjRef = BuildBullet(name + " Bullet", !isEnemy, 1f).gameObject;
+        return go;
+    }
+
+    // An armed enemy: CharacterArmedShooter on a CharacterController, its EnemyController, head and billboard
+    // references and a gun in its hand.
+    public static GameObject BuildShooter(string name, float health)
+    {
+        GameObject go = new GameObject(name);
+        go.layer = LayerEnemy;
+        CharacterController cc = go.AddComponent<CharacterController>();
+        cc.height = 2f;
+        cc.radius = 0.4f;
+        Transform billboard = new GameObject("Billboard").transform;
+        billboard.SetParent(go.transform, false);
+        Transform head = new GameObject("Head").transform;
+        head.SetParent(go.transform, false);
+        head.localPosition = new Vector3(0f, 0.75f, 0f);
+        GameObject gun = BuildGun("EnemyGun", true, 10, 0.5f);
+        gun.transform.SetParent(go.transform, false);
+        gun.transform.localPosition = new Vector3(0.3f, 0.5f, 0.5f);
+        CharacterArmedShooter c = go.AddComponent<CharacterArmedShooter>();
+        c.healthCurrent = health;
+        c.materialType = CharacterZero.MaterialType.flesh;
+        c.billboardRef = billboard;
+        c.headRef = head;
+        c.currentWeapon = gun.GetComponent<WeaponBase>();
+        EnemyController ec = go.AddComponent<EnemyController>();
+        ec.distanceToHostile = 12f;
+        ec.attackRange = 24f;
+        ec.obstacleLayerToJump = SolidMask;
+        return go;
+    }
+
+    // What a stage's fights use: the layer masks, the score table (seconds per kill kind), the effect pools.
+    public static void BuildCombatServices()
+    {
+        LayerData layers = new GameObject("LayerData").AddComponent<LayerData>();
+        layers.defaultMask = SolidMask;
+        layers.layerFloor = SolidMask;
+        layers.playerBulletLayer = PlayerBulletMask;
+        layers.playerHitableLayer = PlayerBulletMask;
+        layers.enemyBulletLayer = EnemyBulletMask;
+        layers.enemyViewMask = EnemyBulletMask;
+        layers.enemy = 1 << LayerEnemy;
+        layers.playerHazard = 1 << LayerHazard;
+        ScoreSystem score = new GameObject("ScoreSystem").AddComponent<ScoreSystem>();
+        var kinds = (ScoreSystem.ScoreType[])System.Enum.GetValues(typeof(ScoreSystem.ScoreType));
+        score.scoreData = new ScoreData[kinds.Length];
+        for (int i = 0; i < kinds.Length; i++)
+        {
+            score.scoreData[i] = new ScoreData { scoreType = kinds[i], titleText = kinds[i].ToString(), scoreGranted = kinds[i] == ScoreSystem.ScoreType.BaseKill ? 0f : 2f };
+        }
+        BuildCombatPools();
+    }
+
+    // The scene-wide effect pools: PoolManager with debris for every element, PanPoolManager, and a ricochet effect.
+    static void BuildCombatPools()
+    {
+        PoolManager pm = new GameObject("PoolManager").AddComponent<PoolManager>();
+        GameObject ricochet = new GameObject("RicochetEffect");
+        ricochet.AddComponent<ParticleSystem>();
+        ricochet.transform.SetParent(pm.transform);
+        ricochet.SetActive(false);
+        pm.ricochetEffect = ricochet;
+        var types = (PoolManager.ElementType[])System.Enum.GetValues(typeof(PoolManager.ElementType));
+        pm.elementalRooster = new ElementalRoosterData[types.Length];
+        for (int i = 0; i < types.Length; i++)
+        {
+            GameObject debris = new GameObject("Debris " + types[i]);
+            debris.transform.SetParent(pm.transform);
+            debris.SetActive(false);
+            pm.elementalRooster[i] = new ElementalRoosterData { elementType = types[i], elementRefs = new[] { debris }, smallElementRefs = new[] { debris } };
+        }
+        new GameObject("PanPoolManager").AddComponent<PanPoolManager>();
+    }
+
+    // A placement marker for EnemyPositionTool, with its editor preview sprite (not drawn in the game).
+    public static EnemyPositionTool BuildEnemySpot(EnemyPositionTool.EnemyType type, Vector3 position, Transform parent = null)
+    {
+        GameObject go = new GameObject("EnemyPos " + type);
+        go.transform.SetParent(parent, false);
+        go.transform.position = position;
+        GameObject preview = new GameObject("Preview");
+        preview.transform.SetParent(go.transform, false);
+        preview.AddComponent<SpriteRenderer>().enabled = false;
+        EnemyPositionTool tool = go.AddComponent<EnemyPositionTool>();
+        tool.enemyType = type;
+        return tool;
+    }
+
+    // A door the player kicks open (its Kickable takes standing kicks), facing +z.
+    public static KickableDoor BuildDoor(Vector3 position, Transform parent = null)
+    {
+        GameObject go = Prop("Door", position, parent, new Vector3(2f, 3f, 0.2f));
+        go.AddComponent<Animator>();
+        go.AddComponent<Kickable>().kickableByDashOnly = false;
+        KickableDoor door = go.AddComponent<KickableDoor>();
+        door.healthCurrent = 1f;
+        door.materialType = CharacterZero.MaterialType.standard;
+        door.elementsMade = new[] { new ElementalDataPins { element = PoolManager.ElementType.Wood } };
+        return door;
+    }
+
+    // A wooden crate: shots or a kick break it, and it drops its debris.
+    public static Breakable BuildBreakable(Vector3 position, Transform parent = null)
+    {
+        GameObject go = Prop("Crate", position, parent, Vector3.one);
+        go.AddComponent<Kickable>().kickableByDashOnly = false;
+        Breakable b = go.AddComponent<Breakable>();
+        b.healthCurrent = 2f;
+        b.materialType = CharacterZero.MaterialType.standard;
+        b.elementsMade = new[] { new ElementalDataPins { element = PoolManager.ElementType.Wood } };
+        return b;
+    }
+
+    // An electric floor that shocks what stands on it (enemies die; the player loses time every second).
+    public static HazardEletricFloor BuildShockFloor(Vector3 position, Transform parent = null)
+    {
+        GameObject go = Prop("ShockFloor", position, parent, new Vector3(4f, 0.5f, 4f));
+        go.GetComponent<BoxCollider>().isTrigger = true;
+        HazardEletricFloor h = go.AddComponent<HazardEletricFloor>();
+        h.damageType = CharacterZero.DamageType.Shock;
+        return h;
+    }
+
+    // A pit's trigger: the player falling in dies, enemies die.
+    public static HazardPlayerFallDeath BuildPit(Vector3 position, Transform parent = null)
+    {
+        GameObject go = Prop("Pit", position, parent, new Vector3(6f, 1f, 6f));
+        go.layer = LayerHazard;
+        go.GetComponent<BoxCollider>().isTrigger = true;
+        return go.AddComponent<HazardPlayerFallDeath>();
+    }
+
+    static GameObject Prop(string name, Vector3 position, Transform parent, Vector3 size)
+    {
+        GameObject go = new GameObject(name);
+        go.transform.SetParent(parent, false);
+        go.transform.position = position;
+        go.AddComponent<BoxCollider>().size = size;
+        return go;
+    }
+}

@@ -1,0 +1,157 @@
+// The loading, HUD and stage scenes, built in code as the editor would have saved them: the HUD's
+// objects, a stage with its GameLevel, floor, player and elevators.
+using System;
+using System.Collections;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.UI;
+
+public static partial class Scenes
+{
+    static void RegisterStage()
+    {
+        Host.RegisterScene(Blank, () => new GameObject("Blank"));
+        Host.RegisterScene(Hud, () => BuildHud());
+        Host.RegisterScene(Stage1, BuildStage);
+        Host.RegisterScene(Stage2, BuildStage);
+    }
+
+    static GameObject Child(Transform parent, string name)
+    {
+        GameObject go = new GameObject(name);
+        go.transform.SetParent(parent, false);
+        return go;
+    }
+
+    // Sets a component's serialized fields as the editor saves them: arrays, lists and strings empty,
+    // engine objects (game objects, images, texts, animators...) as children named after the field,
+    // and the game's own components named in parts likewise, wired in turn.
+    static T Wire<T>(T c, params string[] parts) where T : Component
+    {
+        for (Type type = c.GetType(); type != typeof(MonoBehaviour) && type != typeof(Component); type = type.BaseType)
+        {
+            foreach (FieldInfo f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+            {
+                Type ft = f.FieldType;
+                if ((!f.IsPublic && !f.IsDefined(typeof(SerializeField))) || f.IsNotSerialized || f.GetValue(c) != null)
+                {
+                    continue;
+                }
+                object value = null;
+                if (ft.IsArray)
+                {
+                    value = Array.CreateInstance(ft.GetElementType(), 0);
+                }
+                else if (ft == typeof(string))
+                {
+                    value = "";
+                }
+                else if (typeof(IList).IsAssignableFrom(ft))
+                {
+                    value = Activator.CreateInstance(ft);
+                }
+                else if (ft == typeof(GameObject))
+                {
+                    value = Child(c.transform, f.Name);
+                }
+                else if (typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract && (ft.Assembly == typeof(GameObject).Assembly || Array.IndexOf(parts, f.Name) >= 0))
+                {
+                    GameObject go = Child(c.transform, f.Name);
+                    Component part = ft == typeof(Transform) ? go.transform : go.GetComponent(ft) ?? go.AddComponent(ft);
+                    value = part is MonoBehaviour ? Wire(part, parts) : part;
+                }
+                if (value != null)
+                {
+                    f.SetValue(c, value);
+                }
+            }
+        }
+        return c;
+    }
+
+    static T Part<T>(GameObject go, params string[] parts) where T : Component
+    {
+        return Wire(go.AddComponent<T>(), parts);
+    }
+
+    // The HUD canvas: InGameHud with the overlays and windows its code reaches, and the streamer screen.
+    public static InGameHud BuildHud(Transform parent = null)
+    {
+        InGameHud hud = null;
+        Host.Build(() =>
+        {
+            GameObject go = Child(parent, "HUD");
+            Part<InstructionTexts>(Child(go.transform, "InstructionTexts"));
+            hud = Part<InGameHud>(go, "hintsManager", "leaderboardsWindow", "mainLoading", "bossLifeBar", "newWeaponIndicator", "cutsceneSys",
+                "fadeControl", "itemPickupHud", "gpsPinpoint", "finalCountdown", "perksHud", "cutsceneSkipper", "damageIndicator", "streamerScreen",
+                "mascotSys");
+            Button retry = hud.streamerScreen.retryButton.AddComponent<Button>();
+            retry.onClick.AddPersistentListener(hud.streamerScreen, "ClickedRestartOnGameover");
+        });
+        return hud;
+    }
+
+    // The player as a stage holds it: MainPlayer with its controls, input, camera and phone.
+    public static MainPlayer BuildPlayer(Vector3 position)
+    {
+        MainPlayer player = null;
+        Host.Build(() =>
+        {
+            GameObject go = new GameObject("MainPlayer");
+            go.transform.position = position;
+            CharacterController cc = go.AddComponent<CharacterController>();
+            cc.height = 2f;
+            cc.center = Vector3.up;
+            cc.radius = 0.5f;
+            player = go.AddComponent<MainPlayer>();
+            player.cameraControl = BuildCamera(go.transform);
+            Wire(player);
+            PlayerControl control = go.AddComponent<PlayerControl>();
+            control.playerCameraControl = player.cameraControl;
+            control.playerView = player.cameraControl.transform;
+            Wire(control);
+            Part<PlayerDataHelper>(go, "weaponsHandler");
+            Part<PickupData>(go);
+            Part<PlayerSoundHelper>(go);
+        });
+        return player;
+    }
+
+    // The player's camera: the look and FOV control, its FMOD listener, screen filters and the phone in hand.
+    static PlayerCameraControl BuildCamera(Transform player)
+    {
+        GameObject go = Child(player, "PlayerCamera");
+        go.transform.localPosition = new Vector3(0f, 1.6f, 0f);
+        go.AddComponent<Camera>();
+        go.AddComponent<FMODUnity.StudioListener>();
+        foreach (Type filter in new[] { typeof(CameraFilterPack_Real_VHS), typeof(CameraFilterPack_FX_Drunk), typeof(CameraFilterPack_Blur_Focus),
+            typeof(CameraFilterPack_Colors_Adjust_PreFilters), typeof(CameraFilterPack_Vision_SniperScore), typeof(CameraFilterPack_Drawing_Manga),
+            typeof(CameraFilterPack_Color_BrightContrastSaturation), typeof(CameraFilterPack_TV_BrokenGlass), typeof(CameraFilterPack_Color_GrayScale),
+            typeof(CameraFilterPack_Glow_Glow_Color) })
+        {
+            go.AddComponent(filter);
+        }
+        Part<PlayerFiltersManager>(go);
+        PlayerCameraControl camera = go.AddComponent<PlayerCameraControl>();
+        camera.mainCamera = go.GetComponent<Camera>();
+        Wire(camera, "hudCrosshair", "screenblinkcontrol", "screenBlinkerControl", "shieldHealthbar");
+        HudPhone phone = Part<HudPhone>(camera.handPhone.gameObject, "mascotSys", "hudCardShow", "phoneFlashlight");
+        phone.gameObject.AddComponent<Animator>();
+        phone.offlineMode.AddComponent<Image>();
+        phone.faceSet = new SpriteFaceSet[8];
+        for (int i = 0; i < phone.faceSet.Length; i++)
+        {
+            Sprite face = Sprite.Create(null, new Rect(), Vector2.zero, 100f);
+            Sprite[] frames = { face, face };
+            phone.faceSet[i] = new SpriteFaceSet { iddleAni = frames, sodaAni = frames, whiskyAni = frames, beerAni = frames, hurtFront = face, hurtLeft = face, hurtRight = face, happyFace = face, angerFace = face };
+        }
+        player.GetComponent<MainPlayer>().hudPhone = phone;
+        return camera;
+    }
+
+    static void BuildStage()
+    {
+        new GameObject("GameLevel").AddComponent<GameLevel>();
+        BuildPlayer(Vector3.zero);
+    }
+}

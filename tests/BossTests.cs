@@ -1,0 +1,207 @@
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class BossTests : World
+{
+    static GameObject Obj(string name, Transform parent = null)
+    {
+        GameObject go = new GameObject(name);
+        go.transform.SetParent(parent, false);
+        return go;
+    }
+
+    static Image[] Segments(Transform parent, string name)
+    {
+        Image[] bars = new Image[10];
+        for (int i = 0; i < bars.Length; i++)
+        {
+            bars[i] = Obj(name + i, parent).AddComponent<Image>();
+        }
+        return bars;
+    }
+
+    // The stage around a boss: the HUD with its boss bar as the editor wires it, and the player.
+    static BossLifeBar Arena()
+    {
+        BossLifeBar bar = null;
+        Host.Build(() =>
+        {
+            Scenes.BuildGameMaster();
+            bar = Object.FindObjectOfType<BossLifeBar>();
+            bar.gameObject.AddComponent<Animator>();
+            bar.bars = Segments(bar.transform, "Bar");
+            bar.barsR = Segments(bar.transform, "BarR");
+            bar.barsB = Segments(bar.transform, "BarB");
+            bar.bossName = Obj("BossName", bar.transform).AddComponent<Text>();
+            bar.timer = Obj("Timer", bar.transform).AddComponent<Text>();
+            bar.particles = Obj("Particles", bar.transform).AddComponent<ParticleSystem>();
+            Scenes.BuildPlayer(new Vector3(0f, 0f, -6f));
+        });
+        Frames(2);
+        return bar;
+    }
+
+    // A boss as its prefab holds it: character controller, billboard sprite, animator, finish timer.
+    static T Boss<T>(string name, float health, Vector3 position) where T : CharacterBossBase
+    {
+        GameObject go = Obj(name);
+        go.transform.position = position;
+        go.AddComponent<CharacterController>();
+        T boss = go.AddComponent<T>();
+        boss.isBoss = true;
+        boss.killedByFatalityOnly = true;
+        boss.healthCurrent = health;
+        GameObject billboard = Obj("Billboard", go.transform);
+        billboard.AddComponent<SpriteRenderer>();
+        billboard.AddComponent<Animator>();
+        boss.billboardRef = billboard.transform;
+        boss.animator = billboard.AddComponent<AnimatorHelper>();
+        boss.animator.charBasic = boss;
+        boss.timerText = Obj("Timer", Obj("TimerPanel", go.transform).transform).AddComponent<Text>();
+        return boss;
+    }
+
+    static CharacterZombieBoss Zombie()
+    {
+        CharacterZombieBoss boss = null;
+        Host.Build(() =>
+        {
+            boss = Boss<CharacterZombieBoss>("ZombieBoss", 300f, new Vector3(0f, 0f, 6f));
+            boss.gameObject.AddComponent<EnemyControllerZombieBoss>();
+        });
+        return boss;
+    }
+
+    static Transform At(Transform parent, string name, float x)
+    {
+        Transform t = Obj(name, parent).transform;
+        t.localPosition = new Vector3(x, 0f, 0f);
+        return t;
+    }
+
+    static T Ball<T>(Transform parent, string name, float x, float health) where T : CharacterZero
+    {
+        GameObject go = At(parent, name, x).gameObject;
+        go.AddComponent<SpriteRenderer>();
+        go.AddComponent<ZLSprite43>();
+        T ball = go.AddComponent<T>();
+        ball.healthCurrent = health;
+        return ball;
+    }
+
+    // The fourth boss's room: heart pieces and gore balls on the pillar, closing walls, force fields, and
+    // the character that names the boss bar.
+    static PillarBoss Pillar(float wallSeconds)
+    {
+        PillarBoss pillar = null;
+        Host.Build(() =>
+        {
+            pillar = Obj("PillarBoss").AddComponent<PillarBoss>();
+            Transform t = pillar.transform;
+            pillar.bossCharRef = Obj("Boss4", t).AddComponent<CharacterZero>();
+            pillar.soundAwake = Obj("SoundAwake", t);
+            pillar.soundDead = Obj("SoundDead", t);
+            pillar.soundAwake.SetActive(false);
+            pillar.soundDead.SetActive(false);
+            pillar.wallsMovingSeconds = wallSeconds;
+            pillar.walls = new[] { At(t, "WallR", 10f), At(t, "WallL", -10f) };
+            pillar.wallsStartPos = new[] { At(t, "WallRStart", 10f), At(t, "WallLStart", -10f) };
+            pillar.wallsEndPos = new[] { At(t, "WallREnd", 0.5f), At(t, "WallLEnd", -0.5f) };
+            pillar.wallEletricColliders = new[] { Obj("WallHazard", pillar.walls[0]).AddComponent<HazardEletricFloor>() };
+            pillar.forceFields = new[] { Obj("ForceField", t).AddComponent<ForceField>() };
+            WeaponBase gun = Scenes.BuildGun("PillarGun", true, 99, 0f).GetComponent<WeaponBase>();
+            gun.transform.SetParent(t, false);
+            pillar.sequenceHori = pillar.sequenceVert = pillar.sequenceDiag = new[] { gun, gun, gun };
+            GameObject blast = Obj("Explosion");
+            blast.SetActive(false);
+            pillar.heartPieces = new CharacterZero[2];
+            for (int i = 0; i < 2; i++)
+            {
+                MeatBall heart = Ball<MeatBall>(t, "Heart" + i, 0f, 5f);
+                heart.explosionRef = blast;
+                heart.onKilledEvent.AddPersistentListener(pillar, "OnHeartPieceDestroyied");
+                pillar.heartPieces[i] = heart;
+            }
+            for (int i = 0; i < 3; i++)
+            {
+                Boss4GoreBallHostile ball = Ball<Boss4GoreBallHostile>(t, "GoreBall" + i, i - 1f, 10f);
+                ball.meatBallRef = Ball<MeatBall>(ball.transform, "Meat", 0f, 1f);
+                ball.fullExplosionEffect = blast;
+                ball.weapons = new[] { gun };
+                ball.onDamageEvent.AddPersistentListener(pillar, "OnHeartDamage");
+                pillar.attackerBalls.Add(ball);
+            }
+        });
+        Frames(2);
+        return pillar;
+    }
+
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void PillarBossEndsWhenItsHeartsDie(bool crushedByWalls)
+    {
+        BossLifeBar bar = Arena();
+        PillarBoss pillar = Pillar(crushedByWalls ? 2f : 120f);
+        Assert.True(pillar.heartPieces[0].isInvincible);
+        pillar.InitBattle();
+        Frames(1);
+        Assert.True(pillar.soundAwake.activeSelf);
+        Assert.Equal("Boss4", bar.bossName.text);
+        Assert.Equal(30f, pillar.bossCharRef.healthMax);
+        pillar.attackerBalls[0].DoDamage(4f, Vector3.zero, CharacterZero.DamageType.Standard, Vector3.forward);
+        Assert.Equal(26f, pillar.bossCharRef.healthCurrent);
+        Frames(60);
+        Assert.True(pillar.walls[0].position.x < 10f);
+        if (!crushedByWalls)
+        {
+            foreach (CharacterZero heart in pillar.heartPieces)
+            {
+                heart.DoDamage(10f, heart.transform.position, CharacterZero.DamageType.Standard, Vector3.forward);
+            }
+        }
+        Frames(120);
+        Assert.True(pillar.soundDead.activeSelf);
+        Assert.False(pillar.triggered);
+        Assert.False(pillar.forceFields[0].isBossLocked);
+        Assert.False(bar.bars[0].enabled);
+        Assert.True(MainPlayer.instance.isInvincible);
+    }
+
+    [Fact]
+    public void BeatenBossIsFinishedByTheFatalityKickAndBreaksTheBar()
+    {
+        BossLifeBar bar = Arena();
+        CharacterZombieBoss boss = Zombie();
+        EnemyController control = boss.GetComponent<EnemyController>();
+        int defeats = 0, kicks = 0;
+        boss.onBossDefeat.AddListener(() => defeats++);
+        boss.onBossFinalKick.AddListener(() => kicks++);
+        Frames(2);
+        control.SetExplicitTarget(MainPlayer.instance);
+        Frames(60);
+        Assert.True(bar.gameObject.activeSelf);
+        Assert.Equal("ZombieBoss", bar.bossName.text);
+        Assert.All(bar.bars, b => Assert.True(b.enabled));
+        boss.DoDamage(90f, boss.transform.position, CharacterZero.DamageType.Standard, Vector3.forward, MainPlayer.instance);
+        Frames(2);
+        Assert.Equal(7, System.Array.FindAll(bar.bars, b => b.enabled).Length);
+        while (boss.healthCurrent > 0f)
+        {
+            boss.DoDamage(90f, boss.transform.position, CharacterZero.DamageType.Standard, Vector3.forward, MainPlayer.instance);
+            Frames(1);
+        }
+        Assert.True(boss.IsAlive());
+        Assert.Equal(1, defeats);
+        Assert.True(bar.OnFinishHimMode());
+        Assert.False(boss.IsAvailableForFatality());
+        Frames(90);
+        Assert.True(boss.IsAvailableForFatality());
+        Assert.Equal("FINISH", boss.timerText.text);
+        MainPlayer.instance.InitFatalityMode(control);
+        Frames(60);
+        Assert.Equal(1, kicks);
+        Assert.False(boss.IsAlive());
+    }
+}

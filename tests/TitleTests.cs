@@ -1,0 +1,94 @@
+using System.IO;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+public class TitleTests : World
+{
+    // The game's static state a fresh program starts with.
+    internal static void FreshStart()
+    {
+        pan.PlayerPrefs.data = new pan.PrefsList();
+        pan.PlayerPrefs.fileLoadedAlready = false;
+        BaseWindowUI.DisableAllOpenedWindows();
+        CurrentSaveData.CreateEmptySaveData();
+    }
+
+    internal static void Boot()
+    {
+        FreshStart();
+        Host.LoadScene(Scenes.Title);
+        Frames((int)(Scenes.TitleLogoSeconds * 60) + 10);
+    }
+
+    static void Click(string name)
+    {
+        Assert.True(Host.Click(name), name);
+        Frames(2);
+    }
+
+    static GameSelectWindow Slots()
+    {
+        return Object.FindObjectOfType<GameSelectWindow>();
+    }
+
+    [Fact]
+    public void BootLogsInLoadsOptionsAppliesLanguageAndShowsTheTitleMenu()
+    {
+        File.WriteAllText(Path.Combine(dataPath, "PlayerPrefs_a"), "{\"list\":[{\"key\":\"languageText\",\"data\":\"0d1\"}]}");
+        Boot();
+        Assert.True(pan.PlatformManager.UserIsLogged());
+        Assert.True(MadMulletCopTM.instance.IsOnTitleScreen());
+        Assert.Equal(Language.Portuguese, StringMap.GetLanguage());
+        Assert.True(MadMulletCopTM.instance.mainMenuTitleScreenVer.gameObject.activeInHierarchy);
+        Assert.NotNull(GameObject.Find("NewGameButton"));
+    }
+
+    [Fact]
+    public void NewGameFromASlotAndADifficultyLoadsTheOpeningThroughMMC()
+    {
+        Boot();
+        Click("NewGameButton");
+        Click("GameSelectBackButton");
+        Click("NewGameButton");
+        Click("Slot0");
+        Click("ChapterSelectButton");
+        Click("Difficulty3");
+        Click("PlayButton");
+        Click("StartGameButton");
+        Frames(200);
+        Assert.Equal(Scenes.Opening, SceneManager.GetActiveScene().name);
+        Assert.Equal("savedata_0.mmcsav", CurrentSaveData.currentData.filename);
+        Assert.Equal(3, CurrentSaveData.GetInt("difficulty", -1));
+        Assert.Null(GameObject.Find("TitleMenu"));
+    }
+
+    [Fact]
+    public void ContinueLoadsTheSavedChapterAndDeleteRemovesTheFile()
+    {
+        string save = Path.Combine(dataPath, "savedata_1.mmcsav");
+        File.WriteAllText(save, "{\"items\":[{\"key\":\"chapter\",\"value\":\"1\"}]}");
+        Boot();
+        Click("NewGameButton");
+        GameSelectButton slot = Slots().gameButtons[1];
+        Assert.True(slot.deleteButton.activeSelf);
+        Assert.False(Slots().gameButtons[0].deleteButton.activeSelf);
+        Host.Click(slot.deleteButton);
+        Click("ConfirmDeleteButton");
+        Assert.False(File.Exists(save));
+        Assert.False(Slots().gameButtons[1].deleteButton.activeSelf);
+
+        File.WriteAllText(save, "{\"items\":[{\"key\":\"chapter\",\"value\":\"1\"}]}");
+        Click("GameSelectBackButton");
+        Click("NewGameButton");
+        Host.Click(Slots().gameButtons[1].gameObject);
+        Frames(2);
+        Click("ChapterSelectButton");
+        Assert.Equal(1, MMC.GetCurrentChapterIndex());
+        Click("PlayButton");
+        Click("StartGameButton");
+        Frames(200);
+        Assert.Equal(Scenes.Stage1, SceneManager.GetActiveScene().name);
+        Assert.Equal("savedata_1.mmcsav", CurrentSaveData.currentData.filename);
+    }
+}
