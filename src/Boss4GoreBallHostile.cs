@@ -28,10 +28,7 @@ public class Boss4GoreBallHostile : CharacterArmedShooter
 
     public override bool DoDamage(float damageValue, Vector3 contactPoint, CharacterZero.DamageType damageType, Vector3 hitDirection)
     {
-        // The five-argument overload fires the event before applying damage, the six-argument one
-        // after.
-        meatBallRef.PlayDamage(contactPoint, hitDirection);
-        onDamageEvent.Invoke();
+        // The base hands on to the overload below, which plays the effects and fires the event once.
         return base.DoDamage(damageValue, contactPoint, damageType, hitDirection);
     }
 

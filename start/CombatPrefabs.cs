@@ -52,7 +52,6 @@ public static partial class Scenes
         w.msBetweenShots = secondsBetweenShots;
         w.msToReload = 1f;
         w.spreadRatio = 0f;
-        w.isMainWeapon = !isEnemy;
         w.bulletObjRef = BuildBullet(name + " Bullet", !isEnemy, 1f).gameObject;
         return go;
     }
@@ -73,7 +72,7 @@ public static partial class Scenes
         head.localPosition = new Vector3(0f, 0.75f, 0f);
         GameObject gun = BuildGun("EnemyGun", true, 10, 0.5f);
         gun.transform.SetParent(go.transform, false);
-        gun.transform.localPosition = new Vector3(0.3f, 0.5f, 0.5f);
+        gun.transform.localPosition = new Vector3(0f, 0.5f, 0f);
         CharacterArmedShooter c = go.AddComponent<CharacterArmedShooter>();
         c.healthCurrent = health;
         c.materialType = CharacterZero.MaterialType.flesh;
@@ -87,30 +86,8 @@ public static partial class Scenes
         return go;
     }
 
-    // What a stage's fights use: the layer masks, the score table (seconds per kill kind), the effect pools.
-    public static void BuildCombatServices()
-    {
-        LayerData layers = new GameObject("LayerData").AddComponent<LayerData>();
-        layers.defaultMask = SolidMask;
-        layers.layerFloor = SolidMask;
-        layers.playerBulletLayer = PlayerBulletMask;
-        layers.playerHitableLayer = PlayerBulletMask;
-        layers.enemyBulletLayer = EnemyBulletMask;
-        layers.enemyViewMask = EnemyBulletMask;
-        layers.enemy = 1 << LayerEnemy;
-        layers.playerHazard = 1 << LayerHazard;
-        ScoreSystem score = new GameObject("ScoreSystem").AddComponent<ScoreSystem>();
-        var kinds = (ScoreSystem.ScoreType[])System.Enum.GetValues(typeof(ScoreSystem.ScoreType));
-        score.scoreData = new ScoreData[kinds.Length];
-        for (int i = 0; i < kinds.Length; i++)
-        {
-            score.scoreData[i] = new ScoreData { scoreType = kinds[i], titleText = kinds[i].ToString(), scoreGranted = kinds[i] == ScoreSystem.ScoreType.BaseKill ? 0f : 2f };
-        }
-        BuildCombatPools();
-    }
-
     // The scene-wide effect pools: PoolManager with debris for every element, PanPoolManager, and a ricochet effect.
-    static void BuildCombatPools()
+    public static void BuildCombatPools()
     {
         PoolManager pm = new GameObject("PoolManager").AddComponent<PoolManager>();
         GameObject ricochet = new GameObject("RicochetEffect");

@@ -44,6 +44,7 @@ public static partial class Scenes
             boot.AnimationCompleted();
         }
         TitleFrame();
+        ShopFrame();
     }
 
     public static bool BootFinished()

@@ -33,7 +33,7 @@ public static partial class Scenes
             foreach (FieldInfo f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
             {
                 Type ft = f.FieldType;
-                if ((!f.IsPublic && !f.IsDefined(typeof(SerializeField))) || f.IsNotSerialized || f.GetValue(c) != null)
+                if ((!f.IsPublic && !f.IsDefined(typeof(SerializeField))) || f.GetValue(c) != null)
                 {
                     continue;
                 }
@@ -56,7 +56,8 @@ public static partial class Scenes
                 }
                 else if (typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract && (ft.Assembly == typeof(GameObject).Assembly || Array.IndexOf(parts, f.Name) >= 0))
                 {
-                    GameObject go = Child(c.transform, f.Name);
+                    // Inside a panel of its own, as the code often shows or hides a part through its parent.
+                    GameObject go = Child(Child(c.transform, f.Name + "Panel").transform, f.Name);
                     Component part = ft == typeof(Transform) ? go.transform : go.GetComponent(ft) ?? go.AddComponent(ft);
                     value = part is MonoBehaviour ? Wire(part, parts) : part;
                 }
@@ -82,9 +83,22 @@ public static partial class Scenes
         {
             GameObject go = Child(parent, "HUD");
             Part<InstructionTexts>(Child(go.transform, "InstructionTexts"));
+            LayerData layers = Part<LayerData>(Child(go.transform, "LayerData"));
+            layers.defaultMask = layers.layerFloor = layers.flyActorGround = SolidMask;
+            layers.playerBulletLayer = PlayerBulletMask;
+            layers.enemyBulletLayer = EnemyBulletMask;
+            layers.enemy = 1 << LayerEnemy;
+            layers.playerHazard = 1 << LayerHazard;
+            layers.enemyViewMask = layers.playerHitableLayer = SolidMask | 1 << LayerPlayer;
             hud = Part<InGameHud>(go, "hintsManager", "leaderboardsWindow", "mainLoading", "bossLifeBar", "newWeaponIndicator", "cutsceneSys",
-                "fadeControl", "itemPickupHud", "gpsPinpoint", "finalCountdown", "perksHud", "cutsceneSkipper", "damageIndicator", "streamerScreen",
+                "fadeControl", "ingameSubtitles", "itemPickupHud", "gpsPinpoint", "finalCountdown", "perksHud", "cutsceneSkipper", "damageIndicator", "streamerScreen",
                 "mascotSys");
+            hud.bossLifeBar.gameObject.AddComponent<Animator>();
+            Child(hud.newWeaponIndicator.weaponCover, "Level").AddComponent<Text>();
+            ScoreSystem score = Part<ScoreSystem>(Child(go.transform, "ScoreSystem"));
+            score.scoreData = Array.ConvertAll((ScoreSystem.ScoreType[])Enum.GetValues(typeof(ScoreSystem.ScoreType)), t => new ScoreData { scoreType = t });
+            BuildHudParts(hud);
+            BuildShop(hud);
             Button retry = hud.streamerScreen.retryButton.AddComponent<Button>();
             retry.onClick.AddPersistentListener(hud.streamerScreen, "ClickedRestartOnGameover");
         });
@@ -104,13 +118,21 @@ public static partial class Scenes
             cc.center = Vector3.up;
             cc.radius = 0.5f;
             player = go.AddComponent<MainPlayer>();
+            player.isKilleable = true;
             player.cameraControl = BuildCamera(go.transform);
             Wire(player);
             PlayerControl control = go.AddComponent<PlayerControl>();
             control.playerCameraControl = player.cameraControl;
             control.playerView = player.cameraControl.transform;
             Wire(control);
-            Part<PlayerDataHelper>(go, "weaponsHandler");
+            WeaponsHandler weapons = go.AddComponent<WeaponsHandler>();
+            weapons.weaponsParent = player.cameraControl.handWeapon;
+            weapons.weaponsData = new WeaponData[13];
+            for (int i = 0; i < weapons.weaponsData.Length; i++)
+            {
+                weapons.weaponsData[i] = new WeaponData { weaponsDt = new[] { new WeaponDataHandler { resourcesName = PlayerPistol } } };
+            }
+            Part<PlayerDataHelper>(go);
             Part<PickupData>(go);
             Part<PlayerSoundHelper>(go);
         });
@@ -132,9 +154,12 @@ public static partial class Scenes
             go.AddComponent(filter);
         }
         Part<PlayerFiltersManager>(go);
+        Part<DashLinesManager>(Child(go.transform, "DashLines")).gameObject.AddComponent<SpriteRenderer>();
         PlayerCameraControl camera = go.AddComponent<PlayerCameraControl>();
         camera.mainCamera = go.GetComponent<Camera>();
         Wire(camera, "hudCrosshair", "screenblinkcontrol", "screenBlinkerControl", "shieldHealthbar");
+        camera.shieldHealthbar.gameObject.AddComponent<Animator>();
+        camera.hudCrosshair.crosshairs = new[] { Child(camera.hudCrosshair.transform, "Crosshair") };
         HudPhone phone = Part<HudPhone>(camera.handPhone.gameObject, "mascotSys", "hudCardShow", "phoneFlashlight");
         phone.gameObject.AddComponent<Animator>();
         phone.offlineMode.AddComponent<Image>();
@@ -145,6 +170,7 @@ public static partial class Scenes
             Sprite[] frames = { face, face };
             phone.faceSet[i] = new SpriteFaceSet { iddleAni = frames, sodaAni = frames, whiskyAni = frames, beerAni = frames, hurtFront = face, hurtLeft = face, hurtRight = face, happyFace = face, angerFace = face };
         }
+        BuildPhoneParts(phone);
         player.GetComponent<MainPlayer>().hudPhone = phone;
         return camera;
     }
@@ -152,6 +178,15 @@ public static partial class Scenes
     static void BuildStage()
     {
         new GameObject("GameLevel").AddComponent<GameLevel>();
+        MusicPlayer music = new GameObject("Music").AddComponent<MusicPlayer>();
+        music.musicTracks = new MusicHelper[13];
+        for (int i = 0; i < music.musicTracks.Length; i++)
+        {
+            music.musicTracks[i] = Child(music.transform, "Track" + i).AddComponent<MusicHelper>();
+        }
+        GameObject floor = new GameObject("Floor");
+        floor.AddComponent<BoxCollider>().size = new Vector3(40f, 1f, 40f);
+        floor.transform.position = new Vector3(0f, -0.5f, 0f);
         BuildPlayer(Vector3.zero);
     }
 }

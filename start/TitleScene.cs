@@ -246,6 +246,7 @@ public static partial class Scenes
         BaseButton quitGame = Say(MenuButton(title.transform, "QuitButton", quit.gameObject), "MN_QUIT");
         title.quitGameButton = quitGame.gameObject;
         title.buttonSet = new Selectable[] { newGame.GetComponent<Button>(), quitGame.GetComponent<Button>() };
+        BuildOptions(canvas, title);
     }
 
     static WindowDifficultSelect BuildDifficultySelect(Transform canvas, GameObject backWindow)

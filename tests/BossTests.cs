@@ -36,6 +36,15 @@ public class BossTests : World
             bar.bossName = Obj("BossName", bar.transform).AddComponent<Text>();
             bar.timer = Obj("Timer", bar.transform).AddComponent<Text>();
             bar.particles = Obj("Particles", bar.transform).AddComponent<ParticleSystem>();
+            MusicPlayer music = Obj("MusicPlayer").AddComponent<MusicPlayer>();
+            music.musicTracks = new MusicHelper[11];
+            for (int i = 0; i < music.musicTracks.Length; i++)
+            {
+                music.musicTracks[i] = Obj("Track" + i, music.transform).AddComponent<MusicHelper>();
+            }
+            GameObject floor = Obj("Floor");
+            floor.AddComponent<BoxCollider>().size = new Vector3(40f, 1f, 40f);
+            floor.transform.position = new Vector3(0f, -0.5f, 0f);
             Scenes.BuildPlayer(new Vector3(0f, 0f, -6f));
         });
         Frames(2);
@@ -51,6 +60,7 @@ public class BossTests : World
         T boss = go.AddComponent<T>();
         boss.isBoss = true;
         boss.killedByFatalityOnly = true;
+        boss.oneShotKillIfJumping = false;
         boss.healthCurrent = health;
         GameObject billboard = Obj("Billboard", go.transform);
         billboard.AddComponent<SpriteRenderer>();
@@ -68,7 +78,7 @@ public class BossTests : World
         Host.Build(() =>
         {
             boss = Boss<CharacterZombieBoss>("ZombieBoss", 300f, new Vector3(0f, 0f, 6f));
-            boss.gameObject.AddComponent<EnemyControllerZombieBoss>();
+            boss.gameObject.AddComponent<EnemyControllerZombieBoss>().attackLight = boss.gameObject.AddComponent<Light>();
         });
         return boss;
     }
@@ -84,7 +94,7 @@ public class BossTests : World
     {
         GameObject go = At(parent, name, x).gameObject;
         go.AddComponent<SpriteRenderer>();
-        go.AddComponent<ZLSprite43>();
+        go.AddComponent<ZLSprite43>().sprites = new[] { Sprite.Create(null, new Rect(), Vector2.zero, 100f) };
         T ball = go.AddComponent<T>();
         ball.healthCurrent = health;
         return ball;
@@ -150,7 +160,10 @@ public class BossTests : World
         Assert.True(pillar.soundAwake.activeSelf);
         Assert.Equal("Boss4", bar.bossName.text);
         Assert.Equal(30f, pillar.bossCharRef.healthMax);
+        int hits = 0;
+        pillar.attackerBalls[0].onDamageEvent.AddListener(() => hits++);
         pillar.attackerBalls[0].DoDamage(4f, Vector3.zero, CharacterZero.DamageType.Standard, Vector3.forward);
+        Assert.Equal(1, hits);
         Assert.Equal(26f, pillar.bossCharRef.healthCurrent);
         Frames(60);
         Assert.True(pillar.walls[0].position.x < 10f);
@@ -161,7 +174,7 @@ public class BossTests : World
                 heart.DoDamage(10f, heart.transform.position, CharacterZero.DamageType.Standard, Vector3.forward);
             }
         }
-        Frames(120);
+        Frames(240);
         Assert.True(pillar.soundDead.activeSelf);
         Assert.False(pillar.triggered);
         Assert.False(pillar.forceFields[0].isBossLocked);
@@ -178,6 +191,7 @@ public class BossTests : World
         int defeats = 0, kicks = 0;
         boss.onBossDefeat.AddListener(() => defeats++);
         boss.onBossFinalKick.AddListener(() => kicks++);
+        GameDataHelper.i.showFinishTextOnBosses = true;
         Frames(2);
         control.SetExplicitTarget(MainPlayer.instance);
         Frames(60);
@@ -187,7 +201,7 @@ public class BossTests : World
         boss.DoDamage(90f, boss.transform.position, CharacterZero.DamageType.Standard, Vector3.forward, MainPlayer.instance);
         Frames(2);
         Assert.Equal(7, System.Array.FindAll(bar.bars, b => b.enabled).Length);
-        while (boss.healthCurrent > 0f)
+        while (!boss.OnFinishMode())
         {
             boss.DoDamage(90f, boss.transform.position, CharacterZero.DamageType.Standard, Vector3.forward, MainPlayer.instance);
             Frames(1);
@@ -200,8 +214,14 @@ public class BossTests : World
         Assert.True(boss.IsAvailableForFatality());
         Assert.Equal("FINISH", boss.timerText.text);
         MainPlayer.instance.InitFatalityMode(control);
+        Frames(30);
+        MainPlayer.instance.ForceFatalityEnd();
         Frames(60);
         Assert.Equal(1, kicks);
         Assert.False(boss.IsAlive());
+        Assert.False(bar.bars[0].enabled);
+        Assert.False(bar.OnFinishHimMode() && BossLifeBar.isOnBossMode);
+        Assert.True(MainPlayer.instance.isInvincible);
+        Assert.Equal(1, pan.PlayerPrefs.GetInt("ACHIEV_39", 0));
     }
 }

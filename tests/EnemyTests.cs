@@ -4,20 +4,47 @@ using Xunit;
 public class EnemyTests : World
 {
     [Fact]
-    public void Explore()
+    public void EnemyAppearsNearThePlayerTurnsHostileOnSightAndShoots()
     {
         EnemyPositionTool spot = null;
-        Host.Build(() =>
-        {
-            Scenes.BuildGameMaster();
-            Scenes.BuildCombatServices();
-            new GameObject("Floor").AddComponent<BoxCollider>().size = new Vector3(100f, 1f, 100f);
-            Scenes.BuildPlayer(new Vector3(0f, 1.5f, 0f));
-            spot = Scenes.BuildEnemySpot(EnemyPositionTool.EnemyType.Enemy_WhiteSuit, new Vector3(0f, 1.5f, 10f));
-        });
-        Frames(2);
-        var e = spot.GetCreatedCharacter().GetComponent<EnemyController>();
-        System.Console.WriteLine("XX created: " + e + " hostile " + e.IsOnHostileState() + " time " + MainPlayer.instance.GetTimeLeft());
-        for (int i = 0; i < 10; i++) { Frames(30); System.Console.WriteLine("XX hostile " + e.IsOnHostileState() + " time " + MainPlayer.instance.GetTimeLeft() + " pos " + e.transform.position+ " ammo " + e.GetComponent<CharacterArmedShooter>().currentWeapon.currentMagazine); }
+        MainPlayer player = Arena.Build(() => spot = Scenes.BuildEnemySpot(EnemyPositionTool.EnemyType.Enemy_WhiteSuit, new Vector3(0f, 1.5f, 58f)));
+        Frames(5);
+        Assert.Null(spot.GetCreatedCharacter());
+        player.transform.position = new Vector3(0f, 1.5f, 50f);
+        Frames(5);
+        var enemy = (CharacterArmedShooter)spot.GetCreatedCharacter();
+        Assert.True(enemy.gameObject.activeInHierarchy);
+        Assert.True(enemy.GetComponent<EnemyController>().IsOnHostileState());
+        Frames(120);
+        Assert.True(enemy.currentWeapon.currentMagazine < 10);
+    }
+
+    [Theory]
+    [InlineData(false, 10f, 1f, 9f)]
+    [InlineData(false, 10f, 12f, -2f)]
+    [InlineData(true, 100f, 50f, 66.5f)]
+    [InlineData(true, 100f, 20f, 80f)]
+    [InlineData(true, 100f, 150f, -50f)]
+    public void BodyHitsLoseTheirDamageAndBossesCapBigHits(bool boss, float health, float damage, float left)
+    {
+        Arena.Build();
+        CharacterArmedShooter enemy = Arena.Enemy("Enemy_WhiteSuit", new Vector3(0f, 1.5f, 30f));
+        enemy.isBoss = boss;
+        enemy.healthCurrent = health;
+        Frames(1);
+        enemy.DoDamage(damage, enemy.transform.position + Vector3.down * 0.9f, CharacterZero.DamageType.Standard, Vector3.forward, null);
+        Assert.Equal(left, enemy.healthCurrent, 3);
+    }
+
+    [Fact]
+    public void HeadshotMultipliesDamage()
+    {
+        Arena.Build();
+        CharacterArmedShooter enemy = Arena.Enemy("Enemy_WhiteSuit", new Vector3(0f, 1.5f, 30f));
+        enemy.healthCurrent = 50f;
+        Frames(1);
+        enemy.DoDamage(1f, enemy.headRef.position - Vector3.forward * 0.3f, CharacterZero.DamageType.Standard, Vector3.forward, null);
+        Assert.Equal(50f - GameDataHelper.i.headshotDamageMultiplier, enemy.healthCurrent, 3);
+        Assert.True(GameDataHelper.i.headshotDamageMultiplier > 1f);
     }
 }

@@ -4,12 +4,18 @@ using Xunit;
 public class HudTests : World
 {
     [Fact]
-    public void Scratch()
+    public void PhoneShowsTheTimerAndTheDamageFlashFades()
     {
-        Host.Build(() => Scenes.BuildGameMaster());
-        Host.LoadScene(Scenes.Stage1);
-        Frames(120);
-        System.Console.WriteLine("TEXTS: " + string.Join(" | ", Host.ScreenTexts()));
-        System.Console.WriteLine("phone " + (HudPhone.instance != null) + " hud " + (InGameHud.instance != null) + " timer " + HudPhone.instance?.timerTextOnline?.text);
+        Host.Build(Scenes.BuildGameMaster);
+        MainPlayer player = Scenes.BuildPlayer(Vector3.zero);
+        Frames(5);
+        Assert.Contains(Mathf.CeilToInt(player.GetTimeLeft()).ToString("00"), HudPhone.instance.timerTextOnline.text + HudPhone.instance.GetTimerText());
+        InGameHud.ShowDamageFlash();
+        float flash = InGameHud.instance.damageBlink.alpha;
+        Assert.True(flash > 0f);
+        Frames(6);
+        Assert.InRange(InGameHud.instance.damageBlink.alpha, 0.01f, flash - 0.3f);
+        Frames(60);
+        Assert.True(InGameHud.instance.damageBlink.alpha <= 0f);
     }
 }

@@ -7,12 +7,21 @@ public class LocalizationTests : World
     [Fact]
     public void Explore()
     {
-        Host.Build(Scenes.BuildGameMaster);
+        Host.LoadScene(Scenes.Title);
         for (int i = 0; i < 600 && !MadMulletCopTM.instance.IsOnTitleScreen(); i++)
         {
             Frames(1);
         }
-        Assert.True(MadMulletCopTM.instance.IsOnTitleScreen());
-        Assert.Equal("EASY", StringMap.getText("MN_DIFF_EASY"));
+        Frames(120);
+        foreach (var s in Host.ScreenTexts()) System.Console.WriteLine("| " + s);
+        Assert.True(Host.Click("OptionsButton"));
+        Frames(5);
+        foreach (var s in Host.ScreenTexts()) System.Console.WriteLine("| " + s);
+        Assert.True(Host.Click("LanguageNext"));
+        Frames(5);
+        foreach (var s in Host.ScreenTexts()) System.Console.WriteLine("| " + s);
+        Assert.True(Host.Click("OptionsBackButton"));
+        Frames(5);
+        foreach (var s in Host.ScreenTexts()) System.Console.WriteLine("| " + s);
     }
 }

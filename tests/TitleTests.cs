@@ -59,28 +59,26 @@ public class TitleTests : World
         Frames(200);
         Assert.Equal(Scenes.Opening, SceneManager.GetActiveScene().name);
         Assert.Equal("savedata_0.mmcsav", CurrentSaveData.currentData.filename);
-        Assert.Equal(3, CurrentSaveData.GetInt("difficulty", -1));
+        Assert.Equal(MadMulletCopTM.GameDifficulty.Challenge, MadMulletCopTM.instance.gameDifficulty);
         Assert.Null(GameObject.Find("TitleMenu"));
     }
 
     [Fact]
     public void ContinueLoadsTheSavedChapterAndDeleteRemovesTheFile()
     {
-        string save = Path.Combine(dataPath, "savedata_1.mmcsav");
-        File.WriteAllText(save, "{\"items\":[{\"key\":\"chapter\",\"value\":\"1\"}]}");
+        foreach (int i in new[] { 1, 2 })
+        {
+            File.WriteAllText(Path.Combine(dataPath, "savedata_" + i + ".mmcsav"), "{\"items\":[{\"key\":\"chapter\",\"value\":\"1\"}]}");
+        }
         Boot();
         Click("NewGameButton");
-        GameSelectButton slot = Slots().gameButtons[1];
-        Assert.True(slot.deleteButton.activeSelf);
         Assert.False(Slots().gameButtons[0].deleteButton.activeSelf);
-        Host.Click(slot.deleteButton);
+        Assert.True(Slots().gameButtons[1].deleteButton.activeSelf);
+        Host.Click(Slots().gameButtons[2].deleteButton);
         Click("ConfirmDeleteButton");
-        Assert.False(File.Exists(save));
-        Assert.False(Slots().gameButtons[1].deleteButton.activeSelf);
+        Assert.False(File.Exists(Path.Combine(dataPath, "savedata_2.mmcsav")));
+        Assert.False(Slots().gameButtons[2].deleteButton.activeSelf);
 
-        File.WriteAllText(save, "{\"items\":[{\"key\":\"chapter\",\"value\":\"1\"}]}");
-        Click("GameSelectBackButton");
-        Click("NewGameButton");
         Host.Click(Slots().gameButtons[1].gameObject);
         Frames(2);
         Click("ChapterSelectButton");

@@ -25,6 +25,7 @@ namespace UnityEngine
         {
             SceneManager.builders.Clear();
             prefabs.Clear();
+            assets.Clear();
             loadedPrefabs.Clear();
         }
 
@@ -212,6 +213,22 @@ namespace UnityEngine
         {
             get { return Resources.resourcesPath; }
             set { Resources.resourcesPath = value; }
+        }
+
+        #endregion
+
+        #region Assets (secondgame helper)
+
+        static readonly Dictionary<string, Func<Object>> assets = new Dictionary<string, Func<Object>>(StringComparer.OrdinalIgnoreCase);
+
+        public static void RegisterAsset(string path, Func<Object> build)
+        {
+            assets[path] = build;
+        }
+
+        internal static Object LoadAsset(string path)
+        {
+            return assets.TryGetValue(path, out Func<Object> build) ? build() : null;
         }
 
         #endregion

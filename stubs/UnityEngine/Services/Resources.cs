@@ -1,4 +1,4 @@
-// Stand-in for Unity's Resources and TextAsset (UnityEngine): prefabs the host registered, text files shipped with the game
+// Stand-in for Unity's Resources and TextAsset (UnityEngine): prefabs and assets the host registered, text files shipped with the game
 // (under resourcesPath), blank placeholders for engine asset types (missing art); otherwise null.
 // Host side: Resources.resourcesPath is the folder of the game's resource files.
 using System;
@@ -31,6 +31,11 @@ namespace UnityEngine
             if (prefab != null && typeof(Component).IsAssignableFrom(type))
             {
                 return prefab.GetComponent(type);
+            }
+            Object asset = Host.LoadAsset(path);
+            if (asset != null && type.IsInstanceOfType(asset))
+            {
+                return asset;
             }
             if (resourcesPath != null && type.IsAssignableFrom(typeof(TextAsset)))
             {

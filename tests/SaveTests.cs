@@ -1,0 +1,40 @@
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+public class SaveTests : World
+{
+    [Fact]
+    public void SaveAndPrefsAreWrittenAsJsonAndReadBackInALaterRun()
+    {
+        TitleTests.Boot();
+        CurrentSaveData.CreateEmptySaveData(MadMulletCopTM.GetGameFileName(2));
+        CurrentSaveData.AddInt("chapter", 1);
+        CurrentSaveData.Save();
+        pan.PlayerPrefs.SetInt("KEPT", 5);
+        pan.PlayerPrefs.SaveData();
+        Frames(10);
+        Assert.Contains("\"chapter\"", File.ReadAllText(Path.Combine(dataPath, "savedata_2.mmcsav")));
+        Assert.True(File.Exists(Path.Combine(dataPath, "PlayerPrefs_b")));
+
+        Host.Reset(dataPath);
+        Scenes.Register();
+        TitleTests.Boot();
+        Assert.Equal(5, pan.PlayerPrefs.GetInt("KEPT"));
+        Assert.True(MadMulletCopTM.IsThereSaveForSlot(2));
+        Assert.False(MadMulletCopTM.IsThereSaveForSlot(1));
+        Assert.Equal(1, MadMulletCopTM.GetSaveForSlot(2).GetInt("chapter", 0));
+    }
+
+    [Theory]
+    [InlineData("{broken", 7)]
+    [InlineData("{\"list\":[{\"key\":\"KEPT\",\"data\":\"3\"}]}", 3)]
+    public void ABadPrefsFileFallsBackToTheBackup(string main, int expected)
+    {
+        File.WriteAllText(Path.Combine(dataPath, "PlayerPrefs_a"), main);
+        File.WriteAllText(Path.Combine(dataPath, "PlayerPrefs_b"), "{\"list\":[{\"key\":\"KEPT\",\"data\":\"7\"}]}");
+        TitleTests.Boot();
+        Assert.Equal(expected, pan.PlayerPrefs.GetInt("KEPT"));
+        Assert.True(MadMulletCopTM.instance.IsOnTitleScreen());
+    }
+}
