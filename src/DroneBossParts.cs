@@ -107,9 +107,9 @@ public class DroneBossParts : MonoBehaviour
                     dps[index].PlayDamage(dps[index].part.transform.position, contactPoint - transform.position);
                 }
             }
-            if (dps.Count <= 0)
+            if (index < 0 || dps.Count <= 0)
             {
-                // -1 ends the loop once no parts are left.
+                // -1 ends the loop once no parts are left to take the damage.
                 damageValue = -1;
             }
         }

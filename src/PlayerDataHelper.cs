@@ -439,13 +439,14 @@ public class PlayerDataHelper : MonoBehaviour
 	internal void UpgradePercentBuff(IncrementalUpgrades upgradeType)
 	{
 		IncrementalUpgradeSet incrementalUpgradeSet = GetBuffData(upgradeType);
-		if (incrementalUpgradeSet != null)
+		if (currentUpgrades.Contains(incrementalUpgradeSet))
 		{
 			incrementalUpgradeSet.level++;
 		}
 		else
 		{
 			incrementalUpgradeSet = new IncrementalUpgradeSet(upgradeType, 1);
+			currentUpgrades.Add(incrementalUpgradeSet);
 		}
 	}
 

@@ -89,6 +89,8 @@ public static partial class Scenes
         Clicks(language.transform, "LanguageNext", language, "ClickedNextBt", true);
 
         WindowKeyConfig keys = BuildKeyConfig(canvas, options.gameObject);
+        // The PC build lets the player rebind keys.
+        canvas.parent.GetComponentInChildren<GameDataHelper>().blockKeyBinding = false;
         Say(MenuButton(t, "KeyConfigButton", keys.gameObject), "MN_KEYCONFIG");
         Say(MenuButton(t, "OptionsBackButton", title.gameObject), "BT_BACK").gamepadButton = BaseButton.ButtonGamepadToggle.cancel;
         options.tabs = new[] { tab };

@@ -11,9 +11,11 @@ public static partial class Scenes
     public const string Title = "TITLE";
     public const string Blank = "Blank4Loading";
     public const string Hud = "HUD";
-    // The stages MMC's chapter data lists (built by the same stage builder).
+    // The stages MMC's chapter data lists (built by the same stage builder): intro, boss and two regular floors.
     public const string Stage1 = "STAGE1";
     public const string Stage2 = "STAGE2";
+    public const string Stage3 = "STAGE3";
+    public const string Stage4 = "STAGE4";
 
     // Length of the boot intro animation; its animation event calls BootScene.AnimationCompleted.
     public const float IntroSeconds = 1f;
@@ -27,9 +29,10 @@ public static partial class Scenes
     {
         Host.ClearRegistrations();
         Host.RegisterScene(Boot, BuildBoot);
-        Host.RegisterScene(Title, BuildTitle);
+        Host.RegisterScene(Title, BuildTitleWithCheats);
         RegisterStage();
         RegisterCombatPrefabs();
+        RegisterOpening();
         RegisterTitle();
     }
 

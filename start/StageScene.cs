@@ -14,6 +14,8 @@ public static partial class Scenes
         Host.RegisterScene(Hud, () => BuildHud());
         Host.RegisterScene(Stage1, BuildStage);
         Host.RegisterScene(Stage2, BuildStage);
+        Host.RegisterScene(Stage3, BuildStage);
+        Host.RegisterScene(Stage4, BuildStage);
     }
 
     static GameObject Child(Transform parent, string name)
@@ -95,6 +97,7 @@ public static partial class Scenes
                 "mascotSys");
             hud.bossLifeBar.gameObject.AddComponent<Animator>();
             Child(hud.newWeaponIndicator.weaponCover, "Level").AddComponent<Text>();
+            Part<JackVoiceHelper>(Child(go.transform, "JackVoice"));
             ScoreSystem score = Part<ScoreSystem>(Child(go.transform, "ScoreSystem"));
             score.scoreData = Array.ConvertAll((ScoreSystem.ScoreType[])Enum.GetValues(typeof(ScoreSystem.ScoreType)), t => new ScoreData { scoreType = t });
             BuildHudParts(hud);
@@ -187,6 +190,46 @@ public static partial class Scenes
         GameObject floor = new GameObject("Floor");
         floor.AddComponent<BoxCollider>().size = new Vector3(40f, 1f, 40f);
         floor.transform.position = new Vector3(0f, -0.5f, 0f);
+        BuildElevator(Vector3.zero, false);
+        BuildElevator(ElevatorPosition, true);
         BuildPlayer(Vector3.zero);
+    }
+
+    // Where a stage's end-level elevator stands: straight ahead of the player's start.
+    public static readonly Vector3 ElevatorPosition = new Vector3(0f, 0f, 12f);
+
+    // An elevator: a trigger box, its stop point, the floor panel and two door pairs (0 the exit's, 1 the arrival's).
+    static ElevatorBox BuildElevator(Vector3 position, bool isEndLevel)
+    {
+        GameObject go = new GameObject(isEndLevel ? "EndLevelElevator" : "Elevator");
+        go.transform.position = position;
+        BoxCollider trigger = go.AddComponent<BoxCollider>();
+        trigger.isTrigger = true;
+        trigger.size = new Vector3(2f, 4f, 2f);
+        ElevatorBox box = go.AddComponent<ElevatorBox>();
+        box.isEndLevel = isEndLevel;
+        box.playerStopPointRef = Child(go.transform, "PlayerStopPoint").transform;
+        box.screenSprite = Child(go.transform, "Screen").AddComponent<SpriteRenderer>();
+        box.countingScreenSprites = new Sprite[5];
+        box.floorIndicators = new[] { Child(go.transform, "FloorIndicator").AddComponent<TextMesh>() };
+        box.doorSystems = new[] { BuildDoors(go.transform, -1.5f), BuildDoors(go.transform, 1.5f) };
+        return box;
+    }
+
+    static ElevatorDoorSystem BuildDoors(Transform box, float z)
+    {
+        ElevatorDoorSystem doors = Child(box, "Doors").AddComponent<ElevatorDoorSystem>();
+        doors.transform.localPosition = new Vector3(0f, 0f, z);
+        doors.doors = new Transform[2];
+        doors.doorsOpenRef = new Transform[2];
+        for (int i = 0; i < 2; i++)
+        {
+            float side = i == 0 ? -1f : 1f;
+            doors.doors[i] = Child(doors.transform, "Door" + i).transform;
+            doors.doors[i].localPosition = new Vector3(0.5f * side, 0f, 0f);
+            doors.doorsOpenRef[i] = Child(doors.transform, "DoorOpen" + i).transform;
+            doors.doorsOpenRef[i].localPosition = new Vector3(1.5f * side, 0f, 0f);
+        }
+        return doors;
     }
 }

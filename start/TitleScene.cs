@@ -100,7 +100,7 @@ public static partial class Scenes
         Part<GameDataHelper>(t, "GameDataHelper");
         StringMap strings = Part<StringMap>(t, "StringMap");
         strings.fontsData = new FastFontData[0];
-        Part<AudioManager>(t, "AudioManager");
+        Part<AudioManager>(t, "AudioManager").gameObject.AddComponent<FMODUnity.StudioListener>();
         EventSystem events = Part<EventSystem>(t, "EventSystem");
         Part<PlayerInput>(t, "PlayerInput").incontrolInputModule = events.gameObject.AddComponent<InControl.InControlInputModule>();
         Part<IconMap>(t, "IconMap").chaptersBoxArt = new[] { Sprite.Create(null, new Rect(), Vector2.zero, 100f) };
@@ -166,7 +166,7 @@ public static partial class Scenes
         {
             introLevel = Level(Stage1),
             lastLevel = Level(Stage2),
-            levels = new[] { Level(Stage1), Level(Stage2) },
+            levels = new[] { Level(Stage3), Level(Stage4) },
             startingFloorIndex = index,
             buildIndex = index,
             id = "ID_" + index,

@@ -60,11 +60,16 @@ public class AvatarTests : World
     TextMeshProUGUI playerName, displayName;
     CanvasGroup label;
 
+    static PlayerTextureHeadScriptable Head(string set)
+    {
+        return SecondGame.Asset<PlayerTextureHeadScriptable>(h => h.male = h.female = SecondGame.Tex(set + "Head", 1));
+    }
+
     static PlayerFaceManager.PlayerAvatarTextures Textures(string set)
     {
         return new PlayerFaceManager.PlayerAvatarTextures
         {
-            head = new[] { SecondGame.Asset<PlayerTextureHeadScriptable>(h => { h.male = SecondGame.Tex(set + "HeadM", 2); h.female = SecondGame.Tex(set + "HeadF", 2); }) },
+            head = new[] { Head(set), Head(set) },
             body = SecondGame.Asset<PlayerTextureBodyScriptable>(b => { b.male = SecondGame.Tex(set + "BodyM", 2); b.female = SecondGame.Tex(set + "BodyF", 2); }),
             hairType = new[] { SecondGame.Asset<PlayerTextureHairScriptable>(h => h.texture = SecondGame.Tex(set + "Hair", 3)) },
         };
@@ -74,7 +79,7 @@ public class AvatarTests : World
     {
         return new PlayerFaceManager.PlayerAvatarSprites
         {
-            head = new[] { SecondGame.Asset<PlayerSpriteHeadScriptable>(h => { h.male = SecondGame.Spr(set + "HeadM", 2); h.female = SecondGame.Spr(set + "HeadF", 2); }) },
+            head = new[] { SecondGame.Asset<PlayerSpriteHeadScriptable>(h => h.male = h.female = SecondGame.Spr(set + "Head", 1)), SecondGame.Asset<PlayerSpriteHeadScriptable>(h => h.male = h.female = SecondGame.Spr(set + "Head", 1)) },
             hairType = new[] { SecondGame.Asset<PlayerSpriteHairScriptable>(h => { h.maleSprite = SecondGame.Spr(set + "HairM", 3); h.femaleSprite = SecondGame.Spr(set + "HairF", 3); }) },
         };
     }
@@ -95,6 +100,10 @@ public class AvatarTests : World
     static T Avatar<T>(string name, Transform parent = null) where T : Component
     {
         var t = SecondGame.Part<T>(name, parent);
+        if (t is Renderer r)
+        {
+            r.sharedMaterial = new Material((Shader)null);
+        }
         t.gameObject.AddComponent<OnPlayerUpdate>();
         return t;
     }

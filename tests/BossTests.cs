@@ -182,6 +182,155 @@ public class BossTests : World
         Assert.True(MainPlayer.instance.isInvincible);
     }
 
+    static ParticleSystem Effect(Transform parent, string name)
+    {
+        return Obj(name, parent).AddComponent<ParticleSystem>();
+    }
+
+    static GameObject Asset(string name)
+    {
+        GameObject go = Obj(name);
+        go.SetActive(false);
+        return go;
+    }
+
+    // The drone boss: its breakable parts spinning around it, its radial and charged shots, eye sprite
+    // and the dead eye left behind.
+    static CharacterDroneBoss Drone()
+    {
+        CharacterDroneBoss boss = null;
+        Host.Build(() =>
+        {
+            boss = Boss<CharacterDroneBoss>("DroneBoss", 300f, new Vector3(0f, 0f, 6f));
+            Transform t = boss.transform;
+            GameObject blast = Asset("Explosion");
+            DroneBossParts parts = Obj("Parts", t).AddComponent<DroneBossParts>();
+            parts.explosionRef = blast;
+            parts.parts = new GameObject[3];
+            for (int i = 0; i < 3; i++)
+            {
+                parts.parts[i] = Ball<MeatBall>(parts.transform, "Part" + i, i - 1f, 1f).gameObject;
+                parts.parts[i].GetComponent<MeatBall>().explosionRef = blast;
+            }
+            boss.droneBossParts = parts;
+            boss.finalJumpExplosion = boss.finalExecutionExplosion = blast;
+            boss.bossEyeDead = Obj("BossEyeDead", t).transform;
+            boss.bossEyeDead.gameObject.SetActive(false);
+            EnemyControllerDroneBoss control = boss.gameObject.AddComponent<EnemyControllerDroneBoss>();
+            control.attackRadialBullet = control.attackChargedBullet = Scenes.BuildBullet("DroneBullet", false, 1f).gameObject;
+            control.attackRadialBullet.SetActive(false);
+            control.psChargingRadial = Effect(t, "ChargingRadial");
+            control.psCharging = Effect(t, "Charging");
+            control.psDischarge = Effect(t, "Discharge");
+            control.attack1Module = Obj("PhotonCannon", t).AddComponent<AM_PhotonCannon>();
+            control.eyeSpriteAnimated = boss.billboardRef.gameObject.AddComponent<ZLSprite43>();
+            control.eyeSpriteAnimated.sprites = new[] { Sprite.Create(null, new Rect(), Vector2.zero, 100f) };
+            control.attack0SpawnPos = Obj("SpawnPos", t).transform;
+            control.billboardTransform = boss.billboardRef;
+        });
+        return boss;
+    }
+
+    [Fact]
+    public void DroneBossLosesItsPartsThenBlowsUpOnTheFatalityKick()
+    {
+        BossLifeBar bar = Arena();
+        CharacterDroneBoss boss = Drone();
+        int jumps = 0;
+        boss.eventOnFinalJump.AddListener(() => jumps++);
+        Frames(2);
+        boss.GetComponent<EnemyController>().SetExplicitTarget(MainPlayer.instance);
+        Frames(60);
+        Assert.Equal("DroneBoss", bar.bossName.text);
+        GameObject[] parts = boss.droneBossParts.parts;
+        boss.DoDamage(120f, parts[0].transform.position, CharacterZero.DamageType.Standard, Vector3.forward, MainPlayer.instance);
+        Frames(2);
+        Assert.False(parts[0]);
+        Assert.Equal(180f, boss.healthCurrent, 1);
+        Assert.Equal(6, System.Array.FindAll(bar.bars, b => b.enabled).Length);
+        boss.DoDamage(200f, parts[2].transform.position, CharacterZero.DamageType.Standard, Vector3.forward, MainPlayer.instance);
+        Assert.True(boss.OnFinishMode());
+        Frames(90);
+        Assert.Equal(1, jumps);
+        Assert.True(boss.IsAvailableForFatality());
+        boss.ReceiveKick(3f, MainPlayer.instance.transform.position, CharacterZero.DamageType.FatalityKick, Vector3.forward);
+        Frames(60);
+        Assert.False(boss);
+        Assert.True(boss.bossEyeDead.gameObject.activeSelf);
+        Assert.False(bar.bars[0].enabled);
+        Assert.Equal(1, pan.PlayerPrefs.GetInt("ACHIEV_38", 0));
+    }
+
+    [Fact]
+    public void DroneBossTakesAHitAfterItsPartsWereShotOff()
+    {
+        Arena();
+        CharacterDroneBoss boss = Drone();
+        Frames(2);
+        foreach (GameObject part in boss.droneBossParts.parts)
+        {
+            part.GetComponent<MeatBall>().DoDamage(5f, Vector3.zero, CharacterZero.DamageType.Standard, Vector3.forward);
+        }
+        Frames(1);
+        Assert.True(System.Threading.Tasks.Task.Run(() => boss.DoDamage(10f, boss.transform.position, CharacterZero.DamageType.Standard, Vector3.forward, null)).Wait(5000));
+    }
+
+    // The player's finishing move on a finishable enemy, ended as its animation's event does.
+    static void Finish(EnemyController victim)
+    {
+        MainPlayer.instance.InitFatalityMode(victim);
+        Frames(30);
+        MainPlayer.instance.ForceFatalityEnd();
+        Frames(30);
+    }
+
+    // The ghost boss: a sword-throwing ghost that teleports between two spawn points.
+    static CharacterGhostBoss Ghost()
+    {
+        CharacterGhostBoss boss = null;
+        Host.Build(() =>
+        {
+            boss = Boss<CharacterGhostBoss>("GhostBoss", 300f, new Vector3(0f, 0f, 10f));
+            Transform t = boss.transform;
+            GameObject gun = Scenes.BuildGun("GhostSwords", true, 99, 0.1f);
+            gun.transform.SetParent(t, false);
+            boss.currentWeapon = gun.GetComponent<WeaponBase>();
+            boss.gameObject.AddComponent<RicocheteableObject>();
+            EnemyControllerGhostBoss control = boss.gameObject.AddComponent<EnemyControllerGhostBoss>();
+            control.spawnPoints = new[] { At(null, "SpawnA", -12f), At(null, "SpawnB", 12f) };
+            control.swordsEffect = Effect(t, "Swords");
+        });
+        return boss;
+    }
+
+    [Fact]
+    public void GhostBossComesBackAfterEachFinishUntilItsLastOne()
+    {
+        BossLifeBar bar = Arena();
+        MainPlayer.instance.GetComponent<PickupData>().fatalityData = new[] { new FatalityDataEntry { pickupType = Pickup.PickupType.SpecialKatana, isFatality = true } };
+        CharacterGhostBoss boss = Ghost();
+        EnemyControllerGhostBoss control = boss.GetComponent<EnemyControllerGhostBoss>();
+        Frames(2);
+        control.SetExplicitTarget(MainPlayer.instance);
+        Frames(200);
+        Assert.Equal("GhostBoss", bar.bossName.text);
+        Assert.Equal(0, control.currentPhase);
+        Assert.False(boss.IsAvailableForFatality());
+        for (int round = 3; round >= 0; round--)
+        {
+            MainPlayer.instance.CollectPickup(Pickup.PickupType.SpecialKatana, true);
+            Frames(90);
+            Assert.Equal(1, control.currentPhase);
+            Assert.True(boss.IsAvailableForFatality());
+            Finish(control);
+            Assert.Equal(round, boss.attacksToDie);
+            Frames(120);
+        }
+        Assert.False(boss.IsAlive());
+        Assert.False(bar.bars[0].enabled);
+        Assert.Equal(1, pan.PlayerPrefs.GetInt("ACHIEV_44", 0));
+    }
+
     [Fact]
     public void BeatenBossIsFinishedByTheFatalityKickAndBreaksTheBar()
     {
@@ -213,10 +362,7 @@ public class BossTests : World
         Frames(90);
         Assert.True(boss.IsAvailableForFatality());
         Assert.Equal("FINISH", boss.timerText.text);
-        MainPlayer.instance.InitFatalityMode(control);
-        Frames(30);
-        MainPlayer.instance.ForceFatalityEnd();
-        Frames(60);
+        Finish(control);
         Assert.Equal(1, kicks);
         Assert.False(boss.IsAlive());
         Assert.False(bar.bars[0].enabled);

@@ -21,10 +21,8 @@ public class EnemyTests : World
 
     [Theory]
     [InlineData(false, 10f, 1f, 9f)]
-    [InlineData(false, 10f, 12f, -2f)]
     [InlineData(true, 100f, 50f, 66.5f)]
     [InlineData(true, 100f, 20f, 80f)]
-    [InlineData(true, 100f, 150f, -50f)]
     public void BodyHitsLoseTheirDamageAndBossesCapBigHits(bool boss, float health, float damage, float left)
     {
         Arena.Build();

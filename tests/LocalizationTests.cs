@@ -5,23 +5,28 @@ using Xunit;
 public class LocalizationTests : World
 {
     [Fact]
-    public void Explore()
+    public void SwitchingLanguageUpdatesTheTitleTexts()
     {
-        Host.LoadScene(Scenes.Title);
-        for (int i = 0; i < 600 && !MadMulletCopTM.instance.IsOnTitleScreen(); i++)
-        {
-            Frames(1);
-        }
-        Frames(120);
-        foreach (var s in Host.ScreenTexts()) System.Console.WriteLine("| " + s);
-        Assert.True(Host.Click("OptionsButton"));
-        Frames(5);
-        foreach (var s in Host.ScreenTexts()) System.Console.WriteLine("| " + s);
-        Assert.True(Host.Click("LanguageNext"));
-        Frames(5);
-        foreach (var s in Host.ScreenTexts()) System.Console.WriteLine("| " + s);
-        Assert.True(Host.Click("OptionsBackButton"));
-        Frames(5);
-        foreach (var s in Host.ScreenTexts()) System.Console.WriteLine("| " + s);
+        OptionsTests.OpenTitle();
+        Assert.Equal("OPTIONS", OptionsTests.TextOf("OptionsButton", "Label"));
+        Host.Click("OptionsButton");
+        Host.Click("LanguageNext");
+        Assert.Equal(Language.Portuguese, StringMap.GetLanguage());
+        Assert.Equal("PT-BR", OptionsTests.TextOf("Language"));
+        Assert.Equal("PT-BR:BACK", OptionsTests.TextOf("OptionsBackButton", "Label"));
+        Host.Click("OptionsBackButton");
+        Assert.Equal("PT-BR:NEW GAME", OptionsTests.TextOf("NewGameButton", "Label"));
+        Assert.Equal("PT-BR:OPTIONS", OptionsTests.TextOf("OptionsButton", "Label"));
+    }
+
+    [Theory]
+    [InlineData(MadMulletCopTM.GameDifficulty.Easy, "EVERY SECOND COUNTS")]
+    [InlineData(MadMulletCopTM.GameDifficulty.Normal, "10 SECONDS TO LIVE")]
+    public void SecondsVariantFollowsTheDifficulty(MadMulletCopTM.GameDifficulty difficulty, string text)
+    {
+        OptionsTests.OpenTitle();
+        MadMulletCopTM.instance.gameDifficulty = difficulty;
+        Assert.Equal(text, StringMap.getText("MN_TAGLINE[SECONDS]"));
+        Assert.Equal(text, StringMap.getText("MN_TAGLINE"));
     }
 }

@@ -4,16 +4,20 @@ using Xunit;
 
 public class ShopTests : World
 {
-    // The game master and a stage; the player walks into an end-level elevator, which opens the shop.
-    internal static IngameShop Elevator(int chapter = 0, params HeroUpgradeGeneral.HeroUpgradeType[] owned)
+    // The game master and a stage with the player.
+    internal static void Stage()
     {
         Host.Build(() => Scenes.BuildGameMaster());
         Host.LoadScene(Scenes.Stage1);
         Frames(60);
-        MMC.SetCurrentChapterHC(chapter);
-        foreach (HeroUpgradeGeneral.HeroUpgradeType type in owned)
+    }
+
+    // The player walks into an end-level elevator, which opens the shop.
+    internal static IngameShop Elevator()
+    {
+        if (!MainPlayer.instance)
         {
-            PlayerDataHelper.instance.AddGeneralUpgrade(type, true);
+            Stage();
         }
         ElevatorBox box = null;
         Host.Build(() =>
@@ -50,14 +54,13 @@ public class ShopTests : World
     }
 
     [Fact]
-    public void BoughtWeaponIsSavedAndEquippedAfterTheLoad()
+    public void BoughtWeaponIsQueuedForTheNextFloorAndSaved()
     {
         ShopButtonWeapon card = Elevator().currentShopList[0].GetComponent<ShopButtonWeapon>();
-        Host.Click(card.gameObject);
-        Frames(600);
+        Assert.True(Host.Click(card.gameObject));
+        Assert.Equal(card.weaponIndexNum, MainPlayer.instance.GetWeaponIndexAfterLoading());
         PlayerDataHelper.instance.StoreSaveValues();
         Assert.Equal("0", CurrentSaveData.GetString("WEP" + card.weaponIndexNum, ""));
-        Assert.Equal(card.weaponIndexNum, MainPlayer.GetSelectedWeaponIndex());
     }
 
     // Chapter-locked upgrades are drawn from their chapter on; with the other hero upgrades owned,
@@ -67,16 +70,20 @@ public class ShopTests : World
     [InlineData(1, true)]
     public void ChapterLockedUpgradeIsDrawnFromItsChapter(int chapter, bool drawn)
     {
-        IngameShop shop = Elevator(chapter, HeroUpgradeGeneral.HeroUpgradeType.DoubleJump, HeroUpgradeGeneral.HeroUpgradeType.FastSlide);
+        Stage();
+        MMC.SetCurrentChapterHC(chapter);
+        PlayerDataHelper.instance.AddGeneralUpgrade(HeroUpgradeGeneral.HeroUpgradeType.DoubleJump, true);
+        PlayerDataHelper.instance.AddGeneralUpgrade(HeroUpgradeGeneral.HeroUpgradeType.FastSlide, true);
         PlayerDataHelper.instance.gameObject.AddComponent<HeroUpgradeGPS>();
-        shop.DoAReroll();
-        Assert.Equal(drawn, shop.currentShopList[1].name == "Bulldozer");
+        Assert.Equal(drawn, Elevator().currentShopList[1].name == "Bulldozer");
     }
 
     [Fact]
     public void RerollShowsOnlyNewCards()
     {
-        IngameShop shop = Elevator(0, HeroUpgradeGeneral.HeroUpgradeType.ShopRefresher);
+        Stage();
+        PlayerDataHelper.instance.AddPermanentUpgrade(HeroUpgradeGeneral.HeroUpgradeType.ShopRefresher, true);
+        IngameShop shop = Elevator();
         var first = shop.currentShopList.ToList();
         int refreshes = PlayerDataHelper.instance.IsShopRefreshAvailable();
         Frames(400);

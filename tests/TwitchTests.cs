@@ -9,6 +9,33 @@ public class TwitchTests : World
         return GameObject.Find(name).GetComponent<TMPro.TextMeshProUGUI>();
     }
 
+    static void Login()
+    {
+        Host.Click("TwitchLoginButton");
+        Frames(60);
+        Host.TwitchLogin("jackstream");
+        Frames(90);
+    }
+
+    [Fact]
+    public void ChatVotesPickTheShopCard()
+    {
+        ShopTests.Stage();
+        Login();
+        StreamerScreen.instance.ShowShopScreen();
+        Frames(300);
+        Assert.True(UpgradePollSystem.Instance.RunningPoll);
+        BaseShopButton third = InGameHud.instance.gameShop.GetComponent<IngameShop>().currentShopList[2];
+        Host.TwitchChat("viewer1", "!option3");
+        Host.TwitchChat("viewer2", "!OPTION3");
+        Host.TwitchChat("viewer3", "!option1");
+        Assert.Equal(2f / 3f, UpgradePollSystem.Instance.Args.Commands[2].Percentage, 3);
+        ShopTests.Elevator();
+        Frames(300);
+        Assert.False(UpgradePollSystem.Instance.RunningPoll);
+        Assert.Contains(third, PlayerDataHelper.instance.GetCurrentUpgradeCards());
+    }
+
     [Fact]
     public void LoginFlowReachesReadyAndShowsChat()
     {
@@ -32,5 +59,22 @@ public class TwitchTests : World
         Frames(60);
         Assert.False(manager.Ready);
         Assert.True(GameObject.Find("TwitchOffline").activeSelf);
+    }
+
+    [Fact]
+    public void ReopenedChatShowsTheLastTenMessages()
+    {
+        Host.Build(() => Scenes.BuildGameMaster());
+        Frames(2);
+        Login();
+        for (int i = 0; i <= 10; i++)
+        {
+            Host.TwitchChat("viewer", "line" + i);
+        }
+        GameObject chat = GameObject.Find("TwitchChat");
+        chat.SetActive(false);
+        chat.SetActive(true);
+        Assert.DoesNotContain(":line0\n", Text("TwitchChat").text);
+        Assert.Contains(":line1\n", Text("TwitchChat").text);
     }
 }

@@ -42,9 +42,7 @@ namespace TwitchIntegration
         {
             MessageQueue.Enqueue(chatMessage);
 
-            // Trims after enqueue when the count reaches the limit, so at most messageLimit - 1
-            // remain: with 10, the queue holds 9.
-            if (MessageQueue.Count >= messageLimit) 
+            if (MessageQueue.Count > messageLimit) 
                 MessageQueue.Dequeue();
         }
         

@@ -6,7 +6,7 @@ namespace _000_Game
     /// Resets a rigidbody and launches it along a given direction, shaped by per-axis additive and
     /// multiplier settings.
     /// </summary>
-    public class AddForce : MonoBehaviour
+    public class AddForce : MonoBehaviour, IPushable, IAttackables
     {
         [SerializeField] private bool forceOnEnable;
         [SerializeField] private Vector3 forceDirectionMultiplier = new Vector3(1f, 1f, 1f);
@@ -36,6 +36,17 @@ namespace _000_Game
         {
             var dir = Vector3.Reflect(velocity, hit);
             ApplyForce(dir);
+        }
+
+        public void OnHit(RaycastHit raycastHit, Attack attack)
+        {
+            // Pushed into the surface that was hit, away from the attacker.
+            ApplyForce(-raycastHit.normal);
+        }
+
+        public void OnCollide(RaycastHit raycastHit, Vector3 direction)
+        {
+            AddForceReflection(direction, raycastHit.normal);
         }
 
         public void AddForceRandomCircle()

@@ -105,7 +105,7 @@ namespace _000_Game
 
             if (arrWeapons[handIndex] == null) return;
 
-            if (arrWeapons[0].Equals(null) && arrWeapons[1].Equals(null))
+            if (arrWeapons[0] != null && arrWeapons[1] != null)
             {
                 arrWeapons[0].RangedConfig().anim.SetFloat(GangstaFloat, 1f);
                 arrWeapons[1].RangedConfig().anim.SetFloat(GangstaFloat, 1f);

@@ -66,9 +66,7 @@ namespace _000_Game
 
         private void GenerateAttack()
         {
-            // The offset position is multiplied by attackDistance as a whole, not just along
-            // forward.
-            var attackPos = (_transform.position + attackOffsetPosition) * attackDistance;
+            var attackPos = _transform.position + attackOffsetPosition;
 
             // Buffer has one slot, so at most one target is hit per kick.
             var qnt = Physics.SphereCastNonAlloc(attackPos, attackRadius, _transform.forward, _buffer, attackDistance, attackLayer);

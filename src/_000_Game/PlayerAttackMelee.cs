@@ -121,9 +121,9 @@ namespace _000_Game
 
         private void GenerateAttack()
         {
-            // The offset position is multiplied by attackDistance as a whole; the gizmo below
-            // draws offset plus forward times distance instead.
-            var attackPos = (_transform.position + attackOffsetPosition) * attackDistance;
+            // The sweep runs attackDistance along forward from the offset, ending where the gizmo
+            // below draws the sphere.
+            var attackPos = _transform.position + attackOffsetPosition;
 
             var qnt = Physics.SphereCastNonAlloc(attackPos, attackRadius, _transform.forward, _buffer, attackDistance, attackLayer);
             if(qnt <= 0) return;

@@ -112,11 +112,9 @@ namespace _000_Game
             AvatarScriptableInstance.Avatar.baseNormal.headSprite = indexes.bodyType ? sprites.head[indexes.bodyColorIndex].male : sprites.head[indexes.bodyColorIndex].female;
             AvatarScriptableInstance.Avatar.baseNormal.body = indexes.bodyType ? textures.body.male[indexes.bodyColorIndex] : textures.body.female[indexes.bodyColorIndex];
             
-            // The cartoon head and body read from the normal textures and sprites, not from
-            // texturesCartoon and spritesCartoon.
-            AvatarScriptableInstance.Avatar.baseCartoon.head = indexes.bodyType ? textures.head[indexes.bodyColorIndex].male : textures.head[indexes.bodyColorIndex].female;
-            AvatarScriptableInstance.Avatar.baseCartoon.headSprite = indexes.bodyType ? sprites.head[indexes.bodyColorIndex].male : sprites.head[indexes.bodyColorIndex].female;
-            AvatarScriptableInstance.Avatar.baseCartoon.body = indexes.bodyType ? textures.body.male[indexes.bodyColorIndex] : textures.body.female[indexes.bodyColorIndex];
+            AvatarScriptableInstance.Avatar.baseCartoon.head = indexes.bodyType ? texturesCartoon.head[indexes.bodyColorIndex].male : texturesCartoon.head[indexes.bodyColorIndex].female;
+            AvatarScriptableInstance.Avatar.baseCartoon.headSprite = indexes.bodyType ? spritesCartoon.head[indexes.bodyColorIndex].male : spritesCartoon.head[indexes.bodyColorIndex].female;
+            AvatarScriptableInstance.Avatar.baseCartoon.body = indexes.bodyType ? texturesCartoon.body.male[indexes.bodyColorIndex] : texturesCartoon.body.female[indexes.bodyColorIndex];
             
             PlayerAvatarManager.instance.UpdateAvatarInfos();
         }

@@ -43,6 +43,7 @@ namespace _000_Game
 
         private void Start()
         {
+            _playerAttackRanged = FindObjectOfType<PlayerAttackRanged>();
         }
 
         /// <summary>

@@ -1,0 +1,49 @@
+using InControl;
+using UnityEngine;
+using Xunit;
+
+public class InputTests : World
+{
+    static void Tap(KeyCode key)
+    {
+        Host.Press(key);
+        Frames(1);
+        Host.Release(key);
+        Frames(1);
+    }
+
+    static bool Interacts(KeyCode key)
+    {
+        Host.Press(key);
+        Frames(1);
+        bool interacts = PlayerInput.player.isInteractPressing();
+        Host.Release(key);
+        Frames(1);
+        return interacts;
+    }
+
+    [Fact]
+    public void ARebindingIsSavedAndWorksAfterARestart()
+    {
+        OptionsTests.OpenTitle();
+        Assert.True(Interacts(KeyCode.F));
+        Assert.False(Interacts(KeyCode.J));
+        Host.Click("OptionsButton");
+        Host.Click("KeyConfigButton");
+        Frames(70);
+        Host.Click("KeyInteract");
+        Assert.True(GameObject.Find("PressAnyKey").activeSelf);
+        Tap(KeyCode.J);
+        Frames(10);
+        Assert.Null(GameObject.Find("PressAnyKey"));
+        Assert.Equal("F,J", GameObject.Find("KeyInteract").GetComponentInChildren<TMPro.TextMeshProUGUI>().text);
+        Assert.Contains("\"J\"", pan.PlayerPrefs.GetString("InputBinds"));
+        Host.Click("KeyConfigBackButton");
+
+        Frames(180);
+        Host.Reset(dataPath);
+        OptionsTests.OpenTitle();
+        Assert.True(Interacts(KeyCode.J));
+        Assert.True(Interacts(KeyCode.F));
+    }
+}

@@ -1,0 +1,217 @@
+using _000_Game;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+// J33: the second game's combat: ranged fire and reload, melee and kick pushes, health and its reactions, the HUD.
+public class SecondGameCombatTests : World
+{
+    const int CrateLayer = 14;
+    PlayerAttackController controller;
+    PlayerAttackRanged ranged;
+    PlayerAttackMelee melee;
+    PlayerAttackKick kick;
+    TextMeshProUGUI magText;
+
+    static Transform Bullet()
+    {
+        var go = new GameObject("Bullet");
+        go.AddComponent<ProjectileMovement>();
+        go.AddComponent<ProjectileCollider>();
+        go.AddComponent<DamageDealer>();
+        return go.transform;
+    }
+
+    static T Weapon<T>(string name, bool isMelee) where T : Component
+    {
+        var go = new GameObject(name);
+        go.AddComponent<Animator>();
+        T config = go.AddComponent<T>();
+        SecondGame.Set(config, "weapon", SecondGame.Asset<WeaponScriptable>(w =>
+        {
+            w.isMelee = isMelee;
+            w.magSize = 2;
+            w.magHolder = 10;
+            w.atkRate = 0.1f;
+            w.idle = new Sprite[1];
+            w.bulletPrefab = Resources.Load<Transform>("secondgame/Bullet");
+        }));
+        return config;
+    }
+
+    void BuildPlayer()
+    {
+        Host.RegisterPrefab("secondgame/Bullet", () => Bullet().gameObject);
+        Host.Build(() =>
+        {
+            Scenes.BuildGameMaster();
+            SecondGame.Part<EventManager>("EventManager");
+            SecondGame.Part<Animator>("Camera").gameObject.AddComponent<CameraAnimationController>();
+            controller = SecondGame.Part<PlayerAttackController>("Player");
+            controller.transform.position = new Vector3(10f, 0f, 0f);
+            Transform p = controller.transform;
+            SecondGame.Set(SecondGame.Part<PlayerWeaponThrow>("Throw", p), "throwSpawnPosition", p);
+            ranged = SecondGame.Part<PlayerAttackRanged>("Ranged", p);
+            SecondGame.Set(ranged, "bulletSpawnPosition", p);
+            magText = SecondGame.Part<TextMeshProUGUI>("MagText");
+            SecondGame.Set(ranged, "magText", magText);
+            var sprites = SecondGame.Part<WeaponMeleeAnimationSprites>("MeleeSprites", p);
+            sprites.gameObject.AddComponent<Animator>();
+            SecondGame.Set(sprites, "sprite", SecondGame.Part<SpriteRenderer>("Sprite", sprites.transform));
+            SecondGame.Set(sprites, "throwRenderer", SecondGame.Part<SpriteRenderer>("ThrowSprite", sprites.transform));
+            melee = SecondGame.Part<PlayerAttackMelee>("Melee", p);
+            melee.gameObject.AddComponent<SpawnBlood>();
+            SecondGame.Set(melee, "meleeAnim", sprites.GetComponent<Animator>());
+            SecondGame.Set(melee, "weaponMeleeAnimationSprites", sprites);
+            kick = SecondGame.Part<PlayerAttackKick>("Kick", p);
+            kick.gameObject.AddComponent<SpawnBlood>();
+            SecondGame.Set(kick, "animator", kick.gameObject.AddComponent<Animator>());
+            foreach (Component attack in new Component[] { melee, kick })
+            {
+                SecondGame.Set(attack, "attackDistance", 2f);
+                SecondGame.Set(attack, "attackRadius", 0.5f);
+                SecondGame.Set(attack, "attackLayer", (LayerMask)(1 << CrateLayer));
+            }
+        });
+        Frames(1);
+    }
+
+    [Fact]
+    public void RangedShotsSpendTheMagAndTheReloadStatesRefillIt()
+    {
+        BuildPlayer();
+        WeaponRangedConfiguration pistol = null;
+        Host.Build(() => pistol = Weapon<WeaponRangedConfiguration>("Pistol", false));
+        Frames(1);
+        controller.WeaponSwitch(pistol, 0);
+        pistol.anim.Play("Idle");
+        Host.AddStateBehaviour(pistol.anim, new ReloadStartStateMachine(), "Reload");
+        Host.AddStateBehaviour(pistol.anim, new RefillAllAmmoStateMachine(), "Reload");
+        Host.AddStateBehaviour(pistol.anim, new ReloadEndStateMachine(), "Reload");
+
+        ranged.TryAttack(0);
+        Frames(10);
+        Assert.Equal("1/10", magText.text);
+        Transform bullet = Object.FindObjectOfType<ProjectileMovement>().transform;
+        Assert.True(bullet.gameObject.activeSelf && bullet.position.z > 10f, "bullet at " + bullet.position);
+
+        pistol.OnWeaponAnimationEndShooting();
+        ranged.TryAttack(0);
+        Assert.Equal(0, pistol.mag);
+        Assert.Equal(2, Object.FindObjectsOfType<ProjectileMovement>().Length);
+        Assert.True(pistol.anim.GetBool("Reload"));
+        pistol.anim.Play("Reload");
+        Assert.True(pistol.anim.GetBool("IsReloading"));
+        pistol.anim.Play("Idle");
+        Assert.Equal("2/8", magText.text);
+        Assert.False(pistol.anim.GetBool("IsReloading"));
+    }
+
+    [Fact]
+    public void BothHandsHoldingGunsGoGangsta()
+    {
+        BuildPlayer();
+        WeaponRangedConfiguration right = null, left = null;
+        Host.Build(() =>
+        {
+            right = Weapon<WeaponRangedConfiguration>("Right", false);
+            left = Weapon<WeaponRangedConfiguration>("Left", false);
+        });
+        controller.WeaponSwitch(right, 0);
+        Assert.Equal(0f, right.anim.GetFloat(Animator.StringToHash("Gangsta")));
+        controller.WeaponSwitch(left, 1);
+        Assert.Equal(1f, right.anim.GetFloat(Animator.StringToHash("Gangsta")));
+        Assert.True(left.anim.GetBool("IsRightHand"));
+    }
+
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void MeleeAndKickPushACrateInFront(bool isKick)
+    {
+        BuildPlayer();
+        Rigidbody crate = null;
+        WeaponMeleeConfiguration knife = null;
+        Host.Build(() =>
+        {
+            knife = Weapon<WeaponMeleeConfiguration>("Knife", true);
+            crate = SecondGame.Part<Rigidbody>("Crate");
+            crate.gameObject.layer = CrateLayer;
+            crate.transform.position = new Vector3(10f, 0f, 1.5f);
+            crate.gameObject.AddComponent<BoxCollider>();
+            crate.gameObject.AddComponent<AddForce>();
+        });
+        controller.WeaponSwitch(knife, 0);
+        if (isKick)
+        {
+            kick.TryAttack();
+        }
+        else
+        {
+            melee.TryAttack();
+        }
+        Assert.True(crate.velocity.z > 0f, "crate velocity " + crate.velocity);
+    }
+
+    [Fact]
+    public void LethalDamageRunsTheDestructibleReactions()
+    {
+        Host.RegisterPrefab("secondgame/Remains", () => new GameObject("Remains"));
+        EntityHealth entity = null;
+        TextMeshPro text = null;
+        Host.Build(() =>
+        {
+            entity = SecondGame.Part<EntityHealth>("Barrel");
+            entity.transform.position = new Vector3(3f, 0f, 4f);
+            SecondGame.Set(entity, "maxHealth", 10);
+            text = SecondGame.Part<TextMeshPro>("HealthText", entity.transform);
+            SecondGame.Set(entity, "textHealth", text);
+            entity.gameObject.AddComponent<CapsuleCollider>();
+            SecondGame.Set(entity.gameObject.AddComponent<DestructibleSpawnPrefab>(), "prefab", Resources.Load<Transform>("secondgame/Remains"));
+            SecondGame.Set(entity.gameObject.AddComponent<DestructibleDestroyObject>(), "destroyAfter", 0.5f);
+        });
+        entity.AdjustHealth(null, -4);
+        Assert.Equal("6", text.text);
+        entity.AdjustHealth(null, -12);
+        Assert.False(entity.IsAlive);
+        Assert.Equal(0, entity.CurrentHealth);
+        Assert.False(text.enabled || entity.GetComponent<CapsuleCollider>().enabled);
+        Assert.Equal(new Vector3(3f, 0f, 4f), GameObject.Find("Remains(Clone)").transform.position);
+        entity.AdjustHealth(null, 5);
+        Assert.Equal(0, entity.CurrentHealth);
+        Frames(40);
+        Assert.False(entity);
+    }
+
+    [Fact]
+    public void PlayerDamageUpdatesLifeBarAndFace()
+    {
+        Image bar = null, face = null;
+        var faces = SecondGame.Asset<PlayerFaceHudScriptable>(f => f.arrFaces = SecondGame.Spr("Face", 3));
+        Host.Build(() =>
+        {
+            SecondGame.Part<EventManager>("EventManager");
+            SecondGame.Set(SecondGame.Part<PlayerLife>("Player"), "maxHealth", 100);
+            bar = SecondGame.Part<Image>("LifeBar");
+            bar.gameObject.AddComponent<PlayerLifeHud>();
+            face = SecondGame.Part<Image>("Face");
+            PlayerFaceHud hud = face.gameObject.AddComponent<PlayerFaceHud>();
+            SecondGame.Set(hud, "faceImage", face);
+            SecondGame.Set(hud, "hpThresholds", new[] { 75f, 50f, 25f });
+            SecondGame.Set(hud, "sideLookingLoopDelay", 100f);
+            SecondGame.Set(hud, "faceConfigs", new[] { new PlayerFaceHud.PlayerFaceConfigs { identifier = "Front", normal = faces } });
+        });
+        Frames(1);
+        for (int i = 0; i < 3; i++)
+        {
+            Host.Press(KeyCode.T);
+            Frames(1);
+            Host.Release(KeyCode.T);
+            Frames(1);
+        }
+        Assert.Equal(0.7f, bar.fillAmount, 3);
+        PlayerFaceHud.I.SetFace("Front", true);
+        Assert.Equal("Face1", face.sprite.name);
+    }
+}
