@@ -34,6 +34,7 @@ public class UnboxController : MonoBehaviour
         {
             foreach (var item in enableOnEnd)
             {
+                item.SetActive(true);
             }
         }
     }

@@ -6,7 +6,7 @@ using UnityEngine;
 public static partial class Scenes
 {
     public const string PlayerPistol = "Pistol";
-    public const int LayerDefault = 0, LayerPlayer = 8, LayerEnemy = 9, LayerDeadBody = 11, LayerHazard = 12, LayerShootable = 13;
+    public const int LayerDefault = 0, LayerPlayer = 8, LayerEnemy = 9, LayerHazard = 12, LayerShootable = 13;
     public const int SolidMask = 1 << LayerDefault | 1 << LayerShootable;
     public const int PlayerBulletMask = SolidMask | 1 << LayerEnemy;
     public const int EnemyBulletMask = SolidMask | 1 << LayerPlayer;

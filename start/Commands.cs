@@ -37,6 +37,9 @@ public static class Commands
                 }
                 Scenes.Frame();
                 break;
+            case "score":
+                Host.AddSteamLeaderboardEntry(w[1], w[2], Count(w, 3, 0));
+                break;
             case "screen":
                 foreach (string text in Host.ScreenTexts())
                 {
@@ -44,7 +47,7 @@ public static class Commands
                 }
                 break;
             default:
-                Console.WriteLine("unknown command: " + w[0] + " (wait N, press KEY, hold KEY N, click NAME, screen, quit)");
+                Console.WriteLine("unknown command: " + w[0] + " (wait N, press KEY, hold KEY N, click NAME, score BOARD NAME N, screen, quit)");
                 break;
         }
         return true;

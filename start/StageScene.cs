@@ -196,7 +196,7 @@ public static partial class Scenes
     }
 
     // Where a stage's end-level elevator stands: straight ahead of the player's start.
-    public static readonly Vector3 ElevatorPosition = new Vector3(0f, 0f, 12f);
+    public static readonly Vector3 ElevatorPosition = new Vector3(0f, 0f, 16f);
 
     // An elevator: a trigger box, its stop point, the floor panel and two door pairs (0 the exit's, 1 the arrival's).
     static ElevatorBox BuildElevator(Vector3 position, bool isEndLevel)

@@ -243,9 +243,10 @@ public static partial class Scenes
         select.buttonSet[3] = selectBack.GetComponent<Button>();
 
         BaseButton newGame = Say(MenuButton(title.transform, "NewGameButton", select.gameObject), "MN_NEWGAME");
+        BaseButton leaderboards = MenuButton(title.transform, "LeaderboardsButton", BuildLeaderboards(canvas, title.gameObject));
         BaseButton quitGame = Say(MenuButton(title.transform, "QuitButton", quit.gameObject), "MN_QUIT");
         title.quitGameButton = quitGame.gameObject;
-        title.buttonSet = new Selectable[] { newGame.GetComponent<Button>(), quitGame.GetComponent<Button>() };
+        title.buttonSet = new Selectable[] { newGame.GetComponent<Button>(), quitGame.GetComponent<Button>(), leaderboards.GetComponent<Button>() };
         BuildOptions(canvas, title);
     }
 

@@ -307,7 +307,7 @@ public class BossTests : World
     public void GhostBossComesBackAfterEachFinishUntilItsLastOne()
     {
         BossLifeBar bar = Arena();
-        MainPlayer.instance.GetComponent<PickupData>().fatalityData = new[] { new FatalityDataEntry { pickupType = Pickup.PickupType.SpecialKatana, isFatality = true } };
+        MainPlayer.instance.GetComponent<PickupData>().fatalityData = new[] { new FatalityDataEntry { pickupType = Pickup.PickupType.SpecialKatana, isFatality = true, AnimatorEntry = "Katana" } };
         CharacterGhostBoss boss = Ghost();
         EnemyControllerGhostBoss control = boss.GetComponent<EnemyControllerGhostBoss>();
         Frames(2);
@@ -329,6 +329,164 @@ public class BossTests : World
         Assert.False(boss.IsAlive());
         Assert.False(bar.bars[0].enabled);
         Assert.Equal(1, pan.PlayerPrefs.GetInt("ACHIEV_44", 0));
+    }
+
+    // The hydra boss: its hull on a rigidbody, tentacles with eyes and heads, the tri-ball charger and the
+    // weapons its tentacles take.
+    static CharacterHydraBoss Hydra()
+    {
+        CharacterHydraBoss boss = null;
+        Host.Build(() =>
+        {
+            GameObject go = Obj("Hydra");
+            go.transform.position = new Vector3(0f, 0f, 8f);
+            go.AddComponent<Rigidbody>().isKinematic = true;
+            go.AddComponent<CapsuleCollider>();
+            boss = go.AddComponent<CharacterHydraBoss>();
+            boss.isBoss = boss.killedByFatalityOnly = true;
+            boss.healthCurrent = 300f;
+            boss.billboardRef = Obj("Billboard", go.transform).transform;
+            boss.billboardRef.gameObject.AddComponent<Animator>();
+            boss.animator = boss.billboardRef.gameObject.AddComponent<AnimatorHelper>();
+            boss.timerText = Obj("Timer", Obj("TimerPanel", go.transform).transform).AddComponent<Text>();
+            GameObject blast = Asset("Explosion");
+            boss.finalJumpExplosion = boss.finalExecutionExplosion = blast;
+            GameObject gun = Scenes.BuildGun("TentacleGun", true, 99, 0.2f);
+            gun.SetActive(false);
+            boss.weaponRefs = new[] { gun };
+            boss.finalAttackBullets = new[] { Scenes.BuildBullet("HydraBullet", false, 1f).gameObject };
+            boss.finalAttackBullets[0].SetActive(false);
+            boss.finalAttackMuzzle = Effect(go.transform, "Muzzle");
+            boss.shockwaveWarning = Effect(go.transform, "ShockwaveWarning");
+            boss.triBallCharger = Obj("TriBalls", go.transform).AddComponent<TriBallCharger>();
+            boss.triBallCharger.weapons = new[] { new TriballElement { weapon = Scenes.BuildGun("TriBallGun", true, 99, 0.2f).GetComponent<WeaponBase>() } };
+            boss.triBallCharger.weapons[0].weapon.transform.SetParent(go.transform, false);
+            boss.triBallCharger.chargeball = blast;
+            for (int i = 0; i < 2; i++)
+            {
+                GameObject t = Obj("Tentacle" + i, go.transform);
+                t.transform.localPosition = new Vector3(i * 6f - 3f, 0f, 0f);
+                HydrabossTentacle tentacle = t.AddComponent<HydrabossTentacle>();
+                tentacle.headObj = Obj("Head", t.transform);
+                tentacle.chain = new[] { tentacle.headObj.transform };
+                tentacle.chainExplosionNode = blast;
+                tentacle.eyeRenderer = tentacle.headObj.AddComponent<SpriteRenderer>();
+                tentacle.headObj.AddComponent<ZLSprite43>().sprites = new[] { Sprite.Create(null, new Rect(), Vector2.zero, 100f) };
+                boss.tentacles.Add(tentacle);
+            }
+            EnemyControllerHydraboss control = go.AddComponent<EnemyControllerHydraboss>();
+            control.attack0SpawnPos = boss.billboardRef;
+            control.billboardTransform = boss.billboardRef;
+            control.enabled = false;
+        });
+        return boss;
+    }
+
+    [Fact]
+    public void HydraBossLosesItsTentaclesThenIsFinished()
+    {
+        BossLifeBar bar = Arena();
+        CharacterHydraBoss boss = Hydra();
+        EnemyController control = boss.GetComponent<EnemyController>();
+        int jumps = 0;
+        boss.eventOnFinalJump.AddListener(() => jumps++);
+        Frames(2);
+        Assert.False(boss.tentacles[0].gameObject.activeSelf);
+        boss.ShowTentacles();
+        Frames(150);
+        Assert.True(control.enabled);
+        control.SetExplicitTarget(MainPlayer.instance);
+        Frames(60);
+        Assert.Equal("Hydra", bar.bossName.text);
+        HydrabossTentacle first = boss.tentacles[0];
+        boss.DoDamage(80f, first.GetHeadPos(), CharacterZero.DamageType.Standard, Vector3.forward, MainPlayer.instance);
+        Frames(2);
+        Assert.False(first);
+        Assert.Single(boss.tentacles);
+        Assert.Equal(5, System.Array.FindAll(bar.bars, b => b.enabled).Length);
+        boss.DoDamage(80f, boss.tentacles[0].GetHeadPos(), CharacterZero.DamageType.Standard, Vector3.forward, MainPlayer.instance);
+        Assert.True(boss.OnFinishMode());
+        Frames(90);
+        Assert.Equal(1, jumps);
+        Assert.True(boss.IsAvailableForFatality());
+        Finish(control);
+        Assert.False(boss);
+        Assert.False(bar.bars[0].enabled);
+        Assert.Equal(1, pan.PlayerPrefs.GetInt("ACHIEV_43", 0));
+    }
+
+    static GameObject Sniper(string name, bool boss)
+    {
+        GameObject go = Obj(name);
+        go.AddComponent<CharacterController>();
+        CharacterArmedShooter c = boss ? go.AddComponent<CharacterBossSniper>() : go.AddComponent<CharacterArmedShooter>();
+        c.billboardRef = Obj("Billboard", go.transform).transform;
+        c.billboardRef.gameObject.AddComponent<Animator>();
+        c.animator = c.billboardRef.gameObject.AddComponent<AnimatorHelper>();
+        GameObject gun = Scenes.BuildGun("Rifle", true, 1, 1f);
+        gun.transform.SetParent(go.transform, false);
+        c.currentWeapon = gun.GetComponent<WeaponBase>();
+        EnemyControllerSniper control = go.AddComponent<EnemyControllerSniper>();
+        control.laserLineRenderer = Obj("Laser", go.transform).AddComponent<LineRenderer>();
+        control.isBoss = boss;
+        return go;
+    }
+
+    // The third boss's rooftop: snipers pop up at two spots until enough are down, then the boss shows.
+    static SniperBosssMastermind SniperStage()
+    {
+        SniperBosssMastermind master = null;
+        Host.Build(() =>
+        {
+            GameObject blood = Obj("FinalBlow");
+            blood.SetActive(false);
+            Obj("BloodOnScreen").AddComponent<_000_Game.PlayerBloodOnScreen>()._listFinalBlow.Add(blood);
+            GameObject enemy = Sniper("Sniper", false);
+            enemy.SetActive(false);
+            master = Obj("SniperBossMastermind").AddComponent<SniperBosssMastermind>();
+            master.enemies = new[] { enemy };
+            master.bossCharacter = Sniper("SniperBoss", true).GetComponent<CharacterBasic>();
+            master.bossCharacter.transform.position = new Vector3(0f, 0f, 20f);
+            master.enemyWaves = new[] { new SniperBossData { numEnemies = 9, possiblePositions = new System.Collections.Generic.List<Transform> { At(null, "SpotA", -8f), At(null, "SpotB", 8f) } } };
+            master.minEnemiesToBoss = 3;
+        });
+        return master;
+    }
+
+    [Fact]
+    public void SniperBossShowsAfterTheSnipersAndEndsOnItsFirstHit()
+    {
+        BossLifeBar bar = Arena();
+        SniperBosssMastermind master = SniperStage();
+        int enters = 0, ends = 0;
+        master.onBossEnter.AddListener(() => enters++);
+        CharacterBossSniper boss = master.bossCharacter.GetComponent<CharacterBossSniper>();
+        boss.OnEndOfBattle.AddListener(() => ends++);
+        Frames(2);
+        Assert.False(boss.gameObject.activeSelf);
+        master.InitBossFight();
+        int kills = 0;
+        for (int i = 0; i < 20 && !boss.gameObject.activeSelf; i++)
+        {
+            Frames(10);
+            foreach (EnemyControllerSniper sniper in Object.FindObjectsOfType<EnemyControllerSniper>())
+            {
+                if (!sniper.isBoss && sniper.character.IsAlive())
+                {
+                    sniper.character.DoDamage(10f, sniper.transform.position, CharacterZero.DamageType.Standard, Vector3.forward, MainPlayer.instance);
+                    kills++;
+                }
+            }
+        }
+        Assert.True(boss.gameObject.activeSelf);
+        Assert.Equal(3, kills);
+        Assert.Equal(1, enters);
+        Assert.Equal("SniperBoss", bar.bossName.text);
+        boss.DoDamage(1f, boss.transform.position, CharacterZero.DamageType.Standard, Vector3.forward, MainPlayer.instance);
+        Frames(30);
+        Assert.Equal(1, ends);
+        Assert.False(boss.gameObject.activeSelf);
+        Assert.False(bar.gameObject.activeSelf);
     }
 
     [Fact]

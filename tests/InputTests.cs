@@ -32,12 +32,13 @@ public class InputTests : World
         Host.Click("KeyConfigButton");
         Frames(70);
         Host.Click("KeyInteract");
+        Frames(1);
         Assert.True(GameObject.Find("PressAnyKey").activeSelf);
         Tap(KeyCode.J);
         Frames(10);
         Assert.Null(GameObject.Find("PressAnyKey"));
-        Assert.Equal("F,J", GameObject.Find("KeyInteract").GetComponentInChildren<TMPro.TextMeshProUGUI>().text);
-        Assert.Contains("\"J\"", pan.PlayerPrefs.GetString("InputBinds"));
+        Assert.Equal("[F],[J]", GameObject.Find("KeyInteract").GetComponentInChildren<TMPro.TextMeshProUGUI>().text);
+        Assert.Contains("\"Interact\":[\"K:F\",\"K:J\"]", pan.PlayerPrefs.GetString("InputBinds"));
         Host.Click("KeyConfigBackButton");
 
         Frames(180);
@@ -45,5 +46,20 @@ public class InputTests : World
         OptionsTests.OpenTitle();
         Assert.True(Interacts(KeyCode.J));
         Assert.True(Interacts(KeyCode.F));
+    }
+
+    [Fact]
+    public void PromptsFollowTheActiveDevice()
+    {
+        OptionsTests.OpenTitle();
+        Assert.StartsWith("[SPACE] ", GameObject.Find("ShortcutsText").GetComponent<TMPro.TextMeshProUGUI>().text);
+        Host.AttachPad("Pad", InputDeviceStyle.XboxOne);
+        Host.PressPad(InputControlType.DPadDown);
+        Frames(2);
+        Host.ReleasePad(InputControlType.DPadDown);
+        Frames(2);
+        Assert.Equal("<sprite name=Button-South>", PlayerInput.instance.GetButtonFor(GlobalActionsSet.PlayerActionSetRef.Confirm));
+        Assert.StartsWith("<sprite name=Button-South> ", GameObject.Find("ShortcutsText").GetComponent<TMPro.TextMeshProUGUI>().text);
+        Host.DetachPad();
     }
 }

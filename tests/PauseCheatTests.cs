@@ -3,7 +3,7 @@ using Xunit;
 
 public class PauseCheatTests : World
 {
-    static MainPlayer StartRun()
+    internal static MainPlayer StartRun()
     {
         Host.Build(() => Scenes.BuildGameMaster());
         foreach (ChapterData chapter in MMC.instance.chapters)

@@ -109,7 +109,7 @@ public class SecondGameCombatTests : World
     }
 
     [Fact]
-    public void BothHandsHoldingGunsGoGangsta()
+    public void BothHandsHoldingGunsGoGangstaAndTheLeftGunReloadsWhenEmptied()
     {
         BuildPlayer();
         WeaponRangedConfiguration right = null, left = null;
@@ -120,9 +120,18 @@ public class SecondGameCombatTests : World
         });
         controller.WeaponSwitch(right, 0);
         Assert.Equal(0f, right.anim.GetFloat(Animator.StringToHash("Gangsta")));
+        left.FlipThisWeaponSide();
         controller.WeaponSwitch(left, 1);
         Assert.Equal(1f, right.anim.GetFloat(Animator.StringToHash("Gangsta")));
         Assert.True(left.anim.GetBool("IsRightHand"));
+        left.anim.Play("Idle");
+        ranged.TryAttack(1);
+        Frames(10);
+        left.OnWeaponAnimationEndShooting();
+        ranged.TryAttack(1);
+        Assert.Equal(0, left.mag);
+        Assert.True(left.anim.GetBool("Reload"));
+        Assert.False(right.anim.GetBool("Reload"));
     }
 
     [Theory]

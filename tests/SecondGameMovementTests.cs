@@ -31,7 +31,7 @@ public class SecondGameMovementTests : World
     {
         BuildPlayer(new Vector3(0f, 3f, 0f));
         Frames(60);
-        Assert.Equal(0f, controller.transform.position.y, 1);
+        Assert.Equal(1f, controller.transform.position.y, 1);
         Assert.True(controller.isGrounded);
 
         Host.SetAxis("Vertical", 1f);

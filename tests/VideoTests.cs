@@ -90,4 +90,25 @@ public class VideoTests : World
         Frames(1);
         Assert.Equal(shown, title.chapterTitleName[0].text);
     }
+
+    [Theory]
+    [InlineData(false, 200)]
+    [InlineData(true, 90)]
+    public void OpeningEndsOrIsSkippedIntoTheChapterIntroStage(bool holdSkip, int frames)
+    {
+        typeof(CutsceneSkipper).GetField("firstbutt", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, false);
+        TitleTests.Boot();
+        Host.LoadScene(Scenes.Opening);
+        Frames(2);
+        Assert.True(CutsceneSkipper.isOnCutscene);
+        if (holdSkip)
+        {
+            Host.Press(KeyCode.Space);
+        }
+        Frames(frames);
+        Host.Release(KeyCode.Space);
+        Frames(60);
+        Assert.Equal(Scenes.Stage1, UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+        Assert.False(CutsceneSkipper.isOnCutscene);
+    }
 }

@@ -249,10 +249,9 @@ namespace _000_Game
             {
                 if (!_ranged[i]) continue;
 
-                // A hand that cannot reload returns from the whole loop, so the other hand is not
-                // reloaded either.
+                // A hand that cannot reload is skipped; the other hand may still reload.
                 if (_ranged[i].totalAmmo <= 0 || _ranged[i].mag >= _ranged[i].weapon.magSize ||
-                    _ranged[i].weapon.isMelee) return;
+                    _ranged[i].weapon.isMelee) continue;
 
                 var animator = _ranged[i].anim;
                 animator.SetTrigger(ReloadTrigger);

@@ -94,8 +94,7 @@ namespace _000_Game {
             _targetDropPos.y = _edgePos.y + qntDown;
             _initialHorizontalRot = _transform.rotation;
             Vector3 playerToClimbDirection = (_edgePos - pos).normalized;
-            playerToClimbDirection.x = 0;
-            playerToClimbDirection.z = 0;
+            playerToClimbDirection.y = 0;
             _targetHorizontalRot = Quaternion.LookRotation(playerToClimbDirection);
             _initialVerticalRot = playerRotationReference.rotation;
             _targetVerticalRot = Quaternion.Euler(0, 0, 0);

@@ -1,5 +1,4 @@
 // Stand-in for Unity's Bounds (UnityEngine): an axis-aligned box by centre and extents.
-using System;
 
 namespace UnityEngine
 {
@@ -26,12 +25,6 @@ namespace UnityEngine
             set { m_Extents = value * 0.5f; }
         }
 
-        public Vector3 extents
-        {
-            get { return m_Extents; }
-            set { m_Extents = value; }
-        }
-
         public Vector3 min { get { return m_Center - m_Extents; } }
         public Vector3 max { get { return m_Center + m_Extents; } }
 
@@ -43,19 +36,6 @@ namespace UnityEngine
             m_Center = lo + m_Extents;
         }
 
-        public void Encapsulate(Bounds bounds)
-        {
-            Encapsulate(bounds.min);
-            Encapsulate(bounds.max);
-        }
-
-        public bool Contains(Vector3 point)
-        {
-            Vector3 lo = min;
-            Vector3 hi = max;
-            return point.x >= lo.x && point.x <= hi.x && point.y >= lo.y && point.y <= hi.y && point.z >= lo.z && point.z <= hi.z;
-        }
-
         public bool Intersects(Bounds bounds)
         {
             Vector3 lo = min;
@@ -63,39 +43,6 @@ namespace UnityEngine
             Vector3 otherLo = bounds.min;
             Vector3 otherHi = bounds.max;
             return lo.x <= otherHi.x && hi.x >= otherLo.x && lo.y <= otherHi.y && hi.y >= otherLo.y && lo.z <= otherHi.z && hi.z >= otherLo.z;
-        }
-
-        public bool IntersectRay(Ray ray, out float distance)
-        {
-            float near = float.NegativeInfinity;
-            float far = float.PositiveInfinity;
-            Vector3 lo = min;
-            Vector3 hi = max;
-            for (int i = 0; i < 3; i++)
-            {
-                float o = ray.origin[i];
-                float d = ray.direction[i];
-                if (Math.Abs(d) < 1e-8f)
-                {
-                    if (o < lo[i] || o > hi[i])
-                    {
-                        distance = 0f;
-                        return false;
-                    }
-                    continue;
-                }
-                float t1 = (lo[i] - o) / d;
-                float t2 = (hi[i] - o) / d;
-                near = Math.Max(near, Math.Min(t1, t2));
-                far = Math.Min(far, Math.Max(t1, t2));
-            }
-            if (near > far || far < 0f)
-            {
-                distance = 0f;
-                return false;
-            }
-            distance = near < 0f ? 0f : near;
-            return true;
         }
 
         public Vector3 ClosestPoint(Vector3 point)

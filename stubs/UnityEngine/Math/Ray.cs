@@ -19,11 +19,6 @@ namespace UnityEngine
             set { m_Direction = value.normalized; }
         }
 
-        public Vector3 GetPoint(float distance)
-        {
-            return origin + m_Direction * distance;
-        }
-
         public override string ToString()
         {
             return "Origin: " + origin + ", Dir: " + m_Direction;

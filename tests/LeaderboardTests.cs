@@ -1,0 +1,85 @@
+using System.Linq;
+using TMPro;
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.UI;
+using Xunit;
+
+public class LeaderboardTests : World
+{
+    static T Add<T>(Transform parent, string name) where T : Component
+    {
+        GameObject go = new GameObject(name);
+        go.transform.SetParent(parent, false);
+        return go.AddComponent<T>();
+    }
+
+    static GameObject Node(Transform parent, string name)
+    {
+        GameObject go = new GameObject(name);
+        go.transform.SetParent(parent, false);
+        go.SetActive(false);
+        return go;
+    }
+
+    // The endless game-over panel: the results screen and the leaderboards window it opens once uploaded.
+    static EndlessResultsScreen BuildResults()
+    {
+        EndlessResultsScreen results = null;
+        Host.Build(() =>
+        {
+            results = new GameObject("EndlessResults").AddComponent<EndlessResultsScreen>();
+            Transform t = results.transform;
+            results.floorTitleText = Add<TextMeshProUGUI>(t, "FloorTitle");
+            results.preFloorText = Add<TextMeshProUGUI>(t, "PreFloor");
+            results.floorText = Add<TextMeshProUGUI>(t, "Floor");
+            results.preTimeText = Add<TextMeshProUGUI>(t, "PreTime");
+            results.timeText = Add<TextMeshProUGUI>(t, "Time");
+            results.finalScoreText = new[] { Add<Text>(t, "FinalScore") };
+            results.userName = Add<TextMeshProUGUI>(t, "UserName");
+            results.newHiScoreObj = Node(t, "NewHiScore");
+            results.prizeWindow = Node(t, "PrizeWindow");
+            results.errorWindow = Node(t, "ResultsError");
+            results.onRetryStandard = new UnityEvent();
+            LeaderboardsWindow window = Add<LeaderboardsWindow>(null, "EndlessLeaderboardsWindow");
+            window.gameObject.SetActive(false);
+            window.endlessResultsScreen = results;
+            window.rows = Scenes.LeaderboardRows(window.transform, 7);
+            window.buttonMarks = new[] { Node(window.transform, "MarkAround"), Node(window.transform, "MarkFriends"), Node(window.transform, "MarkGlobal") };
+            window.mainButtons = new GameObject[0];
+            window.errorWindow = Node(window.transform, "WindowError");
+            window.loadingWindow = Node(window.transform, "Loading");
+            results.showOnUpload = window;
+        });
+        return results;
+    }
+
+    static string[] Rows(Component window)
+    {
+        return window.GetComponentsInChildren<LeaderboardsRow>().Where(r => r.gameObject.activeInHierarchy)
+            .Select(r => r.textPositionNum.text + " " + r.textPlayerName.text + " " + r.textTime.text).ToArray();
+    }
+
+    [Fact]
+    public void EndlessRunScoresFloorAndTimeSavesTheBestFloorGrantsThePrizeAndUploadsToBothBoards()
+    {
+        TitleTests.FreshStart();
+        Host.Build(Scenes.BuildGameMaster);
+        Scenes.BuildPlayer(Vector3.zero);
+        Frames(2);
+        Host.AddSteamLeaderboardEntry("EndlessLeaderboards", "Rival", 9000);
+        Host.AddSteamLeaderboardEntry("EndlessLeaderboards_daily", "Early", 100);
+        PlayerDataHelper.instance.SetLastSurvivedFloor(21);
+        PlayerDataHelper.instance.RecordLevelTime(83.5f, true);
+        EndlessResultsScreen results = BuildResults();
+        results.InitUploadProcess();
+        Frames(5);
+        // 21 floors * 1000 minus the time 00:01:23 read as 123.
+        Assert.Equal("20877", results.finalScoreText[0].text);
+        Assert.Equal(21, pan.PlayerPrefs.GetInt(EndlessResultsScreen.LAST_FLOOR_TAG + "0", 0));
+        Assert.Equal(new[] { "1 Player 20877", "2 Early 100" }, Rows(results.showOnUpload));
+        results.AnimationFinished();
+        Assert.True(results.prizeWindow.activeSelf);
+        Assert.True(GameDataHelper.ShoeIsUnlocked(5));
+    }
+}
