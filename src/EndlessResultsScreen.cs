@@ -266,7 +266,7 @@ public class EndlessResultsScreen : MonoBehaviour
     {
         // Daily means the first of the two upload steps, so this depends on uploadState, not on
         // the game mode.
-        return uploadState < 2;
+        return uploadState == 2;
     }
 
     /// <summary>

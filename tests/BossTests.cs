@@ -489,6 +489,104 @@ public class BossTests : World
         Assert.False(bar.gameObject.activeSelf);
     }
 
+    // A rocket launcher whose bullet is a homing missile.
+    static WeaponBase Launcher(Transform parent)
+    {
+        WeaponBase w = Scenes.BuildGun("Launcher", true, 999, 0f).GetComponent<WeaponBase>();
+        w.transform.SetParent(parent, false);
+        GameObject missile = Asset("Missile");
+        missile.AddComponent<Rigidbody>();
+        missile.AddComponent<BulletHomingMissile>();
+        w.bulletObjRef = missile;
+        return w;
+    }
+
+    // The mecha boss of the car chase: a floating rigidbody on a loop of waypoints, jets, rockets.
+    static EnemyController_Boss81 Mecha(string name, bool finalform)
+    {
+        GameObject go = Obj(name);
+        go.SetActive(false);
+        go.transform.position = new Vector3(0f, 4f, 20f);
+        go.AddComponent<Rigidbody>();
+        go.AddComponent<CapsuleCollider>();
+        CharacterBoss81 boss = go.AddComponent<CharacterBoss81>();
+        boss.isBoss = boss.killedByFatalityOnly = true;
+        boss.healthCurrent = 90f;
+        boss.billboardRef = Obj("Billboard", go.transform).transform;
+        boss.billboardRef.gameObject.AddComponent<Animator>();
+        boss.animator = boss.billboardRef.gameObject.AddComponent<AnimatorHelper>();
+        boss.timerText = Obj("Timer", Obj("TimerPanel", go.transform).transform).AddComponent<Text>();
+        boss.shieldSprite = Obj("Shield", go.transform).AddComponent<ZLSprite43>();
+        boss.damageLight = go.AddComponent<Light>();
+        boss.damageParticleRef = Asset("Spark");
+        boss.damageParticleRef.AddComponent<Rigidbody>();
+        EnemyController_Boss81 control = go.AddComponent<EnemyController_Boss81>();
+        control.finalform = finalform;
+        control.homingRocketLauncher = Launcher(go.transform);
+        control.multiRockets = new[] { control.homingRocketLauncher };
+        control.subtitleHpr = Obj("Subtitle", go.transform).AddComponent<TextAnimated>();
+        control.footJets = new[] { Obj("FootJetL", go.transform), Obj("FootJetR", go.transform) };
+        control.backJets = new[] { Obj("BackJetL", go.transform), Obj("BackJetR", go.transform) };
+        control.waypointsLoop = control.defeat2Waypoints = Obj("Waypoints").AddComponent<WaypointsLoop>();
+        control.waypointsLoop.nodes = new[] { At(null, "NodeA", -10f), At(null, "NodeB", 10f) };
+        return control;
+    }
+
+    // The last stage: the car chase's mastermind with its car system, both mecha forms and the
+    // destruction the final defeat shows.
+    static FinalbossMastermind FinalStage()
+    {
+        FinalbossMastermind master = null;
+        Host.Build(() =>
+        {
+            GameObject go = Obj("FinalbossMastermind");
+            go.AddComponent<EnemyAttackSystem>();
+            master = go.AddComponent<FinalbossMastermind>();
+            master.state = 5;
+            master.boss81Controller = Mecha("Boss81", false);
+            master.boss81ControllerFinal = Mecha("Boss81Final", true);
+            master.explosionRef = Asset("Explosion");
+            GameObject end = Obj("FinalBossDestruction");
+            end.SetActive(false);
+            end.AddComponent<End7Helper>();
+            FinalAttackBossMechaMAD rockets = end.AddComponent<FinalAttackBossMechaMAD>();
+            rockets.owner = master.boss81ControllerFinal.character;
+            rockets.multiRockets = new[] { Launcher(end.transform) };
+            master.finalBossDestructionSystem = end;
+        });
+        return master;
+    }
+
+    [Fact]
+    public void FinalMechaFallsAndItsDestructionEndsTheGame()
+    {
+        BossLifeBar bar = Arena();
+        FinalbossMastermind master = FinalStage();
+        Frames(2);
+        EnemyController_Boss81 mecha = master.boss81ControllerFinal;
+        master.SetActive(true);
+        Frames(60);
+        Assert.True(mecha.gameObject.activeSelf);
+        Assert.Equal("Boss81Final", bar.bossName.text);
+        Assert.True(mecha.backJets[0].activeSelf);
+        Assert.False(mecha.footJets[0].activeSelf);
+        for (int i = 0; i < 20 && master.state == 5; i++)
+        {
+            mecha.character.DoDamage(40f, mecha.transform.position, CharacterZero.DamageType.Standard, Vector3.forward, MainPlayer.instance);
+            Frames(5);
+        }
+        Assert.Equal(6, master.state);
+        Assert.False(bar.bars[0].enabled);
+        Frames(400);
+        Assert.True(master.finalBossDestructionSystem.activeSelf);
+        End7Helper end = master.finalBossDestructionSystem.GetComponent<End7Helper>();
+        end.ShowBillionarieKilled();
+        end.FinalbossDefeatCompleted();
+        Frames(5);
+        Assert.Equal(1, pan.PlayerPrefs.GetInt("NUM_CLRDGM", 0));
+        Assert.Equal(1, pan.PlayerPrefs.GetInt("ACHIEV_45", 0));
+    }
+
     [Fact]
     public void BeatenBossIsFinishedByTheFatalityKickAndBreaksTheBar()
     {

@@ -73,7 +73,7 @@ public class ControlTests : World
         Host.SetAxis("Mouse X", 0f);
         Host.SetAxis("Mouse Y", 0f);
         Assert.Equal(90f, player.transform.eulerAngles.y, 1);
-        Assert.Equal(-30f, Mathf.DeltaAngle(0f, player.cameraControl.transform.localEulerAngles.x), 1);
+        Assert.Equal(330f, player.cameraControl.transform.localEulerAngles.x, 1);
         MadMulletCopTM.instance.SetOptionProperty(MadMulletCopTM.PropertyType.FOV, 70f);
         Assert.Equal(70f, player.cameraControl.mainCamera.fieldOfView);
     }

@@ -4,16 +4,28 @@ using Xunit;
 
 public class LevelGenTests : World
 {
-    static GameObject Template(string name)
+    // A prefab the generator's fields point at, an asset outside the scene.
+    static GameObject Template(string name, System.Action<GameObject> build = null)
     {
-        GameObject go = new GameObject(name);
-        go.SetActive(false);
-        return go;
+        Host.RegisterPrefab("Tests/" + name, () =>
+        {
+            GameObject go = new GameObject(name);
+            if (build != null)
+            {
+                build(go);
+            }
+            return go;
+        });
+        return Resources.Load<GameObject>("Tests/" + name);
     }
 
     static BuildBlock Block(string name, float size, bool elevator)
     {
-        BuildBlock block = Template(name).AddComponent<BuildBlock>();
+        return Template(name, go => Build(go.AddComponent<BuildBlock>(), size, elevator)).GetComponent<BuildBlock>();
+    }
+
+    static void Build(BuildBlock block, float size, bool elevator)
+    {
         block.buildBounds = new Rect(0f, 0f, size, size);
         block.entrances = new Transform[2];
         for (int i = 0; i < 2; i++)
@@ -27,7 +39,6 @@ public class LevelGenTests : World
             new GameObject("Elevator").transform.SetParent(block.transform, false);
             block.transform.Find("Elevator").gameObject.AddComponent<ElevatorBox>();
         }
-        return block;
     }
 
     [Fact]
