@@ -438,8 +438,7 @@ public class EndlessResultsScreen : MonoBehaviour
 
             leaderboardsWindow.ClearRows();
 
-            // Assumes data holds at least m_nLeaderboardEntries items; fewer would throw.
-            for (int i = 0; i < m_nLeaderboardEntries; i++)
+            for (int i = 0; i < data.Count; i++)
             {
                 leaderboardsWindow.FillRow(i, data[i]);
             }

@@ -230,7 +230,7 @@ public class HudPhone : MonoBehaviour
 
         // The "hh" format is the hours component, 0-23, so whole days are dropped from the output.
         string hs = t.ToString("hh") + ":";
-        string answer = t.ToString("ms");
+        string answer = t.ToString("ff");
         if (answer.Length > 2)
         {
             answer = answer.Substring(0, 2);

@@ -48,6 +48,7 @@ public static partial class Scenes
         }
         TitleFrame();
         ShopFrame();
+        StreamerFrame();
     }
 
     public static bool BootFinished()

@@ -104,8 +104,44 @@ public static partial class Scenes
             BuildShop(hud);
             Button retry = hud.streamerScreen.retryButton.AddComponent<Button>();
             retry.onClick.AddPersistentListener(hud.streamerScreen, "ClickedRestartOnGameover");
+            hud.hintsManager.continueButton.AddComponent<Button>().onClick.AddPersistentListener(hud.hintsManager, "ContinueButtonPressed");
         });
         return hud;
+    }
+
+    // Length of the streamer screen's enter and exit animations; their animation events call
+    // IntroAnimationComplete and ExitAnimationCompleted.
+    public const float StreamerAnimationSeconds = 1f;
+
+    static StreamerScreen streamerAnimating;
+    static bool streamerExiting;
+    static float streamerAnimationStart;
+
+    static void StreamerFrame()
+    {
+        StreamerScreen screen = StreamerScreen.instance;
+        foreach (string trigger in new[] { "ShowEnter", "ShowExit" })
+        {
+            if (screen && screen.screenAnimator && screen.screenAnimator.GetBool(trigger))
+            {
+                screen.screenAnimator.ResetTrigger(trigger);
+                streamerAnimating = screen;
+                streamerExiting = trigger == "ShowExit";
+                streamerAnimationStart = Time.time;
+            }
+        }
+        if (streamerAnimating && streamerAnimating == screen && Time.time - streamerAnimationStart >= StreamerAnimationSeconds)
+        {
+            streamerAnimating = null;
+            if (streamerExiting)
+            {
+                screen.ExitAnimationCompleted();
+            }
+            else
+            {
+                screen.IntroAnimationComplete();
+            }
+        }
     }
 
     // The player as a stage holds it: MainPlayer with its controls, input, camera and phone.
@@ -114,11 +150,11 @@ public static partial class Scenes
         MainPlayer player = null;
         Host.Build(() =>
         {
+            // The standing capsule as PlayerControl's uncrouch sets it (height 2, centre 0): the origin is 1 above the feet.
             GameObject go = new GameObject("MainPlayer");
-            go.transform.position = position;
+            go.transform.position = position + Vector3.up;
             CharacterController cc = go.AddComponent<CharacterController>();
             cc.height = 2f;
-            cc.center = Vector3.up;
             cc.radius = 0.5f;
             player = go.AddComponent<MainPlayer>();
             player.isKilleable = true;
@@ -146,7 +182,7 @@ public static partial class Scenes
     static PlayerCameraControl BuildCamera(Transform player)
     {
         GameObject go = Child(player, "PlayerCamera");
-        go.transform.localPosition = new Vector3(0f, 1.6f, 0f);
+        go.transform.localPosition = new Vector3(0f, 0.6f, 0f);
         go.AddComponent<Camera>();
         go.AddComponent<FMODUnity.StudioListener>();
         foreach (Type filter in new[] { typeof(CameraFilterPack_Real_VHS), typeof(CameraFilterPack_FX_Drunk), typeof(CameraFilterPack_Blur_Focus),
@@ -192,6 +228,7 @@ public static partial class Scenes
         floor.transform.position = new Vector3(0f, -0.5f, 0f);
         BuildElevator(Vector3.zero, false);
         BuildElevator(ElevatorPosition, true);
+        BuildCombatPools();
         BuildPlayer(Vector3.zero);
     }
 

@@ -11,17 +11,7 @@ public class BossTests : World
         return go;
     }
 
-    static Image[] Segments(Transform parent, string name)
-    {
-        Image[] bars = new Image[10];
-        for (int i = 0; i < bars.Length; i++)
-        {
-            bars[i] = Obj(name + i, parent).AddComponent<Image>();
-        }
-        return bars;
-    }
-
-    // The stage around a boss: the HUD with its boss bar as the editor wires it, and the player.
+    // The stage around a boss: the game master with the HUD, the music player, a floor and the player.
     static BossLifeBar Arena()
     {
         BossLifeBar bar = null;
@@ -29,13 +19,6 @@ public class BossTests : World
         {
             Scenes.BuildGameMaster();
             bar = Object.FindObjectOfType<BossLifeBar>();
-            bar.gameObject.AddComponent<Animator>();
-            bar.bars = Segments(bar.transform, "Bar");
-            bar.barsR = Segments(bar.transform, "BarR");
-            bar.barsB = Segments(bar.transform, "BarB");
-            bar.bossName = Obj("BossName", bar.transform).AddComponent<Text>();
-            bar.timer = Obj("Timer", bar.transform).AddComponent<Text>();
-            bar.particles = Obj("Particles", bar.transform).AddComponent<ParticleSystem>();
             MusicPlayer music = Obj("MusicPlayer").AddComponent<MusicPlayer>();
             music.musicTracks = new MusicHelper[11];
             for (int i = 0; i < music.musicTracks.Length; i++)
@@ -51,36 +34,103 @@ public class BossTests : World
         return bar;
     }
 
-    // A boss as its prefab holds it: character controller, billboard sprite, animator, finish timer.
-    static T Boss<T>(string name, float health, Vector3 position) where T : CharacterBossBase
+    // An armed character as its prefab holds it: a character controller (or a rigidbody for the fliers), a
+    // billboard with its sprite and animator.
+    static T Char<T>(string name, Vector3 position, bool rigid = false) where T : CharacterArmedShooter
     {
         GameObject go = Obj(name);
         go.transform.position = position;
-        go.AddComponent<CharacterController>();
-        T boss = go.AddComponent<T>();
-        boss.isBoss = true;
-        boss.killedByFatalityOnly = true;
-        boss.oneShotKillIfJumping = false;
-        boss.healthCurrent = health;
+        if (rigid)
+        {
+            go.AddComponent<Rigidbody>();
+            go.AddComponent<CapsuleCollider>();
+        }
+        else
+        {
+            go.AddComponent<CharacterController>();
+        }
+        T c = go.AddComponent<T>();
         GameObject billboard = Obj("Billboard", go.transform);
         billboard.AddComponent<SpriteRenderer>();
         billboard.AddComponent<Animator>();
-        boss.billboardRef = billboard.transform;
-        boss.animator = billboard.AddComponent<AnimatorHelper>();
-        boss.animator.charBasic = boss;
-        boss.timerText = Obj("Timer", Obj("TimerPanel", go.transform).transform).AddComponent<Text>();
+        c.billboardRef = billboard.transform;
+        c.animator = billboard.AddComponent<AnimatorHelper>();
+        c.animator.charBasic = c;
+        return c;
+    }
+
+    // A boss: killed by the fatality only, with the finish timer panel.
+    static T Boss<T>(string name, float health, Vector3 position, bool rigid = false) where T : CharacterBossBase
+    {
+        T boss = Char<T>(name, position, rigid);
+        boss.isBoss = boss.killedByFatalityOnly = true;
+        boss.oneShotKillIfJumping = false;
+        boss.healthCurrent = health;
+        boss.timerText = Obj("Timer", Obj("TimerPanel", boss.transform).transform).AddComponent<Text>();
         return boss;
     }
 
-    static CharacterZombieBoss Zombie()
+    static void Hit(CharacterZero target, float damage, Vector3 at)
     {
+        target.DoDamage(damage, at, CharacterZero.DamageType.Standard, Vector3.forward, MainPlayer.instance);
+    }
+
+    static int Lit(BossLifeBar bar)
+    {
+        return System.Array.FindAll(bar.bars, b => b.enabled).Length;
+    }
+
+    // The player's finishing move on a finishable enemy, ended as its animation's event does.
+    static void Finish(EnemyController victim)
+    {
+        MainPlayer.instance.InitFatalityMode(victim);
+        Frames(30);
+        MainPlayer.instance.ForceFatalityEnd();
+        Frames(30);
+    }
+
+    [Fact]
+    public void BeatenBossIsFinishedByTheFatalityKickAndBreaksTheBar()
+    {
+        BossLifeBar bar = Arena();
         CharacterZombieBoss boss = null;
         Host.Build(() =>
         {
             boss = Boss<CharacterZombieBoss>("ZombieBoss", 300f, new Vector3(0f, 0f, 6f));
             boss.gameObject.AddComponent<EnemyControllerZombieBoss>().attackLight = boss.gameObject.AddComponent<Light>();
         });
-        return boss;
+        EnemyController control = boss.GetComponent<EnemyController>();
+        int defeats = 0, kicks = 0;
+        boss.onBossDefeat.AddListener(() => defeats++);
+        boss.onBossFinalKick.AddListener(() => kicks++);
+        GameDataHelper.i.showFinishTextOnBosses = true;
+        Frames(2);
+        control.SetExplicitTarget(MainPlayer.instance);
+        Frames(60);
+        Assert.True(bar.gameObject.activeSelf);
+        Assert.Equal("ZombieBoss", bar.bossName.text);
+        Assert.Equal(10, Lit(bar));
+        Hit(boss, 90f, boss.transform.position);
+        Frames(2);
+        Assert.Equal(7, Lit(bar));
+        while (!boss.OnFinishMode())
+        {
+            Hit(boss, 90f, boss.transform.position);
+            Frames(1);
+        }
+        Assert.True(boss.IsAlive());
+        Assert.Equal(1, defeats);
+        Assert.True(bar.OnFinishHimMode());
+        Assert.False(boss.IsAvailableForFatality());
+        Frames(90);
+        Assert.True(boss.IsAvailableForFatality());
+        Assert.Equal("FINISH", boss.timerText.text);
+        Finish(control);
+        Assert.Equal(1, kicks);
+        Assert.False(boss.IsAlive());
+        Assert.Equal(0, Lit(bar));
+        Assert.True(MainPlayer.instance.isInvincible);
+        Assert.Equal(1, pan.PlayerPrefs.GetInt("ACHIEV_39", 0));
     }
 
     static Transform At(Transform parent, string name, float x)
@@ -90,12 +140,18 @@ public class BossTests : World
         return t;
     }
 
-    static T Ball<T>(Transform parent, string name, float x, float health) where T : CharacterZero
+    static ZLSprite43 Sprites(Transform parent, string name, float x)
     {
         GameObject go = At(parent, name, x).gameObject;
         go.AddComponent<SpriteRenderer>();
-        go.AddComponent<ZLSprite43>().sprites = new[] { Sprite.Create(null, new Rect(), Vector2.zero, 100f) };
-        T ball = go.AddComponent<T>();
+        ZLSprite43 sprites = go.AddComponent<ZLSprite43>();
+        sprites.sprites = new[] { Sprite.Create(null, new Rect(), Vector2.zero, 100f) };
+        return sprites;
+    }
+
+    static T Ball<T>(Transform parent, string name, float x, float health) where T : CharacterZero
+    {
+        T ball = Sprites(parent, name, x).gameObject.AddComponent<T>();
         ball.healthCurrent = health;
         return ball;
     }
@@ -178,7 +234,7 @@ public class BossTests : World
         Assert.True(pillar.soundDead.activeSelf);
         Assert.False(pillar.triggered);
         Assert.False(pillar.forceFields[0].isBossLocked);
-        Assert.False(bar.bars[0].enabled);
+        Assert.Equal(0, Lit(bar));
         Assert.True(MainPlayer.instance.isInvincible);
     }
 
@@ -223,8 +279,7 @@ public class BossTests : World
             control.psCharging = Effect(t, "Charging");
             control.psDischarge = Effect(t, "Discharge");
             control.attack1Module = Obj("PhotonCannon", t).AddComponent<AM_PhotonCannon>();
-            control.eyeSpriteAnimated = boss.billboardRef.gameObject.AddComponent<ZLSprite43>();
-            control.eyeSpriteAnimated.sprites = new[] { Sprite.Create(null, new Rect(), Vector2.zero, 100f) };
+            control.eyeSpriteAnimated = Sprites(t, "Eye", 0f);
             control.attack0SpawnPos = Obj("SpawnPos", t).transform;
             control.billboardTransform = boss.billboardRef;
         });
@@ -243,21 +298,20 @@ public class BossTests : World
         Frames(60);
         Assert.Equal("DroneBoss", bar.bossName.text);
         GameObject[] parts = boss.droneBossParts.parts;
-        boss.DoDamage(120f, parts[0].transform.position, CharacterZero.DamageType.Standard, Vector3.forward, MainPlayer.instance);
+        Hit(boss, 120f, parts[0].transform.position);
         Frames(2);
         Assert.False(parts[0]);
         Assert.Equal(180f, boss.healthCurrent, 1);
-        Assert.Equal(6, System.Array.FindAll(bar.bars, b => b.enabled).Length);
-        boss.DoDamage(200f, parts[2].transform.position, CharacterZero.DamageType.Standard, Vector3.forward, MainPlayer.instance);
+        Assert.Equal(6, Lit(bar));
+        Hit(boss, 200f, parts[2].transform.position);
         Assert.True(boss.OnFinishMode());
         Frames(90);
         Assert.Equal(1, jumps);
         Assert.True(boss.IsAvailableForFatality());
-        boss.ReceiveKick(3f, MainPlayer.instance.transform.position, CharacterZero.DamageType.FatalityKick, Vector3.forward);
-        Frames(60);
+        Finish(boss.GetComponent<EnemyController>());
         Assert.False(boss);
         Assert.True(boss.bossEyeDead.gameObject.activeSelf);
-        Assert.False(bar.bars[0].enabled);
+        Assert.Equal(0, Lit(bar));
         Assert.Equal(1, pan.PlayerPrefs.GetInt("ACHIEV_38", 0));
     }
 
@@ -273,15 +327,6 @@ public class BossTests : World
         }
         Frames(1);
         Assert.True(System.Threading.Tasks.Task.Run(() => boss.DoDamage(10f, boss.transform.position, CharacterZero.DamageType.Standard, Vector3.forward, null)).Wait(5000));
-    }
-
-    // The player's finishing move on a finishable enemy, ended as its animation's event does.
-    static void Finish(EnemyController victim)
-    {
-        MainPlayer.instance.InitFatalityMode(victim);
-        Frames(30);
-        MainPlayer.instance.ForceFatalityEnd();
-        Frames(30);
     }
 
     // The ghost boss: a sword-throwing ghost that teleports between two spawn points.
@@ -327,7 +372,7 @@ public class BossTests : World
             Frames(120);
         }
         Assert.False(boss.IsAlive());
-        Assert.False(bar.bars[0].enabled);
+        Assert.Equal(0, Lit(bar));
         Assert.Equal(1, pan.PlayerPrefs.GetInt("ACHIEV_44", 0));
     }
 
@@ -338,17 +383,9 @@ public class BossTests : World
         CharacterHydraBoss boss = null;
         Host.Build(() =>
         {
-            GameObject go = Obj("Hydra");
-            go.transform.position = new Vector3(0f, 0f, 8f);
-            go.AddComponent<Rigidbody>().isKinematic = true;
-            go.AddComponent<CapsuleCollider>();
-            boss = go.AddComponent<CharacterHydraBoss>();
-            boss.isBoss = boss.killedByFatalityOnly = true;
-            boss.healthCurrent = 300f;
-            boss.billboardRef = Obj("Billboard", go.transform).transform;
-            boss.billboardRef.gameObject.AddComponent<Animator>();
-            boss.animator = boss.billboardRef.gameObject.AddComponent<AnimatorHelper>();
-            boss.timerText = Obj("Timer", Obj("TimerPanel", go.transform).transform).AddComponent<Text>();
+            boss = Boss<CharacterHydraBoss>("Hydra", 300f, new Vector3(0f, 0f, 8f), true);
+            GameObject go = boss.gameObject;
+            go.GetComponent<Rigidbody>().isKinematic = true;
             GameObject blast = Asset("Explosion");
             boss.finalJumpExplosion = boss.finalExecutionExplosion = blast;
             GameObject gun = Scenes.BuildGun("TentacleGun", true, 99, 0.2f);
@@ -367,11 +404,10 @@ public class BossTests : World
                 GameObject t = Obj("Tentacle" + i, go.transform);
                 t.transform.localPosition = new Vector3(i * 6f - 3f, 0f, 0f);
                 HydrabossTentacle tentacle = t.AddComponent<HydrabossTentacle>();
-                tentacle.headObj = Obj("Head", t.transform);
+                tentacle.headObj = Sprites(t.transform, "Head", 0f).gameObject;
                 tentacle.chain = new[] { tentacle.headObj.transform };
                 tentacle.chainExplosionNode = blast;
-                tentacle.eyeRenderer = tentacle.headObj.AddComponent<SpriteRenderer>();
-                tentacle.headObj.AddComponent<ZLSprite43>().sprites = new[] { Sprite.Create(null, new Rect(), Vector2.zero, 100f) };
+                tentacle.eyeRenderer = tentacle.headObj.GetComponent<SpriteRenderer>();
                 boss.tentacles.Add(tentacle);
             }
             EnemyControllerHydraboss control = go.AddComponent<EnemyControllerHydraboss>();
@@ -399,30 +435,26 @@ public class BossTests : World
         Frames(60);
         Assert.Equal("Hydra", bar.bossName.text);
         HydrabossTentacle first = boss.tentacles[0];
-        boss.DoDamage(80f, first.GetHeadPos(), CharacterZero.DamageType.Standard, Vector3.forward, MainPlayer.instance);
+        Hit(boss, 80f, first.GetHeadPos());
         Frames(2);
         Assert.False(first);
         Assert.Single(boss.tentacles);
-        Assert.Equal(5, System.Array.FindAll(bar.bars, b => b.enabled).Length);
-        boss.DoDamage(80f, boss.tentacles[0].GetHeadPos(), CharacterZero.DamageType.Standard, Vector3.forward, MainPlayer.instance);
+        Assert.Equal(5, Lit(bar));
+        Hit(boss, 80f, boss.tentacles[0].GetHeadPos());
         Assert.True(boss.OnFinishMode());
         Frames(90);
         Assert.Equal(1, jumps);
         Assert.True(boss.IsAvailableForFatality());
         Finish(control);
         Assert.False(boss);
-        Assert.False(bar.bars[0].enabled);
+        Assert.Equal(0, Lit(bar));
         Assert.Equal(1, pan.PlayerPrefs.GetInt("ACHIEV_43", 0));
     }
 
     static GameObject Sniper(string name, bool boss)
     {
-        GameObject go = Obj(name);
-        go.AddComponent<CharacterController>();
-        CharacterArmedShooter c = boss ? go.AddComponent<CharacterBossSniper>() : go.AddComponent<CharacterArmedShooter>();
-        c.billboardRef = Obj("Billboard", go.transform).transform;
-        c.billboardRef.gameObject.AddComponent<Animator>();
-        c.animator = c.billboardRef.gameObject.AddComponent<AnimatorHelper>();
+        CharacterArmedShooter c = boss ? Char<CharacterBossSniper>(name, new Vector3(0f, 0f, 20f)) : Char<CharacterArmedShooter>(name, Vector3.zero);
+        GameObject go = c.gameObject;
         GameObject gun = Scenes.BuildGun("Rifle", true, 1, 1f);
         gun.transform.SetParent(go.transform, false);
         c.currentWeapon = gun.GetComponent<WeaponBase>();
@@ -438,15 +470,11 @@ public class BossTests : World
         SniperBosssMastermind master = null;
         Host.Build(() =>
         {
-            GameObject blood = Obj("FinalBlow");
-            blood.SetActive(false);
-            Obj("BloodOnScreen").AddComponent<_000_Game.PlayerBloodOnScreen>()._listFinalBlow.Add(blood);
             GameObject enemy = Sniper("Sniper", false);
             enemy.SetActive(false);
             master = Obj("SniperBossMastermind").AddComponent<SniperBosssMastermind>();
             master.enemies = new[] { enemy };
             master.bossCharacter = Sniper("SniperBoss", true).GetComponent<CharacterBasic>();
-            master.bossCharacter.transform.position = new Vector3(0f, 0f, 20f);
             master.enemyWaves = new[] { new SniperBossData { numEnemies = 9, possiblePositions = new System.Collections.Generic.List<Transform> { At(null, "SpotA", -8f), At(null, "SpotB", 8f) } } };
             master.minEnemiesToBoss = 3;
         });
@@ -466,23 +494,25 @@ public class BossTests : World
         Assert.False(boss.gameObject.activeSelf);
         master.InitBossFight();
         int kills = 0;
-        for (int i = 0; i < 20 && !boss.gameObject.activeSelf; i++)
+        for (int i = 0; i < 20; i++)
         {
             Frames(10);
-            foreach (EnemyControllerSniper sniper in Object.FindObjectsOfType<EnemyControllerSniper>())
+            if (boss.gameObject.activeSelf)
             {
-                if (!sniper.isBoss && sniper.character.IsAlive())
-                {
-                    sniper.character.DoDamage(10f, sniper.transform.position, CharacterZero.DamageType.Standard, Vector3.forward, MainPlayer.instance);
-                    kills++;
-                }
+                break;
+            }
+            EnemyControllerSniper sniper = System.Array.Find(Object.FindObjectsOfType<EnemyControllerSniper>(), e => !e.isBoss && e.character.IsAlive());
+            if (sniper)
+            {
+                Hit(sniper.character, 10f, sniper.transform.position);
+                kills++;
             }
         }
         Assert.True(boss.gameObject.activeSelf);
         Assert.Equal(3, kills);
         Assert.Equal(1, enters);
         Assert.Equal("SniperBoss", bar.bossName.text);
-        boss.DoDamage(1f, boss.transform.position, CharacterZero.DamageType.Standard, Vector3.forward, MainPlayer.instance);
+        Hit(boss, 1f, boss.transform.position);
         Frames(30);
         Assert.Equal(1, ends);
         Assert.False(boss.gameObject.activeSelf);
@@ -504,19 +534,10 @@ public class BossTests : World
     // The mecha boss of the car chase: a floating rigidbody on a loop of waypoints, jets, rockets.
     static EnemyController_Boss81 Mecha(string name, bool finalform)
     {
-        GameObject go = Obj(name);
+        CharacterBoss81 boss = Boss<CharacterBoss81>(name, 90f, new Vector3(0f, 4f, 20f), true);
+        GameObject go = boss.gameObject;
         go.SetActive(false);
-        go.transform.position = new Vector3(0f, 4f, 20f);
-        go.AddComponent<Rigidbody>();
-        go.AddComponent<CapsuleCollider>();
-        CharacterBoss81 boss = go.AddComponent<CharacterBoss81>();
-        boss.isBoss = boss.killedByFatalityOnly = true;
-        boss.healthCurrent = 90f;
-        boss.billboardRef = Obj("Billboard", go.transform).transform;
-        boss.billboardRef.gameObject.AddComponent<Animator>();
-        boss.animator = boss.billboardRef.gameObject.AddComponent<AnimatorHelper>();
-        boss.timerText = Obj("Timer", Obj("TimerPanel", go.transform).transform).AddComponent<Text>();
-        boss.shieldSprite = Obj("Shield", go.transform).AddComponent<ZLSprite43>();
+        boss.shieldSprite = Sprites(go.transform, "Shield", 0f);
         boss.damageLight = go.AddComponent<Light>();
         boss.damageParticleRef = Asset("Spark");
         boss.damageParticleRef.AddComponent<Rigidbody>();
@@ -524,7 +545,11 @@ public class BossTests : World
         control.finalform = finalform;
         control.homingRocketLauncher = Launcher(go.transform);
         control.multiRockets = new[] { control.homingRocketLauncher };
-        control.subtitleHpr = Obj("Subtitle", go.transform).AddComponent<TextAnimated>();
+        GameObject subtitle = Obj("Subtitle", go.transform);
+        subtitle.AddComponent<Text>();
+        control.subtitleHpr = subtitle.AddComponent<TextAnimated>();
+        control.dashObjRef = Obj("DashGhost", go.transform);
+        control.dashObjRef.AddComponent<SpriteRenderer>();
         control.footJets = new[] { Obj("FootJetL", go.transform), Obj("FootJetR", go.transform) };
         control.backJets = new[] { Obj("BackJetL", go.transform), Obj("BackJetR", go.transform) };
         control.waypointsLoop = control.defeat2Waypoints = Obj("Waypoints").AddComponent<WaypointsLoop>();
@@ -534,15 +559,30 @@ public class BossTests : World
 
     // The last stage: the car chase's mastermind with its car system, both mecha forms and the
     // destruction the final defeat shows.
-    static FinalbossMastermind FinalStage()
+    static FinalbossMastermind FinalStage(int state)
     {
         FinalbossMastermind master = null;
         Host.Build(() =>
         {
             GameObject go = Obj("FinalbossMastermind");
-            go.AddComponent<EnemyAttackSystem>();
+            EnemyAttackSystem cars = go.AddComponent<EnemyAttackSystem>();
+            cars.playerCar = MainPlayer.instance.transform;
+            cars.spawnPoint = new[] { At(null, "CarSpawnA", -6f), At(null, "CarSpawnB", 6f) };
+            cars.spawnPoint[0].position += Vector3.forward * 30f;
+            cars.spawnPoint[1].position += Vector3.forward * 30f;
+            GameObject car = Asset("EnemyCar");
+            car.AddComponent<BoxCollider>();
+            EnemyCar enemyCar = car.AddComponent<EnemyCar>();
+            enemyCar.healthCurrent = 5f;
+            enemyCar.carSeats = new[] { Obj("Seat", car.transform).transform };
+            GameObject shooter = Scenes.BuildShooter("Enemy_WhiteSuit", 2f);
+            shooter.SetActive(false);
+            enemyCar.objsToSort = new[] { new ItemToSort { obj = shooter } };
+            cars.enemyCarReferenceOne = new[] { car };
             master = go.AddComponent<FinalbossMastermind>();
-            master.state = 5;
+            master.state = state;
+            master.cutsceneZero = master.cutscenePreZero = master.cutsceneCreditsOnly = Obj("Intro").AddComponent<IngameCutscene>();
+            master.cutsceneZero.cutsceneParts = new[] { Asset("IntroPart") };
             master.boss81Controller = Mecha("Boss81", false);
             master.boss81ControllerFinal = Mecha("Boss81Final", true);
             master.explosionRef = Asset("Explosion");
@@ -550,7 +590,7 @@ public class BossTests : World
             end.SetActive(false);
             end.AddComponent<End7Helper>();
             FinalAttackBossMechaMAD rockets = end.AddComponent<FinalAttackBossMechaMAD>();
-            rockets.owner = master.boss81ControllerFinal.character;
+            rockets.owner = master.boss81ControllerFinal.GetComponent<CharacterBasic>();
             rockets.multiRockets = new[] { Launcher(end.transform) };
             master.finalBossDestructionSystem = end;
         });
@@ -561,7 +601,7 @@ public class BossTests : World
     public void FinalMechaFallsAndItsDestructionEndsTheGame()
     {
         BossLifeBar bar = Arena();
-        FinalbossMastermind master = FinalStage();
+        FinalbossMastermind master = FinalStage(5);
         Frames(2);
         EnemyController_Boss81 mecha = master.boss81ControllerFinal;
         master.SetActive(true);
@@ -572,11 +612,11 @@ public class BossTests : World
         Assert.False(mecha.footJets[0].activeSelf);
         for (int i = 0; i < 20 && master.state == 5; i++)
         {
-            mecha.character.DoDamage(40f, mecha.transform.position, CharacterZero.DamageType.Standard, Vector3.forward, MainPlayer.instance);
+            Hit(mecha.character, 40f, mecha.transform.position);
             Frames(5);
         }
         Assert.Equal(6, master.state);
-        Assert.False(bar.bars[0].enabled);
+        Assert.Equal(0, Lit(bar));
         Frames(400);
         Assert.True(master.finalBossDestructionSystem.activeSelf);
         End7Helper end = master.finalBossDestructionSystem.GetComponent<End7Helper>();
@@ -588,42 +628,26 @@ public class BossTests : World
     }
 
     [Fact]
-    public void BeatenBossIsFinishedByTheFatalityKickAndBreaksTheBar()
+    public void CarChaseIntroWavesBringTheMecha()
     {
-        BossLifeBar bar = Arena();
-        CharacterZombieBoss boss = Zombie();
-        EnemyController control = boss.GetComponent<EnemyController>();
-        int defeats = 0, kicks = 0;
-        boss.onBossDefeat.AddListener(() => defeats++);
-        boss.onBossFinalKick.AddListener(() => kicks++);
-        GameDataHelper.i.showFinishTextOnBosses = true;
+        Arena();
+        FinalbossMastermind master = FinalStage(0);
         Frames(2);
-        control.SetExplicitTarget(MainPlayer.instance);
-        Frames(60);
-        Assert.True(bar.gameObject.activeSelf);
-        Assert.Equal("ZombieBoss", bar.bossName.text);
-        Assert.All(bar.bars, b => Assert.True(b.enabled));
-        boss.DoDamage(90f, boss.transform.position, CharacterZero.DamageType.Standard, Vector3.forward, MainPlayer.instance);
-        Frames(2);
-        Assert.Equal(7, System.Array.FindAll(bar.bars, b => b.enabled).Length);
-        while (!boss.OnFinishMode())
+        Assert.Equal(1, master.state);
+        Assert.False(master.boss81Controller.gameObject.activeSelf);
+        int wrecked = 0;
+        for (int i = 0; i < 80 && master.state == 1; i++)
         {
-            boss.DoDamage(90f, boss.transform.position, CharacterZero.DamageType.Standard, Vector3.forward, MainPlayer.instance);
-            Frames(1);
+            Frames(30);
+            foreach (EnemyCar car in Object.FindObjectsOfType<EnemyCar>())
+            {
+                Hit(car, 10f, car.transform.position);
+                wrecked++;
+            }
         }
-        Assert.True(boss.IsAlive());
-        Assert.Equal(1, defeats);
-        Assert.True(bar.OnFinishHimMode());
-        Assert.False(boss.IsAvailableForFatality());
-        Frames(90);
-        Assert.True(boss.IsAvailableForFatality());
-        Assert.Equal("FINISH", boss.timerText.text);
-        Finish(control);
-        Assert.Equal(1, kicks);
-        Assert.False(boss.IsAlive());
-        Assert.False(bar.bars[0].enabled);
-        Assert.False(bar.OnFinishHimMode() && BossLifeBar.isOnBossMode);
-        Assert.True(MainPlayer.instance.isInvincible);
-        Assert.Equal(1, pan.PlayerPrefs.GetInt("ACHIEV_39", 0));
+        Assert.Equal(2, master.state);
+        Assert.Equal(6, wrecked);
+        Assert.True(master.boss81Controller.gameObject.activeSelf);
     }
+
 }

@@ -46,3 +46,42 @@ public class EnemyTests : World
         Assert.True(GameDataHelper.i.headshotDamageMultiplier > 1f);
     }
 }
+
+public class KillDraftTests : World
+{
+    [Fact]
+    public void Draft()
+    {
+        MainPlayer player = Arena.Build();
+        CharacterArmedShooter enemy = Arena.Enemy("Enemy_WhiteSuit", new Vector3(0f, 1.5f, 6f));
+        Frames(1);
+        player.SetTimeLeft(5f);
+        System.Console.WriteLine("before " + player.GetTimeLeft() + " max " + player.GetMaxTime());
+        enemy.DoDamage(10f, enemy.transform.position + Vector3.down * 0.9f, CharacterZero.DamageType.Standard, Vector3.forward, player);
+        System.Console.WriteLine("after " + player.GetTimeLeft());
+        Frames(2);
+        System.Console.WriteLine("alive " + enemy.IsAlive() + " time " + player.GetTimeLeft() + " stats " + ScoreSystem.instance.GetStatsFor(ScoreSystem.ScoreType.Default));
+    }
+}
+
+public class FloatDraftTests : World
+{
+    [Fact]
+    public void Draft()
+    {
+        MainPlayer player = null;
+        Host.Build(() =>
+        {
+            Scenes.BuildGameMaster();
+            new GameObject("Floor").AddComponent<BoxCollider>().size = new Vector3(200f, 1f, 200f);
+            player = Scenes.BuildPlayer(new Vector3(0f, 0.5f, 0f));
+        });
+        var cc = player.GetComponent<CharacterController>();
+        System.Console.WriteLine("built y " + player.transform.position.y + " c " + cc.center + " h " + cc.height + " b " + cc.bounds.min + cc.bounds.max);
+        for (int i = 0; i < 4; i++)
+        {
+            System.Console.WriteLine("y " + player.transform.position.y + " cam " + player.cameraControl.transform.position.y + " grounded " + player.GetComponent<CharacterController>().isGrounded);
+            Frames(1);
+        }
+    }
+}

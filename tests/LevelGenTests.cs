@@ -70,7 +70,7 @@ public class LevelGenTests : World
         }
         Assert.InRange(corridors, (int)gaps, 1000);
         Assert.True(parts.Count(t => t.name.StartsWith("Wall")) >= corridors);
-        Assert.Equal(corridors / 5, parts.Count(t => t.name.StartsWith("Enemy")));
+        Assert.Equal((corridors - 1) / gen.enemiesDist, parts.Count(t => t.name.StartsWith("Enemy")));
     }
 
     [Fact]

@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
@@ -77,5 +78,43 @@ public class MinigameTests : World
         unbox.ClickedContinue();
         Assert.Equal(31, unbox.index);
         Assert.True(ending.activeSelf);
+    }
+
+    [Fact]
+    public void VrRoomScreensSwapToEggsWithoutRepeatsUntilAllPlayed()
+    {
+        VrRoomScreenMaster master = null;
+        Host.Build(() =>
+        {
+            master = new GameObject("VrRoom").AddComponent<VrRoomScreenMaster>();
+            master.tvsData = new VrTvsData[4];
+            for (int i = 0; i < master.tvsData.Length; i++)
+            {
+                master.tvsData[i] = new VrTvsData { standard = new GameObject("Tv" + i), eegg = i < 3 ? new GameObject("Egg" + i) : null };
+                if (i < 3)
+                {
+                    master.tvsData[i].eegg.SetActive(false);
+                }
+            }
+        });
+        var shown = new System.Collections.Generic.List<int>();
+        var since = new int[3];
+        for (int frame = 0; frame < 30 * 60; frame++)
+        {
+            Frames(1);
+            for (int i = 0; i < 3; i++)
+            {
+                VrTvsData tv = master.tvsData[i];
+                Assert.NotEqual(tv.standard.activeSelf, tv.eegg.activeSelf);
+                since[i] = tv.eegg.activeSelf ? since[i] + 1 : 0;
+                if (since[i] == 1)
+                {
+                    shown.Add(i);
+                }
+            }
+        }
+        Assert.True(shown.Count >= 4);
+        Assert.Equal(3, shown.GetRange(0, 3).Distinct().Count());
+        Assert.True(master.tvsData[3].standard.activeSelf);
     }
 }

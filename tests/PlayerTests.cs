@@ -1,23 +1,30 @@
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 public class PlayerTests : World
 {
+    // A regular floor; the first key press starts the run.
     MainPlayer StartRun()
     {
         Host.Build(() => Scenes.BuildGameMaster());
-        // STAGE1 as a regular floor (the title's chapter data also names it the intro stage, which is offline).
-        foreach (ChapterData chapter in MMC.instance.chapters)
-        {
-            chapter.introLevel = null;
-        }
-        Host.LoadScene(Scenes.Stage1);
+        Host.LoadScene(Scenes.Stage3);
         Frames(120);
         MainPlayer player = MainPlayer.instance;
         Host.Press(KeyCode.Space);
         Frames(2);
         Host.Release(KeyCode.Space);
         return player;
+    }
+
+    // Waits out the timer, then clicks retry on the streamer screen's game over.
+    static void DieAndRetry()
+    {
+        Frames(13 * 60);
+        Assert.False(MainPlayer.instance.IsAlive());
+        Assert.True(StreamerScreen.IsOnStreamerMode());
+        Assert.True(Host.Click(StreamerScreen.instance.retryButton));
+        Frames(300);
     }
 
     [Fact]
@@ -32,5 +39,60 @@ public class PlayerTests : World
         Assert.True(player.GetTimeLeft() > left);
         Frames(12 * 60);
         Assert.False(player.IsAlive());
+    }
+
+    [Fact]
+    public void GameOverRetryReloadsTheFloorAndTheRunStartsAgain()
+    {
+        MainPlayer player = StartRun();
+        DieAndRetry();
+        Assert.Contains(SceneManager.GetActiveScene().name, new[] { Scenes.Stage3, Scenes.Stage4 });
+        Assert.True(Host.Click(InGameHud.instance.hintsManager.continueButton));
+        Frames(60);
+        Assert.Same(player, MainPlayer.instance);
+        Assert.True(player.IsAlive());
+        Assert.Equal(10f, player.GetTimeLeft(), 1);
+        Assert.Equal(1, MMC.instance.GetCurrFloorNumber());
+        Host.Press(KeyCode.Space);
+        Frames(90);
+        Host.Release(KeyCode.Space);
+        Assert.False(StreamerScreen.IsOnStreamerMode());
+        Assert.True(player.GetTimeLeft() < 9f);
+    }
+
+    [Fact]
+    public void DamageLowersTheTimeAndASodaPickedUpRefillsIt()
+    {
+        MainPlayer player = StartRun();
+        player.DoDamage(4f, player.transform.position, CharacterZero.DamageType.Standard, Vector3.forward, null);
+        Assert.InRange(player.GetTimeLeft(), 5f, 6.5f);
+        Pickup soda = null;
+        Host.Build(() =>
+        {
+            soda = new GameObject("Soda").AddComponent<Pickup>();
+            soda.gameObject.AddComponent<SphereCollider>().isTrigger = true;
+            soda.destroyParentOnPickup = false;
+            soda.pickupType = Pickup.PickupType.HealthySoda;
+            soda.transform.position = player.transform.position + new Vector3(0f, 0f, 2f);
+        });
+        Host.Press(KeyCode.W);
+        Frames(40);
+        Host.Release(KeyCode.W);
+        Assert.False(soda);
+        Assert.True(player.IsDrinking());
+        Assert.True(player.GetTimeLeft() > 9f);
+    }
+
+    [Fact]
+    public void WithACheckpointRetryRevivesThePlayerThereWithoutReloading()
+    {
+        MainPlayer player = StartRun();
+        Scene stage = SceneManager.GetActiveScene();
+        Host.Build(() => new GameObject("Checkpoint").AddComponent<CS_Checkpoint>().transform.position = new Vector3(5f, 0f, 3f));
+        Assert.True(MainPlayer.HasCheckpoint());
+        DieAndRetry();
+        Assert.Equal(stage, SceneManager.GetActiveScene());
+        Assert.True(player.IsAlive());
+        Assert.Equal(5f, player.transform.position.x, 1);
     }
 }

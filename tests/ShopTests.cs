@@ -12,27 +12,16 @@ public class ShopTests : World
         Frames(60);
     }
 
-    // The player walks into an end-level elevator, which opens the shop.
+    // The player walks into the stage's end-level elevator, which opens the shop.
     internal static IngameShop Elevator()
     {
         if (!MainPlayer.instance)
         {
             Stage();
         }
-        ElevatorBox box = null;
-        Host.Build(() =>
-        {
-            box = new GameObject("Elevator").AddComponent<ElevatorBox>();
-            box.enabled = false;
-            box.playerStopPointRef = box.transform;
-            if (!DashLinesManager.instance)
-            {
-                GameObject dash = new GameObject("DashLines");
-                dash.AddComponent<SpriteRenderer>();
-                dash.AddComponent<DashLinesManager>().dashFrames = new Sprite[1];
-            }
-        });
-        MainPlayer.ReachedElevator(box);
+        Host.Press(KeyCode.W);
+        Frames(300);
+        Host.Release(KeyCode.W);
         Frames(240);
         return InGameHud.instance.gameShop.GetComponent<IngameShop>();
     }
@@ -42,6 +31,7 @@ public class ShopTests : World
     {
         IngameShop shop = Elevator();
         Assert.True(IngameShop.isShopOpen);
+        Assert.False(shop.skipButton.activeSelf);
         Assert.Equal(3, shop.currentShopList.Count);
         Assert.NotNull(shop.currentShopList[0].GetComponent<ShopButtonWeapon>());
         PercentBuffButton buff = shop.currentShopList[2].GetComponent<PercentBuffButton>();
@@ -61,6 +51,32 @@ public class ShopTests : World
         Assert.Equal(card.weaponIndexNum, MainPlayer.instance.GetWeaponIndexAfterLoading());
         PlayerDataHelper.instance.StoreSaveValues();
         Assert.Equal("0", CurrentSaveData.GetString("WEP" + card.weaponIndexNum, ""));
+        Assert.NotEqual(card.weaponIndexNum, MainPlayer.instance.GetCurrentWeaponIndex());
+        Frames(600);
+        Assert.False(MainPlayer.IsOnElevator());
+        Assert.Equal(card.weaponIndexNum, MainPlayer.instance.GetCurrentWeaponIndex());
+    }
+
+    // An endless run starts on its intro stage; its shop may be skipped, and the ride goes on with no card taken.
+    [Fact]
+    public void EndlessShopIsSkippedWithoutACard()
+    {
+        Host.Build(() => Scenes.BuildGameMaster());
+        Frames(2);
+        MMC.instance.endlessIntroScene = new MMCData { scene = new SceneReference { ScenePath = "Assets/Scenes/" + Scenes.Stage1 + ".unity" } };
+        MadMulletCopTM.instance.InitEndlessGameData();
+        Frames(300);
+        IngameShop shop = Elevator();
+        int floor = MMC.instance.GetCurrFloorNumber();
+        Assert.True(shop.skipButton.activeSelf);
+        Assert.False(shop.rerollButton.activeSelf);
+        Assert.True(Host.Click(shop.skipButton));
+        Assert.False(IngameShop.isShopOpen);
+        Frames(600);
+        Assert.Fail(UnityEngine.SceneManagement.SceneManager.GetActiveScene().name + " " + InGameHud.IsShopActive() + " " + MMC.IsLoading() + " " + ElevatorBox.elevatorLocked + " " + typeof(MainPlayer).GetField("stateElevator", System.Reflection.BindingFlags.NonPublic|System.Reflection.BindingFlags.Instance).GetValue(MainPlayer.instance) + " " + shop.gameObject.activeSelf+ " " + MMC.instance.GetCurrFloorNumber());
+        Assert.False(MainPlayer.IsOnElevator());
+        Assert.Equal(floor + 1, MMC.instance.GetCurrFloorNumber());
+        Assert.Empty(PlayerDataHelper.instance.GetCurrentUpgradeCards());
     }
 
     // Chapter-locked upgrades are drawn from their chapter on; with the other hero upgrades owned,
