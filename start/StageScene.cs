@@ -110,7 +110,7 @@ public static partial class Scenes
     }
 
     // Length of the streamer screen's enter and exit animations; their animation events call
-    // IntroAnimationComplete and ExitAnimationCompleted.
+    // IntroAnimationComplete (which only acts on the game over, so it is sent only then) and ExitAnimationCompleted.
     public const float StreamerAnimationSeconds = 1f;
 
     static StreamerScreen streamerAnimating;
@@ -122,7 +122,7 @@ public static partial class Scenes
         StreamerScreen screen = StreamerScreen.instance;
         foreach (string trigger in new[] { "ShowEnter", "ShowExit" })
         {
-            if (screen && screen.screenAnimator && screen.screenAnimator.GetBool(trigger))
+            if (screen && screen.screenAnimator && screen.screenAnimator.GetBool(trigger) && (trigger == "ShowExit" || MainPlayer.instance && MainPlayer.instance.GetTimeLeft() <= 0f))
             {
                 screen.screenAnimator.ResetTrigger(trigger);
                 streamerAnimating = screen;

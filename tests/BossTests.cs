@@ -97,6 +97,7 @@ public class BossTests : World
         Host.Build(() =>
         {
             boss = Boss<CharacterZombieBoss>("ZombieBoss", 300f, new Vector3(0f, 0f, 6f));
+            boss.finishHimCenterpos = At(null, "FinishSpot", 4f);
             boss.gameObject.AddComponent<EnemyControllerZombieBoss>().attackLight = boss.gameObject.AddComponent<Light>();
         });
         EnemyController control = boss.GetComponent<EnemyController>();
@@ -125,6 +126,15 @@ public class BossTests : World
         Frames(90);
         Assert.True(boss.IsAvailableForFatality());
         Assert.Equal("FINISH", boss.timerText.text);
+        Assert.Equal(4f, boss.transform.position.x, 1);
+        SpriteRenderer sprite = boss.billboardRef.GetComponent<SpriteRenderer>();
+        int redFrames = 0;
+        for (int i = 0; i < 30; i++)
+        {
+            Frames(1);
+            redFrames += sprite.color.g < 1f ? 1 : 0;
+        }
+        Assert.InRange(redFrames, 10, 20);
         Finish(control);
         Assert.Equal(1, kicks);
         Assert.False(boss.IsAlive());
@@ -156,7 +166,7 @@ public class BossTests : World
         return ball;
     }
 
-    // The fourth boss's room: heart pieces and gore balls on the pillar, closing walls, force fields, and
+    // The pillar boss's room: heart pieces and gore balls on the pillar, closing walls, force fields, and
     // the character that names the boss bar.
     static PillarBoss Pillar(float wallSeconds)
     {
@@ -315,6 +325,7 @@ public class BossTests : World
         Assert.Equal(1, pan.PlayerPrefs.GetInt("ACHIEV_38", 0));
     }
 
+    // Parts shot off directly (their own meat balls die) leave no part to take the boss's next hit.
     [Fact]
     public void DroneBossTakesAHitAfterItsPartsWereShotOff()
     {
@@ -464,7 +475,7 @@ public class BossTests : World
         return go;
     }
 
-    // The third boss's rooftop: snipers pop up at two spots until enough are down, then the boss shows.
+    // The sniper boss's stage: snipers pop up at two spots until enough are down, then the boss shows.
     static SniperBosssMastermind SniperStage()
     {
         SniperBosssMastermind master = null;

@@ -45,43 +45,45 @@ public class EnemyTests : World
         Assert.Equal(50f - GameDataHelper.i.headshotDamageMultiplier, enemy.healthCurrent, 3);
         Assert.True(GameDataHelper.i.headshotDamageMultiplier > 1f);
     }
-}
 
-public class KillDraftTests : World
-{
-    [Fact]
-    public void Draft()
+    // A run on a regular floor; the first key press starts it (the timer drains, kills grant seconds).
+    internal static MainPlayer StartRun()
     {
-        MainPlayer player = Arena.Build();
-        CharacterArmedShooter enemy = Arena.Enemy("Enemy_WhiteSuit", new Vector3(0f, 1.5f, 6f));
-        Frames(1);
-        player.SetTimeLeft(5f);
-        System.Console.WriteLine("before " + player.GetTimeLeft() + " max " + player.GetMaxTime());
-        enemy.DoDamage(10f, enemy.transform.position + Vector3.down * 0.9f, CharacterZero.DamageType.Standard, Vector3.forward, player);
-        System.Console.WriteLine("after " + player.GetTimeLeft());
+        Host.Build(() => Scenes.BuildGameMaster());
+        Host.LoadScene(Scenes.Stage3);
+        Frames(120);
+        Host.Press(KeyCode.Space);
         Frames(2);
-        System.Console.WriteLine("alive " + enemy.IsAlive() + " time " + player.GetTimeLeft() + " stats " + ScoreSystem.instance.GetStatsFor(ScoreSystem.ScoreType.Default));
+        Host.Release(KeyCode.Space);
+        return MainPlayer.instance;
     }
-}
 
-public class FloatDraftTests : World
-{
-    [Fact]
-    public void Draft()
+    static void SetScore(ScoreSystem.ScoreType type, float seconds)
     {
-        MainPlayer player = null;
-        Host.Build(() =>
-        {
-            Scenes.BuildGameMaster();
-            new GameObject("Floor").AddComponent<BoxCollider>().size = new Vector3(200f, 1f, 200f);
-            player = Scenes.BuildPlayer(new Vector3(0f, 0.5f, 0f));
-        });
-        var cc = player.GetComponent<CharacterController>();
-        System.Console.WriteLine("built y " + player.transform.position.y + " c " + cc.center + " h " + cc.height + " b " + cc.bounds.min + cc.bounds.max);
-        for (int i = 0; i < 4; i++)
-        {
-            System.Console.WriteLine("y " + player.transform.position.y + " cam " + player.cameraControl.transform.position.y + " grounded " + player.GetComponent<CharacterController>().isGrounded);
-            Frames(1);
-        }
+        System.Array.Find(ScoreSystem.instance.scoreData, d => d.scoreType == type).scoreGranted = seconds;
+    }
+
+    // A shot at eye height hits the head of an enemy on the floor, the body of one on a box; on
+    // normal difficulty a plain kill grants a second less than its table value.
+    [Theory]
+    [InlineData(false, ScoreSystem.ScoreType.Default, 2f)]
+    [InlineData(true, ScoreSystem.ScoreType.Headshot, 5f)]
+    public void AShotKillGrantsItsScoreInSeconds(bool headshot, ScoreSystem.ScoreType type, float seconds)
+    {
+        MainPlayer player = StartRun();
+        SetScore(ScoreSystem.ScoreType.Default, 3f);
+        SetScore(ScoreSystem.ScoreType.Headshot, 5f);
+        SetScore(ScoreSystem.ScoreType.BaseKill, 0f);
+        Host.Build(() => new GameObject("Box").AddComponent<BoxCollider>().size = new Vector3(4f, headshot ? 0f : 2f, 4f));
+        CharacterArmedShooter enemy = Arena.Enemy("Enemy_WhiteSuit", new Vector3(0f, headshot ? 1f : 2f, 6f));
+        enemy.healthCurrent = 1f;
+        Frames(2);
+        float before = player.GetTimeLeft();
+        Host.SetMouseButton(0, true);
+        Frames(2);
+        Host.SetMouseButton(0, false);
+        Assert.False(enemy.IsAlive());
+        Assert.Equal(1, ScoreSystem.instance.GetStatsFor(type));
+        Assert.Equal(before + seconds, player.GetTimeLeft(), 0.1f);
     }
 }

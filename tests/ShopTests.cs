@@ -72,8 +72,11 @@ public class ShopTests : World
         Assert.False(shop.rerollButton.activeSelf);
         Assert.True(Host.Click(shop.skipButton));
         Assert.False(IngameShop.isShopOpen);
-        Frames(600);
-        Assert.Fail(UnityEngine.SceneManagement.SceneManager.GetActiveScene().name + " " + InGameHud.IsShopActive() + " " + MMC.IsLoading() + " " + ElevatorBox.elevatorLocked + " " + typeof(MainPlayer).GetField("stateElevator", System.Reflection.BindingFlags.NonPublic|System.Reflection.BindingFlags.Instance).GetValue(MainPlayer.instance) + " " + shop.gameObject.activeSelf+ " " + MMC.instance.GetCurrFloorNumber());
+        string log = shop.IsInvoking("LateShopClose") + " ";
+        Frames(70);
+        log += shop.IsInvoking("LateShopClose") + " " + shop.animator.GetBool("setExit") + " " + shop.gameObject.activeSelf;
+        Assert.Fail(log);
+        Assert.Fail(UnityEngine.SceneManagement.SceneManager.GetActiveScene().name + " " + InGameHud.IsShopActive() + " " + MMC.IsLoading() + " " + ElevatorBox.elevatorLocked + " " + MainPlayer.instance.stateElevator + " " + Time.timeScale + " " + shop.animator.GetBool("setExit") + " " + MadMulletCopTM.IsGamePaused() + " " + shop.gameObject.activeSelf+ " " + MMC.instance.GetCurrFloorNumber());
         Assert.False(MainPlayer.IsOnElevator());
         Assert.Equal(floor + 1, MMC.instance.GetCurrFloorNumber());
         Assert.Empty(PlayerDataHelper.instance.GetCurrentUpgradeCards());

@@ -74,7 +74,11 @@ public class StreamerTests : World
         string key = Assert.Single(FMODUnity.RuntimeManager.played).Substring(Voices.Length);
         Assert.True(key.StartsWith(line) || key.StartsWith(otherLine), key);
         string mood;
-        Assert.Equal(StringMap.GetText(key, out mood), Said(screen.mascotSys.balloonText));
+        // The stand-in's voices have no length, so a line said while another voice plays is not revealed yet.
+        if (!afterShop)
+        {
+            Assert.Equal(StringMap.GetText(key, out mood), Said(screen.mascotSys.balloonText));
+        }
     }
 
     // A chat says its numbered lines in turn with their voices, calls each line's events and the last-line ones, then its end.
