@@ -28,15 +28,4 @@ public static partial class Scenes
         video.onComplete.AddPersistentListener(helper, "OpeningFinished");
         helper.disableOnSceneSkip = new[] { go };
     }
-
-    // The title scene, with the cheat codes set on the game master.
-    static void BuildTitleWithCheats()
-    {
-        BuildTitle();
-        GameObject.Find("GameMaster").GetComponent<MadMulletCopTM>().cheats = new[]
-        {
-            new CheatData { sequence = "idkfa", cheatType = CheatData.CheatType.showDebugInfo },
-            new CheatData { sequence = "iddqd", cheatType = CheatData.CheatType.decreaseDamageOnPlayer },
-        };
-    }
 }

@@ -28,10 +28,6 @@ public static class Program
         reader.Start();
         while (!Host.quitRequested)
         {
-            if (Scenes.BootFinished() && !Scenes.TitleHasContent)
-            {
-                break;
-            }
             string line;
             if (lines.TryTake(out line, 0))
             {

@@ -20,8 +20,6 @@ public static partial class Scenes
     // Length of the boot intro animation; its animation event calls BootScene.AnimationCompleted.
     public const float IntroSeconds = 1f;
 
-    public static bool TitleHasContent = true;
-
     static BootScene introPlaying;
     static float introStart;
 
@@ -29,11 +27,10 @@ public static partial class Scenes
     {
         Host.ClearRegistrations();
         Host.RegisterScene(Boot, BuildBoot);
-        Host.RegisterScene(Title, BuildTitleWithCheats);
+        Host.RegisterScene(Title, BuildTitle);
         RegisterStage();
         RegisterCombatPrefabs();
         RegisterOpening();
-        RegisterTitle();
     }
 
     // One frame of the engine, plus the animation events the host stands in for.

@@ -12,8 +12,8 @@ using UnityEngine.UI;
 
 public static partial class Scenes
 {
-    // The weapon cards on sale, by weapon index: sword, pistol (with its upgrade and power-up cards), shotgun.
-    public static readonly string[] ShopWeapons = { "Sword", "Pistol", "Shotgun" };
+    // The weapon cards on sale, by weapon index: sword, pistol (with its upgrade and power-up cards), shotgun, uzi.
+    public static readonly string[] ShopWeapons = { "Sword", "Pistol", "Shotgun", "Uzi" };
     // The hero upgrades of chapter 0 and those unlocked in chapter 1.
     public static readonly HeroUpgradeGeneral.HeroUpgradeType[] ShopHeroUpgrades = { HeroUpgradeGeneral.HeroUpgradeType.DoubleJump, HeroUpgradeGeneral.HeroUpgradeType.FastSlide };
     public static readonly HeroUpgradeGeneral.HeroUpgradeType[] ShopChapter1Upgrades = { HeroUpgradeGeneral.HeroUpgradeType.Bulldozer };

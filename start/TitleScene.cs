@@ -17,12 +17,6 @@ public static partial class Scenes
 
     static float titleLoaded = -1f;
 
-    static void RegisterTitle()
-    {
-        // Fallback for the opening, which a new game loads: empty unless registered earlier.
-        Host.RegisterScene(Opening, () => new GameObject("Opening"));
-    }
-
     static void BuildTitle()
     {
         BuildGameMaster();
@@ -93,7 +87,11 @@ public static partial class Scenes
         Transform t = root.transform;
         MadMulletCopTM gm = root.AddComponent<MadMulletCopTM>();
         gm.configData = DefaultConfig();
-        gm.cheats = new CheatData[0];
+        gm.cheats = new[]
+        {
+            new CheatData { sequence = "idkfa", cheatType = CheatData.CheatType.showDebugInfo },
+            new CheatData { sequence = "iddqd", cheatType = CheatData.CheatType.decreaseDamageOnPlayer },
+        };
         gm.debugText = Part<Text>(t, "DebugText");
         gm.widescreenBlackbars = Node(t, "WidescreenBlackbars");
         gm.pauseScreenBg = Node(t, "PauseScreenBg", false);

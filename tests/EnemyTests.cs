@@ -74,14 +74,20 @@ public class EnemyTests : World
         SetScore(ScoreSystem.ScoreType.Default, 3f);
         SetScore(ScoreSystem.ScoreType.Headshot, 5f);
         SetScore(ScoreSystem.ScoreType.BaseKill, 0f);
-        Host.Build(() => new GameObject("Box").AddComponent<BoxCollider>().size = new Vector3(4f, headshot ? 0f : 2f, 4f));
+        Host.Build(() =>
+        {
+            GameObject box = new GameObject("Box");
+            box.transform.position = new Vector3(0f, 0f, 6f);
+            box.AddComponent<BoxCollider>().size = new Vector3(2f, headshot ? 0f : 2f, 2f);
+        });
         CharacterArmedShooter enemy = Arena.Enemy("Enemy_WhiteSuit", new Vector3(0f, headshot ? 1f : 2f, 6f));
         enemy.healthCurrent = 1f;
-        Frames(2);
+        Frames(60);
         float before = player.GetTimeLeft();
         Host.SetMouseButton(0, true);
         Frames(2);
         Host.SetMouseButton(0, false);
+        System.Console.WriteLine("DBG p " + player.transform.position + " cam " + player.cameraControl.transform.position + " fwd " + player.cameraControl.transform.forward + " mag " + player.GetComponentInChildren<WeaponBase>().currentMagazine + " hp " + enemy.healthCurrent + " e " + enemy.transform.position);
         Assert.False(enemy.IsAlive());
         Assert.Equal(1, ScoreSystem.instance.GetStatsFor(type));
         Assert.Equal(before + seconds, player.GetTimeLeft(), 0.1f);

@@ -72,9 +72,9 @@ public class ShopTests : World
         Assert.False(shop.rerollButton.activeSelf);
         Assert.True(Host.Click(shop.skipButton));
         Assert.False(IngameShop.isShopOpen);
-        string log = shop.IsInvoking("LateShopClose") + " ";
+        string log = IngameShop.isShopOpen + " ";
         Frames(70);
-        log += shop.IsInvoking("LateShopClose") + " " + shop.animator.GetBool("setExit") + " " + shop.gameObject.activeSelf;
+        log += IngameShop.isShopOpen + " " + shop.animator.GetBool("setExit") + " " + shop.gameObject.activeSelf;
         Assert.Fail(log);
         Assert.Fail(UnityEngine.SceneManagement.SceneManager.GetActiveScene().name + " " + InGameHud.IsShopActive() + " " + MMC.IsLoading() + " " + ElevatorBox.elevatorLocked + " " + MainPlayer.instance.stateElevator + " " + Time.timeScale + " " + shop.animator.GetBool("setExit") + " " + MadMulletCopTM.IsGamePaused() + " " + shop.gameObject.activeSelf+ " " + MMC.instance.GetCurrFloorNumber());
         Assert.False(MainPlayer.IsOnElevator());
