@@ -226,7 +226,7 @@ public class Bullet : Damager
                 releaseOnDestroy[i].transform.parent = transform.parent;
                 releaseOnDestroy[i].Stop();
                 if (!poolUse)
-                    Destroy(releaseOnDestroy[i], 4);
+                    Destroy(releaseOnDestroy[i].gameObject, 4);
             }
         }
 

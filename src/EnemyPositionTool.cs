@@ -62,6 +62,7 @@ public class EnemyPositionTool : MonoBehaviour
         g = Instantiate(original, transform.position, transform.rotation, transform.parent);
         g.SetActive(false);
         g.name = original.name;
+        createdCharacter = g.GetComponent<CharacterZero>();
     }
 
     // Update is called once per frame
@@ -105,8 +106,6 @@ public class EnemyPositionTool : MonoBehaviour
                 icebox.mayJumpOnSight = !blockJumping;
             }
         }
-
-        createdCharacter = g.GetComponent<CharacterZero>();
 
         gameObject.SetActive(false);
         onStandBy = false;

@@ -108,12 +108,8 @@ public class ExplosionDrone : MonoBehaviour
                     }
                 }
             }
-
-            // Runs once per hit collider, so the camera effect and the Destroy call repeat for
-            // each hit. If nothing is hit, the object is never destroyed here.
-            PlayerCameraControl.ExplosionHappenedAt(this.transform.position, this.explosionDamage, showWhiteBlink);
-
-            Destroy(this.gameObject, objectlifetime);
         }
+        PlayerCameraControl.ExplosionHappenedAt(this.transform.position, this.explosionDamage, showWhiteBlink);
+        Destroy(this.gameObject, objectlifetime);
     }
 }

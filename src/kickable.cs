@@ -104,7 +104,7 @@ public class Kickable : MonoBehaviour, IKickable
                 Vector3 newVel = hitDirection;
                 // The upward part is random, between 1 and 2, so kicked objects arc, then
                 // everything is scaled by 5 × kickForceRatio.
-                newVel.y = u.Range(1, 2);
+                newVel.y = u.Range(1f, 2f);
                 rb.velocity = (newVel * 5f * kickForceRatio);
                 kickTimeOut = 1.2f;
             }

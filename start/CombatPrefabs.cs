@@ -1,5 +1,6 @@
 // Combat: the Resources prefabs the game loads for weapons and enemies (a player pistol, the enemies
-// EnemyPositionTool spawns, their bullets), the effect pools, and the stage's props: doors, breakables, hazards.
+// EnemyPositionTool spawns, their bullets, the explosive bullets' blast), the effect pools, and the
+// stage's props: doors, breakables, hazards.
 using System.Reflection;
 using UnityEngine;
 
@@ -16,6 +17,7 @@ public static partial class Scenes
         Host.RegisterPrefab("playerWeapons/" + PlayerPistol, () => BuildGun(PlayerPistol, false, 6, 0.25f));
         Host.RegisterPrefab("enemies/" + EnemyPositionTool.EnemyType.Enemy_WhiteSuit, () => BuildShooter("Enemy_WhiteSuit", 2f));
         Host.RegisterPrefab("enemies/" + EnemyPositionTool.EnemyType.Enemy_BlackSuit, () => BuildShooter("Enemy_BlackSuit", 4f));
+        Host.RegisterPrefab("effects/explosive bullet explosion", () => new GameObject("explosive bullet explosion"));
     }
 
     static void CombatSet(object target, string field, object value)

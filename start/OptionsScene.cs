@@ -34,11 +34,25 @@ public static partial class Scenes
     }
 
     // A button of an option row, handing itself to the row's ClickedButton.
-    static GameObject Choice(Transform parent, string name, OptionButtonSet set)
+    static GameObject Choice(Transform parent, string name, MonoBehaviour set)
     {
         Button button = Part<Button>(parent, name);
         button.onClick.AddPersistentListener(set, "ClickedButton", button.gameObject);
         return button.gameObject;
+    }
+
+    // A slider row with down/up arrows over the range 0 to max.
+    static OptionButtonSetBar Bar(Transform parent, string name, MadMulletCopTM.PropertyType property, float max = 1f)
+    {
+        OptionButtonSetBar bar = Part<OptionButtonSetBar>(parent, name);
+        bar.property = property;
+        bar.maxValue = max;
+        bar.slider = RowSlider(bar.transform);
+        bar.slider.onValueChanged.AddPersistentListener(bar, "OnSliderValueChanged");
+        bar.text = Part<Text>(bar.transform, "Value");
+        bar.underMarks = new GameObject[0];
+        bar.buttons = new[] { Choice(bar.transform, name + "Down", bar), Choice(bar.transform, name + "Up", bar) };
+        return bar;
     }
 
     static Slider RowSlider(Transform row)
@@ -55,16 +69,35 @@ public static partial class Scenes
         GameObject tab = Node(options.transform, "GeneralTab");
         Transform t = tab.transform;
 
-        OptionButtonSetBar volume = Part<OptionButtonSetBar>(t, "MasterVolume");
-        volume.property = MadMulletCopTM.PropertyType.volumeMaster;
-        volume.slider = RowSlider(volume.transform);
-        volume.slider.onValueChanged.AddPersistentListener(volume, "OnSliderValueChanged");
-        volume.text = Part<Text>(volume.transform, "Value");
-        volume.underMarks = new GameObject[0];
-        volume.buttons = new[] { Choice(volume.transform, "MasterVolumeDown", volume), Choice(volume.transform, "MasterVolumeUp", volume) };
+        OptionButtonSetBar volume = Bar(t, "MasterVolume", MadMulletCopTM.PropertyType.volumeMaster);
+        Bar(t, "MusicVolume", MadMulletCopTM.PropertyType.volumeMusic);
+        Bar(t, "SfxVolume", MadMulletCopTM.PropertyType.volumeSFX);
+        Bar(t, "VoiceVolume", MadMulletCopTM.PropertyType.volumeVoice);
+        Bar(t, "MouseSensitivity", MadMulletCopTM.PropertyType.mouseSensivity, 2f).roundValue = false;
 
         OptionRow(t, "VHSFilter", MadMulletCopTM.PropertyType.effectVHS, "SL_OFF", "SL_ON");
         OptionRow(t, "Fullscreen", MadMulletCopTM.PropertyType.fullscreen, "SL_OFF", "SL_ON");
+        BuildSpeedrunOptions(canvas.parent, t);
+
+        CrosshairMenuHandler crosshair = Part<CrosshairMenuHandler>(t, "Crosshair");
+        crosshair.crosshairName = Part<Text>(crosshair.transform, "Value");
+        crosshair.crosshairIcon = Part<Image>(crosshair.transform, "Icon");
+        // The dot is drawn by hand; other choices show CrosshairManager's icon.
+        crosshair.hcCrosshairs = new[] { Node(crosshair.transform, "Dot", false) };
+        Clicks(crosshair.transform, "CrosshairPrev", crosshair, "ClickPrev");
+        Clicks(crosshair.transform, "CrosshairNext", crosshair, "ClickNext");
+
+        Part<AtlasHelper>(canvas.parent, "AtlasHelper");
+        TextureQualityMenuHandler quality = Part<TextureQualityMenuHandler>(t, "TextureQuality");
+        quality.text = Part<Text>(quality.transform, "Value");
+        quality.slider = RowSlider(quality.transform);
+        quality.canvasgroup = quality.gameObject.AddComponent<CanvasGroup>();
+        quality.restartWarning = Node(quality.transform, "RestartWarning", false);
+        quality.disableOnGame = new Selectable[]
+        {
+            Clicks(quality.transform, "TextureQualityPrev", quality, "ClickedNextBt", false),
+            Clicks(quality.transform, "TextureQualityNext", quality, "ClickedNextBt", true),
+        };
 
         ResolutionHandler resolution = Part<ResolutionHandler>(t, "Resolution");
         resolution.text = Part<Text>(resolution.transform, "Value");
@@ -101,6 +134,45 @@ public static partial class Scenes
         BaseButton open = Say(MenuButton(title.transform, "OptionsButton", options.gameObject), "MN_OPTIONS");
         Array.Resize(ref title.buttonSet, title.buttonSet.Length + 1);
         title.buttonSet[title.buttonSet.Length - 1] = open.GetComponent<Button>();
+        BuildLanguagePick(canvas);
+    }
+
+    // The speedrun timer (kept with the game master) and its two toggles: timer on/off and fixed stages.
+    static void BuildSpeedrunOptions(Transform master, Transform tab)
+    {
+        SpeedrunTimerSys timer = Part<SpeedrunTimerSys>(master, "SpeedrunTimer");
+        timer.speedrunTimerObj = Node(timer.transform, "TimerDisplay", false);
+        timer.text = Part<TextMeshProUGUI>(timer.speedrunTimerObj.transform, "TimerText");
+        OptionButtonSpeedrun fixedStages = SpeedrunRow(tab, "FixedStages");
+        fixedStages.isFixedStagesButton = true;
+        SpeedrunRow(tab, "Speedrun").fixbutt = fixedStages;
+    }
+
+    static OptionButtonSpeedrun SpeedrunRow(Transform parent, string name)
+    {
+        OptionButtonSpeedrun row = Part<OptionButtonSpeedrun>(parent, name);
+        row.gameObject.AddComponent<CanvasGroup>();
+        row.buttons = new[] { Choice(row.transform, name + "0", row), Choice(row.transform, name + "1", row) };
+        row.underMarks = new[] { Node(row.buttons[0].transform, "UnderMark", false), Node(row.buttons[1].transform, "UnderMark", false) };
+        return row;
+    }
+
+    // The language picker shown over the title on the first boot (no prefs file in the data folder yet).
+    static void BuildLanguagePick(Transform canvas)
+    {
+        bool firstBoot = !File.Exists(Path.Combine(Application.persistentDataPath, pan.PlayerPrefs.PREFS_FILENAME));
+        GameObject window = Node(canvas, "LanguagePickWindow", firstBoot);
+        PreLanguageScreen pick = window.AddComponent<PreLanguageScreen>();
+        pick.langRef = Node(window.transform, "LanguageLabel");
+        pick.langRef.AddComponent<RectTransform>().sizeDelta = new Vector2(200f, 50f);
+        Part<Text>(pick.langRef.transform, "Name");
+        Clicks(window.transform, "LanguagePickPrev", pick, "Prev");
+        Clicks(window.transform, "LanguagePickNext", pick, "Next");
+        Button ok = Clicks(window.transform, "LanguagePickOk", window, "SetActive", false);
+        Text label = Part<Text>(ok.transform, "Label");
+        label.text = "BT_PLAY";
+        label.gameObject.AddComponent<TranslateText>();
+        pick.resetOnRefresh = new[] { label.gameObject };
     }
 
     // An option shown as a row of choices: each button saves its index, the lit under-mark shows the value.

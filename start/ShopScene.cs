@@ -111,8 +111,28 @@ public static partial class Scenes
         life.upgradeType = HeroUpgradeGeneral.HeroUpgradeType.LeisureLevelHeal;
         shop.boomerModeLife = life;
         hud.streamerScreen.ingameShop = shop;
+        BuildKeeper(hud.cutsceneSys);
         BuildTwitch(hud.transform);
         return shop;
+    }
+
+    // The advanced keeper's cutscene: the run's cards on a grid of backgrounds, a clickable over each to keep one.
+    static void BuildKeeper(CutsceneSys cutscenes)
+    {
+        Transform t = Node(cutscenes.transform, "Cards Screen Keeper").transform;
+        WindowUpgrades window = t.gameObject.AddComponent<WindowUpgrades>();
+        window.isKeeperSelect = true;
+        window.bgRefs = new[] { Node(t, "Background").AddComponent<RectTransform>() };
+        window.cardRefs = new[] { Node(t, "CardRef").AddComponent<RectTransform>() };
+        window.weaponCardMask = Node(t, "WeaponCardMask").AddComponent<RectTransform>();
+        Part<Text>(window.weaponCardMask, "Level");
+        window.keeperSelectMark = Node(t, "KeeperSelectMark");
+        window.clickableRef = Node(t, "Clickable");
+        window.clickableRef.AddComponent<Button>().onClick.AddPersistentListener(window, "ClickedKeeperButton", window.clickableRef);
+        GameObject[] all = new GameObject[cutscenes.cutscenes.Length + 1];
+        cutscenes.cutscenes.CopyTo(all, 0);
+        all[all.Length - 1] = t.gameObject;
+        cutscenes.cutscenes = all;
     }
 
     static GameObject WeaponCard(Transform parent, string name, int index)

@@ -96,6 +96,7 @@ public static partial class Scenes
                 "fadeControl", "ingameSubtitles", "itemPickupHud", "gpsPinpoint", "finalCountdown", "perksHud", "cutsceneSkipper", "damageIndicator", "streamerScreen",
                 "mascotSys");
             hud.bossLifeBar.gameObject.AddComponent<Animator>();
+            hud.gpsPinpoint.gameObject.AddComponent<RectTransform>();
             Child(hud.newWeaponIndicator.weaponCover, "Level").AddComponent<Text>();
             Part<JackVoiceHelper>(Child(go.transform, "JackVoice"));
             ScoreSystem score = Part<ScoreSystem>(Child(go.transform, "ScoreSystem"));
@@ -109,9 +110,10 @@ public static partial class Scenes
         return hud;
     }
 
-    // Length of the streamer screen's enter and exit animations; their animation events call
-    // IntroAnimationComplete (which only acts on the game over, so it is sent only then) and ExitAnimationCompleted.
-    public const float StreamerAnimationSeconds = 1f;
+    // Lengths of the streamer screen's enter and exit animations; their animation events call
+    // IntroAnimationComplete (which only acts on the game over, so it is sent once the game over sign shows) and ExitAnimationCompleted.
+    public const float StreamerEnterSeconds = 1f;
+    public const float StreamerExitSeconds = 0.25f;
 
     static StreamerScreen streamerAnimating;
     static bool streamerExiting;
@@ -122,7 +124,7 @@ public static partial class Scenes
         StreamerScreen screen = StreamerScreen.instance;
         foreach (string trigger in new[] { "ShowEnter", "ShowExit" })
         {
-            if (screen && screen.screenAnimator && screen.screenAnimator.GetBool(trigger) && (trigger == "ShowExit" || MainPlayer.instance && MainPlayer.instance.GetTimeLeft() <= 0f))
+            if (screen && screen.screenAnimator && screen.screenAnimator.GetBool(trigger) && (trigger == "ShowExit" || InGameHud.instance.gameoverSign.activeSelf))
             {
                 screen.screenAnimator.ResetTrigger(trigger);
                 streamerAnimating = screen;
@@ -130,7 +132,7 @@ public static partial class Scenes
                 streamerAnimationStart = Time.time;
             }
         }
-        if (streamerAnimating && streamerAnimating == screen && Time.time - streamerAnimationStart >= StreamerAnimationSeconds)
+        if (streamerAnimating && streamerAnimating == screen && Time.time - streamerAnimationStart >= (streamerExiting ? StreamerExitSeconds : StreamerEnterSeconds))
         {
             streamerAnimating = null;
             if (streamerExiting)
@@ -183,6 +185,7 @@ public static partial class Scenes
     {
         GameObject go = Child(player, "PlayerCamera");
         go.transform.localPosition = new Vector3(0f, 0.6f, 0f);
+        go.tag = "MainCamera";
         go.AddComponent<Camera>();
         go.AddComponent<FMODUnity.StudioListener>();
         foreach (Type filter in new[] { typeof(CameraFilterPack_Real_VHS), typeof(CameraFilterPack_FX_Drunk), typeof(CameraFilterPack_Blur_Focus),
@@ -198,6 +201,8 @@ public static partial class Scenes
         camera.mainCamera = go.GetComponent<Camera>();
         Wire(camera, "hudCrosshair", "screenblinkcontrol", "screenBlinkerControl", "shieldHealthbar");
         camera.shieldHealthbar.gameObject.AddComponent<Animator>();
+        camera.screenblinkcontrol.gameObject.AddComponent<CanvasGroup>();
+        camera.screenBlinkerControl.gameObject.AddComponent<CanvasGroup>();
         camera.hudCrosshair.crosshairs = new[] { Child(camera.hudCrosshair.transform, "Crosshair") };
         HudPhone phone = Part<HudPhone>(camera.handPhone.gameObject, "mascotSys", "hudCardShow", "phoneFlashlight");
         phone.gameObject.AddComponent<Animator>();

@@ -661,4 +661,59 @@ public class BossTests : World
         Assert.True(master.boss81Controller.gameObject.activeSelf);
     }
 
+    // Part I up to the end of the shield stance: the laser assault, a partial destruction, the zombie
+    // cars wrecked, then the shield shot down leaves the partial jet set (one foot jet).
+    [Fact]
+    public void MechaShieldStanceEndsWithOneFootJet()
+    {
+        Arena();
+        FinalbossMastermind master = FinalStage(2);
+        EnemyController_Boss81 mecha = master.boss81Controller;
+        Host.Build(() =>
+        {
+            EnemyAttackSystem cars = master.GetComponent<EnemyAttackSystem>();
+            cars.enemyCarReferenceTwo = cars.enemyCarReferenceOne;
+            mecha.hardcodedCannons = new[] { Obj("Cannon0", mecha.transform).AddComponent<AM_PhotonCannon>(), Obj("Cannon1", mecha.transform).AddComponent<AM_PhotonCannon>() };
+            mecha.shieldToDrop = Obj("ShieldDrop", mecha.transform).AddComponent<Rigidbody>();
+            mecha.shieldBrokenExplosions = Effect(mecha.transform, "ShieldBroken");
+            mecha.hardcodedCannonsData = new[] { new HardcodedCannonsData { start = At(null, "LaneStart", -5f), end = At(null, "LaneEnd", 5f), waypoints = mecha.waypointsLoop } };
+            GameObject go = Obj("PlayerCar");
+            go.AddComponent<Animator>();
+            PlayerCar car = go.AddComponent<PlayerCar>();
+            car.girlAnimator = Obj("Girl", go.transform).AddComponent<Animator>();
+            car.timeText = Obj("TimeText", go.transform).AddComponent<TMPro.TextMeshPro>();
+            car.offlinePanel = Obj("Offline", go.transform);
+            car.onlinePanel = Obj("Online", go.transform);
+            GameObject subtitle = Obj("Subtitle", go.transform);
+            subtitle.AddComponent<Text>();
+            car.subtitleHpr = subtitle.AddComponent<TextAnimated>();
+            car.weaponEquipAni = master.cutsceneZero;
+            car.weaponEquipQuotes = car.weaponCommandQuotes = car.cheerQuotes = new SubtitleDataHelper[4];
+        });
+        master.SetActive(true);
+        Frames(10);
+        // A hit on the floating mecha counts triple: below two thirds of its health, a part breaks.
+        Hit(mecha.character, 12f, mecha.transform.position);
+        Frames(400);
+        Assert.True(mecha.character.isInvincible);
+        int wrecked = 0;
+        for (int i = 0; i < 60 && mecha.character.isInvincible; i++)
+        {
+            Frames(30);
+            foreach (EnemyCar car in Object.FindObjectsOfType<EnemyCar>())
+            {
+                Hit(car, 10f, car.transform.position);
+                wrecked++;
+            }
+        }
+        Assert.Equal(3, wrecked);
+        Assert.True(mecha.footJets[1].activeSelf);
+        Hit(mecha.character, 10f, mecha.transform.position);
+        Frames(5);
+        Assert.True(mecha.character.isInvincible);
+        Assert.True(mecha.footJets[0].activeSelf);
+        Assert.False(mecha.footJets[1].activeSelf);
+        Assert.False(mecha.backJets[0].activeSelf);
+    }
+
 }

@@ -20,13 +20,19 @@ public class ControlTests : World
         return Vector3.Distance(new Vector3(from.x, 0f, from.z), new Vector3(player.transform.position.x, 0f, player.transform.position.z));
     }
 
-    [Fact]
-    public void KeysMoveJumpSlideDashAndKickAndTheMouseLooks()
+    void Stage()
     {
+        TitleTests.FreshStart();
         Host.Build(() => Scenes.BuildGameMaster());
         Host.LoadScene(Scenes.Stage3);
         Frames(120);
         player = MainPlayer.instance;
+    }
+
+    [Fact]
+    public void KeysMoveJumpSlideDashAndKickAndTheMouseLooks()
+    {
+        Stage();
         PlayerControl control = player.GetComponent<PlayerControl>();
         float ground = player.transform.position.y;
 
@@ -76,5 +82,24 @@ public class ControlTests : World
         Assert.Equal(330f, player.cameraControl.transform.localEulerAngles.x, 1);
         MadMulletCopTM.instance.SetOptionProperty(MadMulletCopTM.PropertyType.FOV, 70f);
         Assert.Equal(70f, player.cameraControl.mainCamera.fieldOfView);
+    }
+
+    // The invert option flips the pitch; sensitivity scales both axes.
+    [Theory]
+    [InlineData(0f, 1f, 30f, 330f)]
+    [InlineData(1f, 1f, 30f, 30f)]
+    [InlineData(0f, 2f, 60f, 300f)]
+    public void LookFollowsTheInvertAndSensitivityOptions(float invert, float sensitivity, float yaw, float pitch)
+    {
+        Stage();
+        MadMulletCopTM.instance.SetOptionProperty(MadMulletCopTM.PropertyType.cfgInvertMouseY, invert);
+        MadMulletCopTM.instance.SetOptionProperty(MadMulletCopTM.PropertyType.mouseSensivity, sensitivity);
+        Host.SetAxis("Mouse X", 5f);
+        Host.SetAxis("Mouse Y", 5f);
+        Frames(3);
+        Host.SetAxis("Mouse X", 0f);
+        Host.SetAxis("Mouse Y", 0f);
+        Assert.Equal(yaw, player.transform.eulerAngles.y, 1);
+        Assert.Equal(pitch, player.cameraControl.transform.localEulerAngles.x, 1);
     }
 }

@@ -9,10 +9,10 @@ public class EnemyTests : World
         EnemyPositionTool spot = null;
         MainPlayer player = Arena.Build(() => spot = Scenes.BuildEnemySpot(EnemyPositionTool.EnemyType.Enemy_WhiteSuit, new Vector3(0f, 1.5f, 58f)));
         Frames(5);
-        Assert.Null(spot.GetCreatedCharacter());
+        var enemy = (CharacterArmedShooter)spot.GetCreatedCharacter();
+        Assert.False(enemy.gameObject.activeInHierarchy);
         player.transform.position = new Vector3(0f, 1.5f, 50f);
         Frames(5);
-        var enemy = (CharacterArmedShooter)spot.GetCreatedCharacter();
         Assert.True(enemy.gameObject.activeInHierarchy);
         Assert.True(enemy.GetComponent<EnemyController>().IsOnHostileState());
         Frames(120);
@@ -83,13 +83,31 @@ public class EnemyTests : World
         CharacterArmedShooter enemy = Arena.Enemy("Enemy_WhiteSuit", new Vector3(0f, headshot ? 1f : 2f, 6f));
         enemy.healthCurrent = 1f;
         Frames(60);
-        float before = player.GetTimeLeft();
+        player.SetTimeLeft(3f);
         Host.SetMouseButton(0, true);
         Frames(2);
         Host.SetMouseButton(0, false);
-        System.Console.WriteLine("DBG p " + player.transform.position + " cam " + player.cameraControl.transform.position + " fwd " + player.cameraControl.transform.forward + " mag " + player.GetComponentInChildren<WeaponBase>().currentMagazine + " hp " + enemy.healthCurrent + " e " + enemy.transform.position);
+        Frames(3);
         Assert.False(enemy.IsAlive());
         Assert.Equal(1, ScoreSystem.instance.GetStatsFor(type));
-        Assert.Equal(before + seconds, player.GetTimeLeft(), 0.1f);
+        Assert.Equal(3f + seconds, player.GetTimeLeft(), 0.1f);
+    }
+
+    // With the explosive ammo perk sure to roll, a player bullet deals ten times its damage, or only
+    // twice against a resistant target.
+    [Theory]
+    [InlineData(false, 89f)]
+    [InlineData(true, 97f)]
+    public void ExplosiveBulletsHitResistantTargetsLess(bool resistant, float left)
+    {
+        Arena.Build();
+        PlayerDataHelper.instance.currentUpgrades.Add(new IncrementalUpgradeSet(PlayerDataHelper.IncrementalUpgrades.explosiveAmmo, 100));
+        CharacterArmedShooter enemy = Arena.Enemy("Enemy_WhiteSuit", new Vector3(10f, 1.5f, 5f));
+        enemy.healthCurrent = 99f;
+        enemy.isDamageBonusResistant = resistant;
+        Frames(1);
+        Host.Build(() => Scenes.BuildBullet("Shot", true, 1f).transform.position = new Vector3(10f, 1.6f, 1f));
+        Frames(5);
+        Assert.Equal(left, enemy.healthCurrent, 3);
     }
 }

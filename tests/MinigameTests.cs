@@ -117,4 +117,107 @@ public class MinigameTests : World
         Assert.Equal(3, shown.GetRange(0, 3).Distinct().Count());
         Assert.True(master.tvsData[3].standard.activeSelf);
     }
+
+    static GameObject Node(string name, Transform parent = null)
+    {
+        GameObject go = new GameObject(name);
+        go.transform.SetParent(parent, false);
+        return go;
+    }
+
+    static int Int(Animator animator, string name)
+    {
+        return (int)animator.GetFloat(Animator.StringToHash(name));
+    }
+
+    static MascotSys Mascot(Transform parent)
+    {
+        MascotSys mascot = Node("Mascot", parent).AddComponent<MascotSys>();
+        mascot.expressions = new Animator[0];
+        mascot.mutePcShortcut = new GameObject[0];
+        mascot.mascotType = MascotSys.MascotType.MrCortex;
+        return mascot;
+    }
+
+    // A chat whose key has no lines: it ends as soon as it is shown and calls target.method.
+    static ChatSystem Chat(string name, MascotSys mascot, Object target, string method)
+    {
+        ChatSystem chat = Node(name).AddComponent<ChatSystem>();
+        chat.mascotSys = mascot;
+        chat.chatEventCalls = new ChatEventCall[0];
+        chat.whenChatFinishes = new UnityEvent();
+        chat.whenChatFinishes.AddPersistentListener(target, method);
+        chat.gameObject.SetActive(false);
+        return chat;
+    }
+
+    [Fact]
+    public void OhMyGoshiHatchesAnswersARequestAndFinishesAfterTheOutro()
+    {
+        Host.Build(() => Scenes.BuildGameMaster());
+        TamagochanAnimControl game = null;
+        var buttons = new Button[3];
+        Host.Build(() =>
+        {
+            game = Node("OhMyGoshi").AddComponent<TamagochanAnimControl>();
+            Transform t = game.transform;
+            game.tamagoshiAnimator = Node("Tamagoshi", t).AddComponent<Animator>();
+            game.mrDopamine = Node("MrDopamine", t).AddComponent<CanvasGroup>();
+            MascotSys mascot = game.mrDopamine.gameObject.AddComponent<MascotSys>();
+            mascot.expressions = new Animator[0];
+            mascot.mutePcShortcut = new GameObject[0];
+            mascot.mascotType = MascotSys.MascotType.MrCortex;
+            game.windowEvolving = Node("Evolving", t);
+            game.bigBaloon = Node("BigBaloon", t);
+            game.baloonText = Node("Text", Node("Baloon", t).transform).AddComponent<Text>();
+            game.introChat = Chat("OMG_INTRO", mascot, game, "InitGameplay");
+            game.outroChat = Chat("OMG_OUTRO", mascot, game, "GameFinished");
+            game.chatsForChapters = new ChatSystem[0];
+            Transform panel = Node("Buttons", t).transform;
+            var selectable = new System.Collections.Generic.List<GameObject>();
+            for (int i = 0; i < 3; i++)
+            {
+                buttons[i] = Node("Button" + i, panel).AddComponent<Button>();
+                buttons[i].gameObject.AddComponent<Animator>();
+                buttons[i].onClick.AddPersistentListener(game, "SurvivalWin", i + 1);
+                selectable.Add(buttons[i].gameObject);
+            }
+            SecondGame.Set(game, "btnFood", buttons[0]);
+            SecondGame.Set(game, "btnPet", buttons[1]);
+            SecondGame.Set(game, "btnCure", buttons[2]);
+            SecondGame.Set(game, "selectableButtons", selectable);
+            SecondGame.Set(game, "totalTimer", Node("Total", Node("TotalPanel", t).transform).AddComponent<Text>());
+            SecondGame.Set(game, "survivalTimer", Node("Survival", t).AddComponent<Text>());
+            SecondGame.Set(game, "survivalTimerBar", Node("SurvivalBar", t));
+        });
+        Frames(30);
+        Assert.Equal(1, Int(game.tamagoshiAnimator, "EvoStage"));
+        Assert.False(game.bigBaloon.activeSelf);
+        Assert.False(buttons[0].interactable);
+        int request = 0;
+        for (int i = 0; i < 6 * 60 && request == 0; i++)
+        {
+            Frames(1);
+            request = Int(game.tamagoshiAnimator, "SurvivalState");
+        }
+        Assert.InRange(request, 1, 3);
+        Assert.True(buttons[0].interactable);
+        int wrong = request % 3;
+        Assert.True(Host.Click(buttons[wrong].gameObject));
+        Assert.True(buttons[wrong].GetComponent<Animator>().GetBool("Fail"));
+        Assert.Equal(1, Int(game.tamagoshiAnimator, "EvoStage"));
+        Assert.True(Host.Click(buttons[request - 1].gameObject));
+        Assert.Equal(2, Int(game.tamagoshiAnimator, "EvoStage"));
+        Assert.True(game.windowEvolving.activeSelf);
+        Assert.False(buttons[0].interactable);
+        Frames(110);
+        Assert.False(game.outroChat.gameObject.activeSelf);
+        Frames(12);
+        Assert.True(game.outroChat.gameObject.activeSelf);
+        Assert.True(game.bigBaloon.activeSelf);
+        Assert.Equal(0, pan.PlayerPrefs.GetInt(TamagochanAnimControl.GOSHI_GAME_COMPLETED, 0));
+        Frames(30);
+        Assert.Equal(1, pan.PlayerPrefs.GetInt(TamagochanAnimControl.GOSHI_GAME_COMPLETED, 0));
+        Assert.Equal(1f, game.mrDopamine.alpha);
+    }
 }

@@ -27,4 +27,107 @@ public class PropTests : World
         Assert.False(crate);
         Assert.Contains(Object.FindObjectsOfType<Transform>(), t => t.name.StartsWith("Debris Wood") && t.gameObject.activeInHierarchy);
     }
+
+    // A door held shut by two chains: kicks only knock until the last chain breaks.
+    [Fact]
+    public void AChainedDoorRefusesKicksUntilItsChainsBreak()
+    {
+        LockedKickableDoor door = null;
+        Breakable[] chains = new Breakable[2];
+        Arena.Build(() =>
+        {
+            GameObject go = new GameObject("LockedDoor");
+            go.transform.position = new Vector3(0f, 2f, 8f);
+            go.AddComponent<BoxCollider>().size = new Vector3(2f, 3f, 0.2f);
+            go.AddComponent<Animator>();
+            go.AddComponent<Kickable>();
+            door = go.AddComponent<LockedKickableDoor>();
+            door.doorLock = Scenes.BuildBreakable(Vector3.zero, go.transform);
+            for (int i = 0; i < chains.Length; i++)
+            {
+                chains[i] = Scenes.BuildBreakable(new Vector3(i, 2f, 7.8f), go.transform);
+            }
+            door.chains = chains;
+        });
+        Frames(2);
+        Kickable kickable = door.GetComponent<Kickable>();
+        Assert.Equal(-1, kickable.ReceiveKick(666f, new Vector3(0f, 1.5f, 7f), CharacterZero.DamageType.Kick, Vector3.forward));
+        Assert.True(kickable.enabled);
+        chains[0].DoDamage(5f, chains[0].transform.position, CharacterZero.DamageType.Standard, Vector3.forward, null);
+        Frames(1);
+        Assert.True(kickable.enabled);
+        chains[1].DoDamage(5f, chains[1].transform.position, CharacterZero.DamageType.Standard, Vector3.forward, null);
+        Frames(1);
+        Assert.False(kickable.enabled);
+        Assert.True(door.GetComponent<Animator>().GetBool("setOpen"));
+    }
+
+    // A shock or fall floor kills an enemy stepping on it at once; fire burns it every second.
+    [Theory]
+    [InlineData(CharacterZero.DamageType.Shock, 10f, ScoreSystem.ScoreType.Shocker)]
+    [InlineData(CharacterZero.DamageType.Fall, 10f, ScoreSystem.ScoreType.SeeYa)]
+    [InlineData(CharacterZero.DamageType.Fire, 2f, ScoreSystem.ScoreType.Default)]
+    public void HazardFloorsKillOrHurtWhatStandsOnThem(CharacterZero.DamageType type, float damageIn90Frames, ScoreSystem.ScoreType score)
+    {
+        HazardEletricFloor floor = null;
+        Arena.Build(() => floor = Scenes.BuildShockFloor(new Vector3(10f, 0.75f, 10f)));
+        floor.damageType = type;
+        CharacterArmedShooter enemy = Arena.Enemy("Enemy_WhiteSuit", new Vector3(10f, 1.5f, 10f));
+        enemy.healthCurrent = damageIn90Frames;
+        Frames(90);
+        Assert.False(enemy.IsAlive());
+        Assert.Equal(1, ScoreSystem.instance.GetStatsFor(score));
+    }
+
+    // A force field keyed to an enemy and to a spot's enemy (spawned later, as the player comes near)
+    // stays shut until both are dead.
+    [Fact]
+    public void AForceFieldOpensWhenItsKeyEnemiesDie()
+    {
+        ForceField field = null;
+        EnemyPositionTool spot = null;
+        MainPlayer player = Arena.Build(() =>
+        {
+            spot = Scenes.BuildEnemySpot(EnemyPositionTool.EnemyType.Enemy_BlackSuit, new Vector3(3f, 1.5f, 60f));
+            GameObject go = new GameObject("ForceField");
+            go.transform.position = new Vector3(0f, 2f, 10f);
+            go.AddComponent<BoxCollider>().size = new Vector3(8f, 4f, 0.2f);
+            field = go.AddComponent<ForceField>();
+            field.enemyPT_Refs = new System.Collections.Generic.List<EnemyPositionTool> { spot };
+            field.enemyKey = new System.Collections.Generic.List<CharacterZero> { Arena.Enemy("Enemy_WhiteSuit", new Vector3(-3f, 1.5f, 14f)) };
+        });
+        CharacterZero first = field.enemyKey[0];
+        Collider wall = field.GetComponent<Collider>();
+        first.DoDamage(10f, first.transform.position, CharacterZero.DamageType.Standard, Vector3.forward, null);
+        Frames(2);
+        Assert.True(wall.enabled);
+        player.transform.position = new Vector3(0f, 1.5f, 30f);
+        Frames(2);
+        CharacterZero second = spot.GetCreatedCharacter();
+        second.DoDamage(10f, second.transform.position, CharacterZero.DamageType.Standard, Vector3.forward, null);
+        Frames(2);
+        Assert.False(wall.enabled);
+    }
+
+    // A kicked loose object flies off along the kick with a random upward part between 1 and 2,
+    // scaled by 5.
+    [Fact]
+    public void AKickedLooseObjectFliesUpAtARandomPitch()
+    {
+        Kickable box = null;
+        Arena.Build(() =>
+        {
+            box = new GameObject("Box").AddComponent<Kickable>();
+            box.gameObject.AddComponent<Rigidbody>();
+            box.gameObject.AddComponent<BoxCollider>();
+        });
+        Vector3 velocity = Vector3.zero;
+        for (int i = 0; i < 3 && velocity.y <= 5f; i++)
+        {
+            box.ReceiveKick(1f, box.transform.position, CharacterZero.DamageType.Kick, Vector3.forward);
+            velocity = box.GetComponent<Rigidbody>().velocity;
+        }
+        Assert.Equal(5f, velocity.z);
+        Assert.InRange(velocity.y, 5.001f, 10f);
+    }
 }

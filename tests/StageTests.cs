@@ -7,7 +7,7 @@ using Xunit;
 public class StageTests : World
 {
     // A slot-0 save at chapter 1, continued from the title: the chapter's intro stage loads.
-    internal void ContinueChapter1()
+    void ContinueChapter1()
     {
         File.WriteAllText(Path.Combine(dataPath, "savedata_0.mmcsav"), "{\"items\":[{\"key\":\"chapter\",\"value\":\"1\"}]}");
         TitleTests.Boot();

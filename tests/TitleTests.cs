@@ -12,6 +12,7 @@ public class TitleTests : World
         pan.PlayerPrefs.fileLoadedAlready = false;
         BaseWindowUI.DisableAllOpenedWindows();
         CurrentSaveData.CreateEmptySaveData();
+        typeof(CutsceneSkipper).GetField("firstbutt", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, false);
     }
 
     internal static void Boot()

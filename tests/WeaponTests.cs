@@ -64,4 +64,126 @@ public class WeaponTests : World
         Frames(60);
         Assert.True(pistol.IsShootAble());
     }
+
+    static Bullet Shot(Vector3 from, System.Action<Bullet> setup = null)
+    {
+        Bullet bullet = null;
+        Host.Build(() =>
+        {
+            bullet = Scenes.BuildBullet("Shot", true, 1f);
+            bullet.transform.position = from;
+            if (setup != null)
+            {
+                setup(bullet);
+            }
+        });
+        return bullet;
+    }
+
+    // A piercing bullet passes through the first enemy into the one behind it; a plain one stops.
+    [Theory]
+    [InlineData(0, 99f)]
+    [InlineData(1, 98f)]
+    public void PiercingBulletsHitTheEnemyBehind(int piercing, float healthBehind)
+    {
+        Arena.Build();
+        CharacterArmedShooter front = Arena.Enemy("Enemy_WhiteSuit", new Vector3(10f, 1.5f, 5f));
+        CharacterArmedShooter behind = Arena.Enemy("Enemy_WhiteSuit", new Vector3(10f, 1.5f, 8f));
+        front.healthCurrent = behind.healthCurrent = 99f;
+        Frames(1);
+        Shot(new Vector3(10f, 1.6f, 1f), b => b.piercingLeft = piercing);
+        Frames(10);
+        Assert.Equal(98f, front.healthCurrent);
+        Assert.Equal(healthBehind, behind.healthCurrent);
+    }
+
+    // With a ricochet left a bullet bounces off a wall and flies back; without one it stops there.
+    [Theory]
+    [InlineData(1, true)]
+    [InlineData(0, false)]
+    public void BulletsRicochetOffWallsWhileRicochetsLeft(int ricochets, bool bounces)
+    {
+        Arena.Build(() =>
+        {
+            GameObject wall = new GameObject("Wall");
+            wall.transform.position = new Vector3(20f, 2f, 10f);
+            wall.AddComponent<BoxCollider>().size = new Vector3(4f, 4f, 0.2f);
+        });
+        Bullet bullet = Shot(new Vector3(20f, 2f, 5f), b => b.nativeRicochets = ricochets);
+        Frames(3);
+        Assert.Equal(bounces, bullet.gameObject.activeInHierarchy);
+        Assert.Equal(bounces, bullet.transform.forward.z < 0f);
+    }
+
+    // A pooled bullet goes back to its pool when it hits and the pool hands the same one out again.
+    [Fact]
+    public void APooledBulletReturnsToItsPoolAndFliesAgain()
+    {
+        Arena.Build();
+        CharacterArmedShooter enemy = Arena.Enemy("Enemy_WhiteSuit", new Vector3(10f, 1.5f, 5f));
+        enemy.healthCurrent = 99f;
+        Bullet prefab = Shot(Vector3.zero);
+        prefab.gameObject.SetActive(false);
+        PanPoolable poolable = prefab.gameObject.AddComponent<PanPoolable>();
+        Bullet first = null;
+        for (int i = 0; i < 2; i++)
+        {
+            Bullet bullet = PanPoolManager.GetObj(poolable).GetComponent<Bullet>();
+            bullet.transform.position = new Vector3(10f, 1.6f, 1f);
+            bullet.transform.rotation = Quaternion.identity;
+            bullet.gameObject.SetActive(true);
+            bullet.transform.parent = null;
+            Frames(5);
+            Assert.False(bullet.gameObject.activeInHierarchy);
+            first = first ?? bullet;
+            Assert.Same(first, bullet);
+        }
+        Assert.Equal(97f, enemy.healthCurrent);
+    }
+
+    // An explosion hurts with falloff (half its damage at half its radius), nothing beyond it, and
+    // clears itself away after its lifetime either way.
+    [Theory]
+    [InlineData(2f, 95f)]
+    [InlineData(6f, 99f)]
+    public void ExplosionsDamageByDistanceAndClearThemselvesAway(float distance, float health)
+    {
+        Arena.Build();
+        CharacterArmedShooter enemy = Arena.Enemy("Enemy_WhiteSuit", new Vector3(10f + distance, 1.5f, 10f));
+        enemy.healthCurrent = 99f;
+        Frames(1);
+        ExplosionDrone explosion = null;
+        Host.Build(() =>
+        {
+            explosion = new GameObject("Explosion").AddComponent<ExplosionDrone>();
+            explosion.transform.position = new Vector3(10f, 1.5f, 10f);
+            explosion.radius = 4f;
+            explosion.explosionDamage = 8f;
+            explosion.objectlifetime = 1f;
+            explosion.layersToHit = 1 << Scenes.LayerEnemy;
+        });
+        Frames(2);
+        Assert.Equal(health, enemy.healthCurrent, 3);
+        Frames(60);
+        Assert.False(explosion);
+    }
+
+    // A bullet that stops releases its trail, which is cleared away four seconds later.
+    [Fact]
+    public void AStoppedBulletReleasesItsTrailForFourSeconds()
+    {
+        Arena.Build(() => new GameObject("Wall").AddComponent<BoxCollider>().transform.position = new Vector3(20f, 2f, 8f));
+        ParticleSystem trail = null;
+        Bullet bullet = Shot(new Vector3(20f, 2f, 5f), b =>
+        {
+            trail = new GameObject("Trail").AddComponent<ParticleSystem>();
+            trail.transform.SetParent(b.transform, false);
+            b.releaseOnDestroy = new[] { trail };
+        });
+        Frames(3);
+        Assert.False(bullet.gameObject.activeInHierarchy);
+        Assert.Null(trail.transform.parent);
+        Frames(250);
+        Assert.False(trail.gameObject);
+    }
 }

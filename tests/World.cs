@@ -16,6 +16,7 @@ public abstract class World : IDisposable
         Host.Reset(dataPath);
         Host.resourcesPath = Scenes.ResourcesFolder();
         Scenes.Register();
+        TitleTests.FreshStart();
     }
 
     protected static void Frames(int n)
