@@ -924,10 +924,8 @@ public class IngameShop : MonoBehaviour
                     rouletteList.Add(heroShopsOnSale);
                     rouletteList.Add(buffAbilityShopsOnSale);
                     wep = GetRandomCard(rouletteList);
-                    AddToCurrentShopList(wep, slotIndex);
                 }
-                // On the roulette path the card was already added just above, so it goes into
-                // currentShopList twice at slot 0; weaponLimit 0 then skips the weighted loop.
+                // weaponLimit 0 then skips the weighted loop.
                 AddToCurrentShopList(wep.GetComponent<BaseShopButton>(), slotIndex);
                 weaponLimit = 0;
             }

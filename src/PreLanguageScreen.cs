@@ -70,7 +70,7 @@ public class PreLanguageScreen : MonoBehaviour
         Vector2 anchoredPosition = currentLangDisplayed.anchoredPosition;
         anchoredPosition.x += currentLangDisplayed.sizeDelta.x * num * currentLangDisplayed.transform.localScale.x;
         currentLangDisplayed.anchoredPosition = anchoredPosition;
-        Text componentInChildren = currentLangDisplayed.GetComponentInChildren<Text>();
+        Text componentInChildren = currentLangDisplayed.GetComponentInChildren<Text>(true);
         // Any language other than English shows Portuguese.
         if (StringMap.GetLanguage() == Language.English)
         {
@@ -113,7 +113,7 @@ public class PreLanguageScreen : MonoBehaviour
             num = 0;
         }
 
-        MadMulletCopTM.instance.SetPropertyFloat(MadMulletCopTM.PropertyType.languageText, num);
+        MadMulletCopTM.instance.SetOptionProperty(MadMulletCopTM.PropertyType.languageText, num / 11f);
         ShowCurrLang(next);
     }
 }

@@ -26,7 +26,6 @@ public static partial class Scenes
             MessageLive template = (MessageLive)typeof(MessageLiveSystem).GetField(name).GetValue(messages);
             template.gameObject.AddComponent<RectTransform>();
             template.gameObject.AddComponent<Animator>();
-            template.gameObject.AddComponent<RectTransform>();
             template.gameObject.SetActive(false);
         }
         hud.damageIndicator.indicatorRef.AddComponent<DamageScreenIndicator>();

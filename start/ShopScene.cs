@@ -1,5 +1,6 @@
 // The elevator shop on the HUD (IngameShop with its weapon, hero upgrade and percent buff cards, reroll and
-// skip buttons) and the Twitch objects (manager, chat client, poll system, chat queue, menu, chat view, poll bar).
+// skip buttons), the advanced keeper's card screen and the Twitch objects (manager, chat client, poll system,
+// chat queue, menu, chat view, poll bar).
 using System.Reflection;
 using TwitchChatConnect.Client;
 using TwitchIntegration;

@@ -5,9 +5,10 @@ using Xunit;
 
 public class ShopTests : World
 {
-    // The game master and a stage with the player.
+    // The game master and a stage with the player, on fresh save data.
     internal static void Stage()
     {
+        TitleTests.FreshStart();
         Host.Build(() => Scenes.BuildGameMaster());
         Host.LoadScene(Scenes.Stage1);
         Frames(60);
@@ -67,16 +68,23 @@ public class ShopTests : World
         Assert.Equal(card.weaponIndexNum, MainPlayer.instance.GetCurrentWeaponIndex());
     }
 
-    // An endless run starts on its intro stage; its shop may be skipped, and the ride goes on with no card taken.
-    [Fact]
-    public void EndlessShopIsSkippedWithoutACard()
+    // An endless run of the given mode, from its intro stage to the first elevator's shop.
+    static IngameShop Endless(int mode)
     {
+        TitleTests.FreshStart();
         Host.Build(() => Scenes.BuildGameMaster());
         Frames(2);
         MMC.instance.endlessIntroScene = new MMCData { scene = new SceneReference { ScenePath = "Assets/Scenes/" + Scenes.Stage1 + ".unity" } };
-        MadMulletCopTM.instance.InitEndlessGameData();
+        MadMulletCopTM.instance.InitEndlessGameData(false, mode);
         Frames(300);
-        IngameShop shop = Elevator();
+        return Elevator();
+    }
+
+    // An endless shop may be skipped: the ride goes on with no card taken.
+    [Fact]
+    public void EndlessShopIsSkippedWithoutACard()
+    {
+        IngameShop shop = Endless(0);
         int floor = MMC.instance.GetCurrFloorNumber();
         int cards = PlayerDataHelper.instance.GetCurrentUpgradeCards().Count;
         Assert.True(shop.skipButton.activeSelf);
@@ -87,6 +95,19 @@ public class ShopTests : World
         Assert.False(MainPlayer.IsOnElevator());
         Assert.Equal(floor + 1, MMC.instance.GetCurrFloorNumber());
         Assert.Equal(cards, PlayerDataHelper.instance.GetCurrentUpgradeCards().Count);
+    }
+
+    // The first endless shop sells weapons only; roulette and kick-only runs sell no weapon: three different cards.
+    [Theory]
+    [InlineData(0, true)]
+    [InlineData(1, false)]
+    [InlineData(3, false)]
+    public void EndlessModesDecideWhetherTheShopSellsWeapons(int mode, bool weapons)
+    {
+        IngameShop shop = Endless(mode);
+        Assert.Equal(3, shop.currentShopList.Count);
+        Assert.Equal(3, shop.currentShopList.Distinct().Count());
+        Assert.All(shop.currentShopList, card => Assert.Equal(weapons, card.IsWeaponButton()));
     }
 
     // Speed boost at 5% a level, the other buffs maxed out: bought on floors 1 and 3 (the floor between leaves out
@@ -130,6 +151,21 @@ public class ShopTests : World
         Jump();
         Frames(5);
         Assert.Equal(doubleJump, player.position.y > falling);
+    }
+
+    // A component upgrade bought joins the player as a component of its own type, until a game over's reset takes it off.
+    [Fact]
+    public void ComponentUpgradeJoinsThePlayerUntilAReset()
+    {
+        Stage();
+        PlayerDataHelper data = PlayerDataHelper.instance;
+        data.AddGeneralUpgrade(HeroUpgradeGeneral.HeroUpgradeType.DoubleJump, true);
+        data.AddGeneralUpgrade(HeroUpgradeGeneral.HeroUpgradeType.FastSlide, true);
+        Assert.Equal("GPS", Buy(1).name);
+        Assert.NotNull(data.GetComponent<HeroUpgradeGPS>());
+        data.ResetUpgrades();
+        Frames(1);
+        Assert.Null(data.GetComponent<HeroUpgradeGPS>());
     }
 
     static void Jump()
@@ -224,7 +260,7 @@ public class ShopTests : World
     // The double jump bought on floor 1 and a buff on floor 2; after a game over and a retry, no keeper keeps nothing, the
     // simple keeper gives back the last card and the advanced keeper the card clicked on its screen.
     [Theory]
-    [InlineData(HeroUpgradeGeneral.HeroUpgradeType.GoreLovers, false, 0)]
+    [InlineData(HeroUpgradeGeneral.HeroUpgradeType.ShopRefresher, false, 0)]
     [InlineData(HeroUpgradeGeneral.HeroUpgradeType.UpgradeKeeperSimple, false, 1)]
     [InlineData(HeroUpgradeGeneral.HeroUpgradeType.UpgradeKeeperAdvanced, true, 0)]
     public void KeeperGivesBackACardAfterARetry(HeroUpgradeGeneral.HeroUpgradeType keeper, bool doubleJump, int buffLevel)
@@ -234,25 +270,16 @@ public class ShopTests : World
         data.AddPermanentUpgrade(keeper, true);
         data.AddGeneralUpgrade(HeroUpgradeGeneral.HeroUpgradeType.FastSlide, true);
         data.gameObject.AddComponent<HeroUpgradeGPS>();
-        string log = "";
-        System.Func<string> st = () => { var g = InGameHud.instance.cutsceneSys.GetCutsceneOnly("Cards Screen Keeper"); return g.activeSelf + "/" + g.activeInHierarchy + "/" + g.GetInstanceID() + "/" + typeof(CutsceneSys).GetField("currentCutscene", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(InGameHud.instance.cutsceneSys) + " "; };
-        log += st();
         Assert.Equal("DoubleJump", Buy(1).name);
-        log += st();
         PercentBuffButton buff = (PercentBuffButton)Buy(2);
-        log += st();
         Jump();
         MainPlayer.instance.DoDamage(20f, Vector3.zero, CharacterZero.DamageType.Standard, Vector3.forward, null);
         Frames(600);
         Assert.False(MainPlayer.instance.IsAlive());
-        log += st();
         Assert.True(Host.Click(StreamerScreen.instance.retryButton));
         Frames(300);
-        log += st();
         Assert.True(Host.Click(InGameHud.instance.hintsManager.continueButton));
         Frames(60);
-        log += st();
-        Assert.Fail(log);
         GameObject screen = InGameHud.instance.cutsceneSys.GetCutsceneOnly("Cards Screen Keeper");
         Assert.Equal(doubleJump, screen.activeSelf);
         if (doubleJump)
