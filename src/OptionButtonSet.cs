@@ -142,9 +142,9 @@ public class OptionButtonSetBar : OptionButtonSet
         }
         float val = newval;
 
-        // The mapping only happens when both bounds differ from 0 and 1. Example for the frame
+        // The mapping happens for any range other than 0 to 1. Example for the frame
         // cap: slider 0.5 gives 0.5*221+24 = 134.5, which rounds to 134 or 135.
-        if (minValue != 0 && maxValue != 1)
+        if (minValue != 0 || maxValue != 1)
         {
             float trueMax = maxValue - minValue;
             val = ((val * trueMax) + minValue);
@@ -248,7 +248,7 @@ public class OptionButtonSetBar : OptionButtonSet
         Debug.Log("fillval: " + val);
         // Maps the stored value back to 0 to 1 for the slider, e.g. a frame cap of 134.5 gives
         // (134.5-24)/221 = 0.5.
-        if (minValue != 0 && maxValue != 1)
+        if (minValue != 0 || maxValue != 1)
         {
             float trueMax = maxValue - minValue;
             val = ((val - minValue) / trueMax);

@@ -14,8 +14,8 @@ public static partial class Scenes
         Host.RegisterScene(Hud, () => BuildHud());
         Host.RegisterScene(Stage1, BuildStage);
         Host.RegisterScene(Stage2, BuildStage);
-        Host.RegisterScene(Stage3, BuildStage);
-        Host.RegisterScene(Stage4, BuildStage);
+        Host.RegisterScene(Stage3, BuildRegularStage);
+        Host.RegisterScene(Stage4, BuildRegularStage);
     }
 
     static GameObject Child(Transform parent, string name)
@@ -235,6 +235,17 @@ public static partial class Scenes
         BuildElevator(ElevatorPosition, true);
         BuildCombatPools();
         BuildPlayer(Vector3.zero);
+    }
+
+    // A regular floor: the stage with a fight to the left of the path to the end elevator (a stack of
+    // crates, a door, then an enemy, each out of the others' and the path's reach).
+    static void BuildRegularStage()
+    {
+        BuildStage();
+        BuildBreakable(new Vector3(-5f, 0.5f, 4f));
+        BuildBreakable(new Vector3(-5f, 1.5f, 4f));
+        BuildDoor(new Vector3(-9f, 1.5f, 3f));
+        BuildEnemySpot(EnemyPositionTool.EnemyType.Enemy_WhiteSuit, new Vector3(-16f, 1f, 12f));
     }
 
     // Where a stage's end-level elevator stands: straight ahead of the player's start.
