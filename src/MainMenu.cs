@@ -100,23 +100,23 @@ public class MainMenu : BaseWindowUI
     }
 
     /// <summary>
-    /// A missing key reads as 1. The value 0 means unlocked but not yet announced, and 2 means
-    /// announced, so each notice shows once. At most one notice shows per enable, with permadeath
-    /// first.
+    /// A missing key or 0 means locked, 1 means unlocked but not yet announced (as the unlocks store
+    /// it), and 2 means announced, so each notice shows once. At most one notice shows per enable,
+    /// with permadeath first.
     /// </summary>
     private bool ShowWarningWindow()
     {
 
-        int permaUnlocked = pan.PlayerPrefs.GetInt("PERMADEATH_UNLOCKED", 1);
-        if (permaUnlocked == 0)
+        int permaUnlocked = pan.PlayerPrefs.GetInt("PERMADEATH_UNLOCKED", 0);
+        if (permaUnlocked == 1)
         {
             pan.PlayerPrefs.SetInt("PERMADEATH_UNLOCKED", 2);
             windowPermadeathUnlocked.SetActive(true);
             return true;
         }
 
-        permaUnlocked = pan.PlayerPrefs.GetInt("OH_MY_GOCHI_UNLOCKED", 1);
-        if (permaUnlocked == 0)
+        permaUnlocked = pan.PlayerPrefs.GetInt("OH_MY_GOCHI_UNLOCKED", 0);
+        if (permaUnlocked == 1)
         {
             pan.PlayerPrefs.SetInt("OH_MY_GOCHI_UNLOCKED", 2);
             windowOhMyGoshiUnlocked.SetActive(true);

@@ -62,12 +62,19 @@ public static partial class Scenes
         crosshairs.crosshairSprites = new[] { Sprite.Create(null, new Rect(), Vector2.zero, 100f), Sprite.Create(null, new Rect(), Vector2.zero, 100f) };
         crosshairs.crosshairSprites[0].name = "Dot";
         crosshairs.crosshairSprites[1].name = "Cross";
+        // The streamer window holds its timer, debug line and mascot, so they hide with it after the elevator or the game over.
+        foreach (Component part in new Component[] { hud.streamerScreen.timerText, hud.streamerScreen.debugText, hud.streamerScreen.mascotSys })
+        {
+            part.transform.parent.SetParent(hud.streamerScreen.mainStreamerGameObject.transform, false);
+        }
     }
 
     public static void BuildPhoneParts(HudPhone phone)
     {
         phone.tamagotchiSystem = Part<TamagotchanSystem>(Child(phone.transform, "Tamagotchi"));
         phone.mascotSys.transform.SetParent(Child(phone.transform, "MascotBalloon").transform, false);
+        // The offline health readout is part of the offline mark, shown only while there is no timer.
+        phone.timerTextOffline.transform.parent.SetParent(phone.offlineMark.transform, false);
         // The crosshair choices of the options (named as CrosshairManager's icons) beside the weapons' default one.
         HudCrosshair crosshair = phone.GetComponentInParent<PlayerCameraControl>().hudCrosshair;
         crosshair.crosshairs = new[] { crosshair.crosshairs[0], Child(crosshair.transform, "Dot"), Child(crosshair.transform, "Cross") };

@@ -97,6 +97,7 @@ public static partial class Scenes
                 "mascotSys");
             hud.bossLifeBar.gameObject.AddComponent<Animator>();
             hud.gpsPinpoint.gameObject.AddComponent<RectTransform>();
+            hud.comboColors = new[] { Color.white, Color.red };
             Child(hud.newWeaponIndicator.weaponCover, "Level").AddComponent<Text>();
             Part<JackVoiceHelper>(Child(go.transform, "JackVoice"));
             ScoreSystem score = Part<ScoreSystem>(Child(go.transform, "ScoreSystem"));

@@ -65,7 +65,13 @@ public class AchievementTests : World
                 MadMulletCopTM.UnlockPermadeath();
             }
             BaseWindowUI.DisableAllOpenedWindows();
-            MadMulletCopTM.instance.mainMenuTitleScreenVer.gameObject.SetActive(true);
+            GameObject title = MadMulletCopTM.instance.mainMenuTitleScreenVer.gameObject;
+            title.SetActive(true);
+            // The newly unlocked mode is announced once, in place of the menu.
+            Assert.False(title.activeSelf);
+            Assert.True(GameObject.Find(unlocked ? "PermadeathUnlockedWindow" : "OhMyGoshiUnlockedWindow") != null);
+            title.SetActive(true);
+            Assert.True(title.activeSelf);
             foreach (string button in new[] { "NewGameButton", "Slot0", "ChapterSelectButton" })
             {
                 Assert.True(Host.Click(button), button);

@@ -220,4 +220,86 @@ public class MinigameTests : World
         Assert.Equal(1, pan.PlayerPrefs.GetInt(TamagochanAnimControl.GOSHI_GAME_COMPLETED, 0));
         Assert.Equal(1f, game.mrDopamine.alpha);
     }
+
+    static Image Card(string name, Transform parent, Vector3 position)
+    {
+        Image image = Node(name, parent).AddComponent<Image>();
+        image.transform.position = position;
+        return image;
+    }
+
+    [Fact]
+    public void JoKenPoTeachesThenPlaysRoundsUntilThreeWinsBeatTheBoss()
+    {
+        MainPlayer player = PauseCheatTests.StartRun();
+        Host.RegisterPrefab("playerWeapons/JoKenPo", () =>
+        {
+            GameObject go = new GameObject("JoKenPo");
+            go.AddComponent<Animator>();
+            WeaponJoKenPo w = go.AddComponent<WeaponJoKenPo>();
+            w.griBase = go.AddComponent<GRI_Base>();
+            w.gameOptions = new[] { Node("Jo", go.transform).AddComponent<Image>(), Node("Ken", go.transform).AddComponent<Image>(), Node("Po", go.transform).AddComponent<Image>() };
+            return go;
+        });
+        player.GetComponent<WeaponsHandler>().weaponsData[11] = new WeaponData { weaponsDt = new[] { new WeaponDataHandler { resourcesName = "JoKenPo" } } };
+        player.GetComponent<PlayerControl>().EquipWeaponWithSlowPickup(11);
+        ArcadeJoKenPo game = null;
+        CharacterZero boss = null;
+        int ended = 0;
+        Host.Build(() =>
+        {
+            GameObject go = Node("JoKenPo");
+            go.AddComponent<FMOD_AnimationEvents>();
+            game = go.AddComponent<ArcadeJoKenPo>();
+            game.mascotSys = HudPhone.instance.mascotSys;
+            game.mrDopamineStubChar = boss = Node("MrDopamine").AddComponent<CharacterZero>();
+            game.buttons = new Image[3];
+            game.outlines = new Image[3];
+            game.cardImages = new Image[3];
+            game.enemyOptions = new GameObject[3];
+            for (int i = 0; i < 3; i++)
+            {
+                Vector3 at = new Vector3(4f * i - 4f, 1.6f, 10f);
+                game.buttons[i] = Card("Button" + i, go.transform, at);
+                game.outlines[i] = Card("Outline", game.buttons[i].transform, at);
+                game.cardImages[i] = Card("Card", game.buttons[i].transform, at);
+                game.enemyOptions[i] = Node("Enemy" + i, go.transform);
+            }
+            game.soundChoosingLoop = Node("ChoosingLoop", go.transform);
+            game.staticScreenEffect = Node("Static", go.transform);
+            game.onStart = new UnityEvent();
+            game.afterWinningGame = new UnityEvent();
+            game.afterWinningGame.AddListener(() => ended++);
+        });
+        Frames(30);
+        game.InitJoKenPo();
+        Frames(8 * 60 + 10);
+        Assert.Equal(3f, boss.healthCurrent);
+        Assert.True(InGameHud.instance.bossLifeBar.gameObject.activeSelf);
+        int last = -1, rounds = 0;
+        bool tie = true;
+        while (ended == 0 && rounds++ < 12)
+        {
+            int pick = tie ? 0 : (last + 1) % 3;
+            player.LookAt(game.outlines[pick].transform.position, true);
+            Frames(40);
+            Host.SetMouseButton(0, true);
+            Frames(1);
+            Host.SetMouseButton(0, false);
+            Assert.Equal(pick, game.playerChoice);
+            Assert.True(WeaponJoKenPo.instance.gameOptions[pick].enabled);
+            float health = boss.healthCurrent;
+            Frames(5 * 60 + 5);
+            bool won = pick == (game.enemyChoice + 1) % 3;
+            Assert.True(tie || won);
+            Assert.Equal(won ? health - 1 : health, boss.healthCurrent);
+            Assert.True(game.enemyOptions[game.enemyChoice].activeSelf);
+            tie = pick == game.enemyChoice;
+            last = pick;
+            Frames(3 * 60 + 5);
+        }
+        Assert.Equal(1, ended);
+        Assert.Equal(0f, boss.healthCurrent);
+        Assert.False(game.enabled);
+    }
 }

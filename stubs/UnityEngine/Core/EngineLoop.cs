@@ -303,7 +303,7 @@ namespace UnityEngine
                 starts.Clear();
                 foreach (Component c in list)
                 {
-                    if (!c.started && c.enabledSent && !c.destroyed)
+                    if (!c.started && c.enabledSent && !c.destroyed && !DestroyDue(c))
                     {
                         c.started = true;
                         if (Message(c, Msg.FixedUpdate) != null || Message(c, Msg.Update) != null || Message(c, Msg.LateUpdate) != null)
@@ -314,6 +314,22 @@ namespace UnityEngine
                     }
                 }
             }
+        }
+
+        // As in Unity, a component whose object is destroyed before its first frame (a duplicate singleton in Awake) gets no Start.
+        static bool DestroyDue(Component c)
+        {
+            foreach (KeyValuePair<Object, double> p in destroyQueue)
+            {
+                for (Transform t = c.transform; p.Value <= Time.now && t != null; t = t.parent)
+                {
+                    if (ReferenceEquals(p.Key, c) || ReferenceEquals(p.Key, t.gameObject))
+                    {
+                        return true;
+                    }
+                }
+            }
+            return false;
         }
 
         static void Pass(Msg msg)
