@@ -313,13 +313,12 @@ public class CharacterBasic : CharacterZero
     }
 
     /// <summary>
-    /// Marks the height as set, so a later ChangeCharHeight scales from the stored value rather
-    /// than from this one.
+    /// Stores the height and centre set, so a later ChangeCharHeight scales from them.
     /// </summary>
     internal void SetCharHeight(float height, float centerY)
     {
-        characterController.height = height;
-        characterController.center = new Vector3(0f, centerY, 0f);
+        characterController.height = charHeight = height;
+        characterController.center = charCenter = new Vector3(0f, centerY, 0f);
         charHeightSet = true;
     }
 

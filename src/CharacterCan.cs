@@ -16,7 +16,7 @@ public class CharacterCan : CharacterZero {
 	/// <summary>
 	/// Accepts every hit without applying damage.
 	/// </summary>
-	public override bool DoDamage(float damageValue, Vector3 contactPoint, DamageType damageType, Vector3 hitDirection) {
+	public override bool DoDamage(float damageValue, Vector3 contactPoint, DamageType damageType, Vector3 hitDirection, CharacterZero damager) {
 		return true;
 	}
 

@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// flickTime is static, so one Flick() call turns on the flicker of every GlobalLightFlicker for
-/// one second.
+/// flickTime (when the flicker ends) is static, so one Flick() call turns on the flicker of every
+/// GlobalLightFlicker for one second.
 /// </summary>
 public class GlobalLightFlicker : MonoBehaviour
 {
@@ -18,15 +18,12 @@ public class GlobalLightFlicker : MonoBehaviour
 
     void Update()
     {
-        // flickTime keeps falling below zero. This is harmless, because Flick resets it to 1.
-        flickTime -= Time.deltaTime;
-
-        if (!isflickin && flickTime > 0)
+        if (!isflickin && flickTime > Time.time)
         {
             isflickin = true;
             flickEffect.enabled = true;
         }
-        else if(isflickin && flickTime <= 0)
+        else if(isflickin && flickTime <= Time.time)
         {
             isflickin = false;
             flickEffect.enabled = false;
@@ -35,6 +32,6 @@ public class GlobalLightFlicker : MonoBehaviour
 
     public static void Flick()
     {
-        flickTime = 1f;
+        flickTime = Time.time + 1f;
     }
 }

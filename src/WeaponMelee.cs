@@ -579,7 +579,7 @@ public class WeaponMelee : WeaponBase
 		bool flag = true;
 		if (this.boomerangObj)
 		{
-			UnityEngine.Object.Destroy(this.boomerangObj);
+			UnityEngine.Object.Destroy(this.boomerangObj.gameObject);
 			flag = true;
 		}
 		if (flag && this.boomerangIsKickable && MainPlayer.instance.IsOnDash())

@@ -144,13 +144,13 @@ public class WeaponShotgun : WeaponBase
 
 	public void ReloadStep()
 	{
-		if (this.currentMagazine < this.magazineSize)
+		if (this.currentMagazine < this.GetMagazineSize())
 		{
 			this.currentMagazine++;
 		}
 		if ((bool)this.griBase && !this.griBase.isEnemy)
 		{
-			this.griBase.animator.SetInteger("_bullets", this.magazineSize - this.currentMagazine);
+			this.griBase.animator.SetInteger("_bullets", this.GetMagazineSize() - this.currentMagazine);
 		}
 	}
 
@@ -162,7 +162,7 @@ public class WeaponShotgun : WeaponBase
 		}
 		if ((bool)this.griBase && !this.griBase.isEnemy)
 		{
-			this.griBase.animator.SetInteger("_bullets", this.magazineSize - this.currentMagazine);
+			this.griBase.animator.SetInteger("_bullets", this.GetMagazineSize() - this.currentMagazine);
 		}
 	}
 }

@@ -62,8 +62,7 @@ public class WeaponsHandler : MonoBehaviour
     }
 
     /// <summary>
-    /// A handler is cleared only when both its weapon index and upgrade index differ from the ones
-    /// given.
+    /// Clears every handler but the one at the weapon and upgrade index given.
     /// </summary>
     internal void ClearUnusedWeaponsData(int wepindex, int upgradeindex)
     {
@@ -72,7 +71,7 @@ public class WeaponsHandler : MonoBehaviour
         {
             for (int j = 0; j < weaponsData[i].weaponsDt.Length; j++)
             {
-                if (i != wepindex && j != upgradeindex)
+                if (i != wepindex || j != upgradeindex)
                 {
                     weaponsData[i].weaponsDt[j].ReallyUnloadAtlas();
                 }

@@ -39,11 +39,11 @@ public class ZLSprite43 : MonoBehaviour {
             rendererMode = false;
             image = GetComponent<Image>();
         }
+        numFrames = sprites.Length;
 		if (randomStartingFrame) {
 			currentFrame = UnityEngine.Random.Range(0,numFrames-1);
 			frameTime *= UnityEngine.Random.Range(0.9f,1.1f);
         }
-        numFrames = sprites.Length;
 
         if (animateWithDeltaMovement) {
             oldpos = transform.position;

@@ -40,15 +40,15 @@ public static partial class Scenes
         return b;
     }
 
-    // A gun: WeaponBase with its GRI_Base animator helper and the bullet it fires (built inside a prefab's
-    // builder, so the bullet is an asset of its own).
-    public static GameObject BuildGun(string name, bool isEnemy, int magazine, float secondsBetweenShots)
+    // A gun: WeaponBase (or the subclass given) with its GRI_Base animator helper and the bullet it fires
+    // (built inside a prefab's builder, so the bullet is an asset of its own).
+    public static GameObject BuildGun(string name, bool isEnemy, int magazine, float secondsBetweenShots, System.Type type = null)
     {
         GameObject go = new GameObject(name);
         go.AddComponent<Animator>();
         GRI_Base gri = go.AddComponent<GRI_Base>();
         gri.isEnemy = isEnemy;
-        WeaponBase w = go.AddComponent<WeaponBase>();
+        WeaponBase w = (WeaponBase)go.AddComponent(type ?? typeof(WeaponBase));
         w.griBase = gri;
         w.magazineSize = magazine;
         w.msBetweenShots = secondsBetweenShots;

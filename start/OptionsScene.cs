@@ -1,5 +1,5 @@
-// The title's options, key-config and language windows, built as the editor would have saved them, and the
-// game's Resources folder (src/Resources) the start program and the tests read text data from.
+// The title's options, key-config and language windows (with the speedrun timer and atlas helper they drive, and the
+// first-boot language picker), built as the editor would have saved them, and the game's Resources folder (src/Resources).
 using System;
 using System.IO;
 using System.Runtime.CompilerServices;

@@ -110,4 +110,18 @@ public class EnemyTests : World
         Frames(5);
         Assert.Equal(left, enemy.healthCurrent, 3);
     }
+
+    // An enemy killed while ducked (as a sniper's SetCharHeight sets it) shrinks its collider to 30%
+    // of the height it had.
+    [Fact]
+    public void AKilledEnemyShrinksFromTheHeightLastSet()
+    {
+        Arena.Build();
+        CharacterArmedShooter enemy = Arena.Enemy("Enemy_WhiteSuit", new Vector3(0f, 1.5f, 30f));
+        Frames(1);
+        enemy.SetCharHeight(1f, -0.45f);
+        enemy.DoDamage(10f, enemy.transform.position, CharacterZero.DamageType.Standard, Vector3.forward, null);
+        Frames(10);
+        Assert.Equal(0.3f, enemy.GetComponent<CharacterController>().height, 3);
+    }
 }

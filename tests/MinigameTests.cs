@@ -302,4 +302,138 @@ public class MinigameTests : World
         Assert.Equal(0f, boss.healthCurrent);
         Assert.False(game.enabled);
     }
+
+    static void Click(int button = 0)
+    {
+        Host.SetMouseButton(button, true);
+        Frames(1);
+        Host.SetMouseButton(button, false);
+        Frames(1);
+    }
+
+    static ChatDT Line(string key, Object target = null, string method = null)
+    {
+        ChatDT line = new ChatDT { textKey = key, evento = new UnityEvent() };
+        if (target)
+        {
+            line.evento.AddPersistentListener(target, method);
+        }
+        return line;
+    }
+
+    // A battle menu: RPG_BattleWindow over buttons calling the battle's commands.
+    static GameObject Menu(RPG_GameCore rpg, params string[] commands)
+    {
+        GameObject menu = Node("Menu", rpg.transform);
+        menu.AddComponent<RPG_BattleWindow>();
+        foreach (string command in commands)
+        {
+            Node(command, menu.transform).AddComponent<Button>().onClick.AddPersistentListener(rpg, command);
+        }
+        menu.SetActive(false);
+        return menu;
+    }
+
+    // A cutscene waiting for the dash button, then calling target.method.
+    static IngameCutscene Cutscene(string name, Object target = null, string method = null)
+    {
+        IngameCutscene cutscene = Node(name).AddComponent<IngameCutscene>();
+        cutscene.showWidebars = false;
+        cutscene.disableObjectAfterComplete = true;
+        cutscene.restartParts = new GameObject[0];
+        cutscene.restartables = new Restartables[0];
+        GameObject wait = Node("Wait", cutscene.transform);
+        wait.AddComponent<CS_WaitInput>().orders = new[] { new CS_InputType { inputType = CS_InputType.OrderInputType.DashButton } };
+        CS_Event call = Node("Call", cutscene.transform).AddComponent<CS_Event>();
+        call.eventToTrigger = new UnityEvent();
+        if (target)
+        {
+            call.eventToTrigger.AddPersistentListener(target, method);
+        }
+        cutscene.cutsceneParts = new[] { wait, call.gameObject };
+        cutscene.gameObject.SetActive(false);
+        return cutscene;
+    }
+
+    [Fact]
+    public void RpgBattleTakesTurnsFromItsMenusUntilTheLollipopEndsIt()
+    {
+        MainPlayer player = PauseCheatTests.StartRun();
+        RPG_GameCore rpg = null;
+        GameObject arena = null;
+        Host.Build(() =>
+        {
+            GameObject go = Node("RPG");
+            go.AddComponent<Animator>();
+            rpg = go.AddComponent<RPG_GameCore>();
+            rpg.chatText = Node("Chat", go.transform).AddComponent<Text>();
+            rpg.playerHPText = Node("HP", go.transform).AddComponent<Text>();
+            rpg.playerMPText = Node("MP", go.transform).AddComponent<Text>();
+            rpg.damageText = Node("Damage", go.transform).AddComponent<Text>();
+            rpg.skipIcon = Node("Skip", go.transform);
+            rpg.attackComm = rpg.magicComm = rpg.lolipopComm = Node("PlayerComm", go.transform).AddComponent<Animator>();
+            rpg.bossAttackComm = Node("BossComm", go.transform).AddComponent<Animator>();
+            rpg.introChat = new[] { Line("RPG_INTRO_1"), Line("RPG_INTRO_2") };
+            rpg.attackChat = new[] { Line("RPG_ATTACK_1"), Line("RPG_ATTACK_2", rpg, "AttackFinished") };
+            rpg.magicChat = new[] { Line("RPG_MAGIC_1"), Line("RPG_MAGIC_2", rpg, "AttackFinished") };
+            rpg.bossAttackChat = new[] { Line("RPG_BOSS_1", rpg, "PlayerTakingDamage"), Line("RPG_BOSS_2", rpg, "AttackFinished") };
+            rpg.turnsChat = new[] { Line("RPG_TURN_1"), Line("RPG_TURN_2") };
+            rpg.lollipopChat = new[] { Line("RPG_LOLLIPOP_1"), Line("RPG_LOLLIPOP_2", rpg, "Finish") };
+            rpg.finishChat = new[] { Line("RPG_FINISH_1"), Line("RPG_FINISH_2") };
+            rpg.afterFinishChat = new[] { Line("RPG_AFTER_1") };
+            rpg.battleMenus = new[] { null, Menu(rpg, "CommAttack", "CommMagic"), Menu(rpg, "CommLolipop") };
+            rpg.finishCutscene = Cutscene("FinishCutscene");
+            rpg.finishCutsceneEnd = Cutscene("EndCutscene", rpg, "BossBattleRealEnd");
+            rpg.objsOnFinish = new[] { Node("OnFinish") };
+            rpg.objsOnFinish[0].SetActive(false);
+            rpg.disableOnBattleEnd = new[] { arena = Node("Arena") };
+        });
+        Frames(30);
+        Assert.Equal("RPG_INTRO_1", rpg.chatText.text);
+        Assert.True(rpg.skipIcon.activeSelf);
+        Click();
+        Frames(30);
+        Assert.Equal("RPG_INTRO_2", rpg.chatText.text);
+        Click();
+        GameObject menu = rpg.battleMenus[1];
+        Assert.True(menu.activeSelf);
+        Host.Click(menu.transform.GetChild(0).gameObject);
+        Assert.True(menu.activeSelf);
+        Frames(20);
+        Assert.Equal(menu.transform.GetChild(0).gameObject, UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject);
+        foreach (string command in new[] { "CommAttack", "CommMagic" })
+        {
+            Assert.True(Host.Click(command));
+            Assert.False(menu.activeSelf);
+            Frames(30);
+            Click();
+            Frames(30);
+        }
+        Assert.Equal("RPG_BOSS_1", rpg.chatText.text);
+        Assert.Equal("900", rpg.playerHPText.text);
+        Assert.Equal("100", rpg.damageText.text);
+        Click();
+        Frames(30);
+        Assert.Equal("RPG_TURN_2", rpg.chatText.text);
+        Assert.True(rpg.battleMenus[2].activeSelf);
+        Assert.True(rpg.GetComponent<Animator>().GetBool("PlayRage"));
+        Assert.True(Host.Click("CommLolipop"));
+        Frames(30);
+        Click();
+        Assert.True(rpg.objsOnFinish[0].activeSelf);
+        Assert.True(rpg.finishCutscene.gameObject.activeSelf);
+        Frames(30);
+        Click(1);
+        Assert.False(rpg.finishCutscene.gameObject.activeSelf);
+        Frames(30);
+        Click();
+        Frames(30);
+        Click();
+        Assert.True(rpg.finishCutsceneEnd.gameObject.activeSelf);
+        Frames(90);
+        Assert.Equal("RPG_AFTER_1", rpg.chatText.text);
+        Click(1);
+        Assert.False(rpg.gameObject.activeSelf);
+        Assert.False(arena.activeSelf);
+    }
 }

@@ -10,6 +10,8 @@ public class OptionsTests : World
     {
         pan.PlayerPrefs.data = new pan.PrefsList();
         pan.PlayerPrefs.fileLoadedAlready = false;
+        // A new process: the first AtlasHelper boots again.
+        typeof(AtlasHelper).GetField("booted", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, false);
         Host.LoadScene(Scenes.Title);
         Frames(Mathf.CeilToInt(Scenes.TitleLogoSeconds * 60) + 10);
         Assert.True(MadMulletCopTM.instance.IsOnTitleScreen());
@@ -45,6 +47,10 @@ public class OptionsTests : World
         Host.Click("SubtitleSizePrev");
         Host.Click("Fullscreen0");
         Host.Click("ResolutionPrev");
+        Host.Click("MouseSensitivityUp");
+        Host.Click("CrosshairNext");
+        Host.Click("TextureQualityPrev");
+        Host.Click("TextureQualityPrev");
         Frames(2);
         float volume;
         RuntimeManager.StudioSystem.getParameterByName("par_volume_global", out volume);
@@ -57,13 +63,112 @@ public class OptionsTests : World
         Assert.Equal(0.9f, Option(MadMulletCopTM.PropertyType.volumeMaster), 3);
         Assert.Equal(0f, Option(MadMulletCopTM.PropertyType.effectVHS));
         Assert.Equal(0.5f - 1f / 3f, Option(MadMulletCopTM.PropertyType.subtitleSize), 3);
+        Assert.Equal(1.05f, Option(MadMulletCopTM.PropertyType.mouseSensivity), 3);
+        Assert.Equal(1, CrosshairManager.GetCurrentChoiceIndex());
+        Assert.Equal(AtlasHelper.SpriteResType.resSD, AtlasHelper.instance.currentResType);
         RuntimeManager.StudioSystem.getParameterByName("par_volume_global", out volume);
         Assert.Equal(0.9f, volume, 3);
         Host.Click("OptionsButton");
         Assert.Equal("90%", TextOf("MasterVolume"));
         Assert.True(GameObject.Find("VHSFilter0").transform.Find("UnderMark").gameObject.activeSelf);
         Assert.Equal("SMALL", TextOf("SubtitleSize"));
+        Assert.Equal("LOW", TextOf("TextureQuality"));
+        Assert.True(GameObject.Find("Crosshair").transform.Find("Dot").gameObject.activeSelf);
         Host.Click("Fullscreen1");
         Assert.True(Screen.fullScreen);
+    }
+
+    [Theory]
+    [InlineData("MusicVolumeDown", "par_volume_music", 0.45f)]
+    [InlineData("SfxVolumeDown", "par_volume_sfx", 0.95f)]
+    [InlineData("VoiceVolumeDown", "par_volume_voice", 0.95f)]
+    [InlineData("MasterVolumeUp", "par_volume_global", 1f)]
+    public void EachVolumeRowReachesItsFmodParameter(string button, string parameter, float expected)
+    {
+        OpenTitle();
+        Host.Click("OptionsButton");
+        Host.Click(button);
+        float volume;
+        RuntimeManager.StudioSystem.getParameterByName(parameter, out volume);
+        Assert.Equal(expected, volume, 3);
+    }
+
+    // A bar over 0 to 2 maps its slider back to the range before saving.
+    [Theory]
+    [InlineData("MouseSensitivityUp", 1.05f)]
+    [InlineData("MouseSensitivityDown", 0.95f)]
+    public void BarsStartingAtZeroKeepTheirRange(string button, float expected)
+    {
+        OpenTitle();
+        Host.Click("OptionsButton");
+        Host.Click(button);
+        Assert.Equal(expected, Option(MadMulletCopTM.PropertyType.mouseSensivity), 3);
+        Assert.Equal(expected / 2f, GameObject.Find("MouseSensitivity").GetComponentInChildren<Slider>().value, 3);
+    }
+
+    // Choices wrap at both ends; the hand-drawn dot hides the icon, the cross shows its sprite.
+    [Theory]
+    [InlineData("CrosshairNext", 1, 1, "Dot", false)]
+    [InlineData("CrosshairPrev", 1, 2, null, true)]
+    [InlineData("CrosshairNext", 3, 0, null, false)]
+    public void CrosshairChoiceWrapsAndShowsItsIcon(string button, int clicks, int choice, string drawn, bool icon)
+    {
+        OpenTitle();
+        Host.Click("OptionsButton");
+        for (int i = 0; i < clicks; i++)
+        {
+            Host.Click(button);
+        }
+        Assert.Equal(choice, CrosshairManager.GetCurrentChoiceIndex());
+        Transform row = GameObject.Find("Crosshair").transform;
+        Assert.Equal(drawn != null, row.Find("Dot").gameObject.activeSelf);
+        Assert.Equal(icon, row.Find("Icon").GetComponent<Image>().enabled);
+        Assert.Equal(choice == 0 ? "DEFAULT" : "", TextOf("Crosshair"));
+    }
+
+    // Three levels exist but the top one is off without ultra resolution: clicks stop at the ends.
+    [Theory]
+    [InlineData("TextureQualityPrev", "LOW", AtlasHelper.SpriteResType.resSD)]
+    [InlineData("TextureQualityNext", "MEDIUM", AtlasHelper.SpriteResType.resHd)]
+    public void TextureQualityStopsAtTheEnds(string button, string text, AtlasHelper.SpriteResType quality)
+    {
+        OpenTitle();
+        Host.Click("OptionsButton");
+        for (int i = 0; i < 3; i++)
+        {
+            Host.Click(button);
+        }
+        Assert.Equal(quality, AtlasHelper.instance.currentResType);
+        Assert.Equal((int)quality, pan.PlayerPrefs.GetInt("SpriteResQuality", -1));
+        Assert.Equal(text, TextOf("TextureQuality"));
+    }
+
+    [Fact]
+    public void SpeedrunTogglesSetTheTimerAndFixedStages()
+    {
+        OpenTitle();
+        Host.Click("OptionsButton");
+        Host.Click("Speedrun1");
+        Host.Click("FixedStages1");
+        Assert.True(SpeedrunTimerSys.OnSpeedrunMode());
+        Assert.True(SpeedrunTimerSys.OnFixedStagesMode());
+        Assert.True(GameObject.Find("TimerDisplay").activeSelf);
+        Assert.True(GameObject.Find("FixedStages1").transform.Find("UnderMark").gameObject.activeSelf);
+        Host.Click("Speedrun0");
+        Assert.False(SpeedrunTimerSys.OnSpeedrunMode());
+        Assert.True(GameObject.Find("Speedrun0").transform.Find("UnderMark").gameObject.activeSelf);
+    }
+
+    // The timer toggle is locked in Permadeath; the fixed-stages one never is.
+    [Theory]
+    [InlineData(MadMulletCopTM.GameDifficulty.Normal, true)]
+    [InlineData(MadMulletCopTM.GameDifficulty.Permadeath, false)]
+    public void SpeedrunTimerToggleLocksInPermadeath(MadMulletCopTM.GameDifficulty difficulty, bool open)
+    {
+        OpenTitle();
+        MadMulletCopTM.instance.gameDifficulty = difficulty;
+        Host.Click("OptionsButton");
+        Assert.Equal(open, GameObject.Find("Speedrun").GetComponent<CanvasGroup>().interactable);
+        Assert.True(GameObject.Find("FixedStages").GetComponent<CanvasGroup>().interactable);
     }
 }

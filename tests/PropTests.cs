@@ -130,4 +130,44 @@ public class PropTests : World
         Assert.Equal(5f, velocity.z);
         Assert.InRange(velocity.y, 5.001f, 10f);
     }
+
+    // A can takes a bullet without losing health.
+    [Fact]
+    public void ACanShrugsOffBullets()
+    {
+        CharacterCan can = null;
+        Arena.Build(() =>
+        {
+            can = new GameObject("Can").AddComponent<CharacterCan>();
+            can.transform.position = new Vector3(10f, 1.5f, 5f);
+            can.gameObject.AddComponent<BoxCollider>();
+        });
+        Host.Build(() => Scenes.BuildBullet("Shot", true, 1f).transform.position = new Vector3(10f, 1.5f, 1f));
+        Frames(5);
+        Assert.Equal(1f, can.healthCurrent);
+    }
+
+    // A lamp going out makes every global light flicker for one second, however many there are.
+    [Fact]
+    public void ALampGoingOutMakesEveryLightFlickerForASecond()
+    {
+        LightFlickerEffect[] lights = new LightFlickerEffect[3];
+        GameObject lamp = null;
+        Host.Build(() =>
+        {
+            lamp = new GameObject("Lamp");
+            lamp.AddComponent<FlickGlobalLightsOnDestruction>();
+            for (int i = 0; i < lights.Length; i++)
+            {
+                lights[i] = new GameObject("Light").AddComponent<LightFlickerEffect>();
+                lights[i].enabled = false;
+                lights[i].gameObject.AddComponent<GlobalLightFlicker>();
+            }
+        });
+        Object.Destroy(lamp);
+        Frames(50);
+        Assert.All(lights, l => Assert.True(l.enabled));
+        Frames(20);
+        Assert.All(lights, l => Assert.False(l.enabled));
+    }
 }

@@ -223,4 +223,67 @@ public class SecondGameCombatTests : World
         PlayerFaceHud.I.SetFace("Front", true);
         Assert.Equal("Face1", face.sprite.name);
     }
+
+    [Theory]
+    [InlineData("Texture")]
+    [InlineData("Projectile")]
+    [InlineData("PickUp")]
+    public void LoopingAnimationsComeBackToTheirFirstFrame(string part)
+    {
+        System.Func<string> frame = null;
+        Host.Build(() =>
+        {
+            var go = new GameObject(part);
+            if (part == "Texture")
+            {
+                MeshRenderer mesh = go.AddComponent<MeshRenderer>();
+                mesh.sharedMaterial = new Material((Shader)null);
+                SecondGame.Set(go.AddComponent<_000_Game.SpriteSystem.MonoBehaviour.MaterialChange.MatChangeTexture>(), "arrTextures", SecondGame.Tex("F", 3));
+                frame = () => mesh.material.mainTexture.name;
+                return;
+            }
+            SpriteRenderer sprite = go.AddComponent<SpriteRenderer>();
+            frame = () => sprite.sprite?.name;
+            if (part == "Projectile")
+            {
+                SecondGame.Set(go.AddComponent<PlayerWeaponThrowProjectile>(), "arrSprites", SecondGame.Spr("F", 3));
+                return;
+            }
+            SecondGame.Part<PlayerStaticRef>("Player");
+            go.AddComponent<Rigidbody>();
+            go.AddComponent<BoxCollider>();
+            var item = go.AddComponent<WeaponItem_PickUp>();
+            SecondGame.Set(item, "spriteRenderer", sprite);
+            SecondGame.Set(item, "timeBetweenFrames", 0.1f);
+            SecondGame.Set(item, "loop", true);
+            SecondGame.Set(item, "arrSpriteRotation", SecondGame.Spr("F", 3));
+        });
+        if (part == "PickUp")
+        {
+            Object.FindObjectOfType<WeaponItem_PickUp>().AddForceOnSpawn();
+        }
+        string seen = "";
+        for (int i = 0; i < 150; i++)
+        {
+            Frames(1);
+            seen += frame();
+        }
+        Assert.Contains("F0", seen.Substring(seen.IndexOf("F2")));
+    }
+
+    [Fact]
+    public void SpritesWithARandomStartDoNotAllStartOnTheFirstFrame()
+    {
+        var sprites = new ZLSprite43[10];
+        Host.Build(() =>
+        {
+            for (int i = 0; i < sprites.Length; i++)
+            {
+                sprites[i] = SecondGame.Part<SpriteRenderer>("Sprite").gameObject.AddComponent<ZLSprite43>();
+                sprites[i].sprites = SecondGame.Spr("F", 4);
+                sprites[i].randomStartingFrame = true;
+            }
+        });
+        Assert.Contains(sprites, s => s.currentFrame != 0);
+    }
 }

@@ -1,5 +1,6 @@
 using _000_Game;
 using UnityEngine;
+using UnityEngine.Events;
 using Xunit;
 
 // J34: the second game's movement: PlayerMovement into the CharacterController, the climb, the camera system and the billboards.
@@ -115,5 +116,53 @@ public class SecondGameMovementTests : World
         Frames(1);
         Assert.Equal(0f, enemy.GetFloat(Animator.StringToHash("axisDir")));
         Assert.Equal(0f, billboard.transform.eulerAngles.y, 1);
+    }
+
+    [Fact]
+    public void SlideRaycastsCastAlongTheDirectionGiven()
+    {
+        CastRaycastGroup group = null;
+        bool hit = false;
+        Host.Build(() =>
+        {
+            group = SecondGame.Part<CastRaycastGroup>("SlideRaycasts");
+            group.transform.position = new Vector3(5f, 0f, 0f);
+            var ray = SecondGame.Part<RaycastDirection>("Ray", group.transform);
+            SecondGame.Set(ray, "distance", 3f);
+            SecondGame.Set(ray, "layerMask", (LayerMask)(1 << 14));
+            var onHit = new UnityEvent();
+            onHit.AddListener(() => hit = true);
+            SecondGame.Set(ray, "onThisCollision", onHit);
+            var crate = SecondGame.Part<BoxCollider>("Crate");
+            crate.gameObject.layer = 14;
+            crate.transform.position = new Vector3(5f, 0.5f, 2f);
+        });
+        group.InitConverted(Vector3.forward);
+        Assert.True(hit);
+    }
+
+    [Fact]
+    public void DisabledViewAreaStopsReportingTargets()
+    {
+        PlayerViewArea view = null;
+        WeaponItem_TriggerCollider item = null;
+        Host.Build(() =>
+        {
+            view = SecondGame.Part<PlayerViewArea>("ViewArea");
+            SecondGame.Set(view, "viewRadius", 10f);
+            SecondGame.Set(view, "viewAngle", 90f);
+            SecondGame.Set(view, "targetLayer", (LayerMask)(1 << 14));
+            SecondGame.Set(view, "cameraTransform", view.transform);
+            item = SecondGame.Part<WeaponItem_PickUp>("Item").gameObject.AddComponent<WeaponItem_TriggerCollider>();
+            item.gameObject.AddComponent<BoxCollider>();
+            item.gameObject.layer = 14;
+            item.transform.position = new Vector3(0f, 0f, 3f);
+        });
+        Frames(10);
+        Assert.True(item.IsVisible);
+        view.enabled = false;
+        item.ImVisible(false);
+        Frames(20);
+        Assert.False(item.IsVisible);
     }
 }

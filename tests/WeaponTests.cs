@@ -186,4 +186,68 @@ public class WeaponTests : World
         Frames(250);
         Assert.False(trail.gameObject);
     }
+
+    // The player armed with a weapon of another kind: every weapon slot loads the "playerWeapons/Test" prefab.
+    static T Armed<T>(System.Action<T> setup) where T : WeaponBase
+    {
+        Host.RegisterPrefab("playerWeapons/Test", () =>
+        {
+            T weapon = Scenes.BuildGun("Test", false, 10, 0.25f, typeof(T)).GetComponent<T>();
+            setup(weapon);
+            return weapon.gameObject;
+        });
+        Arena.Build(() =>
+        {
+            foreach (WeaponData data in Object.FindObjectOfType<WeaponsHandler>().weaponsData)
+            {
+                data.weaponsDt[0].resourcesName = "Test";
+            }
+        });
+        return (T)MainPlayer.instance.GetCurrentWeapon();
+    }
+
+    // Under bigger clips (13 shells) the shotgun's animator counts the shells a shot leaves missing,
+    // and its reload animation's shell event loads up to the bigger magazine.
+    [Fact]
+    public void AShotgunLoadsShellsUpToItsBiggerMagazine()
+    {
+        WeaponShotgun shotgun = Armed<WeaponShotgun>(w => w.cumulativeShellsToDrop = new SpriteRenderer[0]);
+        PlayerDataHelper.instance.currentUpgrades.Add(new IncrementalUpgradeSet(PlayerDataHelper.IncrementalUpgrades.biggerClips, 3));
+        Frames(40);
+        shotgun.CallWeaponReload();
+        Frames(70);
+        Click();
+        Assert.Equal(12, shotgun.currentMagazine);
+        Assert.Equal(1f, shotgun.griBase.animator.GetFloat(Animator.StringToHash("_bullets")));
+        shotgun.ReloadStep();
+        Assert.Equal(13, shotgun.currentMagazine);
+    }
+
+    // A cutscene throws the sword and catches it (CommPlayerHelper's animation events): the thrown
+    // blade is gone afterwards.
+    [Fact]
+    public void ACaughtSwordLeavesNoThrownBladeBehind()
+    {
+        WeaponMelee sword = Armed<WeaponMelee>(w => w.boomerangRef = new GameObject("Blade").AddComponent<BoomerangBullet>().gameObject);
+        Transform stage = new GameObject("Stage").transform;
+        MainPlayer.instance.transform.SetParent(stage, true);
+        CommPlayerHelper cutscene = new GameObject("Cutscene").AddComponent<CommPlayerHelper>();
+        cutscene.ThrowSword();
+        Assert.Equal(2, stage.childCount);
+        cutscene.CatchSwordAnimation();
+        Frames(1);
+        Assert.Equal(1, stage.childCount);
+    }
+
+    // Leaving the shop unloads every weapon but the one to hold next (the starting pistol is weapon 1).
+    [Theory]
+    [InlineData(1, true)]
+    [InlineData(3, false)]
+    public void ClearingUnusedWeaponsKeepsOnlyTheNextOne(int next, bool kept)
+    {
+        WeaponBase pistol = Arena.Build().GetCurrentWeapon();
+        PlayerDataHelper.instance.ClearUnusedWeaponsData(next, 0);
+        Frames(1);
+        Assert.Equal(kept, (bool)pistol);
+    }
 }

@@ -29,13 +29,13 @@ namespace _000_Game
         }
 
         /// <summary>
-        /// Forwards the direction unchanged, same as Init.
+        /// Forwards the direction unchanged to each caster's InitConverted.
         /// </summary>
         public void InitConverted(Vector3 otherForward)
         {
             for (int i = 0; i < listCastRaycasts.Count; i++)
             {
-                listCastRaycasts[i].Init(otherForward);
+                listCastRaycasts[i].InitConverted(otherForward);
             }
         }
 

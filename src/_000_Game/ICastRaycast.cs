@@ -3,8 +3,8 @@ using UnityEngine;
 namespace _000_Game
 {
     /// <summary>
-    /// Init takes the other object's forward vector; InitConverted takes the same input but is kept
-    /// as a distinct entry point.
+    /// Init takes a point and casts from it towards this object; InitConverted takes the direction
+    /// itself.
     /// </summary>
     public interface ICastRaycast
     {

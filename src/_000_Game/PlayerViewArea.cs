@@ -93,7 +93,7 @@ namespace _000_Game {
 
         private void OnDisable() {
             if (_coroutine != null) {
-                StopCoroutine(FindVisibleTargetsDelay());
+                StopCoroutine(_coroutine);
             }
 
             _coroutine = null;

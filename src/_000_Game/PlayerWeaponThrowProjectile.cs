@@ -68,7 +68,7 @@ namespace _000_Game
                 // Without loop, the coroutine ends after the last frame and clears its handle.
                 if (loop && i == (arrSpritesLength - 1))
                 {
-                    i = 0;
+                    i = -1;
                 }
             }
             

@@ -116,9 +116,8 @@ namespace _000_Game
                 spriteRenderer.sprite = arrSpriteRotation[i];
                 yield return _wait;
 
-                // When looping, i is reset to 0 and the for loop's i++ then makes it 1, so later
-                // cycles skip frame 0.
-                if (loop && i == arrSpriteRotation.Length - 1) i = 0;
+                // When looping, i is reset to -1, so i++ starts the next cycle at frame 0.
+                if (loop && i == arrSpriteRotation.Length - 1) i = -1;
             }
 
             _rotationAnimCoroutine = null;

@@ -51,7 +51,7 @@ namespace _000_Game.SpriteSystem.MonoBehaviour.MaterialChange
                 yield return _wait;
                 _mat.mainTexture = arrTextures[i];
                 if (loop && i == length - 1)
-                    i = 0;
+                    i = -1;
             }
 
             _coroutine = null;
