@@ -77,7 +77,9 @@ public static partial class Scenes
 
         OptionRow(t, "VHSFilter", MadMulletCopTM.PropertyType.effectVHS, "SL_OFF", "SL_ON");
         OptionRow(t, "Fullscreen", MadMulletCopTM.PropertyType.fullscreen, "SL_OFF", "SL_ON");
-        BuildSpeedrunOptions(canvas.parent, t);
+        OptionButtonSpeedrun fixedStages = SpeedrunRow(t, "FixedStages");
+        fixedStages.isFixedStagesButton = true;
+        SpeedrunRow(t, "Speedrun").fixbutt = fixedStages;
 
         CrosshairMenuHandler crosshair = Part<CrosshairMenuHandler>(t, "Crosshair");
         crosshair.crosshairName = Part<Text>(crosshair.transform, "Value");
@@ -134,18 +136,17 @@ public static partial class Scenes
         BaseButton open = Say(MenuButton(title.transform, "OptionsButton", options.gameObject), "MN_OPTIONS");
         Array.Resize(ref title.buttonSet, title.buttonSet.Length + 1);
         title.buttonSet[title.buttonSet.Length - 1] = open.GetComponent<Button>();
-        BuildLanguagePick(canvas);
     }
 
-    // The speedrun timer (kept with the game master) and its two toggles: timer on/off and fixed stages.
-    static void BuildSpeedrunOptions(Transform master, Transform tab)
+    // What the title scene holds beside the game master: the speedrun timer the speedrun toggles drive (kept with
+    // the game master across loads) and the first-boot language picker.
+    static void BuildTitleOptions()
     {
+        Transform master = GameObject.Find("GameMaster").transform;
         SpeedrunTimerSys timer = Part<SpeedrunTimerSys>(master, "SpeedrunTimer");
         timer.speedrunTimerObj = Node(timer.transform, "TimerDisplay", false);
         timer.text = Part<TextMeshProUGUI>(timer.speedrunTimerObj.transform, "TimerText");
-        OptionButtonSpeedrun fixedStages = SpeedrunRow(tab, "FixedStages");
-        fixedStages.isFixedStagesButton = true;
-        SpeedrunRow(tab, "Speedrun").fixbutt = fixedStages;
+        BuildLanguagePick(master.Find("Menus"));
     }
 
     static OptionButtonSpeedrun SpeedrunRow(Transform parent, string name)

@@ -27,7 +27,7 @@ public static partial class Scenes
     {
         Host.ClearRegistrations();
         Host.RegisterScene(Boot, BuildBoot);
-        Host.RegisterScene(Title, BuildTitle);
+        Host.RegisterScene(Title, () => { BuildTitle(); BuildTitleOptions(); });
         RegisterStage();
         RegisterCombatPrefabs();
         RegisterOpening();

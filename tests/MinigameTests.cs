@@ -221,6 +221,22 @@ public class MinigameTests : World
         Assert.Equal(1f, game.mrDopamine.alpha);
     }
 
+    // The scene's weapon as a Resources prefab the player's weapon slot 11 loads, equipped as a cutscene would.
+    static void Equip<T>(MainPlayer player, System.Action<T> fill = null) where T : WeaponBase
+    {
+        Host.RegisterPrefab("playerWeapons/" + typeof(T).Name, () =>
+        {
+            GameObject go = new GameObject(typeof(T).Name);
+            go.AddComponent<Animator>();
+            T w = go.AddComponent<T>();
+            w.griBase = go.AddComponent<GRI_Base>();
+            fill?.Invoke(w);
+            return go;
+        });
+        player.GetComponent<WeaponsHandler>().weaponsData[11] = new WeaponData { weaponsDt = new[] { new WeaponDataHandler { resourcesName = typeof(T).Name } } };
+        player.GetComponent<PlayerControl>().EquipWeaponWithSlowPickup(11);
+    }
+
     static Image Card(string name, Transform parent, Vector3 position)
     {
         Image image = Node(name, parent).AddComponent<Image>();
@@ -232,17 +248,7 @@ public class MinigameTests : World
     public void JoKenPoTeachesThenPlaysRoundsUntilThreeWinsBeatTheBoss()
     {
         MainPlayer player = PauseCheatTests.StartRun();
-        Host.RegisterPrefab("playerWeapons/JoKenPo", () =>
-        {
-            GameObject go = new GameObject("JoKenPo");
-            go.AddComponent<Animator>();
-            WeaponJoKenPo w = go.AddComponent<WeaponJoKenPo>();
-            w.griBase = go.AddComponent<GRI_Base>();
-            w.gameOptions = new[] { Node("Jo", go.transform).AddComponent<Image>(), Node("Ken", go.transform).AddComponent<Image>(), Node("Po", go.transform).AddComponent<Image>() };
-            return go;
-        });
-        player.GetComponent<WeaponsHandler>().weaponsData[11] = new WeaponData { weaponsDt = new[] { new WeaponDataHandler { resourcesName = "JoKenPo" } } };
-        player.GetComponent<PlayerControl>().EquipWeaponWithSlowPickup(11);
+        Equip<WeaponJoKenPo>(player, w => w.gameOptions = new[] { Node("Jo", w.transform).AddComponent<Image>(), Node("Ken", w.transform).AddComponent<Image>(), Node("Po", w.transform).AddComponent<Image>() });
         ArcadeJoKenPo game = null;
         CharacterZero boss = null;
         int ended = 0;
@@ -435,5 +441,98 @@ public class MinigameTests : World
         Click(1);
         Assert.False(rpg.gameObject.activeSelf);
         Assert.False(arena.activeSelf);
+    }
+
+    [Theory]
+    [InlineData(true, 4 * 60)]
+    [InlineData(false, 4 * 6 * 60)]
+    public void TvGameClearsEachTvTheViewFindsOrOnItsOwnThenSucceeds(bool look, int frames)
+    {
+        MainPlayer player = PauseCheatTests.StartRun();
+        HudPhone.instance.tamagotchiSystem.mascotSys = Mascot(HudPhone.instance.transform);
+        TVMinigame game = null;
+        int succeeded = 0;
+        Host.Build(() =>
+        {
+            game = Node("TVs").AddComponent<TVMinigame>();
+            game.staticScreens = new GameObject[3];
+            game.finalScreens = new GameObject[3];
+            for (int i = 0; i < 3; i++)
+            {
+                Transform tv = Node("Tv" + i, game.transform).transform;
+                tv.position = new Vector3(6f * i - 6f, 1.6f, 10f);
+                game.staticScreens[i] = Node("Static", tv);
+                game.finalScreens[i] = Node("Final", tv);
+            }
+            game.onMinigameSuccess = new UnityEvent();
+            game.onMinigameSuccess.AddListener(() => succeeded++);
+        });
+        Frames(2);
+        game.InitGame();
+        Assert.True(player.offlineMode);
+        player.LookAt(Vector3.down * 10f, true);
+        var cleared = new System.Collections.Generic.List<int>();
+        for (int f = 0; f < frames + 60 && succeeded == 0; f++)
+        {
+            int shown = System.Array.FindIndex(game.staticScreens, s => s.activeSelf);
+            if (look && shown >= 0)
+            {
+                player.LookAt(game.staticScreens[shown].transform.position, true);
+            }
+            Frames(1);
+            if (shown >= 0 && !game.staticScreens[shown].activeSelf)
+            {
+                Assert.True(game.finalScreens[shown].activeSelf);
+                cleared.Add(shown);
+            }
+        }
+        Assert.Equal(new[] { 0, 1, 2 }, cleared.OrderBy(i => i));
+        Assert.Equal(1, succeeded);
+        Assert.False(game.enabled);
+        Assert.True(player.IsOnDreamworld());
+    }
+
+    [Fact]
+    public void ArcadeCabinetAdvancesItsScreensByTimeOrIvShotsOnlyWhenFacedThenEndsTheChapter()
+    {
+        MainPlayer player = PauseCheatTests.StartRun();
+        Equip<WeaponIV>(player);
+        GameObject complete = Node("Chapter Complete Screen", InGameHud.instance.cutsceneSys.transform);
+        complete.SetActive(false);
+        InGameHud.instance.cutsceneSys.cutscenes = new[] { complete };
+        ArcadeGamePlayable game = null;
+        Host.Build(() =>
+        {
+            game = Node("Arcade").AddComponent<ArcadeGamePlayable>();
+            game.transform.position = new Vector3(0f, 1.6f, 5f);
+            game.transform.rotation = Quaternion.Euler(0f, 180f, 0f);
+            game.gameScreens = new[] { Node("Screen0", game.transform), Node("Screen1", game.transform), Node("Screen2", game.transform) };
+            game.white = Node("White", game.transform);
+            game.preScreen = Node("PreScreen");
+            game.arcadeAmbSound = Node("Amb", game.transform);
+            game.explosion = Node("Explosion");
+            game.explosion.SetActive(false);
+            game.destryableFinale = Node("Finale");
+        });
+        player.LookAt(Vector3.back * 10f, true);
+        Frames(3 * 60);
+        Assert.True(game.gameScreens[0].activeSelf);
+        Assert.False(game.destryableFinale.activeSelf);
+        player.LookAt(game.transform.position, true);
+        Frames(2 * 60 + 5);
+        Assert.True(game.gameScreens[1].activeSelf);
+        Assert.False(game.gameScreens[0].activeSelf);
+        Click();
+        Assert.True(game.gameScreens[2].activeSelf);
+        Assert.True(game.destryableFinale.activeSelf);
+        Frames(3 * 60);
+        Assert.True(game.gameScreens[2].activeSelf);
+        Object.Destroy(game.destryableFinale);
+        Frames(2);
+        Assert.True(game.explosion.activeSelf);
+        Assert.False(game.gameObject.activeSelf);
+        Assert.False(complete.activeSelf);
+        Frames(60);
+        Assert.True(complete.activeSelf);
     }
 }
