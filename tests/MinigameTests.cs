@@ -130,16 +130,16 @@ public class MinigameTests : World
         return (int)animator.GetFloat(Animator.StringToHash(name));
     }
 
-    static MascotSys Mascot(Transform parent)
+    static MascotSys Mascot(GameObject go)
     {
-        MascotSys mascot = Node("Mascot", parent).AddComponent<MascotSys>();
+        MascotSys mascot = go.AddComponent<MascotSys>();
         mascot.expressions = new Animator[0];
         mascot.mutePcShortcut = new GameObject[0];
         mascot.mascotType = MascotSys.MascotType.MrCortex;
         return mascot;
     }
 
-    // A chat whose key has no lines: it ends as soon as it is shown and calls target.method.
+    // A chat whose key has no lines: it ends as soon as it is shown, calls target.method and hides itself.
     static ChatSystem Chat(string name, MascotSys mascot, Object target, string method)
     {
         ChatSystem chat = Node(name).AddComponent<ChatSystem>();
@@ -147,26 +147,24 @@ public class MinigameTests : World
         chat.chatEventCalls = new ChatEventCall[0];
         chat.whenChatFinishes = new UnityEvent();
         chat.whenChatFinishes.AddPersistentListener(target, method);
+        chat.whenChatFinishes.AddPersistentListener(chat.gameObject, "SetActive", false);
         chat.gameObject.SetActive(false);
         return chat;
     }
 
-    [Fact]
-    public void OhMyGoshiHatchesAnswersARequestAndFinishesAfterTheOutro()
+    // The standalone Oh My Goshi scene (its chats wired to start and finish the game), run until the first request.
+    static TamagochanAnimControl OhMyGoshi(Button[] buttons, out int request)
     {
         Host.Build(() => Scenes.BuildGameMaster());
         TamagochanAnimControl game = null;
-        var buttons = new Button[3];
         Host.Build(() =>
         {
             game = Node("OhMyGoshi").AddComponent<TamagochanAnimControl>();
             Transform t = game.transform;
             game.tamagoshiAnimator = Node("Tamagoshi", t).AddComponent<Animator>();
             game.mrDopamine = Node("MrDopamine", t).AddComponent<CanvasGroup>();
-            MascotSys mascot = game.mrDopamine.gameObject.AddComponent<MascotSys>();
-            mascot.expressions = new Animator[0];
-            mascot.mutePcShortcut = new GameObject[0];
-            mascot.mascotType = MascotSys.MascotType.MrCortex;
+            MascotSys mascot = Mascot(game.mrDopamine.gameObject);
+            mascot.balloonText = Node("Line", Node("MascotBalloon", t).transform).AddComponent<Text>();
             game.windowEvolving = Node("Evolving", t);
             game.bigBaloon = Node("BigBaloon", t);
             game.baloonText = Node("Text", Node("Baloon", t).transform).AddComponent<Text>();
@@ -194,12 +192,21 @@ public class MinigameTests : World
         Assert.Equal(1, Int(game.tamagoshiAnimator, "EvoStage"));
         Assert.False(game.bigBaloon.activeSelf);
         Assert.False(buttons[0].interactable);
-        int request = 0;
+        request = 0;
         for (int i = 0; i < 6 * 60 && request == 0; i++)
         {
             Frames(1);
             request = Int(game.tamagoshiAnimator, "SurvivalState");
         }
+        return game;
+    }
+
+    [Fact]
+    public void OhMyGoshiHatchesAnswersARequestAndFinishesAfterTheOutro()
+    {
+        var buttons = new Button[3];
+        int request;
+        TamagochanAnimControl game = OhMyGoshi(buttons, out request);
         Assert.InRange(request, 1, 3);
         Assert.True(buttons[0].interactable);
         int wrong = request % 3;
@@ -221,6 +228,28 @@ public class MinigameTests : World
         Assert.Equal(1f, game.mrDopamine.alpha);
     }
 
+    [Fact]
+    public void TvGameOverOnDeathHoldsTheGameUntilTheLineIsSkipped()
+    {
+        MainPlayer player = PauseCheatTests.StartRun();
+        TVMinigame game = Tvs(() => { });
+        Frames(2);
+        game.InitGame();
+        int shown = System.Array.FindIndex(game.staticScreens, s => s.activeSelf);
+        player.DoDamage(1000f, player.transform.position, CharacterZero.DamageType.Standard, Vector3.up);
+        Frames(4 * 60);
+        Assert.True(player.GetTimeLeft() > 0f);
+        Assert.StartsWith("MRCX_BOOT_GAMEOVER", InGameHud.instance.ingameSubtitles.text.text);
+        player.LookAt(game.staticScreens[shown].transform.position, true);
+        Frames(10);
+        Assert.True(game.staticScreens[shown].activeSelf);
+        Host.Press(KeyCode.Space);
+        Frames(1);
+        Host.Release(KeyCode.Space);
+        Frames(2);
+        Assert.True(game.finalScreens[shown].activeSelf);
+    }
+
     // The scene's weapon as a Resources prefab the player's weapon slot 11 loads, equipped as a cutscene would.
     static void Equip<T>(MainPlayer player, System.Action<T> fill = null) where T : WeaponBase
     {
@@ -237,7 +266,38 @@ public class MinigameTests : World
         player.GetComponent<PlayerControl>().EquipWeaponWithSlowPickup(11);
     }
 
-    static Image Card(string name, Transform parent, Vector3 position)
+    // A screen the HUD's cutscene system shows by name.
+    static void Scene(GameObject screen)
+    {
+        CutsceneSys cutscenes = InGameHud.instance.cutsceneSys;
+        cutscenes.cutscenes = cutscenes.cutscenes.Append(screen).ToArray();
+    }
+
+    [Fact]
+    public void OhMyGoshiDiesOfAnUnansweredRequestAndRetriesWhenTheDeathLineIsSkipped()
+    {
+        var buttons = new Button[3];
+        int request;
+        TamagochanAnimControl game = OhMyGoshi(buttons, out request);
+        Frames(29 * 60);
+        Assert.False(game.tamagoshiAnimator.GetBool("SetDead"));
+        Frames(60);
+        Assert.True(game.tamagoshiAnimator.GetBool("SetDead"));
+        Assert.True(game.bigBaloon.activeSelf);
+        Assert.False(buttons[0].interactable);
+        Frames(5 * 60);
+        Assert.StartsWith(new[] { "OMG_DETH_STARVATION", "OMG_DETH_SADNESS", "OMG_DETH_DISEASE" }[request - 1], game.mrDopamine.GetComponent<MascotSys>().balloonText.text);
+        Assert.False(game.introChat.gameObject.activeSelf);
+        Host.Press(KeyCode.Space);
+        Frames(1);
+        Host.Release(KeyCode.Space);
+        Assert.True(game.introChat.gameObject.activeSelf);
+        Assert.True(game.bigBaloon.activeSelf);
+        Frames(30);
+        Assert.False(game.bigBaloon.activeSelf);
+    }
+
+        static Image Card(string name, Transform parent, Vector3 position)
     {
         Image image = Node(name, parent).AddComponent<Image>();
         image.transform.position = position;
@@ -282,6 +342,7 @@ public class MinigameTests : World
         Frames(8 * 60 + 10);
         Assert.Equal(3f, boss.healthCurrent);
         Assert.True(InGameHud.instance.bossLifeBar.gameObject.activeSelf);
+        // After a round that is not a tie the boss shows the player's last pick, so the card beating it wins.
         int last = -1, rounds = 0;
         bool tie = true;
         while (ended == 0 && rounds++ < 12)
@@ -443,15 +504,11 @@ public class MinigameTests : World
         Assert.False(arena.activeSelf);
     }
 
-    [Theory]
-    [InlineData(true, 4 * 60)]
-    [InlineData(false, 4 * 6 * 60)]
-    public void TvGameClearsEachTvTheViewFindsOrOnItsOwnThenSucceeds(bool look, int frames)
+    // The TV room: three TVs ahead of the player, each a static and a final screen; the tamagotchi has its mascot.
+    static TVMinigame Tvs(UnityEngine.Events.UnityAction succeeded)
     {
-        MainPlayer player = PauseCheatTests.StartRun();
-        HudPhone.instance.tamagotchiSystem.mascotSys = Mascot(HudPhone.instance.transform);
+        HudPhone.instance.tamagotchiSystem.mascotSys = Mascot(Node("Mascot", HudPhone.instance.transform));
         TVMinigame game = null;
-        int succeeded = 0;
         Host.Build(() =>
         {
             game = Node("TVs").AddComponent<TVMinigame>();
@@ -465,8 +522,19 @@ public class MinigameTests : World
                 game.finalScreens[i] = Node("Final", tv);
             }
             game.onMinigameSuccess = new UnityEvent();
-            game.onMinigameSuccess.AddListener(() => succeeded++);
+            game.onMinigameSuccess.AddListener(succeeded);
         });
+        return game;
+    }
+
+    [Theory]
+    [InlineData(true, 4 * 60)]
+    [InlineData(false, 4 * 6 * 60)]
+    public void TvGameClearsEachTvTheViewFindsOrOnItsOwnThenSucceeds(bool look, int frames)
+    {
+        MainPlayer player = PauseCheatTests.StartRun();
+        int succeeded = 0;
+        TVMinigame game = Tvs(() => succeeded++);
         Frames(2);
         game.InitGame();
         Assert.True(player.offlineMode);
@@ -499,7 +567,7 @@ public class MinigameTests : World
         Equip<WeaponIV>(player);
         GameObject complete = Node("Chapter Complete Screen", InGameHud.instance.cutsceneSys.transform);
         complete.SetActive(false);
-        InGameHud.instance.cutsceneSys.cutscenes = new[] { complete };
+        Scene(complete);
         ArcadeGamePlayable game = null;
         Host.Build(() =>
         {
@@ -514,7 +582,7 @@ public class MinigameTests : World
             game.explosion.SetActive(false);
             game.destryableFinale = Node("Finale");
         });
-        player.LookAt(Vector3.back * 10f, true);
+        player.LookAt(new Vector3(0f, 1.6f, -10f), true);
         Frames(3 * 60);
         Assert.True(game.gameScreens[0].activeSelf);
         Assert.False(game.destryableFinale.activeSelf);
@@ -534,5 +602,63 @@ public class MinigameTests : World
         Assert.False(complete.activeSelf);
         Frames(60);
         Assert.True(complete.activeSelf);
+    }
+
+    [Fact]
+    public void VrGameOffersEachChallengeOnceAndSendsTheElevatorToItsStartThenToTheLast()
+    {
+        MainPlayer player = PauseCheatTests.StartRun();
+        ElevatorBox elevator = System.Array.Find(Object.FindObjectsOfType<ElevatorBox>(), e => e.isEndLevel);
+        VR_3Game game = null;
+        VRGame_TimeToChoose picker = null;
+        Host.Build(() =>
+        {
+            picker = Node("VRGame Options", InGameHud.instance.cutsceneSys.transform).AddComponent<VRGame_TimeToChoose>();
+            picker.cognitiveOptions = new GameObject[3];
+            for (int i = 0; i < 3; i++)
+            {
+                picker.cognitiveOptions[i] = Node("Option" + i, picker.transform);
+                picker.cognitiveOptions[i].AddComponent<Button>().onClick.AddPersistentListener(picker, "ClickedButton", picker.cognitiveOptions[i]);
+            }
+            picker.gameObject.SetActive(false);
+            Scene(picker.gameObject);
+            game = Node("VR3Game").AddComponent<VR_3Game>();
+            game.stagesElevatorStartRefs = new Transform[4];
+            game.stagesBoot = new IngameCutscene[3];
+            for (int i = 0; i < 4; i++)
+            {
+                game.stagesElevatorStartRefs[i] = Node("Start" + i).transform;
+                game.stagesElevatorStartRefs[i].position = new Vector3(100f * i + 100f, 0f, 0f);
+                if (i < 3)
+                {
+                    game.stagesBoot[i] = Cutscene("Boot" + i);
+                }
+            }
+        });
+        Frames(2);
+        game.SetSelectedElevator(elevator);
+        var played = new System.Collections.Generic.List<int>();
+        foreach (int choice in new[] { 1, 0, 2 })
+        {
+            elevator.isEndLevel = true;
+            game.ShowRemainingChallengesScreen();
+            Assert.True(picker.gameObject.activeSelf);
+            Assert.All(new[] { 0, 1, 2 }, i => Assert.Equal(!played.Contains(i), picker.cognitiveOptions[i].activeSelf));
+            Frames(2);
+            Vector3 offset = player.transform.position - elevator.transform.position;
+            Assert.True(Host.Click(picker.cognitiveOptions[choice]));
+            Assert.False(picker.gameObject.activeSelf);
+            Assert.DoesNotContain(choice, VR_3Game.remainingChallenges);
+            Assert.True(game.stagesBoot[choice].gameObject.activeSelf);
+            Assert.False(elevator.isEndLevel);
+            Assert.Equal(game.stagesElevatorStartRefs[choice].position, elevator.transform.position);
+            Assert.True(Vector3.Distance(elevator.transform.position + offset, player.transform.position) < 0.01f);
+            played.Add(choice);
+            Frames(2);
+        }
+        game.ShowRemainingChallengesScreen();
+        Assert.False(picker.gameObject.activeSelf);
+        Assert.True(game.stagesBoot[0].gameObject.activeSelf);
+        Assert.Equal(game.stagesElevatorStartRefs[3].position, elevator.transform.position);
     }
 }
