@@ -75,6 +75,7 @@ public class BloodSwitcher : MonoBehaviour
             mm.m = m;
             mm.propertyName = r.propertyName;
             mm.renderer = r.renderer;
+            mm.texture = r.texture;
             bloodTexMaterials.Add(guid, mm);
             return mm;
         }

@@ -67,9 +67,8 @@ public class BodyCounter : MonoBehaviour
             fsp.y -= ident * newRT.sizeDelta.y * newRT.transform.localScale.y * scale;
             newRT.transform.localScale *= scale;
             jump++;
-            // A new row starts after 25 icons (jump 0..24), one more than the width was scaled
-            // for.
-            if (jump > maxPerLine)
+            // A new row starts after 24 icons, as many as the width was scaled for.
+            if (jump >= maxPerLine)
             {
                 jump = 0;
                 // ident goes negative, and the y offset subtracts it, so later rows are placed

@@ -486,7 +486,7 @@ public class InGameHud : MonoBehaviour
 
 	public void LateHideGoodluck()
 	{
-		congratulationsSign.SetActive(false);
+		goodluckSign.SetActive(false);
 	}
 
 	public void ShowCongratulationsSign()

@@ -33,11 +33,11 @@ public class ParticleBloodTutor : MonoBehaviour
             {
                 // Accessing renderer.material makes a per-renderer copy of the material, so shared
                 // materials stay untouched.
-                m.renderer.material.SetColor(m.propertyName, BloodSwitcher.GetCensorColor());
+                BloodSwitcher.instance.GetMaterialTintRef(m, m.renderer.material).ApplyCensorship(true);
             }
             foreach(MatBlodData2 m2 in textureMaterials)
             {
-                m2.renderer.material.SetTexture(m2.propertyName, m2.texture);
+                BloodSwitcher.instance.GetMaterialTexRef(m2, m2.renderer.material).ApplyCensorship(true);
             }
             foreach (MatBlodData3 m3 in sprites)
             {

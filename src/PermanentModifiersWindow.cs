@@ -208,8 +208,7 @@ public class PermanentModifiersWindow : MonoBehaviour
 			}
 		}
 		Debug.Log("selected? " + flag.ToString() + " current: " + EventSystem.current.currentSelectedGameObject);
-		// Returns whether anything is selected at all, not whether it is one of the cards.
-		return currentSelectedGameObject;
+		return flag;
 	}
 
 	private void SelectGamepadButton(int i)

@@ -491,7 +491,7 @@ public class StreamerScreen : MonoBehaviour
             {
                 int currentr =  CurrentSaveData.GetInt("DEMODEATHS", 0);
                 currentr++;
-                CurrentSaveData.GetInt("DEMODEATHS", currentr);
+                CurrentSaveData.AddInt("DEMODEATHS", currentr);
                 if(GameDataHelper.i.demoMaxDeathsPerSession > 0 && currentr >= GameDataHelper.i.demoMaxDeathsPerSession)
                 {
                     ReturnToMainMenu();

@@ -108,6 +108,37 @@ public class HudRuleTests : World
         Assert.DoesNotContain("HEADSHOTBONUS", Host.ScreenTexts());
     }
 
+    // The good-luck sign's late hide takes that sign down and leaves the congratulations up.
+    [Fact]
+    public void LateHideGoodluckHidesOnlyTheGoodLuckSign()
+    {
+        InGameHud hud = Scenes.BuildHud();
+        hud.ShowGoodluckSign();
+        hud.congratulationsSign.SetActive(true);
+        hud.LateHideGoodluck();
+        Assert.False(hud.goodluckSign.activeSelf);
+        Assert.True(hud.congratulationsSign.activeSelf);
+    }
+
+    // Past 24 kills the icons shrink to fit 24 across the row, and the 25th starts a row of its own.
+    [Fact]
+    public void BodyCountRowWrapsAfter24Icons()
+    {
+        RectTransform icon = null;
+        Host.Build(() =>
+        {
+            icon = new GameObject("Icon").AddComponent<RectTransform>();
+            icon.SetParent(new GameObject("Row").transform, false);
+            icon.sizeDelta = new Vector2(50f, 50f);
+            new GameObject("Counter").AddComponent<BodyCounter>().bodyCountRef = icon;
+        });
+        BodyCounter.instance.RefreshBodyCount(25);
+        Vector2 first = ((RectTransform)icon.parent.GetChild(1)).anchoredPosition;
+        Vector2 last = ((RectTransform)icon.parent.GetChild(25)).anchoredPosition;
+        Assert.Equal(first.x, last.x, 3);
+        Assert.NotEqual(first.y, last.y);
+    }
+
     // The crosshair option forces the chosen crosshair over the weapon's; choice 0 gives the weapon's back.
     [Fact]
     public void CrosshairOptionForcesTheChosenCrosshair()

@@ -159,6 +159,35 @@ public class OptionsTests : World
         Assert.True(GameObject.Find("Speedrun0").transform.Find("UnderMark").gameObject.activeSelf);
     }
 
+    // A blood effect built with the censor on takes the censor tint and texture, and gets its own back once red blood is chosen.
+    [Fact]
+    public void BloodEffectsGetTheirColoursBackWhenTheCensorGoesOff()
+    {
+        Host.Build(Scenes.BuildGameMaster);
+        MadMulletCopTM.instance.SetPropertyFloat(MadMulletCopTM.PropertyType.redBlood, 0f);
+        Texture2D red = new Texture2D(1, 1, TextureFormat.RGBA32, false, false), purple = new Texture2D(1, 1, TextureFormat.RGBA32, false, false);
+        Renderer renderer = null;
+        ParticleBloodTutor tutor = null;
+        Host.Build(() =>
+        {
+            renderer = new GameObject("Blood").AddComponent<MeshRenderer>();
+            renderer.material = new Material((Shader)null);
+            renderer.material.SetColor("_Tint", Color.red);
+            renderer.material.SetTexture("_MainTexture", red);
+            tutor = renderer.gameObject.AddComponent<ParticleBloodTutor>();
+            tutor.particleSystems = new ParticleSystem[0];
+            tutor.sprites = new MatBlodData3[0];
+            tutor.tintMaterials = new[] { new MatBlodData { renderer = renderer } };
+            tutor.textureMaterials = new[] { new MatBlodData2 { renderer = renderer, texture = purple } };
+        });
+        Assert.Equal(BloodSwitcher.GetCensorColor(), renderer.material.GetColor("_Tint"));
+        Assert.Same(purple, renderer.material.GetTexture("_MainTexture"));
+        MadMulletCopTM.instance.SetPropertyFloat(MadMulletCopTM.PropertyType.redBlood, 1f);
+        tutor.UpdateCensor();
+        Assert.Equal(Color.red, renderer.material.GetColor("_Tint"));
+        Assert.Same(red, renderer.material.GetTexture("_MainTexture"));
+    }
+
     // The timer toggle is locked in Permadeath; the fixed-stages one never is.
     [Theory]
     [InlineData(MadMulletCopTM.GameDifficulty.Normal, true)]

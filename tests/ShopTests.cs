@@ -257,6 +257,23 @@ public class ShopTests : World
         Assert.Equal(allCollected, window.AllPermsCollectedQuestion());
     }
 
+    // On a pad the perms window keeps a card selected: a selection moved off the cards comes back to the card.
+    [Fact]
+    public void PadSelectionComesBackToThePermCard()
+    {
+        Stage();
+        PermanentModifiersWindow window = PermsWindow();
+        window.InitGeneral();
+        Host.AttachPad("Pad", InControl.InputDeviceStyle.XboxOne);
+        Host.PressPad(InControl.InputControlType.DPadDown);
+        Frames(2);
+        Host.ReleasePad(InControl.InputControlType.DPadDown);
+        Frames(5);
+        UnityEngine.EventSystems.EventSystem.current.SetSelectedGameObject(new GameObject("Other"));
+        Frames(5);
+        Assert.Equal(window.modifierButtons[0].gameObject, UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject);
+    }
+
     // The double jump bought on floor 1 and a buff on floor 2; after a game over and a retry, no keeper keeps nothing, the
     // simple keeper gives back the last card and the advanced keeper the card clicked on its screen.
     [Theory]

@@ -42,6 +42,26 @@ public class StreamerTests : World
         Assert.False(StreamerScreen.IsNotOnRestart());
     }
 
+    // A kiosk build counts its retries and, at the session's death limit, sends the player to the main menu instead.
+    [Fact]
+    public void KioskRetriesEndAtTheDeathLimit()
+    {
+        StreamerScreen screen = Screen();
+        GameDataHelper.i.isKiosk = true;
+        GameDataHelper.i.demoMaxDeathsPerSession = 2;
+        for (int death = 1; death <= 2; death++)
+        {
+            StreamerScreen.ShowGameoverScreen();
+            Frames(5);
+            screen.IntroAnimationComplete();
+            Assert.True(Host.Click(screen.retryButton));
+            Assert.Equal(death, CurrentSaveData.GetInt("DEMODEATHS", 0));
+            Assert.Equal(death == 1, !StreamerScreen.IsNotOnRestart());
+            Frames(120);
+        }
+        Assert.Equal(Scenes.Title, UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+    }
+
     // The elevator screen talks about the shop 2 s after it opens, the after-shop screen at once, unless the no-talk chance wins;
     // neither shows the retry button.
     [Theory]
