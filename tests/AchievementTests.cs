@@ -12,7 +12,6 @@ public class AchievementTests : World
 
     static void StartGame()
     {
-        TitleTests.FreshStart();
         Host.Build(Scenes.BuildGameMaster);
         Frames(2);
     }

@@ -74,7 +74,6 @@ public class ChapterCompleteTests : World
     // Chapter 1 on the given difficulty, with kills of the chapter's enemies and its play time.
     static ScreenChapterComplete FinishChapter(MadMulletCopTM.GameDifficulty difficulty, int enemies, int kills, float seconds, string bestTime = "-1", string bestMedal = "666")
     {
-        TitleTests.FreshStart();
         CurrentSaveData.AddString("Chapter1TD2", bestTime);
         CurrentSaveData.AddString("CMDL1-2", bestMedal);
         Host.Build(Scenes.BuildGameMaster);

@@ -22,7 +22,6 @@ public class ControlTests : World
 
     void Stage()
     {
-        TitleTests.FreshStart();
         Host.Build(() => Scenes.BuildGameMaster());
         Host.LoadScene(Scenes.Stage3);
         Frames(120);

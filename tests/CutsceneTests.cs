@@ -32,7 +32,6 @@ public class CutsceneTests : World
     // The HUD's first cutscene slot holds an IngameCutscene: the parts addParts builds, then one that logs "last".
     IngameCutscene Play(bool skipable, System.Action<Transform> addParts)
     {
-        typeof(CutsceneSkipper).GetField("firstbutt", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, false);
         Host.Build(Scenes.BuildGameMaster);
         Frames(2);
         GameObject holder = InGameHud.instance.cutsceneSys.cutscenes[0];

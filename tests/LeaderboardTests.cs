@@ -63,7 +63,6 @@ public class LeaderboardTests : World
     // An endless run that ends on the given floor after 83.5 s: the game-over panel uploads, then its animation ends.
     static EndlessResultsScreen EndRun(int floor, int bestFloor = 0, bool prizeOwned = false)
     {
-        TitleTests.FreshStart();
         Host.Build(Scenes.BuildGameMaster);
         Scenes.BuildPlayer(Vector3.zero);
         Frames(2);

@@ -8,9 +8,8 @@ public class OptionsTests : World
     // Loads the title with the prefs read from the data folder, and runs frames until its menu shows.
     internal static void OpenTitle()
     {
-        pan.PlayerPrefs.data = new pan.PrefsList();
-        pan.PlayerPrefs.fileLoadedAlready = false;
-        // A new process: the first AtlasHelper boots again.
+        // A new process: its static state is fresh, and the first AtlasHelper boots again.
+        FreshStart();
         typeof(AtlasHelper).GetField("booted", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, false);
         Host.LoadScene(Scenes.Title);
         Frames(Mathf.CeilToInt(Scenes.TitleLogoSeconds * 60) + 10);

@@ -8,7 +8,6 @@ public class ShopTests : World
     // The game master and a stage with the player, on fresh save data.
     internal static void Stage()
     {
-        TitleTests.FreshStart();
         Host.Build(() => Scenes.BuildGameMaster());
         Host.LoadScene(Scenes.Stage1);
         Frames(60);
@@ -71,7 +70,6 @@ public class ShopTests : World
     // An endless run of the given mode, from its intro stage to the first elevator's shop.
     static IngameShop Endless(int mode)
     {
-        TitleTests.FreshStart();
         Host.Build(() => Scenes.BuildGameMaster());
         Frames(2);
         MMC.instance.endlessIntroScene = new MMCData { scene = new SceneReference { ScenePath = "Assets/Scenes/" + Scenes.Stage1 + ".unity" } };

@@ -5,16 +5,6 @@ using Xunit;
 
 public class TitleTests : World
 {
-    // The game's static state a fresh program starts with.
-    internal static void FreshStart()
-    {
-        pan.PlayerPrefs.data = new pan.PrefsList();
-        pan.PlayerPrefs.fileLoadedAlready = false;
-        BaseWindowUI.DisableAllOpenedWindows();
-        CurrentSaveData.CreateEmptySaveData();
-        typeof(CutsceneSkipper).GetField("firstbutt", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, false);
-    }
-
     internal static void Boot()
     {
         FreshStart();

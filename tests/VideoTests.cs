@@ -96,7 +96,6 @@ public class VideoTests : World
     [InlineData(true, 90)]
     public void OpeningEndsOrIsSkippedIntoTheChapterIntroStage(bool holdSkip, int frames)
     {
-        typeof(CutsceneSkipper).GetField("firstbutt", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, false);
         TitleTests.Boot();
         Host.LoadScene(Scenes.Opening);
         Frames(2);

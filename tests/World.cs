@@ -16,7 +16,17 @@ public abstract class World : IDisposable
         Host.Reset(dataPath);
         Host.resourcesPath = Scenes.ResourcesFolder();
         Scenes.Register();
-        TitleTests.FreshStart();
+        FreshStart();
+    }
+
+    // The game's static state a fresh program starts with.
+    internal static void FreshStart()
+    {
+        pan.PlayerPrefs.data = new pan.PrefsList();
+        pan.PlayerPrefs.fileLoadedAlready = false;
+        BaseWindowUI.DisableAllOpenedWindows();
+        CurrentSaveData.CreateEmptySaveData();
+        typeof(CutsceneSkipper).GetField("firstbutt", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, false);
     }
 
     protected static void Frames(int n)
