@@ -9,17 +9,17 @@ public static partial class Scenes
 {
     public static void BuildHudParts(InGameHud hud)
     {
-        GameObject subtitles = Child(hud.cutsceneSkipper.transform, "Subtitles");
+        GameObject subtitles = Node(hud.cutsceneSkipper.transform, "Subtitles");
         subtitles.AddComponent<Text>();
         hud.cutsceneSkipper.subtitles = subtitles.AddComponent<TextAnimated>();
         hud.cutsceneSkipper.subtitles.isMain = true;
-        Part<ScreenBlinker>(Child(hud.transform, "ScreenBlinker"));
-        hud.cutsceneSys.cutscenes = new[] { Child(hud.cutsceneSys.transform, "Cutscene"), Child(hud.cutsceneSys.transform, "WideCutscene") };
-        hud.itemPickupFullLife = Part<Hud_ItemPickup>(Child(hud.itemPickupHud.transform.parent, "itemPickupFullLife"));
+        Part<ScreenBlinker>(Node(hud.transform, "ScreenBlinker"));
+        hud.cutsceneSys.cutscenes = new[] { Node(hud.cutsceneSys.transform, "Cutscene"), Node(hud.cutsceneSys.transform, "WideCutscene") };
+        hud.itemPickupFullLife = Part<Hud_ItemPickup>(Node(hud.itemPickupHud.transform.parent, "itemPickupFullLife"));
         hud.itemPickupFullLife.gameObject.SetActive(false);
         // The pop-up templates stay hidden; each shown message is an active clone beside its template.
         string[] templates = { "messageRef", "worldMessageRef", "worldMessageCenteredRef", "messageWarningCentered", "messageNumberCentered", "comboMessage" };
-        MessageLiveSystem messages = Part<MessageLiveSystem>(Child(hud.transform, "MessageLiveSystem"), templates);
+        MessageLiveSystem messages = Part<MessageLiveSystem>(Node(hud.transform, "MessageLiveSystem"), templates);
         messages.canvasRect.sizeDelta = new Vector2(1920f, 1080f);
         foreach (string name in templates)
         {
@@ -29,36 +29,36 @@ public static partial class Scenes
             template.gameObject.SetActive(false);
         }
         hud.damageIndicator.indicatorRef.AddComponent<DamageScreenIndicator>();
-        _000_Game.PlayerBloodOnScreen blood = Part<_000_Game.PlayerBloodOnScreen>(Child(hud.transform, "BloodOnScreen"));
+        _000_Game.PlayerBloodOnScreen blood = Part<_000_Game.PlayerBloodOnScreen>(Node(hud.transform, "BloodOnScreen"));
         foreach (System.Collections.Generic.List<GameObject> overlays in new[] { blood._listBloods, blood._listEnemyBlood, blood._listAcid, blood._listFinalBlow })
         {
             for (int i = 0; i < 2; i++)
             {
-                overlays.Add(Child(blood.transform, "Overlay"));
+                overlays.Add(Node(blood.transform, "Overlay"));
                 overlays[i].SetActive(false);
             }
         }
-        Transform perks = Child(hud.perksHud.transform, "Perks").transform;
+        Transform perks = Node(hud.perksHud.transform, "Perks").transform;
         hud.perksHud.perkMoms = new[] { perks };
         foreach (PerksHud.PerkHudMessage perk in Enum.GetValues(typeof(PerksHud.PerkHudMessage)))
         {
-            GameObject notice = Child(perks, perk.ToString());
+            GameObject notice = Node(perks, perk.ToString());
             notice.AddComponent<CanvasGroup>();
-            Child(notice.transform, "Label").AddComponent<Text>().text = perk.ToString().ToUpper();
+            Node(notice.transform, "Label").AddComponent<Text>().text = perk.ToString().ToUpper();
         }
         hud.finalCountdown.finalCountdownObjs = new GameObject[4];
         for (int i = 0; i < hud.finalCountdown.finalCountdownObjs.Length; i++)
         {
-            hud.finalCountdown.finalCountdownObjs[i] = Child(hud.finalCountdown.transform, "Count" + i);
+            hud.finalCountdown.finalCountdownObjs[i] = Node(hud.finalCountdown.transform, "Count" + i);
             hud.finalCountdown.finalCountdownObjs[i].AddComponent<Text>().text = i.ToString();
             hud.finalCountdown.finalCountdownObjs[i].SetActive(false);
         }
         hud.bossLifeBar.bars = new Image[10];
         for (int i = 0; i < hud.bossLifeBar.bars.Length; i++)
         {
-            hud.bossLifeBar.bars[i] = Child(hud.bossLifeBar.transform, "Bar" + i).AddComponent<Image>();
+            hud.bossLifeBar.bars[i] = Node(hud.bossLifeBar.transform, "Bar" + i).AddComponent<Image>();
         }
-        CrosshairManager crosshairs = Part<CrosshairManager>(Child(hud.transform, "CrosshairManager"));
+        CrosshairManager crosshairs = Part<CrosshairManager>(Node(hud.transform, "CrosshairManager"));
         crosshairs.crosshairSprites = new[] { Sprite.Create(null, new Rect(), Vector2.zero, 100f), Sprite.Create(null, new Rect(), Vector2.zero, 100f) };
         crosshairs.crosshairSprites[0].name = "Dot";
         crosshairs.crosshairSprites[1].name = "Cross";
@@ -71,12 +71,12 @@ public static partial class Scenes
 
     public static void BuildPhoneParts(HudPhone phone)
     {
-        phone.tamagotchiSystem = Part<TamagotchanSystem>(Child(phone.transform, "Tamagotchi"));
-        phone.mascotSys.transform.SetParent(Child(phone.transform, "MascotBalloon").transform, false);
+        phone.tamagotchiSystem = Part<TamagotchanSystem>(Node(phone.transform, "Tamagotchi"));
+        phone.mascotSys.transform.SetParent(Node(phone.transform, "MascotBalloon").transform, false);
         // The offline health readout is part of the offline mark, shown only while there is no timer.
         phone.timerTextOffline.transform.parent.SetParent(phone.offlineMark.transform, false);
         // The crosshair choices of the options (named as CrosshairManager's icons) beside the weapons' default one.
         HudCrosshair crosshair = phone.GetComponentInParent<PlayerCameraControl>().hudCrosshair;
-        crosshair.crosshairs = new[] { crosshair.crosshairs[0], Child(crosshair.transform, "Dot"), Child(crosshair.transform, "Cross") };
+        crosshair.crosshairs = new[] { crosshair.crosshairs[0], Node(crosshair.transform, "Dot"), Node(crosshair.transform, "Cross") };
     }
 }

@@ -18,13 +18,6 @@ public static partial class Scenes
         Host.RegisterScene(Stage4, BuildRegularStage);
     }
 
-    static GameObject Child(Transform parent, string name)
-    {
-        GameObject go = new GameObject(name);
-        go.transform.SetParent(parent, false);
-        return go;
-    }
-
     // Sets a component's serialized fields as the editor saves them: arrays, lists and strings empty,
     // engine objects (game objects, images, texts, animators...) as children named after the field,
     // and the game's own components named in parts likewise, wired in turn.
@@ -54,12 +47,12 @@ public static partial class Scenes
                 }
                 else if (ft == typeof(GameObject))
                 {
-                    value = Child(c.transform, f.Name);
+                    value = Node(c.transform, f.Name);
                 }
                 else if (typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract && (ft.Assembly == typeof(GameObject).Assembly || Array.IndexOf(parts, f.Name) >= 0))
                 {
                     // Inside a panel of its own, as the code often shows or hides a part through its parent.
-                    GameObject go = Child(Child(c.transform, f.Name + "Panel").transform, f.Name);
+                    GameObject go = Node(Node(c.transform, f.Name + "Panel").transform, f.Name);
                     Component part = ft == typeof(Transform) ? go.transform : go.GetComponent(ft) ?? go.AddComponent(ft);
                     value = part is MonoBehaviour ? Wire(part, parts) : part;
                 }
@@ -83,9 +76,9 @@ public static partial class Scenes
         InGameHud hud = null;
         Host.Build(() =>
         {
-            GameObject go = Child(parent, "HUD");
-            Part<InstructionTexts>(Child(go.transform, "InstructionTexts"));
-            LayerData layers = Part<LayerData>(Child(go.transform, "LayerData"));
+            GameObject go = Node(parent, "HUD");
+            Part<InstructionTexts>(Node(go.transform, "InstructionTexts"));
+            LayerData layers = Part<LayerData>(Node(go.transform, "LayerData"));
             layers.defaultMask = layers.layerFloor = layers.flyActorGround = SolidMask;
             layers.playerBulletLayer = PlayerBulletMask;
             layers.enemyBulletLayer = EnemyBulletMask;
@@ -98,9 +91,9 @@ public static partial class Scenes
             hud.bossLifeBar.gameObject.AddComponent<Animator>();
             hud.gpsPinpoint.gameObject.AddComponent<RectTransform>();
             hud.comboColors = new[] { Color.white, Color.red };
-            Child(hud.newWeaponIndicator.weaponCover, "Level").AddComponent<Text>();
-            Part<JackVoiceHelper>(Child(go.transform, "JackVoice"));
-            ScoreSystem score = Part<ScoreSystem>(Child(go.transform, "ScoreSystem"));
+            Node(hud.newWeaponIndicator.weaponCover, "Level").AddComponent<Text>();
+            Part<JackVoiceHelper>(Node(go.transform, "JackVoice"));
+            ScoreSystem score = Part<ScoreSystem>(Node(go.transform, "ScoreSystem"));
             score.scoreData = Array.ConvertAll((ScoreSystem.ScoreType[])Enum.GetValues(typeof(ScoreSystem.ScoreType)), t => new ScoreData { scoreType = t });
             BuildHudParts(hud);
             BuildShop(hud);
@@ -184,7 +177,7 @@ public static partial class Scenes
     // The player's camera: the look and FOV control, its FMOD listener, screen filters and the phone in hand.
     static PlayerCameraControl BuildCamera(Transform player)
     {
-        GameObject go = Child(player, "PlayerCamera");
+        GameObject go = Node(player, "PlayerCamera");
         go.transform.localPosition = new Vector3(0f, 0.6f, 0f);
         go.tag = "MainCamera";
         go.AddComponent<Camera>();
@@ -197,14 +190,14 @@ public static partial class Scenes
             go.AddComponent(filter);
         }
         Part<PlayerFiltersManager>(go);
-        Part<DashLinesManager>(Child(go.transform, "DashLines")).gameObject.AddComponent<SpriteRenderer>();
+        Part<DashLinesManager>(Node(go.transform, "DashLines")).gameObject.AddComponent<SpriteRenderer>();
         PlayerCameraControl camera = go.AddComponent<PlayerCameraControl>();
         camera.mainCamera = go.GetComponent<Camera>();
         Wire(camera, "hudCrosshair", "screenblinkcontrol", "screenBlinkerControl", "shieldHealthbar");
         camera.shieldHealthbar.gameObject.AddComponent<Animator>();
         camera.screenblinkcontrol.gameObject.AddComponent<CanvasGroup>();
         camera.screenBlinkerControl.gameObject.AddComponent<CanvasGroup>();
-        camera.hudCrosshair.crosshairs = new[] { Child(camera.hudCrosshair.transform, "Crosshair") };
+        camera.hudCrosshair.crosshairs = new[] { Node(camera.hudCrosshair.transform, "Crosshair") };
         HudPhone phone = Part<HudPhone>(camera.handPhone.gameObject, "mascotSys", "hudCardShow", "phoneFlashlight");
         phone.gameObject.AddComponent<Animator>();
         phone.offlineMode.AddComponent<Image>();
@@ -227,7 +220,7 @@ public static partial class Scenes
         music.musicTracks = new MusicHelper[13];
         for (int i = 0; i < music.musicTracks.Length; i++)
         {
-            music.musicTracks[i] = Child(music.transform, "Track" + i).AddComponent<MusicHelper>();
+            music.musicTracks[i] = Node(music.transform, "Track" + i).AddComponent<MusicHelper>();
         }
         GameObject floor = new GameObject("Floor");
         floor.AddComponent<BoxCollider>().size = new Vector3(40f, 1f, 40f);
@@ -262,26 +255,26 @@ public static partial class Scenes
         trigger.size = new Vector3(2f, 4f, 2f);
         ElevatorBox box = go.AddComponent<ElevatorBox>();
         box.isEndLevel = isEndLevel;
-        box.playerStopPointRef = Child(go.transform, "PlayerStopPoint").transform;
-        box.screenSprite = Child(go.transform, "Screen").AddComponent<SpriteRenderer>();
+        box.playerStopPointRef = Node(go.transform, "PlayerStopPoint").transform;
+        box.screenSprite = Node(go.transform, "Screen").AddComponent<SpriteRenderer>();
         box.countingScreenSprites = new Sprite[5];
-        box.floorIndicators = new[] { Child(go.transform, "FloorIndicator").AddComponent<TextMesh>() };
+        box.floorIndicators = new[] { Node(go.transform, "FloorIndicator").AddComponent<TextMesh>() };
         box.doorSystems = new[] { BuildDoors(go.transform, -1.5f), BuildDoors(go.transform, 1.5f) };
         return box;
     }
 
     static ElevatorDoorSystem BuildDoors(Transform box, float z)
     {
-        ElevatorDoorSystem doors = Child(box, "Doors").AddComponent<ElevatorDoorSystem>();
+        ElevatorDoorSystem doors = Node(box, "Doors").AddComponent<ElevatorDoorSystem>();
         doors.transform.localPosition = new Vector3(0f, 0f, z);
         doors.doors = new Transform[2];
         doors.doorsOpenRef = new Transform[2];
         for (int i = 0; i < 2; i++)
         {
             float side = i == 0 ? -1f : 1f;
-            doors.doors[i] = Child(doors.transform, "Door" + i).transform;
+            doors.doors[i] = Node(doors.transform, "Door" + i).transform;
             doors.doors[i].localPosition = new Vector3(0.5f * side, 0f, 0f);
-            doors.doorsOpenRef[i] = Child(doors.transform, "DoorOpen" + i).transform;
+            doors.doorsOpenRef[i] = Node(doors.transform, "DoorOpen" + i).transform;
             doors.doorsOpenRef[i].localPosition = new Vector3(1.5f * side, 0f, 0f);
         }
         return doors;

@@ -4,13 +4,6 @@ using Xunit;
 
 public class BossTests : World
 {
-    static GameObject Obj(string name, Transform parent = null)
-    {
-        GameObject go = new GameObject(name);
-        go.transform.SetParent(parent, false);
-        return go;
-    }
-
     // The stage around a boss: the game master with the HUD, the music player, a floor and the player.
     static BossLifeBar Arena()
     {
@@ -19,13 +12,13 @@ public class BossTests : World
         {
             Scenes.BuildGameMaster();
             bar = Object.FindObjectOfType<BossLifeBar>();
-            MusicPlayer music = Obj("MusicPlayer").AddComponent<MusicPlayer>();
+            MusicPlayer music = Node("MusicPlayer").AddComponent<MusicPlayer>();
             music.musicTracks = new MusicHelper[11];
             for (int i = 0; i < music.musicTracks.Length; i++)
             {
-                music.musicTracks[i] = Obj("Track" + i, music.transform).AddComponent<MusicHelper>();
+                music.musicTracks[i] = Node("Track" + i, music.transform).AddComponent<MusicHelper>();
             }
-            GameObject floor = Obj("Floor");
+            GameObject floor = Node("Floor");
             floor.AddComponent<BoxCollider>().size = new Vector3(40f, 1f, 40f);
             floor.transform.position = new Vector3(0f, -0.5f, 0f);
             Scenes.BuildPlayer(new Vector3(0f, 0f, -6f));
@@ -38,7 +31,7 @@ public class BossTests : World
     // billboard with its sprite and animator.
     static T Char<T>(string name, Vector3 position, bool rigid = false) where T : CharacterArmedShooter
     {
-        GameObject go = Obj(name);
+        GameObject go = Node(name);
         go.transform.position = position;
         if (rigid)
         {
@@ -50,7 +43,7 @@ public class BossTests : World
             go.AddComponent<CharacterController>();
         }
         T c = go.AddComponent<T>();
-        GameObject billboard = Obj("Billboard", go.transform);
+        GameObject billboard = Node("Billboard", go.transform);
         billboard.AddComponent<SpriteRenderer>();
         billboard.AddComponent<Animator>();
         c.billboardRef = billboard.transform;
@@ -66,7 +59,7 @@ public class BossTests : World
         boss.isBoss = boss.killedByFatalityOnly = true;
         boss.oneShotKillIfJumping = false;
         boss.healthCurrent = health;
-        boss.timerText = Obj("Timer", Obj("TimerPanel", boss.transform).transform).AddComponent<Text>();
+        boss.timerText = Node("Timer", Node("TimerPanel", boss.transform).transform).AddComponent<Text>();
         return boss;
     }
 
@@ -145,7 +138,7 @@ public class BossTests : World
 
     static Transform At(Transform parent, string name, float x)
     {
-        Transform t = Obj(name, parent).transform;
+        Transform t = Node(name, parent).transform;
         t.localPosition = new Vector3(x, 0f, 0f);
         return t;
     }
@@ -173,23 +166,23 @@ public class BossTests : World
         PillarBoss pillar = null;
         Host.Build(() =>
         {
-            pillar = Obj("PillarBoss").AddComponent<PillarBoss>();
+            pillar = Node("PillarBoss").AddComponent<PillarBoss>();
             Transform t = pillar.transform;
-            pillar.bossCharRef = Obj("Boss4", t).AddComponent<CharacterZero>();
-            pillar.soundAwake = Obj("SoundAwake", t);
-            pillar.soundDead = Obj("SoundDead", t);
+            pillar.bossCharRef = Node("Boss4", t).AddComponent<CharacterZero>();
+            pillar.soundAwake = Node("SoundAwake", t);
+            pillar.soundDead = Node("SoundDead", t);
             pillar.soundAwake.SetActive(false);
             pillar.soundDead.SetActive(false);
             pillar.wallsMovingSeconds = wallSeconds;
             pillar.walls = new[] { At(t, "WallR", 10f), At(t, "WallL", -10f) };
             pillar.wallsStartPos = new[] { At(t, "WallRStart", 10f), At(t, "WallLStart", -10f) };
             pillar.wallsEndPos = new[] { At(t, "WallREnd", 0.5f), At(t, "WallLEnd", -0.5f) };
-            pillar.wallEletricColliders = new[] { Obj("WallHazard", pillar.walls[0]).AddComponent<HazardEletricFloor>() };
-            pillar.forceFields = new[] { Obj("ForceField", t).AddComponent<ForceField>() };
+            pillar.wallEletricColliders = new[] { Node("WallHazard", pillar.walls[0]).AddComponent<HazardEletricFloor>() };
+            pillar.forceFields = new[] { Node("ForceField", t).AddComponent<ForceField>() };
             WeaponBase gun = Scenes.BuildGun("PillarGun", true, 99, 0f).GetComponent<WeaponBase>();
             gun.transform.SetParent(t, false);
             pillar.sequenceHori = pillar.sequenceVert = pillar.sequenceDiag = new[] { gun, gun, gun };
-            GameObject blast = Obj("Explosion");
+            GameObject blast = Node("Explosion");
             blast.SetActive(false);
             pillar.heartPieces = new CharacterZero[2];
             for (int i = 0; i < 2; i++)
@@ -250,12 +243,12 @@ public class BossTests : World
 
     static ParticleSystem Effect(Transform parent, string name)
     {
-        return Obj(name, parent).AddComponent<ParticleSystem>();
+        return Node(name, parent).AddComponent<ParticleSystem>();
     }
 
     static GameObject Asset(string name)
     {
-        GameObject go = Obj(name);
+        GameObject go = Node(name);
         go.SetActive(false);
         return go;
     }
@@ -270,7 +263,7 @@ public class BossTests : World
             boss = Boss<CharacterDroneBoss>("DroneBoss", 300f, new Vector3(0f, 0f, 6f));
             Transform t = boss.transform;
             GameObject blast = Asset("Explosion");
-            DroneBossParts parts = Obj("Parts", t).AddComponent<DroneBossParts>();
+            DroneBossParts parts = Node("Parts", t).AddComponent<DroneBossParts>();
             parts.explosionRef = blast;
             parts.parts = new GameObject[3];
             for (int i = 0; i < 3; i++)
@@ -280,7 +273,7 @@ public class BossTests : World
             }
             boss.droneBossParts = parts;
             boss.finalJumpExplosion = boss.finalExecutionExplosion = blast;
-            boss.bossEyeDead = Obj("BossEyeDead", t).transform;
+            boss.bossEyeDead = Node("BossEyeDead", t).transform;
             boss.bossEyeDead.gameObject.SetActive(false);
             EnemyControllerDroneBoss control = boss.gameObject.AddComponent<EnemyControllerDroneBoss>();
             control.attackRadialBullet = control.attackChargedBullet = Scenes.BuildBullet("DroneBullet", false, 1f).gameObject;
@@ -288,9 +281,9 @@ public class BossTests : World
             control.psChargingRadial = Effect(t, "ChargingRadial");
             control.psCharging = Effect(t, "Charging");
             control.psDischarge = Effect(t, "Discharge");
-            control.attack1Module = Obj("PhotonCannon", t).AddComponent<AM_PhotonCannon>();
+            control.attack1Module = Node("PhotonCannon", t).AddComponent<AM_PhotonCannon>();
             control.eyeSpriteAnimated = Sprites(t, "Eye", 0f);
-            control.attack0SpawnPos = Obj("SpawnPos", t).transform;
+            control.attack0SpawnPos = Node("SpawnPos", t).transform;
             control.billboardTransform = boss.billboardRef;
         });
         return boss;
@@ -406,13 +399,13 @@ public class BossTests : World
             boss.finalAttackBullets[0].SetActive(false);
             boss.finalAttackMuzzle = Effect(go.transform, "Muzzle");
             boss.shockwaveWarning = Effect(go.transform, "ShockwaveWarning");
-            boss.triBallCharger = Obj("TriBalls", go.transform).AddComponent<TriBallCharger>();
+            boss.triBallCharger = Node("TriBalls", go.transform).AddComponent<TriBallCharger>();
             boss.triBallCharger.weapons = new[] { new TriballElement { weapon = Scenes.BuildGun("TriBallGun", true, 99, 0.2f).GetComponent<WeaponBase>() } };
             boss.triBallCharger.weapons[0].weapon.transform.SetParent(go.transform, false);
             boss.triBallCharger.chargeball = blast;
             for (int i = 0; i < 2; i++)
             {
-                GameObject t = Obj("Tentacle" + i, go.transform);
+                GameObject t = Node("Tentacle" + i, go.transform);
                 t.transform.localPosition = new Vector3(i * 6f - 3f, 0f, 0f);
                 HydrabossTentacle tentacle = t.AddComponent<HydrabossTentacle>();
                 tentacle.headObj = Sprites(t.transform, "Head", 0f).gameObject;
@@ -470,7 +463,7 @@ public class BossTests : World
         gun.transform.SetParent(go.transform, false);
         c.currentWeapon = gun.GetComponent<WeaponBase>();
         EnemyControllerSniper control = go.AddComponent<EnemyControllerSniper>();
-        control.laserLineRenderer = Obj("Laser", go.transform).AddComponent<LineRenderer>();
+        control.laserLineRenderer = Node("Laser", go.transform).AddComponent<LineRenderer>();
         control.isBoss = boss;
         return go;
     }
@@ -483,7 +476,7 @@ public class BossTests : World
         {
             GameObject enemy = Sniper("Sniper", false);
             enemy.SetActive(false);
-            master = Obj("SniperBossMastermind").AddComponent<SniperBosssMastermind>();
+            master = Node("SniperBossMastermind").AddComponent<SniperBosssMastermind>();
             master.enemies = new[] { enemy };
             master.bossCharacter = Sniper("SniperBoss", true).GetComponent<CharacterBasic>();
             master.enemyWaves = new[] { new SniperBossData { numEnemies = 9, possiblePositions = new System.Collections.Generic.List<Transform> { At(null, "SpotA", -8f), At(null, "SpotB", 8f) } } };
@@ -556,14 +549,14 @@ public class BossTests : World
         control.finalform = finalform;
         control.homingRocketLauncher = Launcher(go.transform);
         control.multiRockets = new[] { control.homingRocketLauncher };
-        GameObject subtitle = Obj("Subtitle", go.transform);
+        GameObject subtitle = Node("Subtitle", go.transform);
         subtitle.AddComponent<Text>();
         control.subtitleHpr = subtitle.AddComponent<TextAnimated>();
-        control.dashObjRef = Obj("DashGhost", go.transform);
+        control.dashObjRef = Node("DashGhost", go.transform);
         control.dashObjRef.AddComponent<SpriteRenderer>();
-        control.footJets = new[] { Obj("FootJetL", go.transform), Obj("FootJetR", go.transform) };
-        control.backJets = new[] { Obj("BackJetL", go.transform), Obj("BackJetR", go.transform) };
-        control.waypointsLoop = control.defeat2Waypoints = Obj("Waypoints").AddComponent<WaypointsLoop>();
+        control.footJets = new[] { Node("FootJetL", go.transform), Node("FootJetR", go.transform) };
+        control.backJets = new[] { Node("BackJetL", go.transform), Node("BackJetR", go.transform) };
+        control.waypointsLoop = control.defeat2Waypoints = Node("Waypoints").AddComponent<WaypointsLoop>();
         control.waypointsLoop.nodes = new[] { At(null, "NodeA", -10f), At(null, "NodeB", 10f) };
         return control;
     }
@@ -575,7 +568,7 @@ public class BossTests : World
         FinalbossMastermind master = null;
         Host.Build(() =>
         {
-            GameObject go = Obj("FinalbossMastermind");
+            GameObject go = Node("FinalbossMastermind");
             EnemyAttackSystem cars = go.AddComponent<EnemyAttackSystem>();
             cars.playerCar = MainPlayer.instance.transform;
             cars.spawnPoint = new[] { At(null, "CarSpawnA", -6f), At(null, "CarSpawnB", 6f) };
@@ -585,19 +578,19 @@ public class BossTests : World
             car.AddComponent<BoxCollider>();
             EnemyCar enemyCar = car.AddComponent<EnemyCar>();
             enemyCar.healthCurrent = 5f;
-            enemyCar.carSeats = new[] { Obj("Seat", car.transform).transform };
+            enemyCar.carSeats = new[] { Node("Seat", car.transform).transform };
             GameObject shooter = Scenes.BuildShooter("Enemy_WhiteSuit", 2f);
             shooter.SetActive(false);
             enemyCar.objsToSort = new[] { new ItemToSort { obj = shooter } };
             cars.enemyCarReferenceOne = new[] { car };
             master = go.AddComponent<FinalbossMastermind>();
             master.state = state;
-            master.cutsceneZero = master.cutscenePreZero = master.cutsceneCreditsOnly = Obj("Intro").AddComponent<IngameCutscene>();
+            master.cutsceneZero = master.cutscenePreZero = master.cutsceneCreditsOnly = Node("Intro").AddComponent<IngameCutscene>();
             master.cutsceneZero.cutsceneParts = new[] { Asset("IntroPart") };
             master.boss81Controller = Mecha("Boss81", false);
             master.boss81ControllerFinal = Mecha("Boss81Final", true);
             master.explosionRef = Asset("Explosion");
-            GameObject end = Obj("FinalBossDestruction");
+            GameObject end = Node("FinalBossDestruction");
             end.SetActive(false);
             end.AddComponent<End7Helper>();
             FinalAttackBossMechaMAD rockets = end.AddComponent<FinalAttackBossMechaMAD>();
@@ -673,18 +666,18 @@ public class BossTests : World
         {
             EnemyAttackSystem cars = master.GetComponent<EnemyAttackSystem>();
             cars.enemyCarReferenceTwo = cars.enemyCarReferenceOne;
-            mecha.hardcodedCannons = new[] { Obj("Cannon0", mecha.transform).AddComponent<AM_PhotonCannon>(), Obj("Cannon1", mecha.transform).AddComponent<AM_PhotonCannon>() };
-            mecha.shieldToDrop = Obj("ShieldDrop", mecha.transform).AddComponent<Rigidbody>();
+            mecha.hardcodedCannons = new[] { Node("Cannon0", mecha.transform).AddComponent<AM_PhotonCannon>(), Node("Cannon1", mecha.transform).AddComponent<AM_PhotonCannon>() };
+            mecha.shieldToDrop = Node("ShieldDrop", mecha.transform).AddComponent<Rigidbody>();
             mecha.shieldBrokenExplosions = Effect(mecha.transform, "ShieldBroken");
             mecha.hardcodedCannonsData = new[] { new HardcodedCannonsData { start = At(null, "LaneStart", -5f), end = At(null, "LaneEnd", 5f), waypoints = mecha.waypointsLoop } };
-            GameObject go = Obj("PlayerCar");
+            GameObject go = Node("PlayerCar");
             go.AddComponent<Animator>();
             PlayerCar car = go.AddComponent<PlayerCar>();
-            car.girlAnimator = Obj("Girl", go.transform).AddComponent<Animator>();
-            car.timeText = Obj("TimeText", go.transform).AddComponent<TMPro.TextMeshPro>();
-            car.offlinePanel = Obj("Offline", go.transform);
-            car.onlinePanel = Obj("Online", go.transform);
-            GameObject subtitle = Obj("Subtitle", go.transform);
+            car.girlAnimator = Node("Girl", go.transform).AddComponent<Animator>();
+            car.timeText = Node("TimeText", go.transform).AddComponent<TMPro.TextMeshPro>();
+            car.offlinePanel = Node("Offline", go.transform);
+            car.onlinePanel = Node("Online", go.transform);
+            GameObject subtitle = Node("Subtitle", go.transform);
             subtitle.AddComponent<Text>();
             car.subtitleHpr = subtitle.AddComponent<TextAnimated>();
             car.weaponEquipAni = master.cutsceneZero;

@@ -4,13 +4,6 @@ using Xunit;
 
 public class CarTests : World
 {
-    static GameObject Node(string name, Transform parent = null)
-    {
-        GameObject go = new GameObject(name);
-        go.transform.SetParent(parent, false);
-        return go;
-    }
-
     // The car scene: the seat the player rides in, the car with its panels, and a restart cutscene whose event restarts the car.
     static PlayerCarMode BuildCar()
     {

@@ -118,13 +118,6 @@ public class MinigameTests : World
         Assert.True(master.tvsData[3].standard.activeSelf);
     }
 
-    static GameObject Node(string name, Transform parent = null)
-    {
-        GameObject go = new GameObject(name);
-        go.transform.SetParent(parent, false);
-        return go;
-    }
-
     static int Int(Animator animator, string name)
     {
         return (int)animator.GetFloat(Animator.StringToHash(name));

@@ -29,6 +29,13 @@ public abstract class World : IDisposable
         typeof(CutsceneSkipper).GetField("firstbutt", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, false);
     }
 
+    protected static GameObject Node(string name, Transform parent = null)
+    {
+        GameObject go = new GameObject(name);
+        go.transform.SetParent(parent, false);
+        return go;
+    }
+
     protected static void Frames(int n)
     {
         for (int i = 0; i < n; i++)
