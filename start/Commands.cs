@@ -37,6 +37,32 @@ public static class Commands
                 }
                 Scenes.Frame();
                 break;
+            case "look":
+                for (int i = Count(w, 3, 1); i > 0; i--)
+                {
+                    Host.SetMouseDelta(new Vector2(Count(w, 1, 0), Count(w, 2, 0)));
+                    Scenes.Frame();
+                }
+                break;
+            case "pad":
+                Host.AttachPad("Pad", w[1] == "PS4" ? InControl.InputDeviceStyle.PlayStation4 : w[1] == "Switch" ? InControl.InputDeviceStyle.NintendoSwitch : InControl.InputDeviceStyle.XboxOne);
+                Scenes.Frame();
+                break;
+            case "button":
+                InControl.InputControlType control = (InControl.InputControlType)Enum.Parse(typeof(InControl.InputControlType), w[1], true);
+                Host.PressPad(control);
+                Frames(Count(w, 2, 1));
+                Host.ReleasePad(control);
+                Scenes.Frame();
+                break;
+            case "twitch":
+                Host.TwitchLogin(w[1]);
+                Scenes.Frame();
+                break;
+            case "chat":
+                Host.TwitchChat(w[1], string.Join(" ", w, 2, w.Length - 2));
+                Scenes.Frame();
+                break;
             case "score":
                 Host.AddSteamLeaderboardEntry(w[1], w[2], Count(w, 3, 0));
                 break;
@@ -47,7 +73,7 @@ public static class Commands
                 }
                 break;
             default:
-                Console.WriteLine("unknown command: " + w[0] + " (wait N, press KEY, hold KEY N, click NAME, score BOARD NAME N, screen, quit)");
+                Console.WriteLine("unknown command: " + w[0] + " (wait N, press KEY, hold KEY N, look DX DY N, pad Xbox|PS4|Switch, button PADCONTROL [N], twitch NAME, chat NAME TEXT, click NAME, score BOARD NAME N, screen, quit)");
                 break;
         }
         return true;
