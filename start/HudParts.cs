@@ -2,6 +2,7 @@
 // the pop-up message templates, the damage arrow, blood on screen, perk notices, countdown digits, boss bar segments and crosshair choices,
 // and the phone's tamagotchi and mascot (the mascot's parent is the balloon the phone shows and hides).
 using System;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -14,7 +15,7 @@ public static partial class Scenes
         hud.cutsceneSkipper.subtitles = subtitles.AddComponent<TextAnimated>();
         hud.cutsceneSkipper.subtitles.isMain = true;
         Part<ScreenBlinker>(Node(hud.transform, "ScreenBlinker"));
-        hud.cutsceneSys.cutscenes = new[] { Node(hud.cutsceneSys.transform, "Cutscene"), Node(hud.cutsceneSys.transform, "WideCutscene") };
+        hud.cutsceneSys.cutscenes = new[] { Node(hud.cutsceneSys.transform, "Cutscene"), Node(hud.cutsceneSys.transform, "WideCutscene") }.Concat(BuildBossCutscenes(hud.cutsceneSys.transform)).ToArray();
         hud.itemPickupFullLife = Part<Hud_ItemPickup>(Node(hud.itemPickupHud.transform.parent, "itemPickupFullLife"));
         hud.itemPickupFullLife.gameObject.SetActive(false);
         // The pop-up templates stay hidden; each shown message is an active clone beside its template.

@@ -46,6 +46,7 @@ public static partial class Scenes
         TitleFrame();
         ShopFrame();
         StreamerFrame();
+        BossFrame();
     }
 
     public static bool BootFinished()

@@ -12,8 +12,8 @@ public static partial class Scenes
     {
         Host.RegisterScene(Blank, () => new GameObject("Blank"));
         Host.RegisterScene(Hud, () => BuildHud());
-        Host.RegisterScene(Stage1, BuildStage);
-        Host.RegisterScene(Stage2, BuildStage);
+        Host.RegisterScene(Stage1, () => BuildStage());
+        Host.RegisterScene(Stage2, BuildBossStage);
         Host.RegisterScene(Stage3, BuildRegularStage);
         Host.RegisterScene(Stage4, BuildRegularStage);
     }
@@ -156,6 +156,7 @@ public static partial class Scenes
             player.isKilleable = true;
             player.cameraControl = BuildCamera(go.transform);
             Wire(player);
+            player.fatalityAnimator.gameObject.AddComponent<FatalityAnimatorHelper>().fatalityCharData = new FatalityCharData[0];
             PlayerControl control = go.AddComponent<PlayerControl>();
             control.playerCameraControl = player.cameraControl;
             control.playerView = player.cameraControl.transform;
@@ -168,7 +169,7 @@ public static partial class Scenes
                 weapons.weaponsData[i] = new WeaponData { weaponsDt = new[] { new WeaponDataHandler { resourcesName = PlayerPistol } } };
             }
             Part<PlayerDataHelper>(go);
-            Part<PickupData>(go);
+            Part<PickupData>(go).fatalityData = new[] { new FatalityDataEntry { pickupType = Pickup.PickupType.SpecialKatana, isFatality = true, AnimatorEntry = "Katana" } };
             Part<PlayerSoundHelper>(go);
         });
         return player;
@@ -213,7 +214,7 @@ public static partial class Scenes
         return camera;
     }
 
-    static void BuildStage()
+    static void BuildStage(bool endElevator = true)
     {
         new GameObject("GameLevel").AddComponent<GameLevel>();
         MusicPlayer music = new GameObject("Music").AddComponent<MusicPlayer>();
@@ -226,7 +227,10 @@ public static partial class Scenes
         floor.AddComponent<BoxCollider>().size = new Vector3(40f, 1f, 40f);
         floor.transform.position = new Vector3(0f, -0.5f, 0f);
         BuildElevator(Vector3.zero, false);
-        BuildElevator(ElevatorPosition, true);
+        if (endElevator)
+        {
+            BuildElevator(ElevatorPosition, true);
+        }
         BuildCombatPools();
         BuildPlayer(Vector3.zero);
     }

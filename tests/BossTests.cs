@@ -27,42 +27,6 @@ public class BossTests : World
         return bar;
     }
 
-    // An armed character as its prefab holds it: a character controller (or a rigidbody for the fliers), a
-    // billboard with its sprite and animator.
-    static T Char<T>(string name, Vector3 position, bool rigid = false) where T : CharacterArmedShooter
-    {
-        GameObject go = Node(name);
-        go.transform.position = position;
-        if (rigid)
-        {
-            go.AddComponent<Rigidbody>();
-            go.AddComponent<CapsuleCollider>();
-        }
-        else
-        {
-            go.AddComponent<CharacterController>();
-        }
-        T c = go.AddComponent<T>();
-        GameObject billboard = Node("Billboard", go.transform);
-        billboard.AddComponent<SpriteRenderer>();
-        billboard.AddComponent<Animator>();
-        c.billboardRef = billboard.transform;
-        c.animator = billboard.AddComponent<AnimatorHelper>();
-        c.animator.charBasic = c;
-        return c;
-    }
-
-    // A boss: killed by the fatality only, with the finish timer panel.
-    static T Boss<T>(string name, float health, Vector3 position, bool rigid = false) where T : CharacterBossBase
-    {
-        T boss = Char<T>(name, position, rigid);
-        boss.isBoss = boss.killedByFatalityOnly = true;
-        boss.oneShotKillIfJumping = false;
-        boss.healthCurrent = health;
-        boss.timerText = Node("Timer", Node("TimerPanel", boss.transform).transform).AddComponent<Text>();
-        return boss;
-    }
-
     static void Hit(CharacterZero target, float damage, Vector3 at)
     {
         target.DoDamage(damage, at, CharacterZero.DamageType.Standard, Vector3.forward, MainPlayer.instance);
@@ -73,13 +37,18 @@ public class BossTests : World
         return System.Array.FindAll(bar.bars, b => b.enabled).Length;
     }
 
-    // The player's finishing move on a finishable enemy, ended as its animation's event does.
+    // The player's finishing move on a finishable enemy: with a pickup it runs on the fatality animator's timing,
+    // without one it ends as its weapon animation's event does.
     static void Finish(EnemyController victim)
     {
+        bool withPickup = MainPlayer.instance.HasFatalityPickup();
         MainPlayer.instance.InitFatalityMode(victim);
         Frames(30);
-        MainPlayer.instance.ForceFatalityEnd();
-        Frames(30);
+        if (!withPickup)
+        {
+            MainPlayer.instance.ForceFatalityEnd();
+        }
+        Frames(60);
     }
 
     [Fact]
@@ -89,9 +58,7 @@ public class BossTests : World
         CharacterZombieBoss boss = null;
         Host.Build(() =>
         {
-            boss = Boss<CharacterZombieBoss>("ZombieBoss", 300f, new Vector3(0f, 0f, 6f));
-            boss.finishHimCenterpos = At(null, "FinishSpot", 4f);
-            boss.gameObject.AddComponent<EnemyControllerZombieBoss>().attackLight = boss.gameObject.AddComponent<Light>();
+            boss = Scenes.BuildZombieBoss(new Vector3(0f, 0f, 6f), 300f);
         });
         EnemyController control = boss.GetComponent<EnemyController>();
         int defeats = 0, kicks = 0;
@@ -238,7 +205,9 @@ public class BossTests : World
         Assert.False(pillar.triggered);
         Assert.False(pillar.forceFields[0].isBossLocked);
         Assert.Equal(0, Lit(bar));
-        Assert.True(MainPlayer.instance.isInvincible);
+        // The kill cam's end frees the player again.
+        Frames(150);
+        Assert.False(MainPlayer.instance.isInvincible);
     }
 
     static ParticleSystem Effect(Transform parent, string name)
@@ -260,7 +229,7 @@ public class BossTests : World
         CharacterDroneBoss boss = null;
         Host.Build(() =>
         {
-            boss = Boss<CharacterDroneBoss>("DroneBoss", 300f, new Vector3(0f, 0f, 6f));
+            boss = Scenes.Boss<CharacterDroneBoss>("DroneBoss", 300f, new Vector3(0f, 0f, 6f));
             Transform t = boss.transform;
             GameObject blast = Asset("Explosion");
             DroneBossParts parts = Node("Parts", t).AddComponent<DroneBossParts>();
@@ -339,7 +308,7 @@ public class BossTests : World
         CharacterGhostBoss boss = null;
         Host.Build(() =>
         {
-            boss = Boss<CharacterGhostBoss>("GhostBoss", 300f, new Vector3(0f, 0f, 10f));
+            boss = Scenes.Boss<CharacterGhostBoss>("GhostBoss", 300f, new Vector3(0f, 0f, 10f));
             Transform t = boss.transform;
             GameObject gun = Scenes.BuildGun("GhostSwords", true, 99, 0.1f);
             gun.transform.SetParent(t, false);
@@ -356,7 +325,6 @@ public class BossTests : World
     public void GhostBossComesBackAfterEachFinishUntilItsLastOne()
     {
         BossLifeBar bar = Arena();
-        MainPlayer.instance.GetComponent<PickupData>().fatalityData = new[] { new FatalityDataEntry { pickupType = Pickup.PickupType.SpecialKatana, isFatality = true, AnimatorEntry = "Katana" } };
         CharacterGhostBoss boss = Ghost();
         EnemyControllerGhostBoss control = boss.GetComponent<EnemyControllerGhostBoss>();
         Frames(2);
@@ -387,7 +355,7 @@ public class BossTests : World
         CharacterHydraBoss boss = null;
         Host.Build(() =>
         {
-            boss = Boss<CharacterHydraBoss>("Hydra", 300f, new Vector3(0f, 0f, 8f), true);
+            boss = Scenes.Boss<CharacterHydraBoss>("Hydra", 300f, new Vector3(0f, 0f, 8f), true);
             GameObject go = boss.gameObject;
             go.GetComponent<Rigidbody>().isKinematic = true;
             GameObject blast = Asset("Explosion");
@@ -457,7 +425,7 @@ public class BossTests : World
 
     static GameObject Sniper(string name, bool boss)
     {
-        CharacterArmedShooter c = boss ? Char<CharacterBossSniper>(name, new Vector3(0f, 0f, 20f)) : Char<CharacterArmedShooter>(name, Vector3.zero);
+        CharacterArmedShooter c = boss ? Scenes.BossCharacter<CharacterBossSniper>(name, new Vector3(0f, 0f, 20f)) : Scenes.BossCharacter<CharacterArmedShooter>(name, Vector3.zero);
         GameObject go = c.gameObject;
         GameObject gun = Scenes.BuildGun("Rifle", true, 1, 1f);
         gun.transform.SetParent(go.transform, false);
@@ -538,7 +506,7 @@ public class BossTests : World
     // The mecha boss of the car chase: a floating rigidbody on a loop of waypoints, jets, rockets.
     static EnemyController_Boss81 Mecha(string name, bool finalform)
     {
-        CharacterBoss81 boss = Boss<CharacterBoss81>(name, 90f, new Vector3(0f, 4f, 20f), true);
+        CharacterBoss81 boss = Scenes.Boss<CharacterBoss81>(name, 90f, new Vector3(0f, 4f, 20f), true);
         GameObject go = boss.gameObject;
         go.SetActive(false);
         boss.shieldSprite = Sprites(go.transform, "Shield", 0f);

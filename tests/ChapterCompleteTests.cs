@@ -1,76 +1,9 @@
 using System.Linq;
-using TMPro;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 public class ChapterCompleteTests : World
 {
-    static T Add<T>(Transform parent, string name) where T : Component
-    {
-        GameObject go = new GameObject(name);
-        go.transform.SetParent(parent, false);
-        return go.AddComponent<T>();
-    }
-
-    static GameObject Node(Transform parent, string name)
-    {
-        return Add<RectTransform>(parent, name).gameObject;
-    }
-
-    // The chapter-complete screen as the editor saves it: stats with their rank, medals and chapter leaderboard.
-    static ScreenChapterComplete BuildScreen()
-    {
-        ScreenChapterComplete screen = null;
-        Host.Build(() =>
-        {
-            GameObject go = new GameObject("ChapterComplete");
-            go.SetActive(false);
-            go.AddComponent<Animator>();
-            go.AddComponent<CanvasGroup>();
-            screen = go.AddComponent<ScreenChapterComplete>();
-            Transform t = go.transform;
-            screen.permanentUpgradeWindow = Node(t, "Perks");
-            screen.permsWindow = Add<PermanentModifiersWindow>(t, "PermsWindow");
-            screen.permsWindow.modifierButtons = new ModifierButton[0];
-            screen.permsWindow.screenshotWindow = Node(t, "Screenshot");
-            screen.ctotalTime = Add<ChapterTotalTime>(t, "TotalTime");
-            screen.ctotalTime.ts = new[] { Add<Text>(t, "TotalTimeText") };
-            screen.ctotalTime.tspro = new TextMeshProUGUI[0];
-            screen.bgMusic = Node(t, "Music");
-            screen.statsOkButton = Node(t, "StatsOk");
-            screen.prizeWindowSniper = Node(t, "PrizeSniper");
-            screen.prizeWindowGold = Node(t, "PrizeGold");
-            screen.prizeWindowPlatinum = Node(t, "PrizePlatinum");
-            screen.demoEndPopups = new GameObject[0];
-
-            ScreenStats stats = screen.screenStats = Add<ScreenStats>(t, "Stats");
-            stats.screenChapterComplete = screen;
-            stats.titleText = Add<TextMeshProUGUI>(stats.transform, "Title");
-            stats.textNumRetries = Add<TextMeshProUGUI>(stats.transform, "Retries");
-            stats.textRankLetters = new[] { Add<TextMeshProUGUI>(stats.transform, "Rank") };
-            stats.rankPiecesToColor = new MaskableGraphic[0];
-            stats.ranks = new GameObject[0];
-            stats.rankData = new[] { new RankData { minVal = 90, rankLetter = "S" }, new RankData { minVal = 50, rankLetter = "B" }, new RankData { minVal = 0, rankLetter = "D" } };
-            stats.fields = new[] { ScoreSystem.ScoreType.KillsAll, ScoreSystem.ScoreType.Headshot }.Select(type => new DeathStatText
-            {
-                scoreType = type,
-                textfield = Add<TextMeshProUGUI>(stats.transform, type.ToString()),
-                numTextfield = Add<TextMeshProUGUI>(stats.transform, type + "Num"),
-            }).ToArray();
-            Transform medals = Node(stats.transform, "Medals").transform;
-            stats.medalObjects = new[] { "Platinum", "Gold", "Silver", "Bronze" }.Select(m => Node(medals, m)).ToArray();
-            stats.medalTimeStamps = stats.medalObjects.Select(m => Add<Text>(m.transform, "Time")).ToArray();
-            // Medal limits in minutes, per chapter.
-            stats.stagesMedalTime = new[] { new StageTimeData(), new StageTimeData { secsPlatinum = 2, secsGold = 3, secsSilver = 4, secsBronze = 5 } };
-            LeaderboardsWindowV2 board = stats.leaderboards = Add<LeaderboardsWindowV2>(stats.transform, "ChapterLeaderboards");
-            board.strictMode = true;
-            board.rows = Scenes.LeaderboardRows(board.transform, 9);
-            board.buttonMarks = board.mainButtons = board.navButtons = new GameObject[0];
-        });
-        return screen;
-    }
-
     // Chapter 1 on the given difficulty, with kills of the chapter's enemies and its play time.
     static ScreenChapterComplete FinishChapter(MadMulletCopTM.GameDifficulty difficulty, int enemies, int kills, float seconds, string bestTime = "-1", string bestMedal = "666")
     {
@@ -92,8 +25,8 @@ public class ChapterCompleteTests : World
         }
         ScoreSystem.GrantScore(ScoreSystem.ScoreType.Headshot, Vector3.zero);
         PlayerDataHelper.instance.RecordLevelTime(seconds, true);
-        ScreenChapterComplete screen = BuildScreen();
-        screen.gameObject.SetActive(true);
+        // The HUD's chapter-complete cutscene, as the boss stage's chapter-complete order opens it.
+        ScreenChapterComplete screen = InGameHud.instance.cutsceneSys.ShowCutscene("Chapter Complete Screen").GetComponent<ScreenChapterComplete>();
         Frames(5);
         return screen;
     }
