@@ -114,6 +114,8 @@ public static partial class Scenes
         screen.permanentUpgradeWindow = Node(t, "Perks");
         screen.permsWindow = Part<PermanentModifiersWindow>(t, "PermsWindow");
         screen.permsWindow.modifierButtons = new ModifierButton[0];
+        screen.permsWindow.mainAnimator = screen.permsWindow.gameObject.AddComponent<Animator>();
+        screen.permsWindow.filmAnimator = Part<Animator>(t, "Film");
         screen.permsWindow.screenshotWindow = Node(t, "Screenshot");
         screen.ctotalTime = Part<ChapterTotalTime>(t, "TotalTime");
         screen.ctotalTime.ts = new[] { Part<Text>(t, "TotalTimeText") };
@@ -121,9 +123,9 @@ public static partial class Scenes
         screen.bgMusic = Node(t, "Music");
         screen.statsOkButton = Node(t, "StatsOk");
         screen.statsOkButton.AddComponent<Button>().onClick.AddPersistentListener(screen, "ClickedStatsCheck");
-        screen.prizeWindowSniper = Node(t, "PrizeSniper");
-        screen.prizeWindowGold = Node(t, "PrizeGold");
-        screen.prizeWindowPlatinum = Node(t, "PrizePlatinum");
+        screen.prizeWindowSniper = Node(t, "PrizeSniper", false);
+        screen.prizeWindowGold = Node(t, "PrizeGold", false);
+        screen.prizeWindowPlatinum = Node(t, "PrizePlatinum", false);
         screen.demoEndPopups = new GameObject[0];
 
         ScreenStats stats = screen.screenStats = Part<ScreenStats>(t, "Stats");
@@ -150,6 +152,40 @@ public static partial class Scenes
         board.rows = LeaderboardRows(board.transform, 9);
         board.buttonMarks = board.mainButtons = board.navButtons = new GameObject[0];
         return screen;
+    }
+
+    // The Oh My Goshi screen the chapter's end loads from Resources: the pet, the mascot and its balloons, and one
+    // chat a chapter whose end hands back to the perks window.
+    static GameObject BuildOhMyGoshiChapterComplete()
+    {
+        TamagochanAnimControl game = Part<TamagochanAnimControl>(new GameObject("OhMyGoshi ChapterComplete"));
+        game.isStandalone = false;
+        MascotSys mascot = Mascot(game.mrDopamine.gameObject);
+        game.chatsForChapters = new[] { Chat("OMG_CHAPTER_1", mascot, game, "ChapterChatCompleted", game.transform), Chat("OMG_CHAPTER_2", mascot, game, "ChapterChatCompleted", game.transform) };
+        return game.gameObject;
+    }
+
+    // The mascot as the screens hold it: Mr. Cortex without expressions.
+    public static MascotSys Mascot(GameObject go)
+    {
+        MascotSys mascot = go.AddComponent<MascotSys>();
+        mascot.expressions = new Animator[0];
+        mascot.mutePcShortcut = new GameObject[0];
+        mascot.mascotType = MascotSys.MascotType.MrCortex;
+        return mascot;
+    }
+
+    // A chat whose key has no lines: it ends as soon as it is shown, calls target.method and hides itself.
+    public static ChatSystem Chat(string name, MascotSys mascot, Object target, string method, Transform parent = null)
+    {
+        ChatSystem chat = Part<ChatSystem>(parent, name);
+        chat.mascotSys = mascot;
+        chat.chatEventCalls = new ChatEventCall[0];
+        chat.whenChatFinishes = new UnityEngine.Events.UnityEvent();
+        chat.whenChatFinishes.AddPersistentListener(target, method);
+        chat.whenChatFinishes.AddPersistentListener(chat.gameObject, "SetActive", false);
+        chat.gameObject.SetActive(false);
+        return chat;
     }
 
     // The animation events of the kill cam and the chapter stats, once each has played its length.

@@ -14,6 +14,7 @@ public static partial class Scenes
         Host.RegisterScene(Hud, () => BuildHud());
         Host.RegisterScene(Stage1, () => BuildStage());
         Host.RegisterScene(Stage2, BuildBossStage);
+        Host.RegisterPrefab("cuts/OhMyGoshi ChapterComplete", BuildOhMyGoshiChapterComplete);
         Host.RegisterScene(Stage3, BuildRegularStage);
         Host.RegisterScene(Stage4, BuildRegularStage);
     }

@@ -123,28 +123,6 @@ public class MinigameTests : World
         return (int)animator.GetFloat(Animator.StringToHash(name));
     }
 
-    static MascotSys Mascot(GameObject go)
-    {
-        MascotSys mascot = go.AddComponent<MascotSys>();
-        mascot.expressions = new Animator[0];
-        mascot.mutePcShortcut = new GameObject[0];
-        mascot.mascotType = MascotSys.MascotType.MrCortex;
-        return mascot;
-    }
-
-    // A chat whose key has no lines: it ends as soon as it is shown, calls target.method and hides itself.
-    static ChatSystem Chat(string name, MascotSys mascot, Object target, string method)
-    {
-        ChatSystem chat = Node(name).AddComponent<ChatSystem>();
-        chat.mascotSys = mascot;
-        chat.chatEventCalls = new ChatEventCall[0];
-        chat.whenChatFinishes = new UnityEvent();
-        chat.whenChatFinishes.AddPersistentListener(target, method);
-        chat.whenChatFinishes.AddPersistentListener(chat.gameObject, "SetActive", false);
-        chat.gameObject.SetActive(false);
-        return chat;
-    }
-
     // The standalone Oh My Goshi scene (its chats wired to start and finish the game), run until the first request.
     static TamagochanAnimControl OhMyGoshi(Button[] buttons, out int request)
     {
@@ -156,13 +134,13 @@ public class MinigameTests : World
             Transform t = game.transform;
             game.tamagoshiAnimator = Node("Tamagoshi", t).AddComponent<Animator>();
             game.mrDopamine = Node("MrDopamine", t).AddComponent<CanvasGroup>();
-            MascotSys mascot = Mascot(game.mrDopamine.gameObject);
+            MascotSys mascot = Scenes.Mascot(game.mrDopamine.gameObject);
             mascot.balloonText = Node("Line", Node("MascotBalloon", t).transform).AddComponent<Text>();
             game.windowEvolving = Node("Evolving", t);
             game.bigBaloon = Node("BigBaloon", t);
             game.baloonText = Node("Text", Node("Baloon", t).transform).AddComponent<Text>();
-            game.introChat = Chat("OMG_INTRO", mascot, game, "InitGameplay");
-            game.outroChat = Chat("OMG_OUTRO", mascot, game, "GameFinished");
+            game.introChat = Scenes.Chat("OMG_INTRO", mascot, game, "InitGameplay");
+            game.outroChat = Scenes.Chat("OMG_OUTRO", mascot, game, "GameFinished");
             game.chatsForChapters = new ChatSystem[0];
             Transform panel = Node("Buttons", t).transform;
             var selectable = new System.Collections.Generic.List<GameObject>();
@@ -500,7 +478,7 @@ public class MinigameTests : World
     // The TV room: three TVs ahead of the player, each a static and a final screen; the tamagotchi has its mascot.
     static TVMinigame Tvs(UnityEngine.Events.UnityAction succeeded)
     {
-        HudPhone.instance.tamagotchiSystem.mascotSys = Mascot(Node("Mascot", HudPhone.instance.transform));
+        HudPhone.instance.tamagotchiSystem.mascotSys = Scenes.Mascot(Node("Mascot", HudPhone.instance.transform));
         TVMinigame game = null;
         Host.Build(() =>
         {

@@ -114,6 +114,8 @@ public class ShopTests : World
     public void PercentBuffBoughtTwiceAddsUp()
     {
         Stage();
+        // A floor more before the boss floor, which ends without an elevator.
+        MMC.instance.floorsBeforeBoss = 4;
         PlayerDataHelper data = PlayerDataHelper.instance;
         data.currentUpgrades.Add(new IncrementalUpgradeSet(PlayerDataHelper.IncrementalUpgrades.SpeedBoost, 0) { percentPerLevel = 5f });
         data.currentUpgrades.Add(new IncrementalUpgradeSet(PlayerDataHelper.IncrementalUpgrades.explosiveAmmo, 0) { maxLevel = 0 });
