@@ -188,8 +188,8 @@ public static partial class Scenes
         return chat;
     }
 
-    // The animation events of the kill cam and the chapter stats, once each has played its length.
-    static void BossFrame()
+    // The animation events of the kill cam, the chapter stats and the endless results, once each has played its length.
+    static void HudAnimationFrame()
     {
         if (!InGameHud.instance)
         {
@@ -204,6 +204,11 @@ public static partial class Scenes
         if (AnimationEnded(screen, ChapterStatsSeconds))
         {
             screen.GetComponent<ScreenChapterComplete>().ChapterCompleteStatsDisplayed();
+        }
+        GameObject results = InGameHud.instance.streamerScreen.retryButtonEndlessVer;
+        if (AnimationEnded(results, EndlessResultsSeconds))
+        {
+            results.GetComponentInChildren<EndlessResultsScreen>(true).AnimationFinished();
         }
     }
 

@@ -46,7 +46,7 @@ public static partial class Scenes
         TitleFrame();
         ShopFrame();
         StreamerFrame();
-        BossFrame();
+        HudAnimationFrame();
     }
 
     public static bool BootFinished()

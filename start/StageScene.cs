@@ -97,6 +97,7 @@ public static partial class Scenes
             ScoreSystem score = Part<ScoreSystem>(Node(go.transform, "ScoreSystem"));
             score.scoreData = Array.ConvertAll((ScoreSystem.ScoreType[])Enum.GetValues(typeof(ScoreSystem.ScoreType)), t => new ScoreData { scoreType = t });
             BuildHudParts(hud);
+            BuildEndlessResults(hud);
             BuildShop(hud);
             Button retry = hud.streamerScreen.retryButton.AddComponent<Button>();
             retry.onClick.AddPersistentListener(hud.streamerScreen, "ClickedRestartOnGameover");

@@ -152,7 +152,8 @@ public static partial class Scenes
     {
         MMC mmc = Part<MMC>(parent, "MMC");
         mmc.chapters = new[] { Chapter(0), Chapter(1) };
-        mmc.chaptersEndless = new[] { Chapter(0) };
+        mmc.chaptersEndless = new[] { new ChapterData { levels = new[] { Level(Stage3), Level(Stage4) }, id = "ID_ENDLESS" } };
+        mmc.endlessIntroScene = Level(Stage1);
         mmc.gameLevels = mmc.gameLevelsEasy = mmc.gameLevelsDemo = new MMCData[0];
         mmc.floorsBeforeBoss = 3;
         mmc.debugFloorStart = 1;
@@ -236,6 +237,7 @@ public static partial class Scenes
             select.gameButtons[i] = data;
             select.buttonSet[i] = slot.GetComponent<Button>();
         }
+        MenuButton(select.transform, "EndlessButton", null, gm, "InitEndlessGameDefault", false);
         BaseButton selectBack = Say(MenuButton(select.transform, "GameSelectBackButton", title.gameObject), "BT_BACK");
         selectBack.gamepadButton = BaseButton.ButtonGamepadToggle.cancel;
         select.buttonSet[3] = selectBack.GetComponent<Button>();

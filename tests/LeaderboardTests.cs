@@ -1,59 +1,9 @@
 using System.Linq;
-using TMPro;
 using UnityEngine;
-using UnityEngine.Events;
-using UnityEngine.UI;
 using Xunit;
 
 public class LeaderboardTests : World
 {
-    static T Add<T>(Transform parent, string name) where T : Component
-    {
-        GameObject go = new GameObject(name);
-        go.transform.SetParent(parent, false);
-        return go.AddComponent<T>();
-    }
-
-    static GameObject Node(Transform parent, string name)
-    {
-        GameObject go = new GameObject(name);
-        go.transform.SetParent(parent, false);
-        go.SetActive(false);
-        return go;
-    }
-
-    // The endless game-over panel: the results screen and the leaderboards window it opens once uploaded.
-    static EndlessResultsScreen BuildResults()
-    {
-        EndlessResultsScreen results = null;
-        Host.Build(() =>
-        {
-            results = new GameObject("EndlessResults").AddComponent<EndlessResultsScreen>();
-            Transform t = results.transform;
-            results.floorTitleText = Add<TextMeshProUGUI>(t, "FloorTitle");
-            results.preFloorText = Add<TextMeshProUGUI>(t, "PreFloor");
-            results.floorText = Add<TextMeshProUGUI>(t, "Floor");
-            results.preTimeText = Add<TextMeshProUGUI>(t, "PreTime");
-            results.timeText = Add<TextMeshProUGUI>(t, "Time");
-            results.finalScoreText = new[] { Add<Text>(t, "FinalScore") };
-            results.userName = Add<TextMeshProUGUI>(t, "UserName");
-            results.newHiScoreObj = Node(t, "NewHiScore");
-            results.prizeWindow = Node(t, "PrizeWindow");
-            results.errorWindow = Node(t, "ResultsError");
-            results.onRetryStandard = new UnityEvent();
-            LeaderboardsWindow window = Add<LeaderboardsWindow>(null, "EndlessLeaderboardsWindow");
-            window.gameObject.SetActive(false);
-            window.endlessResultsScreen = results;
-            window.rows = Scenes.LeaderboardRows(window.transform, 7);
-            window.buttonMarks = new[] { Node(window.transform, "MarkAround"), Node(window.transform, "MarkFriends"), Node(window.transform, "MarkGlobal") };
-            window.mainButtons = new GameObject[0];
-            window.errorWindow = Node(window.transform, "WindowError");
-            window.loadingWindow = Node(window.transform, "Loading");
-            results.showOnUpload = window;
-        });
-        return results;
-    }
-
     static string[] Rows(Component window)
     {
         return window.GetComponentsInChildren<LeaderboardsRow>().Where(r => r.gameObject.activeInHierarchy)
@@ -73,7 +23,10 @@ public class LeaderboardTests : World
         }
         PlayerDataHelper.instance.SetLastSurvivedFloor(floor);
         PlayerDataHelper.instance.RecordLevelTime(83.5f, true);
-        EndlessResultsScreen results = BuildResults();
+        // The streamer screen's endless retry panel, as its game-over animation shows it.
+        GameObject panel = InGameHud.instance.streamerScreen.retryButtonEndlessVer;
+        panel.SetActive(true);
+        EndlessResultsScreen results = panel.GetComponentInChildren<EndlessResultsScreen>();
         results.InitUploadProcess();
         Frames(5);
         results.AnimationFinished();

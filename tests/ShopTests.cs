@@ -72,7 +72,6 @@ public class ShopTests : World
     {
         Host.Build(() => Scenes.BuildGameMaster());
         Frames(2);
-        MMC.instance.endlessIntroScene = new MMCData { scene = new SceneReference { ScenePath = "Assets/Scenes/" + Scenes.Stage1 + ".unity" } };
         MadMulletCopTM.instance.InitEndlessGameData(false, mode);
         Frames(300);
         return Elevator();
