@@ -11,7 +11,7 @@ public static partial class Scenes
     public const string Title = "TITLE";
     public const string Blank = "Blank4Loading";
     public const string Hud = "HUD";
-    // The stages MMC's chapter data lists (built by the same stage builder): intro, boss and two regular floors.
+    // The stages MMC's chapter data lists: intro, boss (its own builder) and two regular floors.
     public const string Stage1 = "STAGE1";
     public const string Stage2 = "STAGE2";
     public const string Stage3 = "STAGE3";
