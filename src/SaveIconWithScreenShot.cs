@@ -1,3 +1,5 @@
+using System.Collections;
+using System.IO;
 using UnityEngine;
 using Sony.PS4.SaveData.Mounting;
 
@@ -18,9 +20,22 @@ public class SaveIconWithScreenShot : MonoBehaviour
 
     void LateUpdate()
     {
+        if (!doScreenshot) return;
+        doScreenshot = false;
+        StartCoroutine(SaveScreenShot());
+    }
+
+    // The screen can be read only once the frame is drawn.
+    IEnumerator SaveScreenShot()
+    {
+        yield return new WaitForEndOfFrame();
+        SaveIcon(currentMP, ScreenCapture.CaptureScreenshotAsTexture().EncodeToPNG());
     }
 
     public void SaveIcon(MountPoint mp, byte[] pngBytes)
     {
+        // A save's icon is sce_sys/icon0.png under its mount point.
+        Directory.CreateDirectory(Path.Combine(mp.PathName.Data, "sce_sys"));
+        File.WriteAllBytes(Path.Combine(mp.PathName.Data, "sce_sys", "icon0.png"), pngBytes);
     }
 }

@@ -18,10 +18,17 @@ namespace _000_Game
 
         public void OnAttacked(GameObject attacker, RaycastHit hit, Vector3 dir, Bullet b)
         {
+            TakeDamage(attacker);
         }
 
         public void OnAttacked(GameObject attacker, Collider collider, Vector3 dir, Bullet bullet)
         {
+            TakeDamage(attacker);
+        }
+
+        private void TakeDamage(GameObject attacker)
+        {
+            _health?.AdjustHealth(attacker, -attacker.GetComponent<IAttacker>().Attack.Damage);
         }
     }
 }

@@ -6,6 +6,7 @@ namespace _000_Game
     public class ComboPlayerAttack : PlayerAttackAbstract
     {
         [SerializeField] WeaponScriptable weapon;
+        [SerializeField] float timeToCombo = .5f;
 
         private Coroutine _attackCoroutine;
         private Coroutine _comboCoroutine;
@@ -26,6 +27,8 @@ namespace _000_Game
             _animator = GetComponent<Animator>();
             _weaponAttackRate = new WaitForSeconds(weapon.atkRate);
             _damageTimer = new WaitForSeconds(0.1f);
+            // The combo stays open timeToCombo after an attack ends (damage window plus rate).
+            _comboTimer = new WaitForSeconds(0.1f + weapon.atkRate + timeToCombo);
             // Uses the first BoxCollider found on this object or its children as the weapon
             // hitbox.
             _weaponCollider = GetComponentInChildren<BoxCollider>();
@@ -44,7 +47,7 @@ namespace _000_Game
 
         IEnumerator ComboCoroutine()
         {
-            yield return _comboCoroutine;
+            yield return _comboTimer;
             _combo = 0;
             _comboCoroutine = null;
         }

@@ -2,7 +2,7 @@ using UnityEngine;
 
 namespace _000_Game
 {
-    public class DamageDealer : MonoBehaviour, IAttackable
+    public class DamageDealer : MonoBehaviour, IAttackable, IAttacker
     {
         Attack _attack;
         [SerializeField] AttackScriptable defaultAttack;
@@ -18,6 +18,8 @@ namespace _000_Game
             // Falls back to the built-in default attack when no asset is assigned.
             _attack = defaultAttack != null ? defaultAttack.ThisAttack() : Attack.NewAttack();
         }
+
+        public Attack Attack => _attack;
 
         public void SetAttack(Attack a)
         {
@@ -39,7 +41,12 @@ namespace _000_Game
         {
             foreach (var c in hit.transform.GetComponents<IAttackable>())
             {
+                c.OnAttacked(attacker, hit.GetComponent<Collider>(), dir, bullet as Bullet);
             }
+
+            // The rest is a bullet's (the first game's characters); a projectile of the second
+            // game has none, and its targets took the hit above.
+            if (!bullet) return;
 
             // The explosive bonus applies only to player bullets, rolled once per hit and shared
             // by all targets.

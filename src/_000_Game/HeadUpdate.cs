@@ -1,4 +1,6 @@
 using _000_Game.Interface;
+using _000_Game.SpriteSystem.MonoBehaviour.ImageChange;
+using _000_Game.SpriteSystem.MonoBehaviour.MaterialChange;
 using UnityEngine;
 
 namespace _000_Game
@@ -9,10 +11,13 @@ namespace _000_Game
         [SerializeField] private bool isHd;
         
         /// <summary>
-        /// Does nothing, so a head object gets no look applied through this component.
+        /// The head's frames go to the sprite or texture changer beside it: sprites with isHd,
+        /// textures otherwise.
         /// </summary>
         public void OnUpdateThis()
         {
+            if (isHd) GetComponent<ImageChangeSprite>().SetSpriteArray(AvatarScriptableInstance.Avatar.baseNormal.headSprite);
+            else GetComponent<MatChangeTexture>().SetTextureArray(AvatarScriptableInstance.Avatar.baseNormal.head);
         }
     }
 }

@@ -41,6 +41,16 @@ namespace _000_Game
         {
         }
 
+        private void Update()
+        {
+            // Mouse button 0 is slot 0, button 1 slot 1.
+            for (var i = 0; i < arrWeapons.Length; i++)
+            {
+                if (Input.GetMouseButtonDown(i)) Attack(i);
+                if (Input.GetMouseButtonUp(i)) AttackMouseUp(i);
+            }
+        }
+
         private void ViewAim()
         {
             // Aiming is only allowed with a ranged weapon in slot 0 and slot 1 empty.

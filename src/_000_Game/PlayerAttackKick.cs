@@ -6,7 +6,7 @@ namespace _000_Game
     /// <summary>
     /// Kick attack with its own cooldown, independent of the equipped weapon.
     /// </summary>
-    public class PlayerAttackKick : MonoBehaviour
+    public class PlayerAttackKick : MonoBehaviour, IAttacker
     {
         [SerializeField] private float cooldownToKick = 2f;
 
@@ -28,6 +28,8 @@ namespace _000_Game
 
         private RaycastHit[] _buffer;
         private ISpawnable[] _spawnables;
+
+        public Attack Attack => _attack;
 
         private void Awake()
         {
@@ -82,6 +84,7 @@ namespace _000_Game
         
         private void Attackables(int i)
         {
+            foreach (var a in _buffer[i].transform.GetComponents<IAttackable>()) a.OnAttacked(_gameObject, _buffer[i], _transform.forward, null);
         }
         
         private void Pushables(int i)

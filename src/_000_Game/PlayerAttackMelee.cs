@@ -7,7 +7,7 @@ namespace _000_Game
     /// Melee attacks with up to four combo steps, a short per-swing lockout and a one-second
     /// cooldown after the combo window closes.
     /// </summary>
-    public class PlayerAttackMelee : MonoBehaviour
+    public class PlayerAttackMelee : MonoBehaviour, IAttacker
     {
         /// <summary>
         /// Fixed scale of 1, so the combo timer counts in real seconds of scaled delta time.
@@ -43,6 +43,8 @@ namespace _000_Game
         
         private RaycastHit[] _buffer;
         private ISpawnable[] _spawnables;
+
+        public Attack Attack => _attack;
 
         private void Awake()
         {
@@ -141,6 +143,7 @@ namespace _000_Game
         
         private void Attackables(int i)
         {
+            foreach (var a in _buffer[i].transform.GetComponents<IAttackable>()) a.OnAttacked(_gameObject, _buffer[i], _transform.forward, null);
         }
         
         private void Pushables(int i)

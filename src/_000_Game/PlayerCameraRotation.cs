@@ -46,6 +46,11 @@ namespace _000_Game {
 
         private void Update() {
             if (_isXRotationLocked) return;
+            _mouseInput = new Vector2(Input.GetAxis("Mouse X"), Input.GetAxis("Mouse Y")) * (mouseSensitivity * Time.deltaTime);
+            // Moving the mouse up looks up (a negative pitch) unless invertY is set.
+            _yRotation = Mathf.Clamp(_yRotation + (invertY ? _mouseInput.y : -_mouseInput.y), yMinMaxRotation.x, yMinMaxRotation.y);
+            yRotationRef.localRotation = Quaternion.Euler(_yRotation, 0, 0);
+            xRotationRef.Rotate(0, _mouseInput.x, 0);
         }
 
         public void ClimbUpOnEnter() {

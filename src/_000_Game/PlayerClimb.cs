@@ -48,6 +48,8 @@ namespace _000_Game {
         }
 
         private void Update() {
+            // A jump starts the ledge scan.
+            if (Input.GetButtonDown("Jump")) Init();
             Vector3 pos = _transform.position;
             pos.y += _characterController.height;
             Debug.DrawRay(pos, playerRotationReference.forward * rayDistance);
@@ -59,7 +61,8 @@ namespace _000_Game {
             yield return _waitToLeaveTheGround;
             while (!_characterController.isGrounded) {
                 yield return null;
-                if (default(Vector2).y < 1) continue;
+                // Only a full forward push looks for a ledge.
+                if (Input.GetAxis("Vertical") < 1) continue;
                 Vector3 pos = _transform.position;
                 // The ray starts height plus skinWidth above the transform position.
                 pos.y += _characterController.height + _characterController.skinWidth;

@@ -32,10 +32,14 @@ namespace _000_Game {
         private void OnDisable() {
         }
 
+        private void Update() {
+            if (Input.GetKeyDown(KeyCode.LeftShift)) StartDash();
+        }
+
         private void StartDash() {
             // A running coroutine, including its cooldown wait, blocks a new dash.
             if (_dashCoroutine != null) return;
-            _move = default(Vector2);
+            _move = new Vector2(Input.GetAxis("Horizontal"), Input.GetAxis("Vertical"));
             if (_move == Vector2.zero) return;
             _dashCoroutine = StartCoroutine(DashCoroutine());
         }

@@ -129,6 +129,10 @@ namespace _000_Game {
         }
 
         private void Update() {
+            if (Input.GetButtonDown("Jump")) StartJump();
+            if (Input.GetKeyDown(KeyCode.LeftShift)) StartDash();
+            if (Input.GetKeyDown(KeyCode.LeftControl)) StartSlide();
+            if (Input.GetKeyDown(KeyCode.C)) ToggleCrouch();
             Move();
             ApplyGravity();
         }
