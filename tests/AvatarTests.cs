@@ -55,7 +55,7 @@ public class AvatarTests : World
     PlayerAvatarSpriteReferences asset;
     PlayerFaceManager face;
     PlayerClothesManager clothes;
-    MeshRenderer body, cartoonBody;
+    MeshRenderer body, cartoonBody, head;
     Image hair;
     TextMeshProUGUI playerName, displayName;
     CanvasGroup label;
@@ -129,6 +129,9 @@ public class AvatarTests : World
 
             body = Avatar<MeshRenderer>("Body");
             body.gameObject.AddComponent<BodyUpdate>();
+            head = Avatar<MeshRenderer>("Head");
+            head.gameObject.AddComponent<HeadUpdate>();
+            SecondGame.Set(head.gameObject.AddComponent<_000_Game.SpriteSystem.MonoBehaviour.MaterialChange.MatChangeTexture>(), "arrTextures", new Texture[0]);
             cartoonBody = Avatar<MeshRenderer>("CartoonBody");
             SecondGame.Set(cartoonBody.gameObject.AddComponent<BodyUpdate>(), "isCartoon", true);
             hair = Avatar<Image>("HairHd");
@@ -153,6 +156,7 @@ public class AvatarTests : World
         clothes.SetCapeType(0);
 
         Assert.Equal("NBodyM1", body.material.mainTexture.name);
+        Assert.Equal("NHead0", head.material.mainTexture.name);
         Assert.Equal("CBodyM1", cartoonBody.material.mainTexture.name);
         Assert.Equal("NHairM0", hair.sprite.name);
         Assert.True(hair.enabled);

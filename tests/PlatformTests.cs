@@ -46,6 +46,20 @@ public class PlatformTests : World
         Assert.Equal(new[] { "a.txt", "b.txt" }, System.Linq.Enumerable.OrderBy(System.Array.ConvertAll(response.files, Path.GetFileName), f => f));
     }
 
+    [Fact]
+    public void ARequestedScreenshotBecomesTheMountPointsIcon()
+    {
+        var mp = new MountPoint("SAVEDATA00");
+        SaveIconWithScreenShot saver = null;
+        Host.Build(() => saver = new GameObject("SaveIcon").AddComponent<SaveIconWithScreenShot>());
+        string icon = Path.Combine(mp.PathName.Data, "sce_sys", "icon0.png");
+        Frames(1);
+        Assert.False(File.Exists(icon));
+        saver.DoScreenShot(mp);
+        Frames(1);
+        Assert.Equal(new byte[] { 137, 80, 78, 71 }, File.ReadAllBytes(icon)[..4]);
+    }
+
     static void Set(object target, string field, object value)
     {
         target.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(target, value);

@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// J33: the second game's combat: ranged fire and reload, melee and kick pushes, health and its reactions, the HUD.
+// J33: the second game's combat: mouse buttons fire and swing, hits push and take health, reload, combos, health and its reactions, the HUD.
 public class SecondGameCombatTests : World
 {
     const int CrateLayer = 14;
@@ -18,7 +18,7 @@ public class SecondGameCombatTests : World
     {
         var go = new GameObject("Bullet");
         go.AddComponent<ProjectileMovement>();
-        go.AddComponent<ProjectileCollider>();
+        SecondGame.Set(go.AddComponent<ProjectileCollider>(), "layerMask", (LayerMask)(1 << CrateLayer));
         go.AddComponent<DamageDealer>();
         return go.transform;
     }
@@ -38,6 +38,24 @@ public class SecondGameCombatTests : World
             w.bulletPrefab = Resources.Load<Transform>("secondgame/Bullet");
         }));
         return config;
+    }
+
+    static EntityHealth Target(string name, int health, Vector3 position)
+    {
+        var entity = SecondGame.Part<EntityHealth>(name);
+        entity.gameObject.layer = CrateLayer;
+        entity.transform.position = position;
+        entity.gameObject.AddComponent<BoxCollider>();
+        SecondGame.Set(entity, "maxHealth", health);
+        entity.gameObject.AddComponent<AttackableTakeDamage>();
+        return entity;
+    }
+
+    static void Click(int button)
+    {
+        Host.SetMouseButton(button, true);
+        Frames(1);
+        Host.SetMouseButton(button, false);
     }
 
     void BuildPlayer()
@@ -78,11 +96,16 @@ public class SecondGameCombatTests : World
     }
 
     [Fact]
-    public void RangedShotsSpendTheMagAndTheReloadStatesRefillIt()
+    public void RangedShotsSpendTheMagHitADummyAndTheReloadStatesRefillIt()
     {
         BuildPlayer();
         WeaponRangedConfiguration pistol = null;
-        Host.Build(() => pistol = Weapon<WeaponRangedConfiguration>("Pistol", false));
+        EntityHealth dummy = null;
+        Host.Build(() =>
+        {
+            pistol = Weapon<WeaponRangedConfiguration>("Pistol", false);
+            dummy = Target("Dummy", 20, new Vector3(10f, 0f, 15f));
+        });
         Frames(1);
         controller.WeaponSwitch(pistol, 0);
         pistol.anim.Play("Idle");
@@ -90,14 +113,15 @@ public class SecondGameCombatTests : World
         Host.AddStateBehaviour(pistol.anim, new RefillAllAmmoStateMachine(), "Reload");
         Host.AddStateBehaviour(pistol.anim, new ReloadEndStateMachine(), "Reload");
 
-        ranged.TryAttack(0);
+        Click(0);
         Frames(10);
         Assert.Equal("1/10", magText.text);
+        Assert.Equal(10, dummy.CurrentHealth);
         Transform bullet = Object.FindObjectOfType<ProjectileMovement>().transform;
         Assert.True(bullet.gameObject.activeSelf && bullet.position.z > 10f, "bullet at " + bullet.position);
 
         pistol.OnWeaponAnimationEndShooting();
-        ranged.TryAttack(0);
+        Click(0);
         Assert.Equal(0, pistol.mag);
         Assert.Equal(2, Object.FindObjectsOfType<ProjectileMovement>().Length);
         Assert.True(pistol.anim.GetBool("Reload"));
@@ -125,10 +149,10 @@ public class SecondGameCombatTests : World
         Assert.Equal(1f, right.anim.GetFloat(Animator.StringToHash("Gangsta")));
         Assert.True(left.anim.GetBool("IsRightHand"));
         left.anim.Play("Idle");
-        ranged.TryAttack(1);
+        Click(1);
         Frames(10);
         left.OnWeaponAnimationEndShooting();
-        ranged.TryAttack(1);
+        Click(1);
         Assert.Equal(0, left.mag);
         Assert.True(left.anim.GetBool("Reload"));
         Assert.False(right.anim.GetBool("Reload"));
@@ -137,7 +161,7 @@ public class SecondGameCombatTests : World
     [Theory]
     [InlineData(false)]
     [InlineData(true)]
-    public void MeleeAndKickPushACrateInFront(bool isKick)
+    public void MeleeAndKickPushACrateInFrontAndTakeItsHealth(bool isKick)
     {
         BuildPlayer();
         Rigidbody crate = null;
@@ -145,10 +169,7 @@ public class SecondGameCombatTests : World
         Host.Build(() =>
         {
             knife = Weapon<WeaponMeleeConfiguration>("Knife", true);
-            crate = SecondGame.Part<Rigidbody>("Crate");
-            crate.gameObject.layer = CrateLayer;
-            crate.transform.position = new Vector3(10f, 0f, 1.5f);
-            crate.gameObject.AddComponent<BoxCollider>();
+            crate = Target("Crate", 30, new Vector3(10f, 0f, 1.5f)).gameObject.AddComponent<Rigidbody>();
             crate.gameObject.AddComponent<AddForce>();
         });
         controller.WeaponSwitch(knife, 0);
@@ -158,9 +179,31 @@ public class SecondGameCombatTests : World
         }
         else
         {
-            melee.TryAttack();
+            Click(0);
         }
         Assert.True(crate.velocity.z > 0f, "crate velocity " + crate.velocity);
+        Assert.Equal(20, crate.GetComponent<EntityHealth>().CurrentHealth);
+    }
+
+    [Fact]
+    public void ComboAttacksChainWithinTheWindowAndStartAgainAfterIt()
+    {
+        ComboPlayerAttack combo = null;
+        Host.Build(() =>
+        {
+            combo = SecondGame.Part<Animator>("Sword").gameObject.AddComponent<ComboPlayerAttack>();
+            SecondGame.Part<BoxCollider>("Hitbox", combo.transform);
+            SecondGame.Set(combo, "weapon", SecondGame.Asset<WeaponScriptable>(w => w.atkRate = 0.2f));
+        });
+        var step = Animator.StringToHash("Combo");
+        combo.Attack();
+        // The next attack is taken after 0.1 + 0.2 s; the combo stays open 0.5 s more.
+        Frames(20);
+        combo.Attack();
+        Assert.Equal(2f, combo.GetComponent<Animator>().GetFloat(step));
+        Frames(60);
+        combo.Attack();
+        Assert.Equal(1f, combo.GetComponent<Animator>().GetFloat(step));
     }
 
     [Fact]

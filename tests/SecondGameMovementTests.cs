@@ -3,11 +3,12 @@ using UnityEngine;
 using UnityEngine.Events;
 using Xunit;
 
-// J34: the second game's movement: PlayerMovement into the CharacterController, the climb, the camera system and the billboards.
+// J34: the second game's movement: keys and mouse into PlayerMovement, the camera and the climb, the camera system and the billboards.
 public class SecondGameMovementTests : World
 {
+    const int LedgeLayer = 15;
     CharacterController controller;
-    Transform xRotation;
+    Transform xRotation, yRotation;
 
     void BuildPlayer(Vector3 position)
     {
@@ -16,60 +17,99 @@ public class SecondGameMovementTests : World
             var floor = SecondGame.Part<BoxCollider>("Floor");
             floor.size = new Vector3(100f, 1f, 100f);
             floor.transform.position = new Vector3(0f, -0.5f, 0f);
+            SecondGame.Part<CanvasGroup>("ActionLines").gameObject.AddComponent<PlayerActionLineEffect>();
             controller = SecondGame.Part<CharacterController>("Player");
             controller.transform.position = position;
             controller.gameObject.AddComponent<Animator>();
-            xRotation = new GameObject("xRotation").transform;
-            xRotation.SetParent(controller.transform, false);
+            xRotation = Node("xRotation", controller.transform).transform;
+            yRotation = SecondGame.Part<Camera>("Camera", xRotation).transform;
             SecondGame.Set(controller.gameObject.AddComponent<PlayerMovement>(), "xRotation", xRotation);
-            SecondGame.Set(controller.gameObject.AddComponent<PlayerCameraRotation>(), "yRotationRef", xRotation);
-            SecondGame.Set(controller.gameObject.AddComponent<PlayerClimb>(), "playerRotationReference", xRotation);
+            var look = controller.gameObject.AddComponent<PlayerCameraRotation>();
+            SecondGame.Set(look, "xRotationRef", xRotation);
+            SecondGame.Set(look, "yRotationRef", yRotation);
+            SecondGame.Set(look, "mouseSensitivity", 60f);
+            var climb = controller.gameObject.AddComponent<PlayerClimb>();
+            SecondGame.Set(climb, "playerRotationReference", xRotation);
+            SecondGame.Set(climb, "rayDistance", 1.5f);
+            SecondGame.Set(climb, "layerMask", (LayerMask)(1 << LedgeLayer));
         });
     }
 
+    void Press(KeyCode key)
+    {
+        Host.Press(key);
+        Frames(1);
+        Host.Release(key);
+    }
+
     [Fact]
-    public void InputMovesThePlayerAlongTheCameraYawAndGravityGroundsIt()
+    public void KeysAndMouseMoveLookJumpDashAndCrouch()
     {
         BuildPlayer(new Vector3(0f, 3f, 0f));
         Frames(60);
         Assert.Equal(1f, controller.transform.position.y, 1);
         Assert.True(controller.isGrounded);
 
-        Host.SetAxis("Vertical", 1f);
+        Host.Press(KeyCode.W);
         Frames(30);
         Assert.Equal(6f, controller.transform.position.z, 0);
         Assert.True(controller.GetComponent<Animator>().GetBool("IsWalking"));
 
-        xRotation.rotation = Quaternion.Euler(0f, 90f, 0f);
+        // 900 by 300 pixels at sensitivity 60 turn the yaw 90 degrees right and the pitch 30 up.
+        Host.SetMouseDelta(new Vector2(900f, 300f));
         Frames(30);
+        Assert.Equal(90f, xRotation.eulerAngles.y, 1);
+        Assert.Equal(330f, yRotation.eulerAngles.x, 1);
         Assert.Equal(6f, controller.transform.position.x, 0);
-        Host.SetAxis("Vertical", 0f);
+
+        float x = controller.transform.position.x;
+        Press(KeyCode.LeftShift);
+        Frames(12);
+        Assert.True(controller.transform.position.x - x > 10f, "dash from " + x + " to " + controller.transform.position.x);
+        Host.Release(KeyCode.W);
         Frames(1);
         Assert.False(controller.GetComponent<Animator>().GetBool("IsWalking"));
+
+        Press(KeyCode.Space);
+        Frames(10);
+        Assert.True(controller.transform.position.y > 2f, "jump at " + controller.transform.position.y);
+        Frames(60);
+        Press(KeyCode.C);
+        Frames(30);
+        Assert.Equal(1f, controller.height);
     }
 
     [Fact]
-    public void ClimbStatesCarryThePlayerOntoTheEdge()
+    public void AJumpForwardAtALedgeClimbsOntoItsEdge()
     {
-        BuildPlayer(Vector3.zero);
+        BuildPlayer(new Vector3(0f, 1f, 0f));
+        Host.Build(() =>
+        {
+            var ledge = SecondGame.Part<BoxCollider>("Ledge");
+            ledge.gameObject.layer = LedgeLayer;
+            ledge.size = new Vector3(4f, 2f, 1f);
+            ledge.transform.position = new Vector3(0f, 3.5f, 2f);
+            Node("Edge", ledge.transform).transform.localPosition = new Vector3(0f, 1f, 0f);
+            ledge.gameObject.AddComponent<ClimbEdge>();
+        });
         Frames(1);
         PlayerClimb climb = controller.GetComponent<PlayerClimb>();
         Animator animator = controller.GetComponent<Animator>();
         Host.AddStateBehaviour(animator, new OnClimbStartBehaviour(), "ClimbStart");
         Host.AddStateBehaviour(animator, new OnClimbUpBehaviour(), "ClimbUp");
-        // The edge the scan found: 2 up and 1 to the player's right.
-        SecondGame.Set(climb, "_edgePos", new Vector3(1f, 2f, 0f));
-        climb.OnClimbDetect();
+        Host.Press(KeyCode.W);
+        Press(KeyCode.Space);
+        Frames(5);
         Assert.False(controller.enabled);
+        Assert.True(animator.GetBool("Climb"));
 
         SecondGame.Set(climb, "percent", 1f);
         animator.Play("ClimbStart");
         Frames(1);
-        Assert.Equal(new Vector3(0f, 3f, 0f), controller.transform.position);
-        Assert.Equal(90f, controller.transform.eulerAngles.y, 1);
+        Assert.Equal(5.5f, controller.transform.position.y);
         animator.Play("ClimbUp");
         Frames(1);
-        Assert.Equal(new Vector3(1f, 2f, 0f), controller.transform.position);
+        Assert.Equal(new Vector3(0f, 4.5f, 2f), controller.transform.position);
         animator.Play("Idle");
         Assert.True(controller.enabled);
     }
