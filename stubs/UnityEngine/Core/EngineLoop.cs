@@ -20,22 +20,25 @@ namespace UnityEngine
         static readonly List<GameObject> pending = new List<GameObject>();
         static readonly List<Component> starts = new List<Component>();
         static readonly List<Component> updating = new List<Component>();
-        static readonly Dictionary<(Type, string, int), MethodInfo> methods = new Dictionary<(Type, string, int), MethodInfo>();
+        static readonly Dictionary<(Type, string, string), MethodInfo> methods = new Dictionary<(Type, string, string), MethodInfo>();
         static readonly Dictionary<Type, MethodInfo[]> messages = new Dictionary<Type, MethodInfo[]>();
         static readonly string[] names = Enum.GetNames(typeof(Msg));
 
-        internal static MethodInfo FindMethod(Type type, string name, int parameters)
+        // With arguments given, the overload whose parameter types take them is picked, as the engine does.
+        internal static MethodInfo FindMethod(Type type, string name, int parameters, object[] args = null)
         {
-            if (methods.TryGetValue((type, name, parameters), out MethodInfo found))
+            string key = parameters + (args == null ? "" : ":" + string.Join(",", args.Select(a => a?.GetType().FullName)));
+            if (methods.TryGetValue((type, name, key), out MethodInfo found))
             {
                 return found;
             }
             for (Type t = type; t != null && found == null && t != typeof(Object); t = t.BaseType)
             {
                 found = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-                    .FirstOrDefault(m => m.Name == name && m.GetParameters().Length == parameters);
+                    .FirstOrDefault(m => m.Name == name && m.GetParameters().Length == parameters
+                        && (args == null || m.GetParameters().All(p => args[p.Position] == null || p.ParameterType.IsInstanceOfType(args[p.Position]))));
             }
-            return methods[(type, name, parameters)] = found;
+            return methods[(type, name, key)] = found;
         }
 
         static MethodInfo Message(Object target, Msg msg)

@@ -60,7 +60,7 @@ namespace UnityEngine.Events
                     continue;
                 }
                 object[] args = call.arguments.Length > 0 ? call.arguments : eventArgs;
-                MethodInfo method = EngineLoop.FindMethod(call.target.GetType(), call.methodName, args.Length);
+                MethodInfo method = EngineLoop.FindMethod(call.target.GetType(), call.methodName, args.Length, args);
                 if (method == null)
                 {
                     args = new object[0];
