@@ -13,6 +13,16 @@ public static class Program
         Host.Reset(Path.Combine(Environment.CurrentDirectory, "data"));
         Host.resourcesPath = Scenes.ResourcesFolder();
         Scenes.Register();
+        // The time boards (chapters, speedrun, permadeath) are set ascending in the game's Steam configuration.
+        foreach (int chapter in ScreenStats.clearedNeeded)
+        {
+            foreach (MadMulletCopTM.GameDifficulty difficulty in Enum.GetValues(typeof(MadMulletCopTM.GameDifficulty)))
+            {
+                Host.SortSteamLeaderboardAscending(ScreenStats.GetChapterLeaderboardsName(chapter, difficulty));
+            }
+        }
+        Host.SortSteamLeaderboardAscending("speedrun");
+        Host.SortSteamLeaderboardAscending("permadeath");
         Host.LoadScene(Scenes.Boot);
         var lines = new System.Collections.Concurrent.BlockingCollection<string>();
         var reader = new Thread(() =>

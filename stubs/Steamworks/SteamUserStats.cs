@@ -1,5 +1,6 @@
 // Stand-in for Steamworks.NET's SteamUserStats (Steamworks): leaderboards (every board the game names exists, sorted
-// descending), stats and achievements are kept in memory; results come back through CallResult on RunCallbacks.
+// descending unless the host set it ascending, as the app's Steam configuration does for time boards), stats and
+// achievements are kept in memory; results come back through CallResult on RunCallbacks.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -10,6 +11,7 @@ namespace Steamworks
         internal class Board
         {
             public string name;
+            public bool ascending;
             public readonly List<LeaderboardEntry_t> entries = new List<LeaderboardEntry_t>();
         }
 
@@ -48,7 +50,7 @@ namespace Steamworks
             {
                 board.entries.RemoveAt(i);
             }
-            int at = board.entries.FindIndex(e => e.m_nScore < score);
+            int at = board.entries.FindIndex(e => board.ascending ? e.m_nScore > score : e.m_nScore < score);
             board.entries.Insert(at < 0 ? board.entries.Count : at, new LeaderboardEntry_t { m_steamIDUser = user, m_nScore = score });
             for (int r = 0; r < board.entries.Count; r++)
             {
@@ -73,7 +75,7 @@ namespace Steamworks
             }
             var user = SteamUser.GetSteamID();
             var old = board.entries.FindIndex(e => e.m_steamIDUser.m_SteamID == user.m_SteamID);
-            bool changed = old < 0 || eLeaderboardUploadScoreMethod != ELeaderboardUploadScoreMethod.k_ELeaderboardUploadScoreMethodKeepBest || nScore > board.entries[old].m_nScore;
+            bool changed = old < 0 || eLeaderboardUploadScoreMethod != ELeaderboardUploadScoreMethod.k_ELeaderboardUploadScoreMethodKeepBest || (board.ascending ? nScore < board.entries[old].m_nScore : nScore > board.entries[old].m_nScore);
             if (changed)
             {
                 Post(board, user, nScore);

@@ -180,6 +180,12 @@ namespace UnityEngine
             Steamworks.SteamUserStats.Post(Steamworks.SteamUserStats.Named(leaderboard), id, score);
         }
 
+        // A board whose lower scores rank first (times), as the app's Steam configuration sets it.
+        public static void SortSteamLeaderboardAscending(string leaderboard)
+        {
+            Steamworks.SteamUserStats.Named(leaderboard).ascending = true;
+        }
+
         public static void TwitchLogin(string userName)
         {
             var api = TwitchSDK.Interop.Twitch.API;
