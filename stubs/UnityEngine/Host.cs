@@ -211,6 +211,12 @@ namespace UnityEngine
             animator.behaviours.Add(behaviour);
         }
 
+        // The float parameter that multiplies the speed of the animator's states, as the editor sets on them.
+        public static void SetStateSpeedParameter(Animator animator, string parameter)
+        {
+            animator.speedParameter = parameter;
+        }
+
         #endregion
 
         #region Resources (options helper)

@@ -1,5 +1,6 @@
 // Stand-in for Unity's Animator (UnityEngine): parameters and the current state of each layer are stored and read back;
-// a state's normalized time advances with the frame (1 s per state); no clips run.
+// a state's normalized time advances with the frame (1 s per state), times the speed-multiplier parameter the host
+// set for the states; no clips run.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -13,6 +14,7 @@ namespace UnityEngine
         [System.NonSerialized]
         readonly List<AnimatorStateInfo> states = new List<AnimatorStateInfo>();
         internal readonly List<StateMachineBehaviour> behaviours = new List<StateMachineBehaviour>();
+        internal string speedParameter;
 
         public float speed { get; set; } = 1f;
         public AnimatorUpdateMode updateMode { get; set; }
@@ -132,7 +134,7 @@ namespace UnityEngine
             for (int layer = 0; layer < states.Count; layer++)
             {
                 AnimatorStateInfo info = states[layer];
-                info.normalizedTime += deltaTime * speed;
+                info.normalizedTime += deltaTime * speed * (speedParameter == null || !values.TryGetValue(StringToHash(speedParameter), out float multiplier) ? 1f : multiplier);
                 states[layer] = info;
                 foreach (StateMachineBehaviour b in behaviours.ToArray())
                 {
