@@ -14,6 +14,7 @@ namespace UnityEngine
         {
             Directory.CreateDirectory(path);
             dataFolder = path;
+            Screen.Load();
         }
 
         public static string persistentDataPath { get { return dataFolder; } }
