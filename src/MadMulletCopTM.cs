@@ -1459,15 +1459,16 @@ public class MadMulletCopTM : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Every stored option is reapplied through SetOptionProperty so side effects such as audio,
-	/// gamma and language take effect at boot. These calls also flag a prefs save.
+	/// Every stored option (fullscreen as the engine kept it) is reapplied through SetOptionProperty
+	/// so side effects such as audio, gamma and language take effect at boot. These calls also flag
+	/// a prefs save.
 	/// </summary>
 	private void TheGameIsClearToGo()
 	{
 		ConfigData[] array = configData;
 		foreach (ConfigData val in array)
 		{
-			val.value = PlayerPrefs.GetFloat(GetPropertyName(val.property), val.value);
+			val.value = GetPropertyFloat(val.property);
 			SetOptionProperty(val.property, val.value);
 		}
 		// A language chosen before boot finished overrides the stored text language.

@@ -59,6 +59,8 @@ public class OptionsTests : World
         Assert.Equal("1600 x 900", TextOf("Resolution"));
 
         Restart();
+        Assert.False(Screen.fullScreen);
+        Assert.Equal(1600, Screen.width);
         Assert.Equal(0.9f, Option(MadMulletCopTM.PropertyType.volumeMaster), 3);
         Assert.Equal(0f, Option(MadMulletCopTM.PropertyType.effectVHS));
         Assert.Equal(0.5f - 1f / 3f, Option(MadMulletCopTM.PropertyType.subtitleSize), 3);
