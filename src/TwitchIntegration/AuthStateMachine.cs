@@ -19,6 +19,7 @@ namespace TwitchIntegration
         {
             { AuthStatus.LoggedOut, new TwitchAuthLoggedOutStateBase() },
             { AuthStatus.LoggedIn, new TwitchAuthLoggedInStateBase() },
+            { AuthStatus.LoginRequired, new TwitchAuthStateBase() },
             { AuthStatus.Revoked, new TwitchAuthStateBase() },
             { AuthStatus.Expired, new TwitchAuthStateBase() }
         };
