@@ -33,9 +33,11 @@ public class CutsceneSys : MonoBehaviour
         if (isPlaying && currentCutscene && !currentCutscene.activeSelf)
         {
             SetPlayinAsFalse();
-            if (lastCall != null)
+            System.Action call = lastCall;
+            lastCall = null;
+            if (call != null)
             {
-                lastCall();
+                call();
             }
         }
     }

@@ -73,6 +73,8 @@ public class CutsceneTests : World
         Frames(60);
         Assert.Equal(new[] { "Intro", "Talk", "last", "end" }, log);
         Assert.False(cutscene.gameObject.activeSelf);
+        InGameHud.instance.cutsceneSys.ShowCutscene(cutscene.name);
+        Assert.Equal(new[] { "Intro", "Talk", "last", "end" }, log);
     }
 
     [Fact]
