@@ -222,7 +222,7 @@ public class MyVideoPlayer : MonoBehaviour
         Debug.Log("OVA Video");
         PlayVideo(videoclips[2]);
         videoPlayer.isLooping = true;
-        logoPassed = true;
+        logoPassed = NextCutscene.logoHasPassed = true;
     }
 
     private bool logoPassed = false;

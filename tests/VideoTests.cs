@@ -43,6 +43,7 @@ public class VideoTests : World
         Assert.Same(ova, player.videoPlayer.clip);
         Assert.True(player.videoPlayer.isLooping);
         Assert.True(player.LogoHasPassed());
+        Assert.True(NextCutscene.logoHasPassed);
         Frames(300);
         Assert.Same(ova, player.videoPlayer.clip);
         Assert.True(player.videoPlayer.isPlaying);

@@ -26,6 +26,7 @@ public abstract class World : IDisposable
         pan.PlayerPrefs.fileLoadedAlready = false;
         BaseWindowUI.DisableAllOpenedWindows();
         CurrentSaveData.CreateEmptySaveData();
+        NextCutscene.logoHasPassed = false;
         typeof(CutsceneSkipper).GetField("firstbutt", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, false);
     }
 
