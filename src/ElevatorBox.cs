@@ -182,6 +182,7 @@ public class ElevatorBox : MonoBehaviour
 	// Token: 0x0600515D RID: 20829 RVA: 0x002A0DCD File Offset: 0x0029EFCD
 	internal void FlagAsEndLevel()
 	{
+		this.isEndLevel = true;
 	}
 
 	// Token: 0x0600515E RID: 20830 RVA: 0x002F24B8 File Offset: 0x002F06B8

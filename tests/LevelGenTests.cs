@@ -58,6 +58,7 @@ public class LevelGenTests : World
         });
         Frames(1);
         Assert.Equal(5, gen.rooms.Count);
+        Assert.Same(gen.rooms[4].GetComponentInChildren<ElevatorBox>(), ElevatorBox.currentEndLevelElevator);
         Transform[] parts = gen.transform.Cast<Transform>().ToArray();
         int corridors = parts.Count(t => t.name.StartsWith("Corridor"));
         float gaps = 0f;
