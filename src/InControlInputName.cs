@@ -219,7 +219,7 @@ public class InControlInputName
 		return str;
 	}
 
-	private static InControlInputName.PlatformType GetCurrentPlatformDef()
+	internal static InControlInputName.PlatformType GetCurrentPlatformDef()
 	{
 		if (PlayerInput.IsMouseMode())
 		{

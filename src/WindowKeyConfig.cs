@@ -158,6 +158,7 @@ public class WindowKeyConfig : BaseWindowUI
     /// </summary>
     private void RefreshPlatform(bool force=false)
     {
+        windowPlatform = InControlInputName.GetCurrentPlatformDef();
         if (PlayerInput.IsMouseMode())
         {
             if (currentWindow == pcWindow && !force)

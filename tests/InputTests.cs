@@ -62,4 +62,28 @@ public class InputTests : World
         Assert.StartsWith("<sprite name=Button-South> ", GameObject.Find("ShortcutsText").GetComponent<TMPro.TextMeshProUGUI>().text);
         Host.DetachPad();
     }
+
+    // The key-binding screen shows the layout of the device last used: the pad's, then the keyboard's again.
+    [Fact]
+    public void TheKeyBindingLayoutFollowsTheActiveDevice()
+    {
+        OptionsTests.OpenTitle();
+        Host.Click("OptionsButton");
+        Host.Click("KeyConfigButton");
+        Frames(70);
+        Host.AttachPad("Pad", InputDeviceStyle.XboxOne);
+        Host.PressPad(InputControlType.DPadDown);
+        Frames(2);
+        Host.ReleasePad(InputControlType.DPadDown);
+        Frames(2);
+        Assert.NotNull(GameObject.Find("XboxKeys"));
+        Assert.Null(GameObject.Find("KeyboardKeys"));
+        Host.SetMouseDelta(new Vector2(5f, 0f));
+        Frames(2);
+        Host.SetMouseDelta(Vector2.zero);
+        Frames(2);
+        Assert.NotNull(GameObject.Find("KeyboardKeys"));
+        Assert.Null(GameObject.Find("XboxKeys"));
+        Host.DetachPad();
+    }
 }
