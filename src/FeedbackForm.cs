@@ -50,22 +50,22 @@ public class FeedbackForm : BaseWindowUI
         smtp.Credentials = new NetworkCredential(mail, "Password_of_from_email");
         smtp.EnableSsl = true;
 
-        // A process-wide callback. It marks the form as sent when the TLS handshake validates, not
-        // when delivery completes.
+        // A process-wide callback that accepts only a certificate without policy errors.
         ServicePointManager.ServerCertificateValidationCallback = 
             delegate
             (object s, X509Certificate certificate, X509Chain chain, SslPolicyErrors sslPolicyErrors)
             {
-                this.mailSentFlag = true;
                 return sslPolicyErrors == SslPolicyErrors.None;
             };
-        // Send is synchronous and blocks the frame until the server responds or throws.
+        // Send is synchronous and blocks the frame until the server responds or throws, so the
+        // form is marked as sent only when the server took the mail.
         smtp.Send(mailMessage);
+        this.mailSentFlag = true;
     }
 
     private void Update()
     {
-        // The result is shown from the main thread, since the flag may be set during the send.
+        // The result is shown from Update, on the frame after the send.
         if(isSending && mailSentFlag)
         {
             ShowHappyResult();
