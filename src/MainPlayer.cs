@@ -2412,7 +2412,7 @@ public class MainPlayer : CharacterBasic
             }
         }
 
-        if (collider.gameObject.layer == (int)LayerData.instance.playerHazard)
+        if (LayerData.IsOnLayermask(LayerData.instance.playerHazard, collider.gameObject.layer))
         {
             BgHazard hazard = collider.gameObject.GetComponent<BgHazard>();
             if (hazard)

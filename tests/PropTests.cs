@@ -79,6 +79,28 @@ public class PropTests : World
         Assert.Equal(1, ScoreSystem.instance.GetStatsFor(score));
     }
 
+    // A fan on the hazard layer that kills on contact: the player walking into it dies.
+    [Fact]
+    public void ABackgroundHazardHurtsThePlayerWalkingIntoIt()
+    {
+        MainPlayer player = PauseCheatTests.StartRun();
+        Host.Build(() =>
+        {
+            GameObject go = new GameObject("Fan");
+            go.layer = Scenes.LayerHazard;
+            go.transform.position = player.transform.position + Vector3.forward * 3f;
+            go.AddComponent<BoxCollider>().size = new Vector3(4f, 4f, 1f);
+            BgHazard fan = go.AddComponent<BgHazard>();
+            fan.damageToPlayerContact = 1f;
+            fan.playerInstaKillLike = true;
+            fan.pushPlayerByForce = false;
+        });
+        Host.Press(KeyCode.W);
+        Frames(90);
+        Host.Release(KeyCode.W);
+        Assert.False(player.IsAlive());
+    }
+
     // A force field keyed to an enemy and to a spot's enemy (spawned later, as the player comes near)
     // stays shut until both are dead.
     [Fact]
