@@ -232,7 +232,7 @@ public class MinigameTests : World
         player.DoDamage(1000f, player.transform.position, CharacterZero.DamageType.Standard, Vector3.up);
         Frames(4 * 60);
         Assert.True(player.GetTimeLeft() > 0f);
-        Assert.StartsWith("MRCX_BOOT_GAMEOVER", InGameHud.instance.ingameSubtitles.text.text);
+        Assert.StartsWith("Game over! Try again.", InGameHud.instance.ingameSubtitles.text.text);
         player.LookAt(game.staticScreens[shown].transform.position, true);
         Frames(10);
         Assert.True(game.staticScreens[shown].activeSelf);
@@ -279,7 +279,7 @@ public class MinigameTests : World
         Assert.True(game.bigBaloon.activeSelf);
         Assert.False(buttons[0].interactable);
         Frames(5 * 60);
-        Assert.StartsWith(new[] { "OMG_DETH_STARVATION", "OMG_DETH_SADNESS", "OMG_DETH_DISEASE" }[request - 1], game.mrDopamine.GetComponent<MascotSys>().balloonText.text);
+        Assert.StartsWith(new[] { "DIED OF STARVATION", "DIED OF SADNESS", "DIED OF DISEASE" }[request - 1], game.mrDopamine.GetComponent<MascotSys>().balloonText.text);
         Assert.False(game.introChat.gameObject.activeSelf);
         Host.Press(KeyCode.Space);
         Frames(1);

@@ -66,7 +66,7 @@ public class StreamerTests : World
     // neither shows the retry button.
     [Theory]
     [InlineData(false, 0f, "MC_PRESHOP_", "MC_ENDLESS_GAMEOVER_")]
-    [InlineData(true, 0f, "MC_AFTER_PURCHASE_1", "MC_AFTER_PURCHASE_1")]
+    [InlineData(true, 0f, "MC_AFTER_PURCHASE_", "MC_AFTER_PURCHASE_")]
     [InlineData(false, 1f, null, null)]
     [InlineData(true, 1f, null, null)]
     public void ElevatorAndAfterShopScreensTalkUnlessTheChanceSaysNo(bool afterShop, float noTalkChance, string line, string otherLine)

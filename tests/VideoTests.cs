@@ -69,7 +69,7 @@ public class VideoTests : World
 
     [Theory]
     [InlineData(false, "CHAPTER 2")]
-    [InlineData(true, "ID_EPILOGUE")]
+    [InlineData(true, "EPILOGUE")]
     public void ChapterTitleShowsTheCurrentChapterOrTheEpilogue(bool epilogue, string shown)
     {
         Host.Build(() => Scenes.BuildGameMaster());
