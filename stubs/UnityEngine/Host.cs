@@ -119,7 +119,7 @@ namespace UnityEngine
 
         #endregion
 
-        #region UI (ui helper)
+        #region UI
 
         public static bool Click(GameObject go)
         {
@@ -138,7 +138,7 @@ namespace UnityEngine
 
         #endregion
 
-        #region Pad (fmod-incontrol helper)
+        #region Pad
 
         public static void AttachPad(string name, InControl.InputDeviceStyle style)
         {
@@ -162,7 +162,7 @@ namespace UnityEngine
 
         #endregion
 
-        #region Video (render helper)
+        #region Video
 
         public static Video.VideoClip VideoClip(string name, double length, double frameRate)
         {
@@ -171,7 +171,7 @@ namespace UnityEngine
 
         #endregion
 
-        #region Steam and Twitch (platforms helper)
+        #region Steam and Twitch
 
         public static void AddSteamLeaderboardEntry(string leaderboard, string personaName, int score)
         {
@@ -203,7 +203,7 @@ namespace UnityEngine
 
         #endregion
 
-        #region Animator (physics-anim helper)
+        #region Animator
 
         public static void AddStateBehaviour(Animator animator, StateMachineBehaviour behaviour, string stateName = null)
         {
@@ -219,7 +219,7 @@ namespace UnityEngine
 
         #endregion
 
-        #region Resources (options helper)
+        #region Resources
 
         public static string resourcesPath
         {
@@ -229,7 +229,7 @@ namespace UnityEngine
 
         #endregion
 
-        #region Assets (secondgame helper)
+        #region Assets
 
         static readonly Dictionary<string, Func<Object>> assets = new Dictionary<string, Func<Object>>(StringComparer.OrdinalIgnoreCase);
 
