@@ -925,7 +925,6 @@ public class IngameShop : MonoBehaviour
                     rouletteList.Add(buffAbilityShopsOnSale);
                     wep = GetRandomCard(rouletteList);
                 }
-                // weaponLimit 0 then skips the weighted loop.
                 AddToCurrentShopList(wep.GetComponent<BaseShopButton>(), slotIndex);
                 weaponLimit = 0;
             }

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Title screen singleton; an active holder object keeps its timeout from running out.
+/// Title screen singleton; keeps the holder object it is given.
 /// </summary>
 public class TitleScreenSkip : MonoBehaviour
 {

@@ -47,7 +47,7 @@ namespace _000_Game
         }
 
         /// <summary>
-        /// Each forwarder below returns without doing anything while _playerAttackRanged is unset.
+        /// Each forwarder below returns without doing anything until Start has found the PlayerAttackRanged.
         /// </summary>
         public void RefillAllAmmo()
         {
