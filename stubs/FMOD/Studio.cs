@@ -153,11 +153,6 @@ namespace FMOD.Studio
             return Result(state);
         }
 
-        public bool isValid()
-        {
-            return State != null;
-        }
-
         public RESULT start()
         {
             return Do(s =>
@@ -197,23 +192,9 @@ namespace FMOD.Studio
             return Do(s => s.paused = paused);
         }
 
-        public RESULT getPaused(out bool paused)
-        {
-            EventState s = State;
-            paused = s != null && s.paused;
-            return Result(s);
-        }
-
         public RESULT setVolume(float volume)
         {
             return Do(s => s.volume = volume);
-        }
-
-        public RESULT getVolume(out float volume)
-        {
-            EventState s = State;
-            volume = s != null ? s.volume : 0f;
-            return Result(s);
         }
 
         public RESULT setParameterByName(string name, float value)

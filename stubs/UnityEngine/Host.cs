@@ -72,22 +72,9 @@ namespace UnityEngine
             EngineLoop.Frame();
         }
 
-        public static void Frames(int n)
-        {
-            for (int i = 0; i < n; i++)
-            {
-                EngineLoop.Frame();
-            }
-        }
-
         public static void SendApplicationQuit()
         {
             EngineLoop.Broadcast(Msg.OnApplicationQuit, null);
-        }
-
-        public static void SendApplicationFocus(bool focus)
-        {
-            EngineLoop.Broadcast(Msg.OnApplicationFocus, focus);
         }
 
         #region Input

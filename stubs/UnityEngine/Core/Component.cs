@@ -1,14 +1,12 @@
 // Stand-in for Unity's Component and Behaviour (UnityEngine): the component side of GameObject's lookups,
 // and enabled with its OnEnable/OnDisable.
 using System;
-using System.Reflection;
 
 namespace UnityEngine
 {
     public class Component : Object
     {
         internal bool awoken, enabledSent, started;
-        internal MethodInfo[] messages;
 
         public GameObject gameObject { get; internal set; }
         public Transform transform { get { return gameObject.transform; } }
@@ -62,11 +60,6 @@ namespace UnityEngine
         public T GetComponentInParent<T>()
         {
             return gameObject.GetComponentInParent<T>();
-        }
-
-        public T[] GetComponentsInParent<T>(bool includeInactive = false)
-        {
-            return gameObject.GetComponentsInParent<T>(includeInactive);
         }
 
         public void SendMessage(string methodName, object value = null)

@@ -39,17 +39,6 @@ namespace UnityEngine
             }
         }
 
-        public void StopCoroutine(IEnumerator routine)
-        {
-            foreach (Coroutine c in Coroutine.running)
-            {
-                if (c.owner == this && c.routine == routine)
-                {
-                    c.done = true;
-                }
-            }
-        }
-
         public void StopCoroutine(string methodName)
         {
             foreach (Coroutine c in Coroutine.running)

@@ -1,4 +1,4 @@
-// Stand-in for Unity's Vector2Int and Vector3Int (UnityEngine): integer vectors.
+// Stand-in for Unity's Vector2Int and Vector3Int (UnityEngine): the integer vector types, named by the code (no members used).
 using System;
 
 namespace UnityEngine
@@ -6,15 +6,10 @@ namespace UnityEngine
     [Serializable]
     public struct Vector2Int
     {
-        public int x;
-        public int y;
     }
 
     [Serializable]
     public struct Vector3Int
     {
-        public int x;
-        public int y;
-        public int z;
     }
 }
