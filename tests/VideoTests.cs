@@ -43,6 +43,7 @@ public class VideoTests : World
         Assert.Same(ova, player.videoPlayer.clip);
         Assert.True(player.videoPlayer.isLooping);
         Assert.True(player.LogoHasPassed());
+        Assert.True(NextCutscene.logoHasPassed);
         Frames(300);
         Assert.Same(ova, player.videoPlayer.clip);
         Assert.True(player.videoPlayer.isPlaying);
@@ -68,7 +69,7 @@ public class VideoTests : World
 
     [Theory]
     [InlineData(false, "CHAPTER 2")]
-    [InlineData(true, "ID_EPILOGUE")]
+    [InlineData(true, "EPILOGUE")]
     public void ChapterTitleShowsTheCurrentChapterOrTheEpilogue(bool epilogue, string shown)
     {
         Host.Build(() => Scenes.BuildGameMaster());

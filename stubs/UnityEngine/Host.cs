@@ -72,22 +72,9 @@ namespace UnityEngine
             EngineLoop.Frame();
         }
 
-        public static void Frames(int n)
-        {
-            for (int i = 0; i < n; i++)
-            {
-                EngineLoop.Frame();
-            }
-        }
-
         public static void SendApplicationQuit()
         {
             EngineLoop.Broadcast(Msg.OnApplicationQuit, null);
-        }
-
-        public static void SendApplicationFocus(bool focus)
-        {
-            EngineLoop.Broadcast(Msg.OnApplicationFocus, focus);
         }
 
         #region Input
@@ -119,7 +106,7 @@ namespace UnityEngine
 
         #endregion
 
-        #region UI (ui helper)
+        #region UI
 
         public static bool Click(GameObject go)
         {
@@ -138,7 +125,7 @@ namespace UnityEngine
 
         #endregion
 
-        #region Pad (fmod-incontrol helper)
+        #region Pad
 
         public static void AttachPad(string name, InControl.InputDeviceStyle style)
         {
@@ -162,7 +149,7 @@ namespace UnityEngine
 
         #endregion
 
-        #region Video (render helper)
+        #region Video
 
         public static Video.VideoClip VideoClip(string name, double length, double frameRate)
         {
@@ -171,13 +158,19 @@ namespace UnityEngine
 
         #endregion
 
-        #region Steam and Twitch (platforms helper)
+        #region Steam and Twitch
 
         public static void AddSteamLeaderboardEntry(string leaderboard, string personaName, int score)
         {
             var id = new Steamworks.CSteamID(76561197960265730 + (ulong)Steamworks.SteamFriends.names.Count);
             Steamworks.SteamFriends.names[id.m_SteamID] = personaName;
             Steamworks.SteamUserStats.Post(Steamworks.SteamUserStats.Named(leaderboard), id, score);
+        }
+
+        // A board whose lower scores rank first (times), as the app's Steam configuration sets it.
+        public static void SortSteamLeaderboardAscending(string leaderboard)
+        {
+            Steamworks.SteamUserStats.Named(leaderboard).ascending = true;
         }
 
         public static void TwitchLogin(string userName)
@@ -197,7 +190,7 @@ namespace UnityEngine
 
         #endregion
 
-        #region Animator (physics-anim helper)
+        #region Animator
 
         public static void AddStateBehaviour(Animator animator, StateMachineBehaviour behaviour, string stateName = null)
         {
@@ -205,9 +198,15 @@ namespace UnityEngine
             animator.behaviours.Add(behaviour);
         }
 
+        // The float parameter that multiplies the speed of the animator's states, as the editor sets on them.
+        public static void SetStateSpeedParameter(Animator animator, string parameter)
+        {
+            animator.speedParameter = parameter;
+        }
+
         #endregion
 
-        #region Resources (options helper)
+        #region Resources
 
         public static string resourcesPath
         {
@@ -217,7 +216,7 @@ namespace UnityEngine
 
         #endregion
 
-        #region Assets (secondgame helper)
+        #region Assets
 
         static readonly Dictionary<string, Func<Object>> assets = new Dictionary<string, Func<Object>>(StringComparer.OrdinalIgnoreCase);
 
