@@ -93,7 +93,7 @@ public static partial class Scenes
         {
             ShopCard<HeroUpgradeGeneral>(shop.baseHeroUpgrades, type.ToString()).upgradeType = type;
         }
-        ShopCard<HeroUpgradeGPS>(shop.baseHeroUpgrades, "GPS");
+        ShopCard<HeroUpgradeGeneral>(shop.baseHeroUpgrades, "GPS").upgradeType = HeroUpgradeGeneral.HeroUpgradeType.EndlevelGPS;
         Transform chapter1 = Node(cards, "HeroUpgradesChapter1").transform;
         foreach (HeroUpgradeGeneral.HeroUpgradeType type in ShopChapter1Upgrades)
         {

@@ -140,7 +140,7 @@ public class ShopTests : World
     {
         Stage();
         PlayerDataHelper.instance.AddGeneralUpgrade(HeroUpgradeGeneral.HeroUpgradeType.FastSlide, true);
-        PlayerDataHelper.instance.gameObject.AddComponent<HeroUpgradeGPS>();
+        PlayerDataHelper.instance.AddGeneralUpgrade(HeroUpgradeGeneral.HeroUpgradeType.EndlevelGPS, true);
         Buy(slot);
         Transform player = MainPlayer.instance.transform;
         Jump();
@@ -151,19 +151,19 @@ public class ShopTests : World
         Assert.Equal(doubleJump, player.position.y > falling);
     }
 
-    // A component upgrade bought joins the player as a component of its own type, until a game over's reset takes it off.
+    // The GPS bought shows the end elevator's marker on the next floor.
     [Fact]
-    public void ComponentUpgradeJoinsThePlayerUntilAReset()
+    public void GpsBoughtMarksTheEndElevator()
     {
         Stage();
         PlayerDataHelper data = PlayerDataHelper.instance;
         data.AddGeneralUpgrade(HeroUpgradeGeneral.HeroUpgradeType.DoubleJump, true);
         data.AddGeneralUpgrade(HeroUpgradeGeneral.HeroUpgradeType.FastSlide, true);
         Assert.Equal("GPS", Buy(1).name);
-        Assert.NotNull(data.GetComponent<HeroUpgradeGPS>());
-        data.ResetUpgrades();
-        Frames(1);
-        Assert.Null(data.GetComponent<HeroUpgradeGPS>());
+        Assert.True(data.HasGeneralUpgrade(HeroUpgradeGeneral.HeroUpgradeType.EndlevelGPS));
+        Jump();
+        Frames(60);
+        Assert.Contains(InGameHud.instance.gpsPinpoint.transform.parent.GetComponentsInChildren<ScreenTarget>(), g => g.worldPos == ElevatorBox.currentEndLevelElevator.transform.position);
     }
 
     static void Jump()
@@ -284,7 +284,7 @@ public class ShopTests : World
         PlayerDataHelper data = PlayerDataHelper.instance;
         data.AddPermanentUpgrade(keeper, true);
         data.AddGeneralUpgrade(HeroUpgradeGeneral.HeroUpgradeType.FastSlide, true);
-        data.gameObject.AddComponent<HeroUpgradeGPS>();
+        data.AddGeneralUpgrade(HeroUpgradeGeneral.HeroUpgradeType.EndlevelGPS, true);
         Assert.Equal("DoubleJump", Buy(1).name);
         PercentBuffButton buff = (PercentBuffButton)Buy(2);
         Jump();
@@ -318,7 +318,7 @@ public class ShopTests : World
         MMC.SetCurrentChapterHC(chapter);
         PlayerDataHelper.instance.AddGeneralUpgrade(HeroUpgradeGeneral.HeroUpgradeType.DoubleJump, true);
         PlayerDataHelper.instance.AddGeneralUpgrade(HeroUpgradeGeneral.HeroUpgradeType.FastSlide, true);
-        PlayerDataHelper.instance.gameObject.AddComponent<HeroUpgradeGPS>();
+        PlayerDataHelper.instance.AddGeneralUpgrade(HeroUpgradeGeneral.HeroUpgradeType.EndlevelGPS, true);
         Assert.Equal(drawn, Elevator().currentShopList[1].name == "Bulldozer");
     }
 
