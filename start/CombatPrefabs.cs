@@ -1,4 +1,4 @@
-// Combat: the Resources prefabs the game loads for weapons and enemies (a player pistol, the enemies
+// Combat: the Resources prefabs the game loads for weapons and enemies (the player's weapons on sale, the enemies
 // EnemyPositionTool spawns, their bullets, the explosive bullets' blast), the effect pools, and the
 // stage's props: doors, breakables, hazards.
 using System.Reflection;
@@ -15,6 +15,23 @@ public static partial class Scenes
     static void RegisterCombatPrefabs()
     {
         Host.RegisterPrefab("playerWeapons/" + PlayerPistol, () => BuildGun(PlayerPistol, false, 6, 0.25f));
+        Host.RegisterPrefab("playerWeapons/Sword", BuildSword);
+        Host.RegisterPrefab("playerWeapons/Shotgun", () =>
+        {
+            GameObject go = BuildGun("Shotgun", false, 2, 0.8f, typeof(WeaponShotgun));
+            WeaponShotgun w = go.GetComponent<WeaponShotgun>();
+            w.spreadRatio = 0.1f;
+            w.numPellets = 12;
+            w.cumulativeShellsToDrop = new SpriteRenderer[0];
+            return go;
+        });
+        Host.RegisterPrefab("playerWeapons/Uzi", () =>
+        {
+            GameObject go = BuildGun("Uzi", false, 30, 0.08f);
+            go.GetComponent<WeaponBase>().isAutomatic = true;
+            go.GetComponent<WeaponBase>().spreadRatio = 0.03f;
+            return go;
+        });
         Host.RegisterPrefab("enemies/" + EnemyPositionTool.EnemyType.Enemy_WhiteSuit, () => BuildShooter("Enemy_WhiteSuit", 2f));
         Host.RegisterPrefab("enemies/" + EnemyPositionTool.EnemyType.Enemy_BlackSuit, () => BuildShooter("Enemy_BlackSuit", 4f));
         Host.RegisterPrefab("effects/explosive bullet explosion", () => new GameObject("explosive bullet explosion"));
@@ -55,6 +72,40 @@ public static partial class Scenes
         w.msToReload = 1f;
         w.spreadRatio = 0f;
         w.bulletObjRef = BuildBullet(name + " Bullet", !isEnemy, 1f).gameObject;
+        return go;
+    }
+
+    // The player's sword: WeaponMelee with a short slash for each of its three swings, deflecting, and the hit effects of its SwordTypeHelper.
+    static GameObject BuildSword()
+    {
+        GameObject go = BuildGun("Sword", false, 1, 0.3f, typeof(WeaponMelee));
+        WeaponMelee w = go.GetComponent<WeaponMelee>();
+        w.isFirearm = w.isBulletLeadType = false;
+        w.infiniteAmmo = w.isDeflectableBuffSword = true;
+        w.meleeType = WeaponMelee.MeleeType.Sword;
+        w.bullets = new GameObject[3];
+        for (int i = 0; i < w.bullets.Length; i++)
+        {
+            Bullet slash = BuildBullet("Sword Slash" + (i + 1), true, 2f);
+            slash.isMelee = true;
+            slash.isLeadType = false;
+            slash.travelDistance = 3f;
+            w.bullets[i] = slash.gameObject;
+        }
+        go.AddComponent<FMOD_AnimationEvents>();
+        SwordTypeHelper effects = go.AddComponent<SwordTypeHelper>();
+        effects.hitBlood = new ParticleSystem[3];
+        effects.hitGeneral = new ParticleSystem[3];
+        for (int i = 0; i < 3; i++)
+        {
+            effects.hitGeneral[i] = Node(go.transform, "HitGeneral" + i).AddComponent<ParticleSystem>();
+            effects.hitBlood[i] = Node(go.transform, "HitBlood" + i).AddComponent<ParticleSystem>();
+            ParticleBloodTutor censor = effects.hitBlood[i].gameObject.AddComponent<ParticleBloodTutor>();
+            censor.particleSystems = new[] { effects.hitBlood[i] };
+            censor.tintMaterials = new MatBlodData[0];
+            censor.textureMaterials = new MatBlodData2[0];
+            censor.sprites = new MatBlodData3[0];
+        }
         return go;
     }
 

@@ -165,7 +165,7 @@ public static partial class Scenes
             weapons.weaponsData = new WeaponData[13];
             for (int i = 0; i < weapons.weaponsData.Length; i++)
             {
-                weapons.weaponsData[i] = new WeaponData { weaponsDt = new[] { new WeaponDataHandler { resourcesName = PlayerPistol } } };
+                weapons.weaponsData[i] = new WeaponData { weaponsDt = new[] { new WeaponDataHandler { resourcesName = i < ShopWeapons.Length ? ShopWeapons[i] : PlayerPistol } } };
             }
             Part<PlayerDataHelper>(go);
             Part<PickupData>(go);
