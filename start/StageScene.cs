@@ -190,7 +190,9 @@ public static partial class Scenes
             go.AddComponent(filter);
         }
         Part<PlayerFiltersManager>(go);
-        Part<DashLinesManager>(Node(go.transform, "DashLines")).gameObject.AddComponent<SpriteRenderer>();
+        DashLinesManager dashLines = Part<DashLinesManager>(Node(go.transform, "DashLines"));
+        dashLines.gameObject.AddComponent<SpriteRenderer>();
+        dashLines.dashFrames = new[] { Sprite.Create(null, new Rect(), Vector2.zero, 100f), Sprite.Create(null, new Rect(), Vector2.zero, 100f) };
         PlayerCameraControl camera = go.AddComponent<PlayerCameraControl>();
         camera.mainCamera = go.GetComponent<Camera>();
         Wire(camera, "hudCrosshair", "screenblinkcontrol", "screenBlinkerControl", "shieldHealthbar");
