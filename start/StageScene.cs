@@ -148,6 +148,7 @@ public static partial class Scenes
         {
             // The standing capsule as PlayerControl's uncrouch sets it (height 2, centre 0): the origin is 1 above the feet.
             GameObject go = new GameObject("MainPlayer");
+            go.layer = LayerPlayer;
             go.transform.position = position + Vector3.up;
             CharacterController cc = go.AddComponent<CharacterController>();
             cc.height = 2f;
