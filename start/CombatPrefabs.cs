@@ -34,7 +34,15 @@ public static partial class Scenes
         });
         Host.RegisterPrefab("enemies/" + EnemyPositionTool.EnemyType.Enemy_WhiteSuit, () => BuildShooter("Enemy_WhiteSuit", 2f));
         Host.RegisterPrefab("enemies/" + EnemyPositionTool.EnemyType.Enemy_BlackSuit, () => BuildShooter("Enemy_BlackSuit", 4f));
-        Host.RegisterPrefab("effects/explosive bullet explosion", () => new GameObject("explosive bullet explosion"));
+        Host.RegisterPrefab("effects/explosive bullet explosion", () =>
+        {
+            ExplosionDrone blast = new GameObject("explosive bullet explosion").AddComponent<ExplosionDrone>();
+            blast.radius = 2f;
+            blast.explosionDamage = 2f;
+            blast.objectlifetime = 1f;
+            blast.layersToHit = PlayerBulletMask;
+            return blast.gameObject;
+        });
     }
 
     static void CombatSet(object target, string field, object value)

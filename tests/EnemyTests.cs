@@ -94,10 +94,10 @@ public class EnemyTests : World
     }
 
     // With the explosive ammo perk sure to roll, a player bullet deals ten times its damage, or only
-    // twice against a resistant target.
+    // twice against a resistant target, and its blast adds its 2 by distance (0.41 from the enemy in a radius of 2: 1.588).
     [Theory]
-    [InlineData(false, 89f)]
-    [InlineData(true, 97f)]
+    [InlineData(false, 87.412f)]
+    [InlineData(true, 95.412f)]
     public void ExplosiveBulletsHitResistantTargetsLess(bool resistant, float left)
     {
         Arena.Build();
