@@ -1,6 +1,6 @@
 // Combat: the Resources prefabs the game loads for weapons and enemies (the player's weapons on sale, the enemies
 // EnemyPositionTool spawns, their bullets, the explosive bullets' blast), the effect pools, and the
-// stage's props: doors, breakables, hazards.
+// stage's props: doors, breakables, hazards, drinks, barrels, force fields.
 using System.Reflection;
 using UnityEngine;
 
@@ -40,7 +40,7 @@ public static partial class Scenes
             blast.radius = 2f;
             blast.explosionDamage = 2f;
             blast.objectlifetime = 1f;
-            blast.layersToHit = PlayerBulletMask;
+            blast.layersToHit = 1 << LayerEnemy;
             return blast.gameObject;
         });
     }
@@ -224,6 +224,46 @@ public static partial class Scenes
         go.layer = LayerHazard;
         go.GetComponent<BoxCollider>().isTrigger = true;
         return go.AddComponent<HazardPlayerFallDeath>();
+    }
+
+    // A can of soda to pick up: walking into it drinks it.
+    public static Pickup BuildDrink(Vector3 position, Transform parent = null)
+    {
+        GameObject go = new GameObject("Soda");
+        go.transform.SetParent(parent, false);
+        go.transform.position = position;
+        go.AddComponent<SphereCollider>().isTrigger = true;
+        Pickup soda = go.AddComponent<Pickup>();
+        soda.destroyParentOnPickup = false;
+        soda.pickupType = Pickup.PickupType.HealthySoda;
+        return soda;
+    }
+
+    // A barrel: a kick sends it flying, and shot or crashing once kicked it bursts into the explosive bullets' blast.
+    public static BarrelChar BuildBarrel(Vector3 position, Transform parent = null)
+    {
+        GameObject go = Prop("Barrel", position, parent, new Vector3(1f, 1.5f, 1f));
+        go.AddComponent<Rigidbody>().isKinematic = true;
+        go.AddComponent<Kickable>().kickableByDashOnly = false;
+        BarrelChar barrel = go.AddComponent<BarrelChar>();
+        barrel.healthCurrent = 1f;
+        barrel.materialType = CharacterZero.MaterialType.standard;
+        barrel.instantiateWhenDead = Resources.Load("effects/explosive bullet explosion") as GameObject;
+        return barrel;
+    }
+
+    // A force field across a passage, facing +x, that pushes the player back until the enemies of its spots die.
+    public static ForceField BuildForceField(Vector3 position, params EnemyPositionTool[] keys)
+    {
+        GameObject go = Prop("ForceField", position, null, new Vector3(0.2f, 4f, 8f));
+        go.GetComponent<BoxCollider>().isTrigger = true;
+        ForceField field = go.AddComponent<ForceField>();
+        field.enemyKey = new System.Collections.Generic.List<CharacterZero>();
+        field.enemyPT_Refs = new System.Collections.Generic.List<EnemyPositionTool>(keys);
+        field.disableOnUnlock = field.enableOnUnlock = new GameObject[0];
+        field.computers = new Breakable[0];
+        field.cols = new Collider[] { go.GetComponent<BoxCollider>() };
+        return field;
     }
 
     static GameObject Prop(string name, Vector3 position, Transform parent, Vector3 size)

@@ -1,6 +1,6 @@
 // The HUD parts the editor fills in beyond the wired fields: the cutscene list, the main subtitle box, the retry blinker,
 // the pop-up message templates, the damage arrow, blood on screen, perk notices, countdown digits, boss bar segments and crosshair choices,
-// and the phone's tamagotchi and mascot (the mascot's parent is the balloon the phone shows and hides).
+// and the phone's tamagotchi and mascot (the mascot's parent is the balloon the phone shows and hides), and the phone's smash-soda animation event.
 using System;
 using UnityEngine;
 using UnityEngine.UI;
@@ -78,5 +78,28 @@ public static partial class Scenes
         // The crosshair choices of the options (named as CrosshairManager's icons) beside the weapons' default one.
         HudCrosshair crosshair = phone.GetComponentInParent<PlayerCameraControl>().hudCrosshair;
         crosshair.crosshairs = new[] { crosshair.crosshairs[0], Node(crosshair.transform, "Dot"), Node(crosshair.transform, "Cross") };
+    }
+
+    // Length of the phone's smash-soda animation (the phone back in hand after a soda); its animation event calls CellphoneHasReturned.
+    public const float PhoneSmashSodaSeconds = 0.5f;
+
+    static HudPhone phoneSmashing;
+    static float phoneSmashStart;
+
+    static void PhoneFrame()
+    {
+        HudPhone phone = HudPhone.instance;
+        Animator animator = phone ? phone.GetComponent<Animator>() : null;
+        if (animator && animator.GetBool("SetSmashSoda"))
+        {
+            animator.ResetTrigger("SetSmashSoda");
+            phoneSmashing = phone;
+            phoneSmashStart = Time.time;
+        }
+        if (phoneSmashing && phoneSmashing == phone && Time.time - phoneSmashStart >= PhoneSmashSodaSeconds)
+        {
+            phoneSmashing = null;
+            phone.CellphoneHasReturned();
+        }
     }
 }

@@ -46,6 +46,7 @@ public static partial class Scenes
         TitleFrame();
         ShopFrame();
         StreamerFrame();
+        PhoneFrame();
     }
 
     public static bool BootFinished()

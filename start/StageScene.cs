@@ -235,7 +235,7 @@ public static partial class Scenes
     }
 
     // A regular floor: the stage with a fight to the left of the path to the end elevator (a stack of
-    // crates, a door, then an enemy, each out of the others' and the path's reach).
+    // crates, a door, then an enemy, each out of the others' and the path's reach) and props beside it.
     static void BuildRegularStage()
     {
         BuildStage();
@@ -243,6 +243,12 @@ public static partial class Scenes
         BuildBreakable(new Vector3(-5f, 1.5f, 4f));
         BuildDoor(new Vector3(-9f, 1.5f, 3f));
         BuildEnemySpot(EnemyPositionTool.EnemyType.Enemy_WhiteSuit, new Vector3(-16f, 1f, 12f));
+        // To the right: a soda, a shock floor, and a force field shut until its two enemies die; a barrel by the fight.
+        BuildDrink(new Vector3(3f, 1f, 3f));
+        BuildShockFloor(new Vector3(8f, 0.25f, 10f));
+        BuildForceField(new Vector3(14f, 2f, 8f), BuildEnemySpot(EnemyPositionTool.EnemyType.Enemy_WhiteSuit, new Vector3(19f, 1f, 0f)),
+            BuildEnemySpot(EnemyPositionTool.EnemyType.Enemy_WhiteSuit, new Vector3(19f, 1f, 16f)));
+        BuildBarrel(new Vector3(-12f, 0.75f, 10f));
     }
 
     // Where a stage's end-level elevator stands: straight ahead of the player's start.
