@@ -71,7 +71,9 @@ public static partial class Scenes
 
     public static void BuildPhoneParts(HudPhone phone)
     {
-        phone.tamagotchiSystem = Part<TamagotchanSystem>(Node(phone.transform, "Tamagotchi"));
+        phone.tamagotchiSystem = Part<TamagotchanSystem>(Node(phone.transform, "Tamagotchi"), "mascotSys");
+        phone.tamagotchiSystem.mascotSys.mascotType = MascotSys.MascotType.MrCortex;
+        phone.tamagotchiSystem.mascotSys.avoidBeingCurrent = true;
         phone.mascotSys.transform.SetParent(Node(phone.transform, "MascotBalloon").transform, false);
         // The offline health readout is part of the offline mark, shown only while there is no timer.
         phone.timerTextOffline.transform.parent.SetParent(phone.offlineMark.transform, false);

@@ -497,10 +497,10 @@ public class MinigameTests : World
         Assert.False(arena.activeSelf);
     }
 
-    // The TV room: three TVs ahead of the player, each a static and a final screen; the tamagotchi has its mascot.
+    // The TV room: three TVs ahead of the player, each a static and a final screen; the phone turned to its tamagotchi, as the room's cutscene does.
     static TVMinigame Tvs(UnityEngine.Events.UnityAction succeeded)
     {
-        HudPhone.instance.tamagotchiSystem.mascotSys = Mascot(Node("Mascot", HudPhone.instance.transform));
+        HudPhone.instance.ChangePhoneMode(HudPhone.PhoneMode.Tamagotchi);
         TVMinigame game = null;
         Host.Build(() =>
         {
