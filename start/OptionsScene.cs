@@ -173,7 +173,10 @@ public static partial class Scenes
         Text label = Part<Text>(ok.transform, "Label");
         label.text = "BT_PLAY";
         label.gameObject.AddComponent<TranslateText>();
-        pick.resetOnRefresh = new[] { label.gameObject };
+        // The OK label and the title menu's labels show the picked language.
+        pick.resetOnRefresh = Array.ConvertAll(canvas.Find("TitleMenu").GetComponentsInChildren<TranslateText>(true), t => t.gameObject);
+        Array.Resize(ref pick.resetOnRefresh, pick.resetOnRefresh.Length + 1);
+        pick.resetOnRefresh[pick.resetOnRefresh.Length - 1] = label.gameObject;
     }
 
     // An option shown as a row of choices: each button saves its index, the lit under-mark shows the value.
