@@ -136,9 +136,12 @@ public static partial class Scenes
                 case MadMulletCopTM.PropertyType.screenGamma:
                     config[i].value = 50f;
                     break;
-                case MadMulletCopTM.PropertyType.subtitleSize:
                 case MadMulletCopTM.PropertyType.volumeMusic:
                     config[i].value = 0.5f;
+                    break;
+                // On SubtitleSizeHandler's steps of a third: big, as 0.5 showed.
+                case MadMulletCopTM.PropertyType.subtitleSize:
+                    config[i].value = 2f / 3f;
                     break;
                 case MadMulletCopTM.PropertyType.framecap:
                     config[i].value = 144f;

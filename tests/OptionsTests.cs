@@ -61,7 +61,7 @@ public class OptionsTests : World
         Restart();
         Assert.Equal(0.9f, Option(MadMulletCopTM.PropertyType.volumeMaster), 3);
         Assert.Equal(0f, Option(MadMulletCopTM.PropertyType.effectVHS));
-        Assert.Equal(0.5f - 1f / 3f, Option(MadMulletCopTM.PropertyType.subtitleSize), 3);
+        Assert.Equal(1f / 3f, Option(MadMulletCopTM.PropertyType.subtitleSize), 3);
         Assert.Equal(1.05f, Option(MadMulletCopTM.PropertyType.mouseSensivity), 3);
         Assert.Equal(1, CrosshairManager.GetCurrentChoiceIndex());
         Assert.Equal(AtlasHelper.SpriteResType.resSD, AtlasHelper.instance.currentResType);
