@@ -70,7 +70,7 @@ public class OptionsTests : World
         Host.Click("OptionsButton");
         Assert.Equal("90%", TextOf("MasterVolume"));
         Assert.True(GameObject.Find("VHSFilter0").transform.Find("UnderMark").gameObject.activeSelf);
-        Assert.Equal("SMALL", TextOf("SubtitleSize"));
+        Assert.Equal("MEDIUM", TextOf("SubtitleSize"));
         Assert.Equal("LOW", TextOf("TextureQuality"));
         Assert.True(GameObject.Find("Crosshair").transform.Find("Dot").gameObject.activeSelf);
         Host.Click("Fullscreen1");
