@@ -92,7 +92,7 @@ public static partial class Scenes
             hud.gpsPinpoint.gameObject.AddComponent<RectTransform>();
             hud.comboColors = new[] { Color.white, Color.red };
             Node(hud.newWeaponIndicator.weaponCover, "Level").AddComponent<Text>();
-            Part<JackVoiceHelper>(Node(go.transform, "JackVoice"));
+            BuildVoices(Part<JackVoiceHelper>(Node(go.transform, "JackVoice")));
             ScoreSystem score = Part<ScoreSystem>(Node(go.transform, "ScoreSystem"));
             score.scoreData = Array.ConvertAll((ScoreSystem.ScoreType[])Enum.GetValues(typeof(ScoreSystem.ScoreType)), t => new ScoreData { scoreType = t });
             BuildHudParts(hud);
@@ -224,6 +224,7 @@ public static partial class Scenes
         for (int i = 0; i < music.musicTracks.Length; i++)
         {
             music.musicTracks[i] = Node(music.transform, "Track" + i).AddComponent<MusicHelper>();
+            music.musicTracks[i].eventName.Path = "event:/Music/Track" + i;
         }
         GameObject floor = new GameObject("Floor");
         floor.AddComponent<BoxCollider>().size = new Vector3(40f, 1f, 40f);

@@ -98,7 +98,9 @@ public static partial class Scenes
         Part<GameDataHelper>(t, "GameDataHelper");
         StringMap strings = Part<StringMap>(t, "StringMap");
         strings.fontsData = new FastFontData[0];
-        Part<AudioManager>(t, "AudioManager").gameObject.AddComponent<FMODUnity.StudioListener>();
+        AudioManager audio = Part<AudioManager>(t, "AudioManager");
+        audio.gameObject.AddComponent<FMODUnity.StudioListener>();
+        EventPaths(audio, "event:/SFX/");
         EventSystem events = Part<EventSystem>(t, "EventSystem");
         Part<PlayerInput>(t, "PlayerInput").incontrolInputModule = events.gameObject.AddComponent<InControl.InControlInputModule>();
         Part<IconMap>(t, "IconMap").chaptersBoxArt = new[] { Sprite.Create(null, new Rect(), Vector2.zero, 100f) };

@@ -1,5 +1,6 @@
 // Stand-in for the FMOD Studio API (namespace FMOD.Studio): event instances keep their parameters, volume, paused and
-// playback state; no bank is loaded, so every event is empty and a started instance ends at the next update.
+// playback state; no bank is loaded, so every event is empty and a started instance ends at the next update. Each start
+// prints one line with the event's path.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -163,7 +164,9 @@ namespace FMOD.Studio
             return Do(s =>
             {
                 s.state = PLAYBACK_STATE.PLAYING;
-                FMODUnity.RuntimeManager.played.Add(Handles.Get<string>(s.description));
+                string path = Handles.Get<string>(s.description);
+                FMODUnity.RuntimeManager.played.Add(path);
+                Debug.Log("FMOD start " + path);
                 s.Fire(EVENT_CALLBACK_TYPE.STARTED);
             });
         }
