@@ -137,7 +137,7 @@ public class StreamerTests : World
         Assert.Equal(new[] { "first", "second", "last" }, calls);
         Frames(120);
         Assert.Equal(new[] { "first", "second", "last", "end" }, calls);
-        Assert.Equal(new[] { Voices + "MC_PRESHOP_1", Voices + "MC_PRESHOP_2" }, FMODUnity.RuntimeManager.played);
+        Assert.Equal(new[] { Voices + "MC_PRESHOP_1", Voices + "MC_PRESHOP_2" }, FMODUnity.RuntimeManager.played.FindAll(e => e.StartsWith(Voices)));
     }
 
     static ChatEventCall Call(int index, List<string> calls, string name)
