@@ -1,5 +1,5 @@
-// The title's options, key-config and language windows (with the speedrun timer and atlas helper they drive, and the
-// first-boot language picker), built as the editor would have saved them, and the game's Resources folder (src/Resources).
+// The title's options, key-config and language windows (with the atlas helper they drive, the speedrun timer and the
+// toggles the difficulty window holds for it, and the first-boot language picker), built as the editor would have saved them, and the game's Resources folder (src/Resources).
 using System;
 using System.IO;
 using System.Runtime.CompilerServices;
@@ -77,9 +77,6 @@ public static partial class Scenes
 
         OptionRow(t, "VHSFilter", MadMulletCopTM.PropertyType.effectVHS, "SL_OFF", "SL_ON");
         OptionRow(t, "Fullscreen", MadMulletCopTM.PropertyType.fullscreen, "SL_OFF", "SL_ON");
-        OptionButtonSpeedrun fixedStages = SpeedrunRow(t, "FixedStages");
-        fixedStages.isFixedStagesButton = true;
-        SpeedrunRow(t, "Speedrun").fixbutt = fixedStages;
 
         CrosshairMenuHandler crosshair = Part<CrosshairMenuHandler>(t, "Crosshair");
         crosshair.crosshairName = Part<Text>(crosshair.transform, "Value");

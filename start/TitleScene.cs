@@ -274,6 +274,10 @@ public static partial class Scenes
             GameObject detail = Node(window.transform, "DifficultyDetail" + i, false);
             Say(MenuButton(detail.transform, "StartGameButton", null, window, "CliquedConfirmOnDetailWindow"), "BT_PLAY");
             MenuButton(detail.transform, "CancelStartButton", null, window, "ClickedCancelOnDetailWindow");
+            // The speedrun toggles, set after the window's opening turned the timer off.
+            OptionButtonSpeedrun fixedStages = SpeedrunRow(detail.transform, "FixedStages");
+            fixedStages.isFixedStagesButton = true;
+            SpeedrunRow(detail.transform, "Speedrun").fixbutt = fixedStages;
             window.detailWindows[i] = detail;
         }
         window.permadeathModeObj = window.disquetes[5];

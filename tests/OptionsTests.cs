@@ -142,11 +142,24 @@ public class OptionsTests : World
         Assert.Equal(text, TextOf("TextureQuality"));
     }
 
+    // A new game's difficulty picked: its window (whose opening turns the timer off) holds the speedrun toggles.
+    static void PickDifficulty()
+    {
+        foreach (string name in new[] { "NewGameButton", "Slot0", "ChapterSelectButton", "Difficulty2" })
+        {
+            Assert.True(Host.Click(name));
+            Frames(30);
+        }
+    }
+
+    // The timer turned on beside the difficulty stays on as the game starts.
     [Fact]
     public void SpeedrunTogglesSetTheTimerAndFixedStages()
     {
         OpenTitle();
-        Host.Click("OptionsButton");
+        PickDifficulty();
+        Host.Click("PlayButton");
+        Frames(30);
         Host.Click("Speedrun1");
         Host.Click("FixedStages1");
         Assert.True(SpeedrunTimerSys.OnSpeedrunMode());
@@ -156,6 +169,10 @@ public class OptionsTests : World
         Host.Click("Speedrun0");
         Assert.False(SpeedrunTimerSys.OnSpeedrunMode());
         Assert.True(GameObject.Find("Speedrun0").transform.Find("UnderMark").gameObject.activeSelf);
+        Host.Click("Speedrun1");
+        Assert.True(Host.Click("StartGameButton"));
+        Frames(60);
+        Assert.True(SpeedrunTimerSys.OnSpeedrunMode());
     }
 
     // A blood effect built with the censor on takes the censor tint and texture, and gets its own back once red blood is chosen.
@@ -194,8 +211,10 @@ public class OptionsTests : World
     public void SpeedrunTimerToggleLocksInPermadeath(MadMulletCopTM.GameDifficulty difficulty, bool open)
     {
         OpenTitle();
+        PickDifficulty();
         MadMulletCopTM.instance.gameDifficulty = difficulty;
-        Host.Click("OptionsButton");
+        Host.Click("PlayButton");
+        Frames(30);
         Assert.Equal(open, GameObject.Find("Speedrun").GetComponent<CanvasGroup>().interactable);
         Assert.True(GameObject.Find("FixedStages").GetComponent<CanvasGroup>().interactable);
     }
