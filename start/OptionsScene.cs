@@ -135,8 +135,8 @@ public static partial class Scenes
         title.buttonSet[title.buttonSet.Length - 1] = open.GetComponent<Button>();
     }
 
-    // What the title scene holds beside the game master: the speedrun timer the speedrun toggles drive (kept with
-    // the game master across loads) and the first-boot language picker.
+    // What the title scene holds beside the game master: the speedrun timer the speedrun toggles drive and the
+    // console (kept with the game master across loads), and the first-boot language picker.
     static void BuildTitleOptions()
     {
         Transform master = GameObject.Find("GameMaster").transform;
@@ -144,6 +144,7 @@ public static partial class Scenes
         timer.speedrunTimerObj = Node(timer.transform, "TimerDisplay", false);
         timer.text = Part<TextMeshProUGUI>(timer.speedrunTimerObj.transform, "TimerText");
         BuildLanguagePick(master.Find("Menus"));
+        BuildConsole(master);
     }
 
     static OptionButtonSpeedrun SpeedrunRow(Transform parent, string name)

@@ -12,7 +12,7 @@ public static partial class Scenes
     {
         Host.RegisterScene(Blank, () => new GameObject("Blank"));
         Host.RegisterScene(Hud, () => BuildHud());
-        Host.RegisterScene(Stage1, BuildStage);
+        Host.RegisterScene(Stage1, () => { BuildStage(); BuildDebugWalker(new Vector3(18f, 1f, -14f)); });
         Host.RegisterScene(Stage2, BuildStage);
         Host.RegisterScene(Stage3, BuildRegularStage);
         Host.RegisterScene(Stage4, BuildRegularStage);

@@ -82,18 +82,9 @@ public class PauseCheatTests : World
     [Fact]
     public void ConsoleSendsTypedCommandsToItsReceiverOnlyWhenShown()
     {
-        Host.Build(() => Scenes.BuildGameMaster());
-        pan.Console console = null;
-        Host.Build(() =>
-        {
-            console = new GameObject("Console").AddComponent<pan.Console>();
-            GameObject panel = new GameObject("ConsolePanel");
-            panel.SetActive(false);
-            console.consoleText = new GameObject("ConsoleText").AddComponent<UnityEngine.UI.Text>();
-            console.consoleText.transform.SetParent(panel.transform);
-            console.inputField = new GameObject("ConsoleInput").AddComponent<UnityEngine.UI.InputField>();
-            console.objectToSendMessageTo = MadMulletCopTM.instance.gameObject;
-        });
+        Host.LoadScene(Scenes.Title);
+        Frames(1);
+        pan.Console console = pan.Console.instance;
         console.inputField.text = "SetEmptySaveFile console";
         console.CommitCommand();
         Assert.NotEqual("console", CurrentSaveData.currentData.filename);
@@ -111,15 +102,13 @@ public class PauseCheatTests : World
     [Fact]
     public void DebugControllerWalksItsCharacterAndSnapsBackAfterThirtyUnits()
     {
-        CharacterController cc = null;
-        Host.Build(() =>
-        {
-            cc = new GameObject("Walker").AddComponent<CharacterController>();
-            cc.gameObject.AddComponent<DebugController>().walkInput = Vector3.forward;
-        });
+        Host.Build(() => Scenes.BuildGameMaster());
+        Host.LoadScene(Scenes.Stage1);
+        Transform walker = GameObject.Find("DebugWalker").transform;
+        float start = walker.position.z;
         Frames(61);
-        Assert.InRange(cc.transform.position.z, 7.5f, 8.5f);
+        Assert.InRange(walker.position.z - start, 7.5f, 8.5f);
         Frames(180);
-        Assert.InRange(cc.transform.position.z, 0f, 3f);
+        Assert.InRange(walker.position.z - start, 0f, 3f);
     }
 }
