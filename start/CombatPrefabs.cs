@@ -1,6 +1,6 @@
-// Combat: the Resources prefabs the game loads for weapons and enemies (a player pistol, the enemies
+// Combat: the Resources prefabs the game loads for weapons and enemies (the player's weapons on sale, the enemies
 // EnemyPositionTool spawns, their bullets, the explosive bullets' blast), the effect pools, and the
-// stage's props: doors, breakables, hazards.
+// stage's props: doors, breakables, hazards, drinks, barrels, force fields.
 using System.Reflection;
 using UnityEngine;
 
@@ -15,9 +15,34 @@ public static partial class Scenes
     static void RegisterCombatPrefabs()
     {
         Host.RegisterPrefab("playerWeapons/" + PlayerPistol, () => BuildGun(PlayerPistol, false, 6, 0.25f));
+        Host.RegisterPrefab("playerWeapons/Sword", BuildSword);
+        Host.RegisterPrefab("playerWeapons/Shotgun", () =>
+        {
+            GameObject go = BuildGun("Shotgun", false, 2, 0.8f, typeof(WeaponShotgun));
+            WeaponShotgun w = go.GetComponent<WeaponShotgun>();
+            w.spreadRatio = 0.1f;
+            w.numPellets = 12;
+            w.cumulativeShellsToDrop = new SpriteRenderer[0];
+            return go;
+        });
+        Host.RegisterPrefab("playerWeapons/Uzi", () =>
+        {
+            GameObject go = BuildGun("Uzi", false, 30, 0.08f);
+            go.GetComponent<WeaponBase>().isAutomatic = true;
+            go.GetComponent<WeaponBase>().spreadRatio = 0.03f;
+            return go;
+        });
         Host.RegisterPrefab("enemies/" + EnemyPositionTool.EnemyType.Enemy_WhiteSuit, () => BuildShooter("Enemy_WhiteSuit", 2f));
         Host.RegisterPrefab("enemies/" + EnemyPositionTool.EnemyType.Enemy_BlackSuit, () => BuildShooter("Enemy_BlackSuit", 4f));
-        Host.RegisterPrefab("effects/explosive bullet explosion", () => new GameObject("explosive bullet explosion"));
+        Host.RegisterPrefab("effects/explosive bullet explosion", () =>
+        {
+            ExplosionDrone blast = new GameObject("explosive bullet explosion").AddComponent<ExplosionDrone>();
+            blast.radius = 2f;
+            blast.explosionDamage = 2f;
+            blast.objectlifetime = 1f;
+            blast.layersToHit = 1 << LayerEnemy;
+            return blast.gameObject;
+        });
     }
 
     static void CombatSet(object target, string field, object value)
@@ -55,6 +80,40 @@ public static partial class Scenes
         w.msToReload = 1f;
         w.spreadRatio = 0f;
         w.bulletObjRef = BuildBullet(name + " Bullet", !isEnemy, 1f).gameObject;
+        return go;
+    }
+
+    // The player's sword: WeaponMelee with a short slash for each of its three swings, deflecting, and the hit effects of its SwordTypeHelper.
+    static GameObject BuildSword()
+    {
+        GameObject go = BuildGun("Sword", false, 1, 0.3f, typeof(WeaponMelee));
+        WeaponMelee w = go.GetComponent<WeaponMelee>();
+        w.isFirearm = w.isBulletLeadType = false;
+        w.infiniteAmmo = w.isDeflectableBuffSword = true;
+        w.meleeType = WeaponMelee.MeleeType.Sword;
+        w.bullets = new GameObject[3];
+        for (int i = 0; i < w.bullets.Length; i++)
+        {
+            Bullet slash = BuildBullet("Sword Slash" + (i + 1), true, 2f);
+            slash.isMelee = true;
+            slash.isLeadType = false;
+            slash.travelDistance = 3f;
+            w.bullets[i] = slash.gameObject;
+        }
+        go.AddComponent<FMOD_AnimationEvents>();
+        SwordTypeHelper effects = go.AddComponent<SwordTypeHelper>();
+        effects.hitBlood = new ParticleSystem[3];
+        effects.hitGeneral = new ParticleSystem[3];
+        for (int i = 0; i < 3; i++)
+        {
+            effects.hitGeneral[i] = Node(go.transform, "HitGeneral" + i).AddComponent<ParticleSystem>();
+            effects.hitBlood[i] = Node(go.transform, "HitBlood" + i).AddComponent<ParticleSystem>();
+            ParticleBloodTutor censor = effects.hitBlood[i].gameObject.AddComponent<ParticleBloodTutor>();
+            censor.particleSystems = new[] { effects.hitBlood[i] };
+            censor.tintMaterials = new MatBlodData[0];
+            censor.textureMaterials = new MatBlodData2[0];
+            censor.sprites = new MatBlodData3[0];
+        }
         return go;
     }
 
@@ -165,6 +224,46 @@ public static partial class Scenes
         go.layer = LayerHazard;
         go.GetComponent<BoxCollider>().isTrigger = true;
         return go.AddComponent<HazardPlayerFallDeath>();
+    }
+
+    // A can of soda to pick up: walking into it drinks it.
+    public static Pickup BuildDrink(Vector3 position, Transform parent = null)
+    {
+        GameObject go = new GameObject("Soda");
+        go.transform.SetParent(parent, false);
+        go.transform.position = position;
+        go.AddComponent<SphereCollider>().isTrigger = true;
+        Pickup soda = go.AddComponent<Pickup>();
+        soda.destroyParentOnPickup = false;
+        soda.pickupType = Pickup.PickupType.HealthySoda;
+        return soda;
+    }
+
+    // A barrel: a kick sends it flying, and shot or crashing once kicked it bursts into the explosive bullets' blast.
+    public static BarrelChar BuildBarrel(Vector3 position, Transform parent = null)
+    {
+        GameObject go = Prop("Barrel", position, parent, new Vector3(1f, 1.5f, 1f));
+        go.AddComponent<Rigidbody>().isKinematic = true;
+        go.AddComponent<Kickable>().kickableByDashOnly = false;
+        BarrelChar barrel = go.AddComponent<BarrelChar>();
+        barrel.healthCurrent = 1f;
+        barrel.materialType = CharacterZero.MaterialType.standard;
+        barrel.instantiateWhenDead = Resources.Load("effects/explosive bullet explosion") as GameObject;
+        return barrel;
+    }
+
+    // A force field across a passage, facing +x, that pushes the player back until the enemies of its spots die.
+    public static ForceField BuildForceField(Vector3 position, params EnemyPositionTool[] keys)
+    {
+        GameObject go = Prop("ForceField", position, null, new Vector3(0.2f, 4f, 8f));
+        go.GetComponent<BoxCollider>().isTrigger = true;
+        ForceField field = go.AddComponent<ForceField>();
+        field.enemyKey = new System.Collections.Generic.List<CharacterZero>();
+        field.enemyPT_Refs = new System.Collections.Generic.List<EnemyPositionTool>(keys);
+        field.disableOnUnlock = field.enableOnUnlock = new GameObject[0];
+        field.computers = new Breakable[0];
+        field.cols = new Collider[] { go.GetComponent<BoxCollider>() };
+        return field;
     }
 
     static GameObject Prop(string name, Vector3 position, Transform parent, Vector3 size)

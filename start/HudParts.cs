@@ -1,6 +1,6 @@
 // The HUD parts the editor fills in beyond the wired fields: the cutscene list, the main subtitle box, the retry blinker,
 // the pop-up message templates, the damage arrow, blood on screen, perk notices, countdown digits, boss bar segments and crosshair choices,
-// and the phone's tamagotchi and mascot (the mascot's parent is the balloon the phone shows and hides).
+// and the phone's tamagotchi and mascot (the mascot's parent is the balloon the phone shows and hides), and the phone's smash-soda animation event.
 using System;
 using System.Linq;
 using UnityEngine;
@@ -72,12 +72,37 @@ public static partial class Scenes
 
     public static void BuildPhoneParts(HudPhone phone)
     {
-        phone.tamagotchiSystem = Part<TamagotchanSystem>(Node(phone.transform, "Tamagotchi"));
+        phone.tamagotchiSystem = Part<TamagotchanSystem>(Node(phone.transform, "Tamagotchi"), "mascotSys");
+        phone.tamagotchiSystem.mascotSys.mascotType = MascotSys.MascotType.MrCortex;
+        phone.tamagotchiSystem.mascotSys.avoidBeingCurrent = true;
         phone.mascotSys.transform.SetParent(Node(phone.transform, "MascotBalloon").transform, false);
         // The offline health readout is part of the offline mark, shown only while there is no timer.
         phone.timerTextOffline.transform.parent.SetParent(phone.offlineMark.transform, false);
         // The crosshair choices of the options (named as CrosshairManager's icons) beside the weapons' default one.
         HudCrosshair crosshair = phone.GetComponentInParent<PlayerCameraControl>().hudCrosshair;
         crosshair.crosshairs = new[] { crosshair.crosshairs[0], Node(crosshair.transform, "Dot"), Node(crosshair.transform, "Cross") };
+    }
+
+    // Length of the phone's smash-soda animation (the phone back in hand after a soda); its animation event calls CellphoneHasReturned.
+    public const float PhoneSmashSodaSeconds = 0.5f;
+
+    static HudPhone phoneSmashing;
+    static float phoneSmashStart;
+
+    static void PhoneFrame()
+    {
+        HudPhone phone = HudPhone.instance;
+        Animator animator = phone ? phone.GetComponent<Animator>() : null;
+        if (animator && animator.GetBool("SetSmashSoda"))
+        {
+            animator.ResetTrigger("SetSmashSoda");
+            phoneSmashing = phone;
+            phoneSmashStart = Time.time;
+        }
+        if (phoneSmashing && phoneSmashing == phone && Time.time - phoneSmashStart >= PhoneSmashSodaSeconds)
+        {
+            phoneSmashing = null;
+            phone.CellphoneHasReturned();
+        }
     }
 }

@@ -1,5 +1,5 @@
-// The title's options, key-config and language windows (with the speedrun timer and atlas helper they drive, and the
-// first-boot language picker), built as the editor would have saved them, and the game's Resources folder (src/Resources).
+// The title's options, key-config and language windows (with the atlas helper they drive, the speedrun timer and the
+// toggles the difficulty window holds for it, and the first-boot language picker), built as the editor would have saved them, and the game's Resources folder (src/Resources).
 using System;
 using System.IO;
 using System.Runtime.CompilerServices;
@@ -77,9 +77,6 @@ public static partial class Scenes
 
         OptionRow(t, "VHSFilter", MadMulletCopTM.PropertyType.effectVHS, "SL_OFF", "SL_ON");
         OptionRow(t, "Fullscreen", MadMulletCopTM.PropertyType.fullscreen, "SL_OFF", "SL_ON");
-        OptionButtonSpeedrun fixedStages = SpeedrunRow(t, "FixedStages");
-        fixedStages.isFixedStagesButton = true;
-        SpeedrunRow(t, "Speedrun").fixbutt = fixedStages;
 
         CrosshairMenuHandler crosshair = Part<CrosshairMenuHandler>(t, "Crosshair");
         crosshair.crosshairName = Part<Text>(crosshair.transform, "Value");
@@ -138,8 +135,8 @@ public static partial class Scenes
         title.buttonSet[title.buttonSet.Length - 1] = open.GetComponent<Button>();
     }
 
-    // What the title scene holds beside the game master: the speedrun timer the speedrun toggles drive (kept with
-    // the game master across loads) and the first-boot language picker.
+    // What the title scene holds beside the game master: the speedrun timer the speedrun toggles drive and the
+    // console (kept with the game master across loads), and the first-boot language picker.
     static void BuildTitleOptions()
     {
         Transform master = GameObject.Find("GameMaster").transform;
@@ -147,6 +144,7 @@ public static partial class Scenes
         timer.speedrunTimerObj = Node(timer.transform, "TimerDisplay", false);
         timer.text = Part<TextMeshProUGUI>(timer.speedrunTimerObj.transform, "TimerText");
         BuildLanguagePick(master.Find("Menus"));
+        BuildConsole(master);
     }
 
     static OptionButtonSpeedrun SpeedrunRow(Transform parent, string name)
@@ -173,7 +171,10 @@ public static partial class Scenes
         Text label = Part<Text>(ok.transform, "Label");
         label.text = "BT_PLAY";
         label.gameObject.AddComponent<TranslateText>();
-        pick.resetOnRefresh = new[] { label.gameObject };
+        // The OK label and the title menu's labels show the picked language.
+        pick.resetOnRefresh = Array.ConvertAll(canvas.Find("TitleMenu").GetComponentsInChildren<TranslateText>(true), t => t.gameObject);
+        Array.Resize(ref pick.resetOnRefresh, pick.resetOnRefresh.Length + 1);
+        pick.resetOnRefresh[pick.resetOnRefresh.Length - 1] = label.gameObject;
     }
 
     // An option shown as a row of choices: each button saves its index, the lit under-mark shows the value.

@@ -47,6 +47,7 @@ public static partial class Scenes
         ShopFrame();
         StreamerFrame();
         HudAnimationFrame();
+        PhoneFrame();
     }
 
     public static bool BootFinished()

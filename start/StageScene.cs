@@ -12,7 +12,7 @@ public static partial class Scenes
     {
         Host.RegisterScene(Blank, () => new GameObject("Blank"));
         Host.RegisterScene(Hud, () => BuildHud());
-        Host.RegisterScene(Stage1, () => BuildStage());
+        Host.RegisterScene(Stage1, () => { BuildStage(); BuildDebugWalker(new Vector3(18f, 1f, -14f)); });
         Host.RegisterScene(Stage2, BuildBossStage);
         Host.RegisterPrefab("cuts/OhMyGoshi ChapterComplete", BuildOhMyGoshiChapterComplete);
         Host.RegisterScene(Stage3, BuildRegularStage);
@@ -93,7 +93,7 @@ public static partial class Scenes
             hud.gpsPinpoint.gameObject.AddComponent<RectTransform>();
             hud.comboColors = new[] { Color.white, Color.red };
             Node(hud.newWeaponIndicator.weaponCover, "Level").AddComponent<Text>();
-            Part<JackVoiceHelper>(Node(go.transform, "JackVoice"));
+            BuildVoices(Part<JackVoiceHelper>(Node(go.transform, "JackVoice")));
             ScoreSystem score = Part<ScoreSystem>(Node(go.transform, "ScoreSystem"));
             score.scoreData = Array.ConvertAll((ScoreSystem.ScoreType[])Enum.GetValues(typeof(ScoreSystem.ScoreType)), t => new ScoreData { scoreType = t });
             BuildHudParts(hud);
@@ -150,6 +150,7 @@ public static partial class Scenes
         {
             // The standing capsule as PlayerControl's uncrouch sets it (height 2, centre 0): the origin is 1 above the feet.
             GameObject go = new GameObject("MainPlayer");
+            go.layer = LayerPlayer;
             go.transform.position = position + Vector3.up;
             CharacterController cc = go.AddComponent<CharacterController>();
             cc.height = 2f;
@@ -168,7 +169,7 @@ public static partial class Scenes
             weapons.weaponsData = new WeaponData[13];
             for (int i = 0; i < weapons.weaponsData.Length; i++)
             {
-                weapons.weaponsData[i] = new WeaponData { weaponsDt = new[] { new WeaponDataHandler { resourcesName = PlayerPistol } } };
+                weapons.weaponsData[i] = new WeaponData { weaponsDt = new[] { new WeaponDataHandler { resourcesName = i < ShopWeapons.Length ? ShopWeapons[i] : PlayerPistol } } };
             }
             Part<PlayerDataHelper>(go);
             Part<PickupData>(go).fatalityData = new[] { new FatalityDataEntry { pickupType = Pickup.PickupType.SpecialKatana, isFatality = true, AnimatorEntry = "Katana" } };
@@ -193,7 +194,9 @@ public static partial class Scenes
             go.AddComponent(filter);
         }
         Part<PlayerFiltersManager>(go);
-        Part<DashLinesManager>(Node(go.transform, "DashLines")).gameObject.AddComponent<SpriteRenderer>();
+        DashLinesManager dashLines = Part<DashLinesManager>(Node(go.transform, "DashLines"));
+        dashLines.gameObject.AddComponent<SpriteRenderer>();
+        dashLines.dashFrames = new[] { Sprite.Create(null, new Rect(), Vector2.zero, 100f), Sprite.Create(null, new Rect(), Vector2.zero, 100f) };
         PlayerCameraControl camera = go.AddComponent<PlayerCameraControl>();
         camera.mainCamera = go.GetComponent<Camera>();
         Wire(camera, "hudCrosshair", "screenblinkcontrol", "screenBlinkerControl", "shieldHealthbar");
@@ -224,6 +227,7 @@ public static partial class Scenes
         for (int i = 0; i < music.musicTracks.Length; i++)
         {
             music.musicTracks[i] = Node(music.transform, "Track" + i).AddComponent<MusicHelper>();
+            music.musicTracks[i].eventName.Path = "event:/Music/Track" + i;
         }
         GameObject floor = new GameObject("Floor");
         floor.AddComponent<BoxCollider>().size = new Vector3(40f, 1f, 40f);
@@ -238,7 +242,7 @@ public static partial class Scenes
     }
 
     // A regular floor: the stage with a fight to the left of the path to the end elevator (a stack of
-    // crates, a door, then an enemy, each out of the others' and the path's reach).
+    // crates, a door, then an enemy, each out of the others' and the path's reach) and props beside it.
     static void BuildRegularStage()
     {
         BuildStage();
@@ -246,6 +250,12 @@ public static partial class Scenes
         BuildBreakable(new Vector3(-5f, 1.5f, 4f));
         BuildDoor(new Vector3(-9f, 1.5f, 3f));
         BuildEnemySpot(EnemyPositionTool.EnemyType.Enemy_WhiteSuit, new Vector3(-16f, 1f, 12f));
+        // To the right: a soda, a shock floor, and a force field shut until its two enemies die; a barrel by the fight.
+        BuildDrink(new Vector3(3f, 1f, 3f));
+        BuildShockFloor(new Vector3(8f, 0.25f, 10f));
+        BuildForceField(new Vector3(14f, 2f, 8f), BuildEnemySpot(EnemyPositionTool.EnemyType.Enemy_WhiteSuit, new Vector3(19f, 1f, 0f)),
+            BuildEnemySpot(EnemyPositionTool.EnemyType.Enemy_WhiteSuit, new Vector3(19f, 1f, 16f)));
+        BuildBarrel(new Vector3(-12f, 0.75f, 10f));
     }
 
     // Where a stage's end-level elevator stands: straight ahead of the player's start.

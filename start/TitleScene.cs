@@ -98,7 +98,9 @@ public static partial class Scenes
         Part<GameDataHelper>(t, "GameDataHelper");
         StringMap strings = Part<StringMap>(t, "StringMap");
         strings.fontsData = new FastFontData[0];
-        Part<AudioManager>(t, "AudioManager").gameObject.AddComponent<FMODUnity.StudioListener>();
+        AudioManager audio = Part<AudioManager>(t, "AudioManager");
+        audio.gameObject.AddComponent<FMODUnity.StudioListener>();
+        EventPaths(audio, "event:/SFX/");
         EventSystem events = Part<EventSystem>(t, "EventSystem");
         Part<PlayerInput>(t, "PlayerInput").incontrolInputModule = events.gameObject.AddComponent<InControl.InControlInputModule>();
         Part<IconMap>(t, "IconMap").chaptersBoxArt = new[] { Sprite.Create(null, new Rect(), Vector2.zero, 100f) };
@@ -136,9 +138,12 @@ public static partial class Scenes
                 case MadMulletCopTM.PropertyType.screenGamma:
                     config[i].value = 50f;
                     break;
-                case MadMulletCopTM.PropertyType.subtitleSize:
                 case MadMulletCopTM.PropertyType.volumeMusic:
                     config[i].value = 0.5f;
+                    break;
+                // On SubtitleSizeHandler's steps of a third: big, as 0.5 showed.
+                case MadMulletCopTM.PropertyType.subtitleSize:
+                    config[i].value = 2f / 3f;
                     break;
                 case MadMulletCopTM.PropertyType.framecap:
                     config[i].value = 144f;
@@ -271,6 +276,10 @@ public static partial class Scenes
             GameObject detail = Node(window.transform, "DifficultyDetail" + i, false);
             Say(MenuButton(detail.transform, "StartGameButton", null, window, "CliquedConfirmOnDetailWindow"), "BT_PLAY");
             MenuButton(detail.transform, "CancelStartButton", null, window, "ClickedCancelOnDetailWindow");
+            // The speedrun toggles, set after the window's opening turned the timer off.
+            OptionButtonSpeedrun fixedStages = SpeedrunRow(detail.transform, "FixedStages");
+            fixedStages.isFixedStagesButton = true;
+            SpeedrunRow(detail.transform, "Speedrun").fixbutt = fixedStages;
             window.detailWindows[i] = detail;
         }
         window.permadeathModeObj = window.disquetes[5];

@@ -63,7 +63,7 @@ public class OptionsTests : World
         Assert.Equal(1600, Screen.width);
         Assert.Equal(0.9f, Option(MadMulletCopTM.PropertyType.volumeMaster), 3);
         Assert.Equal(0f, Option(MadMulletCopTM.PropertyType.effectVHS));
-        Assert.Equal(0.5f - 1f / 3f, Option(MadMulletCopTM.PropertyType.subtitleSize), 3);
+        Assert.Equal(1f / 3f, Option(MadMulletCopTM.PropertyType.subtitleSize), 3);
         Assert.Equal(1.05f, Option(MadMulletCopTM.PropertyType.mouseSensivity), 3);
         Assert.Equal(1, CrosshairManager.GetCurrentChoiceIndex());
         Assert.Equal(AtlasHelper.SpriteResType.resSD, AtlasHelper.instance.currentResType);
@@ -72,7 +72,7 @@ public class OptionsTests : World
         Host.Click("OptionsButton");
         Assert.Equal("90%", TextOf("MasterVolume"));
         Assert.True(GameObject.Find("VHSFilter0").transform.Find("UnderMark").gameObject.activeSelf);
-        Assert.Equal("SMALL", TextOf("SubtitleSize"));
+        Assert.Equal("MEDIUM", TextOf("SubtitleSize"));
         Assert.Equal("LOW", TextOf("TextureQuality"));
         Assert.True(GameObject.Find("Crosshair").transform.Find("Dot").gameObject.activeSelf);
         Host.Click("Fullscreen1");
@@ -144,11 +144,24 @@ public class OptionsTests : World
         Assert.Equal(text, TextOf("TextureQuality"));
     }
 
+    // A new game's difficulty picked: its window (whose opening turns the timer off) holds the speedrun toggles.
+    static void PickDifficulty()
+    {
+        foreach (string name in new[] { "NewGameButton", "Slot0", "ChapterSelectButton", "Difficulty2" })
+        {
+            Assert.True(Host.Click(name));
+            Frames(30);
+        }
+    }
+
+    // The timer turned on beside the difficulty stays on as the game starts.
     [Fact]
     public void SpeedrunTogglesSetTheTimerAndFixedStages()
     {
         OpenTitle();
-        Host.Click("OptionsButton");
+        PickDifficulty();
+        Host.Click("PlayButton");
+        Frames(30);
         Host.Click("Speedrun1");
         Host.Click("FixedStages1");
         Assert.True(SpeedrunTimerSys.OnSpeedrunMode());
@@ -158,6 +171,10 @@ public class OptionsTests : World
         Host.Click("Speedrun0");
         Assert.False(SpeedrunTimerSys.OnSpeedrunMode());
         Assert.True(GameObject.Find("Speedrun0").transform.Find("UnderMark").gameObject.activeSelf);
+        Host.Click("Speedrun1");
+        Assert.True(Host.Click("StartGameButton"));
+        Frames(60);
+        Assert.True(SpeedrunTimerSys.OnSpeedrunMode());
     }
 
     // A blood effect built with the censor on takes the censor tint and texture, and gets its own back once red blood is chosen.
@@ -196,8 +213,10 @@ public class OptionsTests : World
     public void SpeedrunTimerToggleLocksInPermadeath(MadMulletCopTM.GameDifficulty difficulty, bool open)
     {
         OpenTitle();
+        PickDifficulty();
         MadMulletCopTM.instance.gameDifficulty = difficulty;
-        Host.Click("OptionsButton");
+        Host.Click("PlayButton");
+        Frames(30);
         Assert.Equal(open, GameObject.Find("Speedrun").GetComponent<CanvasGroup>().interactable);
         Assert.True(GameObject.Find("FixedStages").GetComponent<CanvasGroup>().interactable);
     }
