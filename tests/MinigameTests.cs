@@ -44,7 +44,7 @@ public class MinigameTests : World
         Host.Build(() =>
         {
             GameObject go = new GameObject("Unbox");
-            go.AddComponent<Animator>();
+            Host.SetStateSpeedParameter(go.AddComponent<Animator>(), "aniSpeed");
             ChatSystem chat = new GameObject("UnboxChat").AddComponent<ChatSystem>();
             chat.chatKey = "UNBOX";
             chat.mascotSys = HudPhone.instance.mascotSys;
@@ -65,6 +65,11 @@ public class MinigameTests : World
         });
         Frames(20);
         Assert.False(dial.activeSelf);
+        unbox.ClickedReturn();
+        Frames(120);
+        Assert.Equal(25, unbox.index);
+        Assert.True(unbox.buttons[0].activeSelf);
+        unbox.ClickedContinue();
         unbox.ClickedContinue();
         Assert.True(dial.activeSelf);
         unbox.ClickedContinue();
