@@ -1,7 +1,6 @@
 // Combat: the Resources prefabs the game loads for weapons and enemies (the player's weapons on sale, the enemies
 // EnemyPositionTool spawns, their bullets, the explosive bullets' blast), the effect pools, and the
 // stage's props: doors, breakables, hazards, drinks, barrels, force fields.
-using System.Reflection;
 using UnityEngine;
 
 public static partial class Scenes
@@ -45,11 +44,6 @@ public static partial class Scenes
         });
     }
 
-    static void CombatSet(object target, string field, object value)
-    {
-        target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target, value);
-    }
-
     public static Bullet BuildBullet(string name, bool isPlayer, float damage)
     {
         GameObject go = new GameObject(name);
@@ -61,7 +55,7 @@ public static partial class Scenes
         b.usesOldDamagemethod = false;
         b.usesOldSpawnmethod = false;
         b.damageType = CharacterZero.DamageType.Standard;
-        CombatSet(b, "layerMask", (LayerMask)(isPlayer ? PlayerBulletMask : EnemyBulletMask));
+        SetField(b, "layerMask", (LayerMask)(isPlayer ? PlayerBulletMask : EnemyBulletMask));
         return b;
     }
 

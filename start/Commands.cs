@@ -79,7 +79,7 @@ public static class Commands
         return true;
     }
 
-    static void Frames(int n)
+    public static void Frames(int n)
     {
         for (int i = 0; i < n; i++)
         {

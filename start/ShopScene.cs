@@ -20,7 +20,7 @@ public static partial class Scenes
     public static readonly HeroUpgradeGeneral.HeroUpgradeType[] ShopChapter1Upgrades = { HeroUpgradeGeneral.HeroUpgradeType.Bulldozer };
     public static readonly PlayerDataHelper.IncrementalUpgrades[] ShopBuffs = { PlayerDataHelper.IncrementalUpgrades.explosiveAmmo, PlayerDataHelper.IncrementalUpgrades.piercing, PlayerDataHelper.IncrementalUpgrades.SpeedBoost };
 
-    static void SetField(object target, string field, object value)
+    public static void SetField(object target, string field, object value)
     {
         target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target, value);
     }

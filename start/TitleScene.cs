@@ -33,14 +33,12 @@ public static partial class Scenes
         }
     }
 
-    static T Part<T>(Transform parent, string name) where T : Component
+    public static T Part<T>(Transform parent, string name) where T : Component
     {
-        GameObject go = new GameObject(name);
-        go.transform.SetParent(parent, false);
-        return go.AddComponent<T>();
+        return Node(parent, name).AddComponent<T>();
     }
 
-    static GameObject Node(Transform parent, string name, bool active = true)
+    public static GameObject Node(Transform parent, string name, bool active = true)
     {
         GameObject go = new GameObject(name);
         go.transform.SetParent(parent, false);

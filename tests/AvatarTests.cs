@@ -5,14 +5,9 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Shared by the second game's tests (src/_000_Game): serialized fields and blank art.
+// Shared by the second game's tests (src/_000_Game): blank art.
 static class SecondGame
 {
-    public static void Set(object target, string field, object value)
-    {
-        target.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic).SetValue(target, value);
-    }
-
     public static T Asset<T>(Action<T> fill) where T : ScriptableObject
     {
         T asset = ScriptableObject.CreateInstance<T>();
@@ -39,13 +34,6 @@ static class SecondGame
             s[i].name = name + i;
         }
         return s;
-    }
-
-    public static T Part<T>(string name, Transform parent = null) where T : Component
-    {
-        var go = new GameObject(name);
-        go.transform.SetParent(parent, false);
-        return go.AddComponent<T>();
     }
 }
 
@@ -99,7 +87,7 @@ public class AvatarTests : World
 
     static T Avatar<T>(string name, Transform parent = null) where T : Component
     {
-        var t = SecondGame.Part<T>(name, parent);
+        var t = Node(name, parent).AddComponent<T>();
         if (t is Renderer r)
         {
             r.sharedMaterial = new Material((Shader)null);
@@ -119,26 +107,26 @@ public class AvatarTests : World
             managers.AddComponent<PlayerAvatarManager>();
             managers.AddComponent<PlayerNameManager>();
             face = managers.AddComponent<PlayerFaceManager>();
-            SecondGame.Set(face, "textures", Textures("N"));
-            SecondGame.Set(face, "sprites", Sprites("N"));
-            SecondGame.Set(face, "texturesCartoon", Textures("C"));
-            SecondGame.Set(face, "spritesCartoon", Sprites("C"));
+            Scenes.SetField(face, "textures", Textures("N"));
+            Scenes.SetField(face, "sprites", Sprites("N"));
+            Scenes.SetField(face, "texturesCartoon", Textures("C"));
+            Scenes.SetField(face, "spritesCartoon", Sprites("C"));
             clothes = managers.AddComponent<PlayerClothesManager>();
-            SecondGame.Set(clothes, "texture", Clothes("N"));
-            SecondGame.Set(clothes, "textureCartoon", Clothes("C"));
+            Scenes.SetField(clothes, "texture", Clothes("N"));
+            Scenes.SetField(clothes, "textureCartoon", Clothes("C"));
 
             body = Avatar<MeshRenderer>("Body");
             body.gameObject.AddComponent<BodyUpdate>();
             head = Avatar<MeshRenderer>("Head");
             head.gameObject.AddComponent<HeadUpdate>();
-            SecondGame.Set(head.gameObject.AddComponent<_000_Game.SpriteSystem.MonoBehaviour.MaterialChange.MatChangeTexture>(), "arrTextures", new Texture[0]);
+            Scenes.SetField(head.gameObject.AddComponent<_000_Game.SpriteSystem.MonoBehaviour.MaterialChange.MatChangeTexture>(), "arrTextures", new Texture[0]);
             cartoonBody = Avatar<MeshRenderer>("CartoonBody");
-            SecondGame.Set(cartoonBody.gameObject.AddComponent<BodyUpdate>(), "isCartoon", true);
+            Scenes.SetField(cartoonBody.gameObject.AddComponent<BodyUpdate>(), "isCartoon", true);
             hair = Avatar<Image>("HairHd");
-            SecondGame.Set(hair.gameObject.AddComponent<HairUpdate>(), "isHd", true);
+            Scenes.SetField(hair.gameObject.AddComponent<HairUpdate>(), "isHd", true);
             playerName = Avatar<TextMeshProUGUI>("PlayerName");
             playerName.gameObject.AddComponent<PlayerNameUpdate>();
-            label = SecondGame.Part<CanvasGroup>("ItemLabel");
+            label = Node("ItemLabel").AddComponent<CanvasGroup>();
             displayName = Avatar<TextMeshProUGUI>("DisplayName", label.transform);
             displayName.gameObject.AddComponent<DisplayNameUpdate>();
         });

@@ -7,13 +7,6 @@ public class CutsceneTests : World
 {
     readonly List<string> log = new List<string>();
 
-    static T Step<T>(Transform parent, string name) where T : Component
-    {
-        GameObject go = new GameObject(name);
-        go.transform.SetParent(parent, false);
-        return go.AddComponent<T>();
-    }
-
     UnityEvent Log(string entry)
     {
         var e = new UnityEvent();
@@ -23,7 +16,7 @@ public class CutsceneTests : World
 
     CS_Helper Wait(Transform parent, string name, float seconds)
     {
-        CS_Helper helper = Step<CS_Helper>(parent, name);
+        CS_Helper helper = Scenes.Part<CS_Helper>(parent, name);
         helper.orders = new[] { new CS_Order { orderType = CS_Order.OrderType.waitTime, code = seconds } };
         helper.eventToTrigger = Log(name);
         return helper;
@@ -36,7 +29,7 @@ public class CutsceneTests : World
         Frames(2);
         GameObject holder = InGameHud.instance.cutsceneSys.cutscenes[0];
         addParts(holder.transform);
-        Step<CS_Event>(holder.transform, "Last").eventToTrigger = Log("last");
+        Scenes.Part<CS_Event>(holder.transform, "Last").eventToTrigger = Log("last");
         var parts = new List<GameObject>();
         foreach (Transform part in holder.transform)
         {

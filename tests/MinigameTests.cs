@@ -151,13 +151,13 @@ public class MinigameTests : World
                 buttons[i].onClick.AddPersistentListener(game, "SurvivalWin", i + 1);
                 selectable.Add(buttons[i].gameObject);
             }
-            SecondGame.Set(game, "btnFood", buttons[0]);
-            SecondGame.Set(game, "btnPet", buttons[1]);
-            SecondGame.Set(game, "btnCure", buttons[2]);
-            SecondGame.Set(game, "selectableButtons", selectable);
-            SecondGame.Set(game, "totalTimer", Node("Total", Node("TotalPanel", t).transform).AddComponent<Text>());
-            SecondGame.Set(game, "survivalTimer", Node("Survival", t).AddComponent<Text>());
-            SecondGame.Set(game, "survivalTimerBar", Node("SurvivalBar", t));
+            Scenes.SetField(game, "btnFood", buttons[0]);
+            Scenes.SetField(game, "btnPet", buttons[1]);
+            Scenes.SetField(game, "btnCure", buttons[2]);
+            Scenes.SetField(game, "selectableButtons", selectable);
+            Scenes.SetField(game, "totalTimer", Node("Total", Node("TotalPanel", t).transform).AddComponent<Text>());
+            Scenes.SetField(game, "survivalTimer", Node("Survival", t).AddComponent<Text>());
+            Scenes.SetField(game, "survivalTimerBar", Node("SurvivalBar", t));
         });
         Frames(30);
         Assert.Equal(1, Int(game.tamagoshiAnimator, "EvoStage"));

@@ -20,8 +20,8 @@ public class PlatformTests : World
             panel.SetActive(false);
             exit = new GameObject("ExitGame").AddComponent<Button>();
             exit.transform.SetParent(panel.transform);
-            Set(gate, "_authPanel", panel);
-            Set(gate, "_exitGameButton", exit);
+            Scenes.SetField(gate, "_authPanel", panel);
+            Scenes.SetField(gate, "_exitGameButton", exit);
         });
         Frames(3);
         Assert.True(panel.activeSelf);
@@ -58,10 +58,5 @@ public class PlatformTests : World
         saver.DoScreenShot(mp);
         Frames(1);
         Assert.Equal(new byte[] { 137, 80, 78, 71 }, File.ReadAllBytes(icon)[..4]);
-    }
-
-    static void Set(object target, string field, object value)
-    {
-        target.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(target, value);
     }
 }

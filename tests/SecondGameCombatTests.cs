@@ -18,7 +18,7 @@ public class SecondGameCombatTests : World
     {
         var go = new GameObject("Bullet");
         go.AddComponent<ProjectileMovement>();
-        SecondGame.Set(go.AddComponent<ProjectileCollider>(), "layerMask", (LayerMask)(1 << CrateLayer));
+        Scenes.SetField(go.AddComponent<ProjectileCollider>(), "layerMask", (LayerMask)(1 << CrateLayer));
         go.AddComponent<DamageDealer>();
         return go.transform;
     }
@@ -28,7 +28,7 @@ public class SecondGameCombatTests : World
         var go = new GameObject(name);
         go.AddComponent<Animator>();
         T config = go.AddComponent<T>();
-        SecondGame.Set(config, "weapon", SecondGame.Asset<WeaponScriptable>(w =>
+        Scenes.SetField(config, "weapon", SecondGame.Asset<WeaponScriptable>(w =>
         {
             w.isMelee = isMelee;
             w.magSize = 2;
@@ -42,11 +42,11 @@ public class SecondGameCombatTests : World
 
     static EntityHealth Target(string name, int health, Vector3 position)
     {
-        var entity = SecondGame.Part<EntityHealth>(name);
+        var entity = Node(name).AddComponent<EntityHealth>();
         entity.gameObject.layer = CrateLayer;
         entity.transform.position = position;
         entity.gameObject.AddComponent<BoxCollider>();
-        SecondGame.Set(entity, "maxHealth", health);
+        Scenes.SetField(entity, "maxHealth", health);
         entity.gameObject.AddComponent<AttackableTakeDamage>();
         return entity;
     }
@@ -64,32 +64,32 @@ public class SecondGameCombatTests : World
         Host.Build(() =>
         {
             Scenes.BuildGameMaster();
-            SecondGame.Part<EventManager>("EventManager");
-            SecondGame.Part<Animator>("Camera").gameObject.AddComponent<CameraAnimationController>();
-            controller = SecondGame.Part<PlayerAttackController>("Player");
+            Node("EventManager").AddComponent<EventManager>();
+            Node("Camera").AddComponent<Animator>().gameObject.AddComponent<CameraAnimationController>();
+            controller = Node("Player").AddComponent<PlayerAttackController>();
             controller.transform.position = new Vector3(10f, 0f, 0f);
             Transform p = controller.transform;
-            SecondGame.Set(SecondGame.Part<PlayerWeaponThrow>("Throw", p), "throwSpawnPosition", p);
-            ranged = SecondGame.Part<PlayerAttackRanged>("Ranged", p);
-            SecondGame.Set(ranged, "bulletSpawnPosition", p);
-            magText = SecondGame.Part<TextMeshProUGUI>("MagText");
-            SecondGame.Set(ranged, "magText", magText);
-            var sprites = SecondGame.Part<WeaponMeleeAnimationSprites>("MeleeSprites", p);
+            Scenes.SetField(Node("Throw", p).AddComponent<PlayerWeaponThrow>(), "throwSpawnPosition", p);
+            ranged = Node("Ranged", p).AddComponent<PlayerAttackRanged>();
+            Scenes.SetField(ranged, "bulletSpawnPosition", p);
+            magText = Node("MagText").AddComponent<TextMeshProUGUI>();
+            Scenes.SetField(ranged, "magText", magText);
+            var sprites = Node("MeleeSprites", p).AddComponent<WeaponMeleeAnimationSprites>();
             sprites.gameObject.AddComponent<Animator>();
-            SecondGame.Set(sprites, "sprite", SecondGame.Part<SpriteRenderer>("Sprite", sprites.transform));
-            SecondGame.Set(sprites, "throwRenderer", SecondGame.Part<SpriteRenderer>("ThrowSprite", sprites.transform));
-            melee = SecondGame.Part<PlayerAttackMelee>("Melee", p);
+            Scenes.SetField(sprites, "sprite", Node("Sprite", sprites.transform).AddComponent<SpriteRenderer>());
+            Scenes.SetField(sprites, "throwRenderer", Node("ThrowSprite", sprites.transform).AddComponent<SpriteRenderer>());
+            melee = Node("Melee", p).AddComponent<PlayerAttackMelee>();
             melee.gameObject.AddComponent<SpawnBlood>();
-            SecondGame.Set(melee, "meleeAnim", sprites.GetComponent<Animator>());
-            SecondGame.Set(melee, "weaponMeleeAnimationSprites", sprites);
-            kick = SecondGame.Part<PlayerAttackKick>("Kick", p);
+            Scenes.SetField(melee, "meleeAnim", sprites.GetComponent<Animator>());
+            Scenes.SetField(melee, "weaponMeleeAnimationSprites", sprites);
+            kick = Node("Kick", p).AddComponent<PlayerAttackKick>();
             kick.gameObject.AddComponent<SpawnBlood>();
-            SecondGame.Set(kick, "animator", kick.gameObject.AddComponent<Animator>());
+            Scenes.SetField(kick, "animator", kick.gameObject.AddComponent<Animator>());
             foreach (Component attack in new Component[] { melee, kick })
             {
-                SecondGame.Set(attack, "attackDistance", 2f);
-                SecondGame.Set(attack, "attackRadius", 0.5f);
-                SecondGame.Set(attack, "attackLayer", (LayerMask)(1 << CrateLayer));
+                Scenes.SetField(attack, "attackDistance", 2f);
+                Scenes.SetField(attack, "attackRadius", 0.5f);
+                Scenes.SetField(attack, "attackLayer", (LayerMask)(1 << CrateLayer));
             }
         });
         Frames(1);
@@ -191,9 +191,9 @@ public class SecondGameCombatTests : World
         ComboPlayerAttack combo = null;
         Host.Build(() =>
         {
-            combo = SecondGame.Part<Animator>("Sword").gameObject.AddComponent<ComboPlayerAttack>();
-            SecondGame.Part<BoxCollider>("Hitbox", combo.transform);
-            SecondGame.Set(combo, "weapon", SecondGame.Asset<WeaponScriptable>(w => w.atkRate = 0.2f));
+            combo = Node("Sword").AddComponent<Animator>().gameObject.AddComponent<ComboPlayerAttack>();
+            Node("Hitbox", combo.transform).AddComponent<BoxCollider>();
+            Scenes.SetField(combo, "weapon", SecondGame.Asset<WeaponScriptable>(w => w.atkRate = 0.2f));
         });
         var step = Animator.StringToHash("Combo");
         combo.Attack();
@@ -214,14 +214,14 @@ public class SecondGameCombatTests : World
         TextMeshPro text = null;
         Host.Build(() =>
         {
-            entity = SecondGame.Part<EntityHealth>("Barrel");
+            entity = Node("Barrel").AddComponent<EntityHealth>();
             entity.transform.position = new Vector3(3f, 0f, 4f);
-            SecondGame.Set(entity, "maxHealth", 10);
-            text = SecondGame.Part<TextMeshPro>("HealthText", entity.transform);
-            SecondGame.Set(entity, "textHealth", text);
+            Scenes.SetField(entity, "maxHealth", 10);
+            text = Node("HealthText", entity.transform).AddComponent<TextMeshPro>();
+            Scenes.SetField(entity, "textHealth", text);
             entity.gameObject.AddComponent<CapsuleCollider>();
-            SecondGame.Set(entity.gameObject.AddComponent<DestructibleSpawnPrefab>(), "prefab", Resources.Load<Transform>("secondgame/Remains"));
-            SecondGame.Set(entity.gameObject.AddComponent<DestructibleDestroyObject>(), "destroyAfter", 0.5f);
+            Scenes.SetField(entity.gameObject.AddComponent<DestructibleSpawnPrefab>(), "prefab", Resources.Load<Transform>("secondgame/Remains"));
+            Scenes.SetField(entity.gameObject.AddComponent<DestructibleDestroyObject>(), "destroyAfter", 0.5f);
         });
         entity.AdjustHealth(null, -4);
         Assert.Equal("6", text.text);
@@ -243,16 +243,16 @@ public class SecondGameCombatTests : World
         var faces = SecondGame.Asset<PlayerFaceHudScriptable>(f => f.arrFaces = SecondGame.Spr("Face", 3));
         Host.Build(() =>
         {
-            SecondGame.Part<EventManager>("EventManager");
-            SecondGame.Set(SecondGame.Part<PlayerLife>("Player"), "maxHealth", 100);
-            bar = SecondGame.Part<Image>("LifeBar");
+            Node("EventManager").AddComponent<EventManager>();
+            Scenes.SetField(Node("Player").AddComponent<PlayerLife>(), "maxHealth", 100);
+            bar = Node("LifeBar").AddComponent<Image>();
             bar.gameObject.AddComponent<PlayerLifeHud>();
-            face = SecondGame.Part<Image>("Face");
+            face = Node("Face").AddComponent<Image>();
             PlayerFaceHud hud = face.gameObject.AddComponent<PlayerFaceHud>();
-            SecondGame.Set(hud, "faceImage", face);
-            SecondGame.Set(hud, "hpThresholds", new[] { 75f, 50f, 25f });
-            SecondGame.Set(hud, "sideLookingLoopDelay", 100f);
-            SecondGame.Set(hud, "faceConfigs", new[] { new PlayerFaceHud.PlayerFaceConfigs { identifier = "Front", normal = faces } });
+            Scenes.SetField(hud, "faceImage", face);
+            Scenes.SetField(hud, "hpThresholds", new[] { 75f, 50f, 25f });
+            Scenes.SetField(hud, "sideLookingLoopDelay", 100f);
+            Scenes.SetField(hud, "faceConfigs", new[] { new PlayerFaceHud.PlayerFaceConfigs { identifier = "Front", normal = faces } });
         });
         Frames(1);
         for (int i = 0; i < 3; i++)
@@ -281,7 +281,7 @@ public class SecondGameCombatTests : World
             {
                 MeshRenderer mesh = go.AddComponent<MeshRenderer>();
                 mesh.sharedMaterial = new Material((Shader)null);
-                SecondGame.Set(go.AddComponent<_000_Game.SpriteSystem.MonoBehaviour.MaterialChange.MatChangeTexture>(), "arrTextures", SecondGame.Tex("F", 3));
+                Scenes.SetField(go.AddComponent<_000_Game.SpriteSystem.MonoBehaviour.MaterialChange.MatChangeTexture>(), "arrTextures", SecondGame.Tex("F", 3));
                 frame = () => mesh.material.mainTexture.name;
                 return;
             }
@@ -289,17 +289,17 @@ public class SecondGameCombatTests : World
             frame = () => sprite.sprite?.name;
             if (part == "Projectile")
             {
-                SecondGame.Set(go.AddComponent<PlayerWeaponThrowProjectile>(), "arrSprites", SecondGame.Spr("F", 3));
+                Scenes.SetField(go.AddComponent<PlayerWeaponThrowProjectile>(), "arrSprites", SecondGame.Spr("F", 3));
                 return;
             }
-            SecondGame.Part<PlayerStaticRef>("Player");
+            Node("Player").AddComponent<PlayerStaticRef>();
             go.AddComponent<Rigidbody>();
             go.AddComponent<BoxCollider>();
             var item = go.AddComponent<WeaponItem_PickUp>();
-            SecondGame.Set(item, "spriteRenderer", sprite);
-            SecondGame.Set(item, "timeBetweenFrames", 0.1f);
-            SecondGame.Set(item, "loop", true);
-            SecondGame.Set(item, "arrSpriteRotation", SecondGame.Spr("F", 3));
+            Scenes.SetField(item, "spriteRenderer", sprite);
+            Scenes.SetField(item, "timeBetweenFrames", 0.1f);
+            Scenes.SetField(item, "loop", true);
+            Scenes.SetField(item, "arrSpriteRotation", SecondGame.Spr("F", 3));
         });
         if (part == "PickUp")
         {
@@ -322,7 +322,7 @@ public class SecondGameCombatTests : World
         {
             for (int i = 0; i < sprites.Length; i++)
             {
-                sprites[i] = SecondGame.Part<SpriteRenderer>("Sprite").gameObject.AddComponent<ZLSprite43>();
+                sprites[i] = Node("Sprite").AddComponent<SpriteRenderer>().gameObject.AddComponent<ZLSprite43>();
                 sprites[i].sprites = SecondGame.Spr("F", 4);
                 sprites[i].randomStartingFrame = true;
             }

@@ -14,24 +14,24 @@ public class SecondGameMovementTests : World
     {
         Host.Build(() =>
         {
-            var floor = SecondGame.Part<BoxCollider>("Floor");
+            var floor = Node("Floor").AddComponent<BoxCollider>();
             floor.size = new Vector3(100f, 1f, 100f);
             floor.transform.position = new Vector3(0f, -0.5f, 0f);
-            SecondGame.Part<CanvasGroup>("ActionLines").gameObject.AddComponent<PlayerActionLineEffect>();
-            controller = SecondGame.Part<CharacterController>("Player");
+            Node("ActionLines").AddComponent<CanvasGroup>().gameObject.AddComponent<PlayerActionLineEffect>();
+            controller = Node("Player").AddComponent<CharacterController>();
             controller.transform.position = position;
             controller.gameObject.AddComponent<Animator>();
             xRotation = Node("xRotation", controller.transform).transform;
-            yRotation = SecondGame.Part<Camera>("Camera", xRotation).transform;
-            SecondGame.Set(controller.gameObject.AddComponent<PlayerMovement>(), "xRotation", xRotation);
+            yRotation = Node("Camera", xRotation).AddComponent<Camera>().transform;
+            Scenes.SetField(controller.gameObject.AddComponent<PlayerMovement>(), "xRotation", xRotation);
             var look = controller.gameObject.AddComponent<PlayerCameraRotation>();
-            SecondGame.Set(look, "xRotationRef", xRotation);
-            SecondGame.Set(look, "yRotationRef", yRotation);
-            SecondGame.Set(look, "mouseSensitivity", 60f);
+            Scenes.SetField(look, "xRotationRef", xRotation);
+            Scenes.SetField(look, "yRotationRef", yRotation);
+            Scenes.SetField(look, "mouseSensitivity", 60f);
             var climb = controller.gameObject.AddComponent<PlayerClimb>();
-            SecondGame.Set(climb, "playerRotationReference", xRotation);
-            SecondGame.Set(climb, "rayDistance", 1.5f);
-            SecondGame.Set(climb, "layerMask", (LayerMask)(1 << LedgeLayer));
+            Scenes.SetField(climb, "playerRotationReference", xRotation);
+            Scenes.SetField(climb, "rayDistance", 1.5f);
+            Scenes.SetField(climb, "layerMask", (LayerMask)(1 << LedgeLayer));
         });
     }
 
@@ -85,7 +85,7 @@ public class SecondGameMovementTests : World
         BuildPlayer(new Vector3(0f, 1f, 0f));
         Host.Build(() =>
         {
-            var ledge = SecondGame.Part<BoxCollider>("Ledge");
+            var ledge = Node("Ledge").AddComponent<BoxCollider>();
             ledge.gameObject.layer = LedgeLayer;
             ledge.size = new Vector3(4f, 2f, 1f);
             ledge.transform.position = new Vector3(0f, 3.5f, 2f);
@@ -103,7 +103,7 @@ public class SecondGameMovementTests : World
         Assert.False(controller.enabled);
         Assert.True(animator.GetBool("Climb"));
 
-        SecondGame.Set(climb, "percent", 1f);
+        Scenes.SetField(climb, "percent", 1f);
         animator.Play("ClimbStart");
         Frames(1);
         Assert.Equal(5.5f, controller.transform.position.y);
@@ -135,18 +135,18 @@ public class SecondGameMovementTests : World
         });
         Host.Build(() =>
         {
-            SecondGame.Part<EventManager>("EventManager");
-            first = SecondGame.Part<Camera>("FirstCamera");
+            Node("EventManager").AddComponent<EventManager>();
+            first = Node("FirstCamera").AddComponent<Camera>();
             first.transform.position = new Vector3(x, 0f, z);
             first.transform.rotation = Quaternion.Euler(0f, 30f, 0f);
-            second = SecondGame.Part<Camera>("SecondCamera");
+            second = Node("SecondCamera").AddComponent<Camera>();
             second.transform.position = new Vector3(0f, 0f, -5f);
-            SecondGame.Set(SecondGame.Part<CameraSystemManager>("CameraSystem"), "currentCamera", first);
-            enemy = SecondGame.Part<Animator>("Enemy");
+            Scenes.SetField(Node("CameraSystem").AddComponent<CameraSystemManager>(), "currentCamera", first);
+            enemy = Node("Enemy").AddComponent<Animator>();
             enemy.gameObject.AddComponent<EnemyEightAxisSpriteRotationAnimator>();
-            sprite = SecondGame.Part<SpriteRenderer>("Sprite", enemy.transform);
-            SecondGame.Set(enemy.gameObject.AddComponent<EnemyEightAxisSpriteRotationArray>(), "spritesScriptable", sprites);
-            billboard = SecondGame.Part<BillboardSimple>("Billboard");
+            sprite = Node("Sprite", enemy.transform).AddComponent<SpriteRenderer>();
+            Scenes.SetField(enemy.gameObject.AddComponent<EnemyEightAxisSpriteRotationArray>(), "spritesScriptable", sprites);
+            billboard = Node("Billboard").AddComponent<BillboardSimple>();
         });
         Frames(2);
         Assert.Equal(axisDir, enemy.GetFloat(Animator.StringToHash("axisDir")));
@@ -165,15 +165,15 @@ public class SecondGameMovementTests : World
         bool hit = false;
         Host.Build(() =>
         {
-            group = SecondGame.Part<CastRaycastGroup>("SlideRaycasts");
+            group = Node("SlideRaycasts").AddComponent<CastRaycastGroup>();
             group.transform.position = new Vector3(5f, 0f, 0f);
-            var ray = SecondGame.Part<RaycastDirection>("Ray", group.transform);
-            SecondGame.Set(ray, "distance", 3f);
-            SecondGame.Set(ray, "layerMask", (LayerMask)(1 << 14));
+            var ray = Node("Ray", group.transform).AddComponent<RaycastDirection>();
+            Scenes.SetField(ray, "distance", 3f);
+            Scenes.SetField(ray, "layerMask", (LayerMask)(1 << 14));
             var onHit = new UnityEvent();
             onHit.AddListener(() => hit = true);
-            SecondGame.Set(ray, "onThisCollision", onHit);
-            var crate = SecondGame.Part<BoxCollider>("Crate");
+            Scenes.SetField(ray, "onThisCollision", onHit);
+            var crate = Node("Crate").AddComponent<BoxCollider>();
             crate.gameObject.layer = 14;
             crate.transform.position = new Vector3(5f, 0.5f, 2f);
         });
@@ -188,12 +188,12 @@ public class SecondGameMovementTests : World
         WeaponItem_TriggerCollider item = null;
         Host.Build(() =>
         {
-            view = SecondGame.Part<PlayerViewArea>("ViewArea");
-            SecondGame.Set(view, "viewRadius", 10f);
-            SecondGame.Set(view, "viewAngle", 90f);
-            SecondGame.Set(view, "targetLayer", (LayerMask)(1 << 14));
-            SecondGame.Set(view, "cameraTransform", view.transform);
-            item = SecondGame.Part<WeaponItem_PickUp>("Item").gameObject.AddComponent<WeaponItem_TriggerCollider>();
+            view = Node("ViewArea").AddComponent<PlayerViewArea>();
+            Scenes.SetField(view, "viewRadius", 10f);
+            Scenes.SetField(view, "viewAngle", 90f);
+            Scenes.SetField(view, "targetLayer", (LayerMask)(1 << 14));
+            Scenes.SetField(view, "cameraTransform", view.transform);
+            item = Node("Item").AddComponent<WeaponItem_PickUp>().gameObject.AddComponent<WeaponItem_TriggerCollider>();
             item.gameObject.AddComponent<BoxCollider>();
             item.gameObject.layer = 14;
             item.transform.position = new Vector3(0f, 0f, 3f);

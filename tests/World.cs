@@ -32,17 +32,12 @@ public abstract class World : IDisposable
 
     protected static GameObject Node(string name, Transform parent = null)
     {
-        GameObject go = new GameObject(name);
-        go.transform.SetParent(parent, false);
-        return go;
+        return Scenes.Node(parent, name);
     }
 
     protected static void Frames(int n)
     {
-        for (int i = 0; i < n; i++)
-        {
-            Scenes.Frame();
-        }
+        Commands.Frames(n);
     }
 
     public void Dispose()
