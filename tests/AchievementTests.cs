@@ -51,7 +51,7 @@ public class AchievementTests : World
     [Fact]
     public void PermadeathAndOhMyGoshiUnlocksOpenTheirModes()
     {
-        TitleTests.Boot();
+        OptionsTests.OpenTitle();
         Assert.False(MadMulletCopTM.IsOhMyGochiEnabled());
         GameDataHelper.UnlockNewSneakers(2);
         Assert.False(MadMulletCopTM.IsOhMyGochiEnabled());

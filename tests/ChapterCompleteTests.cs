@@ -31,12 +31,6 @@ public class ChapterCompleteTests : World
         return screen;
     }
 
-    static string[] Rows(Component window)
-    {
-        return window.GetComponentsInChildren<LeaderboardsRow>().Where(r => r.gameObject.activeInHierarchy)
-            .Select(r => r.textPositionNum.text + " " + r.textPlayerName.text + " " + r.textTime.text).ToArray();
-    }
-
     [Fact]
     public void StatsShowRankKillsAndMedalSaveTheChapterKeysAndUploadTheTime()
     {
@@ -49,7 +43,7 @@ public class ChapterCompleteTests : World
         Assert.Equal(200f, SaveDataHelper.StringToFloat(CurrentSaveData.GetString("Chapter1TD2", "-1")));
         Assert.Equal("2", CurrentSaveData.GetString("CMDL1-2", ""));
         Assert.Equal(2, ScreenStats.GetGlobalMedalIndex(1));
-        Assert.Equal(new[] { "1 Player 00:03:20:00" }, Rows(stats.leaderboards));
+        Assert.Equal(new[] { "1 Player 00:03:20:00" }, LeaderboardTests.Rows(stats.leaderboards));
     }
 
     [Theory]
@@ -80,6 +74,6 @@ public class ChapterCompleteTests : World
     {
         ScreenStats stats = FinishChapter(difficulty, 10, 9, 200f).screenStats;
         Assert.Equal(uploaded, stats.leaderboards.gameObject.activeSelf);
-        Assert.Equal(uploaded, Rows(stats.leaderboards.transform).Length == 1);
+        Assert.Equal(uploaded, LeaderboardTests.Rows(stats.leaderboards.transform).Length == 1);
     }
 }

@@ -4,14 +4,6 @@ using Xunit;
 
 public class InputTests : World
 {
-    static void Tap(KeyCode key)
-    {
-        Host.Press(key);
-        Frames(1);
-        Host.Release(key);
-        Frames(1);
-    }
-
     static bool Interacts(KeyCode key)
     {
         Host.Press(key);
@@ -34,7 +26,7 @@ public class InputTests : World
         Host.Click("KeyInteract");
         Frames(1);
         Assert.True(GameObject.Find("PressAnyKey").activeSelf);
-        Tap(KeyCode.J);
+        PauseCheatTests.Press(KeyCode.J);
         Frames(10);
         Assert.Null(GameObject.Find("PressAnyKey"));
         Assert.Equal("[F],[J]", GameObject.Find("KeyInteract").GetComponentInChildren<TMPro.TextMeshProUGUI>().text);

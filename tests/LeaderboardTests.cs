@@ -4,7 +4,7 @@ using Xunit;
 
 public class LeaderboardTests : World
 {
-    static string[] Rows(Component window)
+    internal static string[] Rows(Component window)
     {
         return window.GetComponentsInChildren<LeaderboardsRow>().Where(r => r.gameObject.activeInHierarchy)
             .Select(r => r.textPositionNum.text + " " + r.textPlayerName.text + " " + r.textTime.text).ToArray();
@@ -75,7 +75,7 @@ public class LeaderboardTests : World
     public void TheTitleWindowShowsAChapterBoardsTimes(int hundredths, string shown)
     {
         Host.AddSteamLeaderboardEntry(ScreenStats.GetChapterLeaderboardsName(0, MadMulletCopTM.GameDifficulty.Normal), "Rival", hundredths);
-        TitleTests.Boot();
+        OptionsTests.OpenTitle();
         foreach (string button in new[] { "LeaderboardsButton", "ChaptersTabButton" })
         {
             Assert.True(Host.Click(button), button);

@@ -16,7 +16,7 @@ public class PauseCheatTests : World
         return MainPlayer.instance;
     }
 
-    static void Press(KeyCode key)
+    internal static void Press(KeyCode key)
     {
         Host.Press(key);
         Frames(1);

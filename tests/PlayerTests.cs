@@ -4,19 +4,6 @@ using Xunit;
 
 public class PlayerTests : World
 {
-    // A regular floor; the first key press starts the run.
-    MainPlayer StartRun()
-    {
-        Host.Build(() => Scenes.BuildGameMaster());
-        Host.LoadScene(Scenes.Stage3);
-        Frames(120);
-        MainPlayer player = MainPlayer.instance;
-        Host.Press(KeyCode.Space);
-        Frames(2);
-        Host.Release(KeyCode.Space);
-        return player;
-    }
-
     // Waits out the timer, then clicks retry on the streamer screen's game over.
     static void DieAndRetry()
     {
@@ -30,7 +17,7 @@ public class PlayerTests : World
     [Fact]
     public void TimerDrainsKillsGrantSecondsAndZeroKills()
     {
-        MainPlayer player = StartRun();
+        MainPlayer player = EnemyTests.StartRun();
         Assert.Equal(10f, player.GetTimeLeft(), 1);
         Frames(60);
         float left = player.GetTimeLeft();
@@ -44,7 +31,7 @@ public class PlayerTests : World
     [Fact]
     public void GameOverRetryReloadsTheFloorAndTheRunStartsAgain()
     {
-        MainPlayer player = StartRun();
+        MainPlayer player = EnemyTests.StartRun();
         DieAndRetry();
         Assert.Contains(SceneManager.GetActiveScene().name, new[] { Scenes.Stage3, Scenes.Stage4 });
         Assert.True(Host.Click(InGameHud.instance.hintsManager.continueButton));
@@ -63,7 +50,7 @@ public class PlayerTests : World
     [Fact]
     public void DamageLowersTheTimeAndASodaPickedUpRefillsIt()
     {
-        MainPlayer player = StartRun();
+        MainPlayer player = EnemyTests.StartRun();
         player.DoDamage(4f, player.transform.position, CharacterZero.DamageType.Standard, Vector3.forward, null);
         Assert.InRange(player.GetTimeLeft(), 5f, 6.5f);
         Pickup soda = null;
@@ -86,7 +73,7 @@ public class PlayerTests : World
     [Fact]
     public void WithACheckpointRetryRevivesThePlayerThereWithoutReloading()
     {
-        MainPlayer player = StartRun();
+        MainPlayer player = EnemyTests.StartRun();
         Scene stage = SceneManager.GetActiveScene();
         Host.Build(() => new GameObject("Checkpoint").AddComponent<CS_Checkpoint>().transform.position = new Vector3(5f, 0f, 3f));
         Assert.True(MainPlayer.HasCheckpoint());

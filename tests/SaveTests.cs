@@ -7,7 +7,7 @@ public class SaveTests : World
     [Fact]
     public void SaveAndPrefsAreWrittenAsJsonAndReadBackInALaterRun()
     {
-        TitleTests.Boot();
+        OptionsTests.OpenTitle();
         CurrentSaveData.CreateEmptySaveData(MadMulletCopTM.GetGameFileName(2));
         CurrentSaveData.AddInt("chapter", 1);
         CurrentSaveData.Save();
@@ -19,7 +19,7 @@ public class SaveTests : World
 
         Host.Reset(dataPath);
         Scenes.Register();
-        TitleTests.Boot();
+        OptionsTests.OpenTitle();
         Assert.Equal(5, pan.PlayerPrefs.GetInt("KEPT"));
         Assert.True(MadMulletCopTM.IsThereSaveForSlot(2));
         Assert.False(MadMulletCopTM.IsThereSaveForSlot(1));
@@ -33,7 +33,7 @@ public class SaveTests : World
     {
         File.WriteAllText(Path.Combine(dataPath, "PlayerPrefs_a"), main);
         File.WriteAllText(Path.Combine(dataPath, "PlayerPrefs_b"), "{\"list\":[{\"key\":\"KEPT\",\"data\":\"7\"}]}");
-        TitleTests.Boot();
+        OptionsTests.OpenTitle();
         Assert.Equal(expected, pan.PlayerPrefs.GetInt("KEPT"));
         Assert.True(MadMulletCopTM.instance.IsOnTitleScreen());
     }

@@ -10,7 +10,7 @@ public class StageTests : World
     void ContinueChapter1()
     {
         File.WriteAllText(Path.Combine(dataPath, "savedata_0.mmcsav"), "{\"items\":[{\"key\":\"chapter\",\"value\":\"1\"}]}");
-        TitleTests.Boot();
+        OptionsTests.OpenTitle();
         foreach (string button in new[] { "NewGameButton", "Slot0", "ChapterSelectButton", "PlayButton", "StartGameButton" })
         {
             Assert.True(Host.Click(button), button);

@@ -5,13 +5,6 @@ using Xunit;
 
 public class TitleTests : World
 {
-    internal static void Boot()
-    {
-        FreshStart();
-        Host.LoadScene(Scenes.Title);
-        Frames((int)(Scenes.TitleLogoSeconds * 60) + 10);
-    }
-
     static void Click(string name)
     {
         Assert.True(Host.Click(name), name);
@@ -27,7 +20,7 @@ public class TitleTests : World
     public void BootLogsInLoadsOptionsAppliesLanguageAndShowsTheTitleMenu()
     {
         File.WriteAllText(Path.Combine(dataPath, "PlayerPrefs_a"), "{\"list\":[{\"key\":\"languageText\",\"data\":\"0d1\"}]}");
-        Boot();
+        OptionsTests.OpenTitle();
         Assert.True(pan.PlatformManager.UserIsLogged());
         Assert.True(MadMulletCopTM.instance.IsOnTitleScreen());
         Assert.Equal(Language.Portuguese, StringMap.GetLanguage());
@@ -38,7 +31,7 @@ public class TitleTests : World
     [Fact]
     public void NewGameFromASlotAndADifficultyLoadsTheOpeningThroughMMC()
     {
-        Boot();
+        OptionsTests.OpenTitle();
         Click("NewGameButton");
         Click("GameSelectBackButton");
         Click("NewGameButton");
@@ -61,7 +54,7 @@ public class TitleTests : World
         {
             File.WriteAllText(Path.Combine(dataPath, "savedata_" + i + ".mmcsav"), "{\"items\":[{\"key\":\"chapter\",\"value\":\"1\"}]}");
         }
-        Boot();
+        OptionsTests.OpenTitle();
         Click("NewGameButton");
         Assert.False(Slots().gameButtons[0].deleteButton.activeSelf);
         Assert.True(Slots().gameButtons[1].deleteButton.activeSelf);

@@ -97,7 +97,7 @@ public class VideoTests : World
     [InlineData(true, 90)]
     public void OpeningEndsOrIsSkippedIntoTheChapterIntroStage(bool holdSkip, int frames)
     {
-        TitleTests.Boot();
+        OptionsTests.OpenTitle();
         Host.LoadScene(Scenes.Opening);
         Frames(2);
         Assert.True(CutsceneSkipper.isOnCutscene);
