@@ -46,18 +46,6 @@ public class EnemyTests : World
         Assert.True(GameDataHelper.i.headshotDamageMultiplier > 1f);
     }
 
-    // A run on a regular floor; the first key press starts it (the timer drains, kills grant seconds).
-    internal static MainPlayer StartRun()
-    {
-        Host.Build(() => Scenes.BuildGameMaster());
-        Host.LoadScene(Scenes.Stage3);
-        Frames(120);
-        Host.Press(KeyCode.Space);
-        Frames(2);
-        Host.Release(KeyCode.Space);
-        return MainPlayer.instance;
-    }
-
     static void SetScore(ScoreSystem.ScoreType type, float seconds)
     {
         System.Array.Find(ScoreSystem.instance.scoreData, d => d.scoreType == type).scoreGranted = seconds;
@@ -70,7 +58,7 @@ public class EnemyTests : World
     [InlineData(true, ScoreSystem.ScoreType.Headshot, 5f)]
     public void AShotKillGrantsItsScoreInSeconds(bool headshot, ScoreSystem.ScoreType type, float seconds)
     {
-        MainPlayer player = StartRun();
+        MainPlayer player = PauseCheatTests.StartRun(Scenes.Stage3);
         SetScore(ScoreSystem.ScoreType.Default, 3f);
         SetScore(ScoreSystem.ScoreType.Headshot, 5f);
         SetScore(ScoreSystem.ScoreType.BaseKill, 0f);

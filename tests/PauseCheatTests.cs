@@ -3,14 +3,15 @@ using Xunit;
 
 public class PauseCheatTests : World
 {
-    internal static MainPlayer StartRun()
+    // A run on the given floor, with the chapters' intro stages off; the first key press starts it (the timer drains, kills grant seconds).
+    internal static MainPlayer StartRun(string stage = Scenes.Stage1)
     {
         Host.Build(() => Scenes.BuildGameMaster());
         foreach (ChapterData chapter in MMC.instance.chapters)
         {
             chapter.introLevel = null;
         }
-        Host.LoadScene(Scenes.Stage1);
+        Host.LoadScene(stage);
         Frames(120);
         Press(KeyCode.Space);
         return MainPlayer.instance;

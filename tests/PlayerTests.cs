@@ -17,7 +17,7 @@ public class PlayerTests : World
     [Fact]
     public void TimerDrainsKillsGrantSecondsAndZeroKills()
     {
-        MainPlayer player = EnemyTests.StartRun();
+        MainPlayer player = PauseCheatTests.StartRun(Scenes.Stage3);
         Assert.Equal(10f, player.GetTimeLeft(), 1);
         Frames(60);
         float left = player.GetTimeLeft();
@@ -31,7 +31,7 @@ public class PlayerTests : World
     [Fact]
     public void GameOverRetryReloadsTheFloorAndTheRunStartsAgain()
     {
-        MainPlayer player = EnemyTests.StartRun();
+        MainPlayer player = PauseCheatTests.StartRun(Scenes.Stage3);
         DieAndRetry();
         Assert.Contains(SceneManager.GetActiveScene().name, new[] { Scenes.Stage3, Scenes.Stage4 });
         Assert.True(Host.Click(InGameHud.instance.hintsManager.continueButton));
@@ -50,7 +50,7 @@ public class PlayerTests : World
     [Fact]
     public void DamageLowersTheTimeAndASodaPickedUpRefillsIt()
     {
-        MainPlayer player = EnemyTests.StartRun();
+        MainPlayer player = PauseCheatTests.StartRun(Scenes.Stage3);
         player.DoDamage(4f, player.transform.position, CharacterZero.DamageType.Standard, Vector3.forward, null);
         Assert.InRange(player.GetTimeLeft(), 5f, 6.5f);
         Pickup soda = null;
@@ -73,7 +73,7 @@ public class PlayerTests : World
     [Fact]
     public void WithACheckpointRetryRevivesThePlayerThereWithoutReloading()
     {
-        MainPlayer player = EnemyTests.StartRun();
+        MainPlayer player = PauseCheatTests.StartRun(Scenes.Stage3);
         Scene stage = SceneManager.GetActiveScene();
         Host.Build(() => new GameObject("Checkpoint").AddComponent<CS_Checkpoint>().transform.position = new Vector3(5f, 0f, 3f));
         Assert.True(MainPlayer.HasCheckpoint());

@@ -35,13 +35,6 @@ public class SecondGameMovementTests : World
         });
     }
 
-    void Press(KeyCode key)
-    {
-        Host.Press(key);
-        Frames(1);
-        Host.Release(key);
-    }
-
     [Fact]
     public void KeysAndMouseMoveLookJumpDashAndCrouch()
     {
@@ -63,19 +56,19 @@ public class SecondGameMovementTests : World
         Assert.Equal(6f, controller.transform.position.x, 0);
 
         float x = controller.transform.position.x;
-        Press(KeyCode.LeftShift);
-        Frames(12);
+        PauseCheatTests.Press(KeyCode.LeftShift);
+        Frames(11);
         Assert.True(controller.transform.position.x - x > 10f, "dash from " + x + " to " + controller.transform.position.x);
         Host.Release(KeyCode.W);
         Frames(1);
         Assert.False(controller.GetComponent<Animator>().GetBool("IsWalking"));
 
-        Press(KeyCode.Space);
-        Frames(10);
+        PauseCheatTests.Press(KeyCode.Space);
+        Frames(9);
         Assert.True(controller.transform.position.y > 2f, "jump at " + controller.transform.position.y);
         Frames(60);
-        Press(KeyCode.C);
-        Frames(30);
+        PauseCheatTests.Press(KeyCode.C);
+        Frames(29);
         Assert.Equal(1f, controller.height);
     }
 
@@ -98,8 +91,8 @@ public class SecondGameMovementTests : World
         Host.AddStateBehaviour(animator, new OnClimbStartBehaviour(), "ClimbStart");
         Host.AddStateBehaviour(animator, new OnClimbUpBehaviour(), "ClimbUp");
         Host.Press(KeyCode.W);
-        Press(KeyCode.Space);
-        Frames(5);
+        PauseCheatTests.Press(KeyCode.Space);
+        Frames(4);
         Assert.False(controller.enabled);
         Assert.True(animator.GetBool("Climb"));
 
