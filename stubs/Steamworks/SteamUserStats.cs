@@ -12,6 +12,12 @@ namespace Steamworks
         {
             public string name;
             public bool ascending;
+
+            // Whether score a ranks above score b on this board.
+            public bool Beats(int a, int b)
+            {
+                return ascending ? a < b : a > b;
+            }
             public readonly List<LeaderboardEntry_t> entries = new List<LeaderboardEntry_t>();
         }
 
@@ -50,7 +56,7 @@ namespace Steamworks
             {
                 board.entries.RemoveAt(i);
             }
-            int at = board.entries.FindIndex(e => board.ascending ? e.m_nScore > score : e.m_nScore < score);
+            int at = board.entries.FindIndex(e => board.Beats(score, e.m_nScore));
             board.entries.Insert(at < 0 ? board.entries.Count : at, new LeaderboardEntry_t { m_steamIDUser = user, m_nScore = score });
             for (int r = 0; r < board.entries.Count; r++)
             {
@@ -75,7 +81,7 @@ namespace Steamworks
             }
             var user = SteamUser.GetSteamID();
             var old = board.entries.FindIndex(e => e.m_steamIDUser.m_SteamID == user.m_SteamID);
-            bool changed = old < 0 || eLeaderboardUploadScoreMethod != ELeaderboardUploadScoreMethod.k_ELeaderboardUploadScoreMethodKeepBest || (board.ascending ? nScore < board.entries[old].m_nScore : nScore > board.entries[old].m_nScore);
+            bool changed = old < 0 || eLeaderboardUploadScoreMethod != ELeaderboardUploadScoreMethod.k_ELeaderboardUploadScoreMethodKeepBest || board.Beats(nScore, board.entries[old].m_nScore);
             if (changed)
             {
                 Post(board, user, nScore);
