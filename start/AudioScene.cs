@@ -28,10 +28,12 @@ public static partial class Scenes
         }
     }
 
-    // One voice category for each of the hero's lines, its text key (and so its event under vo_jack/) named after it, always said.
+    // One voice category for each of the hero's lines, its text key (and so its event under vo_jack/) named after it, always said;
+    // each in a group of its own that holds the line back for the group's cooldown once said.
     static void BuildVoices(JackVoiceHelper voice)
     {
         JackVoiceCategory.JackVoiceCat[] cats = (JackVoiceCategory.JackVoiceCat[])Enum.GetValues(typeof(JackVoiceCategory.JackVoiceCat));
+        voice.voiceGroup = Array.ConvertAll(cats, cat => new JackVoiceGroup { categories = new[] { cat } });
         voice.jackVoiceCategory = Array.ConvertAll(cats, cat => new JackVoiceCategory { voiceCategory = cat, voiceKey = cat.ToString(), chance = 1f });
         voice.killedSilent = new JackVoiceCategory { voiceCategory = JackVoiceCategory.JackVoiceCat.Killed, voiceKey = "Killed", chance = 1f };
         voice.killedTalking = new JackVoiceCategory { voiceCategory = JackVoiceCategory.JackVoiceCat.Killed, voiceKey = "KilledTalking", chance = 1f };

@@ -12,10 +12,14 @@ public static partial class Scenes
     // Its health: two of the pistol's clips.
     public const float BossHealth = 10f;
 
-    // Lengths of the kill cam and the chapter stats animations; their animation events call
-    // KillBossCam.CloseScreen and ScreenChapterComplete.ChapterCompleteStatsDisplayed.
+    // Lengths of the kill cam, the chapter stats and the boss bar's break animations; their animation events call
+    // KillBossCam.CloseScreen, ScreenChapterComplete.ChapterCompleteStatsDisplayed and BossLifeBar.DBB.
     public const float KillCamSeconds = 2f;
     public const float ChapterStatsSeconds = 2f;
+    public const float BossBarBreakSeconds = 1f;
+
+    static BossLifeBar barBreaking;
+    static float barBreakStart;
 
     static readonly System.Collections.Generic.Dictionary<GameObject, float> animationStarts = new System.Collections.Generic.Dictionary<GameObject, float>();
 
@@ -188,12 +192,25 @@ public static partial class Scenes
         return chat;
     }
 
-    // The animation events of the kill cam, the chapter stats and the endless results, once each has played its length.
+    // The animation events of the kill cam, the chapter stats, the endless results and the boss bar's break, once each has played its length.
     static void HudAnimationFrame()
     {
         if (!InGameHud.instance)
         {
             return;
+        }
+        BossLifeBar bar = InGameHud.instance.bossLifeBar;
+        Animator barAnimator = bar.GetComponent<Animator>();
+        if (barAnimator.GetBool("onBreak"))
+        {
+            barAnimator.ResetTrigger("onBreak");
+            barBreaking = bar;
+            barBreakStart = Time.time;
+        }
+        if (barBreaking && barBreaking == bar && Time.time - barBreakStart >= BossBarBreakSeconds)
+        {
+            barBreaking = null;
+            bar.DBB();
         }
         GameObject cam = InGameHud.instance.cutsceneSys.GetCutsceneOnly("KILL BOSS CAM");
         if (AnimationEnded(cam, KillCamSeconds))

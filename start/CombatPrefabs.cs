@@ -74,6 +74,7 @@ public static partial class Scenes
         w.msToReload = 1f;
         w.spreadRatio = 0f;
         w.bulletObjRef = BuildBullet(name + " Bullet", !isEnemy, 1f).gameObject;
+        EventPaths(w, "event:/SFX/" + name + "/");
         return go;
     }
 
@@ -130,6 +131,7 @@ public static partial class Scenes
         gun.transform.localPosition = new Vector3(0f, 0.5f, 0f);
         CharacterArmedShooter c = go.AddComponent<CharacterArmedShooter>();
         c.healthCurrent = health;
+        c.isKickableBySlide = true;
         c.materialType = CharacterZero.MaterialType.flesh;
         c.billboardRef = billboard;
         c.headRef = head;

@@ -12,6 +12,8 @@ public static class Commands
         {
             return true;
         }
+        KeyCode key;
+        InControl.InputControlType control;
         switch (w[0])
         {
             case "quit":
@@ -20,15 +22,21 @@ public static class Commands
                 Frames(Count(w, 1, 1));
                 break;
             case "press":
-                Host.Press(Key(w[1]));
-                Scenes.Frame();
-                Host.Release(Key(w[1]));
-                Scenes.Frame();
+                if (Parse(w[1], out key))
+                {
+                    Host.Press(key);
+                    Scenes.Frame();
+                    Host.Release(key);
+                    Scenes.Frame();
+                }
                 break;
             case "hold":
-                Host.Press(Key(w[1]));
-                Frames(Count(w, 2, 1));
-                Host.Release(Key(w[1]));
+                if (Parse(w[1], out key))
+                {
+                    Host.Press(key);
+                    Frames(Count(w, 2, 1));
+                    Host.Release(key);
+                }
                 break;
             case "click":
                 if (!Host.Click(w[1]))
@@ -49,10 +57,19 @@ public static class Commands
                 Scenes.Frame();
                 break;
             case "button":
-                InControl.InputControlType control = (InControl.InputControlType)Enum.Parse(typeof(InControl.InputControlType), w[1], true);
-                Host.PressPad(control);
-                Frames(Count(w, 2, 1));
-                Host.ReleasePad(control);
+                if (Parse(w[1], out control))
+                {
+                    Host.PressPad(control);
+                    Frames(Count(w, 2, 1));
+                    Host.ReleasePad(control);
+                    Scenes.Frame();
+                }
+                break;
+            case "type":
+                if (!Host.Type(string.Join(" ", w, 1, w.Length - 1)))
+                {
+                    Console.WriteLine("no input field selected");
+                }
                 Scenes.Frame();
                 break;
             case "twitch":
@@ -73,7 +90,7 @@ public static class Commands
                 }
                 break;
             default:
-                Console.WriteLine("unknown command: " + w[0] + " (wait N, press KEY, hold KEY N, look DX DY N, pad Xbox|PS4|Switch, button PADCONTROL [N], twitch NAME, chat NAME TEXT, click NAME, score BOARD NAME N, screen, quit)");
+                Console.WriteLine("unknown command: " + w[0] + " (wait N, press KEY, hold KEY N, look DX DY N, pad Xbox|PS4|Switch, button PADCONTROL [N], twitch NAME, chat NAME TEXT, type TEXT, click NAME, score BOARD NAME N, screen, quit)");
                 break;
         }
         return true;
@@ -93,8 +110,14 @@ public static class Commands
         return w.Length > index && int.TryParse(w[index], out n) ? n : fallback;
     }
 
-    static KeyCode Key(string name)
+    // A key's or a pad control's name; a misspelt one is named in a line instead.
+    static bool Parse<T>(string name, out T value) where T : struct
     {
-        return (KeyCode)Enum.Parse(typeof(KeyCode), name, true);
+        if (Enum.TryParse(name, true, out value) && Enum.IsDefined(typeof(T), value))
+        {
+            return true;
+        }
+        Console.WriteLine("no such " + typeof(T).Name + ": " + name);
+        return false;
     }
 }

@@ -12,6 +12,7 @@ public static partial class Scenes
         console.consoleText = Part<Text>(panel.transform, "ConsoleText");
         console.consoleText.text = ">";
         console.inputField = Part<InputField>(panel.transform, "ConsoleInput");
+        console.inputField.onEndEdit.AddPersistentListener(console, "CommitCommand");
         console.objectToSendMessageTo = master.gameObject;
     }
 

@@ -1,5 +1,5 @@
 // The endless run's end on the HUD: the streamer screen's endless retry panel with its results screen, and the
-// HUD's leaderboards window the results open once the score is uploaded.
+// HUD's leaderboards window that shows the boards while the retry reloads the floor, with its continue button.
 using TMPro;
 using UnityEngine;
 using UnityEngine.Events;
@@ -33,7 +33,7 @@ public static partial class Scenes
         window.buttonMarks = new[] { Node(window.transform, "MarkAround", false), Node(window.transform, "MarkFriends", false), Node(window.transform, "MarkGlobal", false) };
         window.errorWindow.SetActive(false);
         window.loadingWindow.SetActive(false);
-        results.showOnUpload = window;
+        window.continueButton.AddComponent<Button>().onClick.AddPersistentListener(window, "ContinueButtonPressed");
         return results;
     }
 }

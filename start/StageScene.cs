@@ -173,7 +173,7 @@ public static partial class Scenes
             }
             Part<PlayerDataHelper>(go);
             Part<PickupData>(go).fatalityData = new[] { new FatalityDataEntry { pickupType = Pickup.PickupType.SpecialKatana, isFatality = true, AnimatorEntry = "Katana" } };
-            Part<PlayerSoundHelper>(go);
+            EventPaths(Part<PlayerSoundHelper>(go), "event:/SFX/Player/");
         });
         return player;
     }

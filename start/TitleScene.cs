@@ -93,7 +93,7 @@ public static partial class Scenes
         gm.debugText = Part<Text>(t, "DebugText");
         gm.widescreenBlackbars = Node(t, "WidescreenBlackbars");
         gm.pauseScreenBg = Node(t, "PauseScreenBg", false);
-        Part<GameDataHelper>(t, "GameDataHelper");
+        Part<GameDataHelper>(t, "GameDataHelper").medalsForChapterTime = true;
         StringMap strings = Part<StringMap>(t, "StringMap");
         strings.fontsData = new FastFontData[0];
         AudioManager audio = Part<AudioManager>(t, "AudioManager");
@@ -156,7 +156,7 @@ public static partial class Scenes
         MMC mmc = Part<MMC>(parent, "MMC");
         mmc.chapters = new[] { Chapter(0), Chapter(1) };
         mmc.chaptersEndless = new[] { new ChapterData { levels = new[] { Level(Stage3), Level(Stage4) }, id = "ID_ENDLESS" } };
-        mmc.endlessIntroScene = Level(Stage1);
+        mmc.endlessIntroScene = mmc.endlessIntroRetryScene = Level(Stage1);
         mmc.gameLevels = mmc.gameLevelsEasy = mmc.gameLevelsDemo = new MMCData[0];
         mmc.floorsBeforeBoss = 3;
         mmc.debugFloorStart = 1;

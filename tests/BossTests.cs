@@ -69,7 +69,7 @@ public class BossTests : World
         control.SetExplicitTarget(MainPlayer.instance);
         Frames(60);
         Assert.True(bar.gameObject.activeSelf);
-        Assert.Equal("ZombieBoss", bar.bossName.text);
+        Assert.EndsWith("ZOMBIE BOSS", bar.bossName.text);
         Assert.Equal(10, Lit(bar));
         Hit(boss, 90f, boss.transform.position);
         Frames(2);
@@ -101,6 +101,9 @@ public class BossTests : World
         Assert.Equal(0, Lit(bar));
         Assert.True(MainPlayer.instance.isInvincible);
         Assert.Equal(1, pan.PlayerPrefs.GetInt("ACHIEV_39", 0));
+        // The bar's break animation ends by hiding it.
+        Frames(60);
+        Assert.False(bar.gameObject.activeSelf);
     }
 
     static Transform At(Transform parent, string name, float x)

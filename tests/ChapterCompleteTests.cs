@@ -12,7 +12,6 @@ public class ChapterCompleteTests : World
         Host.Build(Scenes.BuildGameMaster);
         Scenes.BuildPlayer(Vector3.zero);
         Frames(2);
-        GameDataHelper.i.medalsForChapterTime = true;
         MMC.SetSomeData(1, 0);
         MadMulletCopTM.instance.ChangeGameDifficulty(difficulty);
         for (int i = 0; i < enemies; i++)

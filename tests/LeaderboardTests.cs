@@ -42,10 +42,20 @@ public class LeaderboardTests : World
         // 21 floors * 1000 minus the time 00:01:23 read as 123.
         Assert.Equal("20877", results.finalScoreText[0].text);
         Assert.Equal(21, pan.PlayerPrefs.GetInt(EndlessResultsScreen.LAST_FLOOR_TAG + "0", 0));
-        Assert.Equal(new[] { "1 Player 20877", "2 Early 100" }, Rows(results.showOnUpload));
-        Assert.False(results.showOnUpload.loadingWindow.activeSelf);
         Assert.True(results.prizeWindow.activeSelf);
         Assert.True(GameDataHelper.ShoeIsUnlocked(5));
+        // An endless retry shows the HUD's boards while the floor reloads.
+        InGameHud.instance.ShowLeaderboards(true);
+        Frames(3);
+        LeaderboardsWindow window = InGameHud.instance.leaderboardsWindow;
+        Assert.Equal(new[] { "1 Player 20877", "2 Rival 9000" }, Rows(window));
+        Assert.False(window.loadingWindow.activeSelf);
+        // Once the floor has reloaded, its continue button lets the player go on.
+        InGameHud.instance.LevelLoadCompleteAndWaiting();
+        Assert.True(Host.Click(window.continueButton));
+        Frames(10);
+        Assert.False(window.gameObject.activeSelf);
+        Assert.True(StreamerScreen.instance.playerClickedRestartButton);
 
         GameObject boards = MadMulletCopTM.instance.mainMenuTitleScreenVer.transform.parent.Find("LeaderboardsWindow").gameObject;
         boards.SetActive(true);

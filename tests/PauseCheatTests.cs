@@ -91,11 +91,11 @@ public class PauseCheatTests : World
         Assert.NotEqual("console", CurrentSaveData.currentData.filename);
         Press(KeyCode.BackQuote);
         Assert.True(console.consoleText.transform.parent.gameObject.activeSelf);
-        console.CommitCommand();
+        // Typed into the field the console selects, each line ends with Return.
+        Assert.True(Host.Type("SetEmptySaveFile console"));
         Assert.Equal("console", CurrentSaveData.currentData.filename);
         Assert.Equal("", console.inputField.text);
-        console.inputField.text = "SwapShowDebugInfo";
-        console.CommitCommand();
+        Assert.True(Host.Type("SwapShowDebugInfo"));
         Frames(1);
         Assert.True(MadMulletCopTM.instance.debugText.gameObject.activeSelf);
     }

@@ -118,6 +118,12 @@ namespace UnityEngine
             return UI.UIHost.Click(GameObject.Find(name));
         }
 
+        // Types a line into the selected input field and ends the edit with Return; false when no field is selected.
+        public static bool Type(string line)
+        {
+            return UI.UIHost.Type(line);
+        }
+
         public static List<string> ScreenTexts()
         {
             return UI.UIHost.ScreenTexts();

@@ -1,4 +1,5 @@
-// The UI side of the host (Host.Click, Host.ScreenTexts): a mouse click on an object, and the texts on screen.
+// The UI side of the host (Host.Click, Host.Type, Host.ScreenTexts): a mouse click on an object, a line typed into
+// the selected input field, and the texts on screen.
 using System.Collections.Generic;
 using TMPro;
 using UnityEngine.EventSystems;
@@ -65,6 +66,19 @@ namespace UnityEngine.UI
                 ExecuteEvents.Execute(press, data, ExecuteEvents.pointerClickHandler);
             }
             return press != null;
+        }
+
+        internal static bool Type(string line)
+        {
+            GameObject selected = EventSystem.current == null ? null : EventSystem.current.currentSelectedGameObject;
+            InputField field = selected == null ? null : selected.GetComponent<InputField>();
+            if (field == null || !field.IsActive() || !field.IsInteractable())
+            {
+                return false;
+            }
+            field.text = line;
+            field.onEndEdit.Invoke(line);
+            return true;
         }
 
         internal static List<string> ScreenTexts()
