@@ -6,7 +6,7 @@ using UnityEngine;
 public static partial class Scenes
 {
     public const string PlayerPistol = "Pistol";
-    public const int LayerDefault = 0, LayerPlayer = 8, LayerEnemy = 9, LayerHazard = 12, LayerShootable = 13;
+    public const int LayerDefault = 0, LayerIgnoreRaycast = 2, LayerPlayer = 8, LayerEnemy = 9, LayerHazard = 12, LayerShootable = 13;
     public const int SolidMask = 1 << LayerDefault | 1 << LayerShootable;
     public const int PlayerBulletMask = SolidMask | 1 << LayerEnemy;
     public const int EnemyBulletMask = SolidMask | 1 << LayerPlayer;
@@ -205,6 +205,7 @@ public static partial class Scenes
     public static HazardEletricFloor BuildShockFloor(Vector3 position, Transform parent = null)
     {
         GameObject go = Prop("ShockFloor", position, parent, new Vector3(4f, 0.5f, 4f));
+        go.layer = LayerIgnoreRaycast;
         go.GetComponent<BoxCollider>().isTrigger = true;
         HazardEletricFloor h = go.AddComponent<HazardEletricFloor>();
         h.damageType = CharacterZero.DamageType.Shock;
@@ -224,6 +225,7 @@ public static partial class Scenes
     public static Pickup BuildDrink(Vector3 position, Transform parent = null)
     {
         GameObject go = new GameObject("Soda");
+        go.layer = LayerIgnoreRaycast;
         go.transform.SetParent(parent, false);
         go.transform.position = position;
         go.AddComponent<SphereCollider>().isTrigger = true;
@@ -246,17 +248,22 @@ public static partial class Scenes
         return barrel;
     }
 
-    // A force field across a passage, facing +x, that pushes the player back until the enemies of its spots die.
+    // A force field across a passage, facing +x, that stops the player at its wall and pushes it back from the trigger
+    // around the wall, until the enemies of its spots die; shots pass through both.
     public static ForceField BuildForceField(Vector3 position, params EnemyPositionTool[] keys)
     {
-        GameObject go = Prop("ForceField", position, null, new Vector3(0.2f, 4f, 8f));
+        GameObject go = Prop("ForceField", position, null, new Vector3(1f, 4f, 8f));
+        go.layer = LayerIgnoreRaycast;
         go.GetComponent<BoxCollider>().isTrigger = true;
+        GameObject wall = Prop("Wall", position, go.transform, new Vector3(0.2f, 4f, 8f));
+        wall.layer = LayerIgnoreRaycast;
         ForceField field = go.AddComponent<ForceField>();
         field.enemyKey = new System.Collections.Generic.List<CharacterZero>();
         field.enemyPT_Refs = new System.Collections.Generic.List<EnemyPositionTool>(keys);
-        field.disableOnUnlock = field.enableOnUnlock = new GameObject[0];
+        field.disableOnUnlock = new[] { wall };
+        field.enableOnUnlock = new GameObject[0];
         field.computers = new Breakable[0];
-        field.cols = new Collider[] { go.GetComponent<BoxCollider>() };
+        field.cols = new Collider[] { wall.GetComponent<BoxCollider>() };
         return field;
     }
 

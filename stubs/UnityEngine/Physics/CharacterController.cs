@@ -1,5 +1,6 @@
-// Stand-in for Unity's CharacterController (UnityEngine): Move moves the transform; it stands on the top of a solid
-// collider found under the capsule (snapping up onto it) and reports the colliders it touches. No other resolution.
+// Stand-in for Unity's CharacterController (UnityEngine): Move moves the transform; a solid collider reaching above the
+// capsule's centre that the move walks into stops its horizontal part (no sliding along it); it stands on the top of a
+// solid collider found under the capsule (snapping up onto it) and reports the colliders it touches. No other resolution.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -23,16 +24,27 @@ namespace UnityEngine
             {
                 return CollisionFlags.None;
             }
+            Bounds from = bounds;
             transform.position += motion;
+            var hits = new List<Collider>();
+            foreach (Collider c in all.ToArray())
+            {
+                // A wall: a solid collider, reaching above the capsule's centre, that this move walks into.
+                if (c.live && !c.isTrigger && !Own(c) && !Physics.Ignored(this, c) && c.bounds.max.y > bounds.center.y && c.bounds.Intersects(bounds) && !c.bounds.Intersects(from))
+                {
+                    transform.position -= new Vector3(motion.x, 0f, motion.z);
+                    hits.Add(c);
+                    break;
+                }
+            }
             isGrounded = false;
             Bounds me = bounds;
             Bounds reach = me;
             reach.Encapsulate(me.min - Vector3.up * (skinWidth + 0.01f));
             float top = float.NegativeInfinity;
-            var hits = new List<Collider>();
             foreach (Collider c in all.ToArray())
             {
-                if (!c.live || c.isTrigger || Own(c) || Physics.Ignored(this, c))
+                if (!c.live || c.isTrigger || Own(c) || Physics.Ignored(this, c) || hits.Contains(c))
                 {
                     continue;
                 }
