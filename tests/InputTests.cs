@@ -40,6 +40,23 @@ public class InputTests : World
         Assert.True(Interacts(KeyCode.F));
     }
 
+    // Escape cancels listening without also working the window's back button.
+    [Fact]
+    public void EscapeWhileListeningKeepsTheKeyBindingScreenAndTheBinding()
+    {
+        OptionsTests.OpenTitle();
+        Host.Click("OptionsButton");
+        Host.Click("KeyConfigButton");
+        Frames(70);
+        Host.Click("KeyInteract");
+        Frames(1);
+        PauseCheatTests.Press(KeyCode.Escape);
+        Frames(10);
+        Assert.NotNull(GameObject.Find("KeyConfigWindow"));
+        Assert.Null(GameObject.Find("PressAnyKey"));
+        Assert.Equal("[F]", GameObject.Find("KeyInteract").GetComponentInChildren<TMPro.TextMeshProUGUI>().text);
+    }
+
     [Fact]
     public void PromptsFollowTheActiveDevice()
     {

@@ -1,5 +1,6 @@
 // Stand-in for InControl's player actions (InControl): actions read their bindings once a frame, listen for a new
-// binding on the first input pressed after all were released, and a set saves and loads its bindings as JSON.
+// binding on the first input pressed after all were released and take it when it is let go (while one listens, the
+// set's other actions read no input), and a set saves and loads its bindings as JSON.
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -43,9 +44,10 @@ namespace InControl
 
         internal void Update(InputDevice device)
         {
+            PlayerAction listener = actions.Find(action => action.listening);
             foreach (PlayerAction action in actions)
             {
-                action.Update(device);
+                action.Update(device, listener == null || listener == action);
             }
         }
 
@@ -85,7 +87,9 @@ namespace InControl
     {
         internal readonly List<BindingSource> bindings = new List<BindingSource>();
         readonly PlayerActionSet owner;
-        bool listening, listenReady;
+        internal bool listening;
+        bool listenReady;
+        BindingSource held;
 
         internal PlayerAction(string name, PlayerActionSet owner)
         {
@@ -137,6 +141,7 @@ namespace InControl
         {
             listening = true;
             listenReady = false;
+            held = null;
         }
 
         public void StopListeningForBinding()
@@ -144,14 +149,14 @@ namespace InControl
             listening = false;
         }
 
-        internal void Update(InputDevice device)
+        internal void Update(InputDevice device, bool reads)
         {
             float value = 0f;
             foreach (BindingSource binding in bindings)
             {
                 value = Math.Max(value, binding.GetValue(device));
             }
-            Commit(value);
+            Commit(reads ? value : 0f);
             if (listening)
             {
                 Listen(device);
@@ -161,10 +166,20 @@ namespace InControl
         void Listen(InputDevice device)
         {
             BindingListenOptions options = ListenOptions;
-            BindingSource found = BindingSource.Pressed(device, options);
-            bool ready = listenReady;
-            listenReady = found == null;
-            if (found == null || !ready || (options.OnBindingFound != null && !options.OnBindingFound(this, found)))
+            if (held == null)
+            {
+                BindingSource pressed = BindingSource.Pressed(device, options);
+                held = listenReady ? pressed : null;
+                listenReady = pressed == null;
+                return;
+            }
+            BindingSource found = held;
+            if (found.GetValue(device) != 0f)
+            {
+                return;
+            }
+            held = null;
+            if (options.OnBindingFound != null && !options.OnBindingFound(this, found))
             {
                 return;
             }
