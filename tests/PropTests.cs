@@ -131,6 +131,27 @@ public class PropTests : World
         Assert.False(wall.enabled);
     }
 
+    // A regular floor's force field holds back the player walking at it, while the player's shots pass
+    // through to its key enemies.
+    [Fact]
+    public void AForceFieldStopsThePlayerButNotItsShots()
+    {
+        Host.Build(() => Scenes.BuildGameMaster());
+        Host.LoadScene(Scenes.Stage3);
+        Frames(120);
+        MainPlayer player = MainPlayer.instance;
+        player.transform.position = new Vector3(11f, player.transform.position.y, 8f);
+        Host.Press(KeyCode.D);
+        Frames(120);
+        Host.Release(KeyCode.D);
+        Assert.InRange(player.transform.position.x, 11.5f, 14f);
+        ForceField field = Object.FindObjectOfType<ForceField>();
+        Vector3 enemy = field.enemyKey[0].transform.position;
+        RaycastHit hit;
+        Assert.True(Physics.Raycast(player.transform.position, enemy - player.transform.position, out hit, 20f, Scenes.PlayerBulletMask));
+        Assert.Equal(field.enemyKey[0].gameObject, hit.collider.gameObject);
+    }
+
     // A kicked loose object flies off along the kick with a random upward part between 1 and 2,
     // scaled by 5.
     [Fact]
