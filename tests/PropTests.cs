@@ -136,10 +136,7 @@ public class PropTests : World
     [Fact]
     public void AForceFieldStopsThePlayerButNotItsShots()
     {
-        Host.Build(() => Scenes.BuildGameMaster());
-        Host.LoadScene(Scenes.Stage3);
-        Frames(120);
-        MainPlayer player = MainPlayer.instance;
+        MainPlayer player = PauseCheatTests.StartRun(Scenes.Stage3);
         player.transform.position = new Vector3(11f, player.transform.position.y, 8f);
         Host.Press(KeyCode.D);
         Frames(120);
