@@ -18,10 +18,8 @@ public static partial class Scenes
     public const float ChapterStatsSeconds = 2f;
     public const float BossBarBreakSeconds = 1f;
 
-    static BossLifeBar barBreaking;
-    static float barBreakStart;
-
     static readonly System.Collections.Generic.Dictionary<GameObject, float> animationStarts = new System.Collections.Generic.Dictionary<GameObject, float>();
+    static readonly System.Collections.Generic.Dictionary<Animator, float> triggeredStarts = new System.Collections.Generic.Dictionary<Animator, float>();
 
     static void BuildBossStage()
     {
@@ -200,16 +198,8 @@ public static partial class Scenes
             return;
         }
         BossLifeBar bar = InGameHud.instance.bossLifeBar;
-        Animator barAnimator = bar.GetComponent<Animator>();
-        if (barAnimator.GetBool("onBreak"))
+        if (TriggeredAnimationEnded(bar.GetComponent<Animator>(), "onBreak", BossBarBreakSeconds))
         {
-            barAnimator.ResetTrigger("onBreak");
-            barBreaking = bar;
-            barBreakStart = Time.time;
-        }
-        if (barBreaking && barBreaking == bar && Time.time - barBreakStart >= BossBarBreakSeconds)
-        {
-            barBreaking = null;
             bar.DBB();
         }
         GameObject cam = InGameHud.instance.cutsceneSys.GetCutsceneOnly("KILL BOSS CAM");
@@ -227,6 +217,27 @@ public static partial class Scenes
         {
             results.GetComponentInChildren<EndlessResultsScreen>(true).AnimationFinished();
         }
+    }
+
+    // An animation that a trigger starts (the trigger is taken as it starts), once it has played its length.
+    static bool TriggeredAnimationEnded(Animator animator, string trigger, float seconds)
+    {
+        float start;
+        if (!animator)
+        {
+            return false;
+        }
+        if (animator.GetBool(trigger))
+        {
+            animator.ResetTrigger(trigger);
+            triggeredStarts[animator] = Time.time;
+        }
+        if (!triggeredStarts.TryGetValue(animator, out start) || Time.time - start < seconds)
+        {
+            return false;
+        }
+        triggeredStarts.Remove(animator);
+        return true;
     }
 
     static bool AnimationEnded(GameObject go, float seconds)

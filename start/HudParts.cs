@@ -86,22 +86,11 @@ public static partial class Scenes
     // Length of the phone's smash-soda animation (the phone back in hand after a soda); its animation event calls CellphoneHasReturned.
     public const float PhoneSmashSodaSeconds = 0.5f;
 
-    static HudPhone phoneSmashing;
-    static float phoneSmashStart;
-
     static void PhoneFrame()
     {
         HudPhone phone = HudPhone.instance;
-        Animator animator = phone ? phone.GetComponent<Animator>() : null;
-        if (animator && animator.GetBool("SetSmashSoda"))
+        if (phone && TriggeredAnimationEnded(phone.GetComponent<Animator>(), "SetSmashSoda", PhoneSmashSodaSeconds))
         {
-            animator.ResetTrigger("SetSmashSoda");
-            phoneSmashing = phone;
-            phoneSmashStart = Time.time;
-        }
-        if (phoneSmashing && phoneSmashing == phone && Time.time - phoneSmashStart >= PhoneSmashSodaSeconds)
-        {
-            phoneSmashing = null;
             phone.CellphoneHasReturned();
         }
     }
