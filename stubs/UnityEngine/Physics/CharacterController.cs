@@ -30,7 +30,7 @@ namespace UnityEngine
             foreach (Collider c in all.ToArray())
             {
                 // A wall: a solid collider, reaching above the capsule's centre, that this move walks into.
-                if (c.live && !c.isTrigger && !Own(c) && !Physics.Ignored(this, c) && c.bounds.max.y > bounds.center.y && c.bounds.Intersects(bounds) && !c.bounds.Intersects(from))
+                if (Solid(c) && c.bounds.max.y > bounds.center.y && c.bounds.Intersects(bounds) && !c.bounds.Intersects(from))
                 {
                     transform.position -= new Vector3(motion.x, 0f, motion.z);
                     hits.Add(c);
@@ -44,7 +44,7 @@ namespace UnityEngine
             float top = float.NegativeInfinity;
             foreach (Collider c in all.ToArray())
             {
-                if (!c.live || c.isTrigger || Own(c) || Physics.Ignored(this, c) || hits.Contains(c))
+                if (!Solid(c) || hits.Contains(c))
                 {
                     continue;
                 }
@@ -76,6 +76,12 @@ namespace UnityEngine
                 Physics.Deliver(gameObject, "OnControllerColliderHit", hit);
             }
             return isGrounded ? CollisionFlags.Below : CollisionFlags.None;
+        }
+
+        // A collider this controller collides with: enabled, not a trigger, not its own, not ignored.
+        bool Solid(Collider c)
+        {
+            return c.live && !c.isTrigger && !Own(c) && !Physics.Ignored(this, c);
         }
 
         bool Own(Collider c)
