@@ -1,15 +1,35 @@
 // Typed commands of the start program: the keyboard, pad and mouse of the engine stand-in.
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 
 public static class Commands
 {
+    const string Usage = "wait N, press KEY, hold KEY N, look DX DY N, pad Xbox|PS4|Switch, button PADCONTROL [N], twitch NAME, chat NAME TEXT, type TEXT, click NAME, score BOARD NAME N, screen, quit";
+
+    // The words each command reads by index, its name included.
+    static readonly Dictionary<string, int> WordsNeeded = new Dictionary<string, int>
+    {
+        { "press", 2 }, { "hold", 2 }, { "click", 2 }, { "pad", 2 }, { "button", 2 }, { "twitch", 2 }, { "chat", 3 }, { "score", 3 }
+    };
+
     // Runs one command line; false ends the program.
     public static bool Run(string line)
     {
         string[] w = line.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
         if (w.Length == 0)
         {
+            return true;
+        }
+        int needed;
+        if (WordsNeeded.TryGetValue(w[0], out needed) && w.Length < needed)
+        {
+            Console.WriteLine("missing word: " + line.Trim() + " (" + Usage + ")");
+            return true;
+        }
+        if (w[0] == "button" && InControl.InputManager.ActiveDevice == InControl.InputDevice.Null)
+        {
+            Console.WriteLine("no pad attached: type pad Xbox|PS4|Switch first");
             return true;
         }
         KeyCode key;
@@ -90,7 +110,7 @@ public static class Commands
                 }
                 break;
             default:
-                Console.WriteLine("unknown command: " + w[0] + " (wait N, press KEY, hold KEY N, look DX DY N, pad Xbox|PS4|Switch, button PADCONTROL [N], twitch NAME, chat NAME TEXT, type TEXT, click NAME, score BOARD NAME N, screen, quit)");
+                Console.WriteLine("unknown command: " + w[0] + " (" + Usage + ")");
                 break;
         }
         return true;
