@@ -27,11 +27,6 @@ public static class Commands
             Console.WriteLine("missing word: " + line.Trim() + " (" + Usage + ")");
             return true;
         }
-        if (w[0] == "button" && InControl.InputManager.ActiveDevice == InControl.InputDevice.Null)
-        {
-            Console.WriteLine("no pad attached: type pad Xbox|PS4|Switch first");
-            return true;
-        }
         KeyCode key;
         InControl.InputControlType control;
         switch (w[0])
@@ -77,7 +72,11 @@ public static class Commands
                 Scenes.Frame();
                 break;
             case "button":
-                if (Parse(w[1], out control))
+                if (InControl.InputManager.ActiveDevice == InControl.InputDevice.Null)
+                {
+                    Console.WriteLine("no pad attached: type pad Xbox|PS4|Switch first");
+                }
+                else if (Parse(w[1], out control))
                 {
                     Host.PressPad(control);
                     Frames(Count(w, 2, 1));
