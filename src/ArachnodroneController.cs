@@ -65,11 +65,9 @@ public class ArachnodroneController : EnemyController {
 			onJumpAttack = false;
 		}
 		
-		// currentTarget is read before the null check on the next line, so this method needs a
-		// target.
-		seekPos = currentTarget.transform.position;
-		if (currentTarget != null || onJumpAttack)
+		if (currentTarget != null)
 		{
+			seekPos = currentTarget.transform.position;
 			var dirBicho = currentTarget.transform.position - transform.position;
 			
 			if (dirBicho.magnitude < distanceToJump || onJumpAttack) 
