@@ -47,6 +47,6 @@ public class BaseChar : MonoBehaviour
 	{
 		this.directionDesired = default(Vector3);
 		this.directionDesired = base.transform.forward * yInput + base.transform.right * xInput;
-		this.rigid.transform.Translate(this.directionDesired * Time.deltaTime * 100f);
+		this.rigid.transform.Translate(this.directionDesired * Time.deltaTime * 100f, Space.World);
 	}
 }
