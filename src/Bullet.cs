@@ -72,6 +72,9 @@ public class Bullet : Damager
     public bool damageNerforDemo;
 
     float damageOriginal;
+    int nativeRicochetsOriginal;
+    int piercingLeftOriginal;
+    int allPiercingLeftOriginal;
 
     float startingSpeed;
     CharacterZero.DamageType damageTypeOriginal;
@@ -99,6 +102,9 @@ public class Bullet : Damager
         damageOriginal = damage;
         damageTypeOriginal = damageType;
         originalTravelDistance = travelDistance;
+        nativeRicochetsOriginal = nativeRicochets;
+        piercingLeftOriginal = piercingLeft;
+        allPiercingLeftOriginal = allPiercingLeft;
 
         if (hovlLaser)
         {
@@ -151,6 +157,10 @@ public class Bullet : Damager
         startingSpeed = speed = speedOriginal;
         damage = damageOriginal;
         damageType = damageTypeOriginal;
+        nativeRicochets = nativeRicochetsOriginal;
+        piercingLeft = piercingLeftOriginal;
+        allPiercingLeft = allPiercingLeftOriginal;
+        gravityVal = 0f;
 
         piercingHitColliders = new Collider[32];
         piercingHitCollidersIndex = -1;
@@ -195,6 +205,7 @@ public class Bullet : Damager
             {
                 releaseOnDestroy[i].gameObject.SetActive(false);
                 releaseOnDestroy[i].transform.parent = transform;
+                releaseOnDestroy[i].gameObject.SetActive(true);
                 releaseOnDestroy[i].Play();
             }
         }
