@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 public class BulletRadial : Bullet
@@ -30,6 +31,7 @@ public class BulletRadial : Bullet
         // after one check whatever it hits.
         var colliders = Physics.OverlapCapsule(point1, point2,radius, layerMask);
         Debug.DrawLine(point1, point2, Color.magenta,1);
+        HashSet<CharacterZero> hitCharacters = new HashSet<CharacterZero>();
 
         foreach (var c in colliders)
         {
@@ -65,6 +67,10 @@ public class BulletRadial : Bullet
             }
             foreach (var character in comps)
             {
+                if (!hitCharacters.Add(character))
+                {
+                    continue;
+                }
                 
                 if (character.SpecialRDBCase())
                 {
