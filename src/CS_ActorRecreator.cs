@@ -35,9 +35,9 @@ public class CS_ActorRecreator : MonoBehaviour
             charBasic = null;
         }
 
-        // On every enable after the first, the live actor is thrown away and replaced with a new
-        // copy of the template.
-        if (!firstTime)
+        // On every enable after the first, or whenever no actor is left, the live actor is thrown
+        // away and replaced with a new copy of the template.
+        if (!firstTime || charBasic == null)
         {
             if (charBasic != null)
             {
@@ -73,8 +73,8 @@ public class CS_ActorRecreator : MonoBehaviour
             }
         }
 
-        // These loops read charBasic with no null check, so it must exist here; a dead actor on
-        // the first enable leaves it null.
+        // These loops read charBasic with no null check, so it must exist here; a dead actor is
+        // always replaced above.
         foreach (CS_AttackEnemy a in attackEnemyScripts)
         {
             a.enemyToHit = charBasic.GetComponent<EnemyController>();
