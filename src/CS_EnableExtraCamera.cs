@@ -15,6 +15,9 @@ public class CS_EnableExtraCamera : CS_Base
 
     float currentScreenShake;
 
+    Quaternion shakeBaseRotation;
+    Quaternion lastShakeRotation;
+
     // Use this for initialization
     void Start()
     {
@@ -75,9 +78,14 @@ public class CS_EnableExtraCamera : CS_Base
         }
 
         // Random angles scaled by 0.3 and the player's screenshake setting are added to the
-        // current rotation each frame.
-        Quaternion centerRot = Quaternion.Euler(cameraToEnable.transform.localRotation.eulerAngles + new Vector3(u.RR(currentScreenShake), u.RR(currentScreenShake), u.RR(currentScreenShake)) * 0.3f * MadMulletCopTM.instance.GetScreenshakeRatio());
+        // unshaken rotation each frame.
+        if (cameraToEnable.transform.localRotation != lastShakeRotation)
+        {
+            shakeBaseRotation = cameraToEnable.transform.localRotation;
+        }
+        Quaternion centerRot = Quaternion.Euler(shakeBaseRotation.eulerAngles + new Vector3(u.RR(currentScreenShake), u.RR(currentScreenShake), u.RR(currentScreenShake)) * 0.3f * MadMulletCopTM.instance.GetScreenshakeRatio());
         cameraToEnable.transform.localRotation = centerRot;
+        lastShakeRotation = centerRot;
     }
 
     public override void SkipAtOnce()
