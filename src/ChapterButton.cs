@@ -20,6 +20,7 @@ public class ChapterButton : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
         // Fades in at twice the fade-out rate: fully shown in 0.5 s, hidden in 1 s.
+        if (cv == null) return;
         float desiredGroupAlpha = cv.alpha;
         if (isSelected) {
             desiredGroupAlpha += Time.deltaTime * 2;
