@@ -84,8 +84,8 @@ public class CharacterBasic : CharacterZero
 
     internal virtual void PleaseDie()
     {
-        // Deals just over current health as Shock damage, which is enough to kill.
-        DoDamage(healthCurrent + 1f, transform.position, DamageType.Shock, transform.forward);
+        // Deals just over the larger of current and max health as Shock damage, which is enough to kill.
+        DoDamage(Mathf.Max(healthCurrent, healthMax) + 1f, transform.position, DamageType.Shock, transform.forward);
     }
 
     internal virtual void ForceAttack()
@@ -734,7 +734,7 @@ public class CharacterBasic : CharacterZero
                         bEnemy = hit.collider.attachedRigidbody.GetComponent<CharacterBasic>();
                     }
 
-                    if (stompable || bEnemy != lastStomped)
+                    if (bEnemy)
                     {
                         bEnemy.DoDamage(1f, GetCenterPos(), DamageType.Standard, Vector3.down, this);
                         lastStomped = bEnemy;
