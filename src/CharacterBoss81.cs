@@ -145,9 +145,9 @@ public class CharacterBoss81 : CharacterBossBase {
 					PoolManager.ShowRicochetEffect(contactPoint + pelderen.Utils.RandomVec3(0.4f), -hitDirection + pelderen.Utils.RandomVec3(0.45f), pelderen.Utils.Random(2, 2.5f));
 				}
 			}
-			// A non-penetrable shield also passes the full damage to health; a penetrable one
+			// A penetrable shield also passes the full damage to health; a non-penetrable one
 			// keeps health untouched.
-			if (!penetrableShield) {
+			if (penetrableShield) {
 				healthCurrent -= damageValue;
 			}
 			// Shielded hits return early, so no damage flash, particles or base damage handling.
