@@ -297,7 +297,7 @@ public class ChatSystem : MonoBehaviour
 
             bool mobileForItsOwn = false;
             if (inputSkip)
-                if (MadMulletCopTM.instance.PressedChatSkipButtonDown())
+                if (MadMulletCopTM.instance ? MadMulletCopTM.instance.PressedChatSkipButtonDown() : Input.GetMouseButtonDown(0))
                 {
                     mobileForItsOwn = true;
                 }
