@@ -93,6 +93,10 @@ public class CutsceneSkipper : MonoBehaviour
 		{
 			skipAction = skipMethod;
 		}
+		else
+		{
+			skipAction = null;
+		}
 
 
 		for (int i = 0; i < claques.Length; i++)
