@@ -33,7 +33,7 @@ public class DestroyableCarParts : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        if (Input.GetKeyDown(KeyCode.Q))
+        if (Debug.isDebugBuild && Input.GetKeyDown(KeyCode.Q))
         {
             EjectThisPart();
         }
