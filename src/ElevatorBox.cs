@@ -175,7 +175,7 @@ public class ElevatorBox : MonoBehaviour
 		// Returns this box from the persistent scene to the active one, so it unloads with the
 		// level.
 		SceneManager.MoveGameObjectToScene(base.gameObject, SceneManager.GetActiveScene());
-		eb.isEndLevel = false;
+		this.isEndLevel = false;
 		this.UpdateFloorIndicators();
 	}
 
