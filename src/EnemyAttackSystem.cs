@@ -38,7 +38,7 @@ public class EnemyAttackSystem : MonoBehaviour
     public int maxCars;
 
     /// <summary>
-    /// When hardcoded cars exist they replace this wave, so howMany becomes their count, and the
+    /// When hardcoded cars exist they replace this wave, so no further cars spawn for it, and the
     /// array is emptied so they are used only once.
     /// </summary>
     public void SendMoreCars(int howMany, int typeOfCars = 0)
@@ -60,7 +60,7 @@ public class EnemyAttackSystem : MonoBehaviour
                 
             }
 
-                maxCars = 0;
+                howMany = 0;
                 hardcodedEnemies = new GameObject[0];
         }
 
