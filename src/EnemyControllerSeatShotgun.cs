@@ -109,7 +109,11 @@ public class EnemyControllerSeatShotgun : EnemyController
 		fakeAimRatio = 0f;
 		// Remembers the starting count so later sweeps can shrink their side offset as the count
 		// falls.
-		maxFakeTargetsToSeek = fakeTargetsToSeek;
+		if (maxFakeTargetsToSeek == 0)
+		{
+			maxFakeTargetsToSeek = fakeTargetsToSeek;
+		}
+		fakeTargetsToSeek = maxFakeTargetsToSeek;
 		fakeAim = fakeAimStart;
 	}
 
