@@ -161,8 +161,8 @@ public class EnemyControllerSniper : EnemyController
 
 	private void UpdateFakeTargetsAim()
 	{
-		// The 0.125 threshold needs laserSeekSpeed * deltaTime to stay under about twice that, or
-		// the aim can overshoot and never settle.
+		// Each step is capped at the remaining distance, so the aim lands on the point and
+		// the 0.125 threshold is met.
 		if (Vector3.Distance(currentFakeTarget, currentFakeAim) < 0.125f)
 		{
 			fakeTargetsToSeek--;
@@ -200,7 +200,7 @@ public class EnemyControllerSniper : EnemyController
 		{
 			Vector3 a = currentFakeTarget - currentFakeAim;
 			a.Normalize();
-			currentFakeAim += a * Time.deltaTime * laserSeekSpeed;
+			currentFakeAim += a * Mathf.Min(Time.deltaTime * laserSeekSpeed, Vector3.Distance(currentFakeTarget, currentFakeAim));
 			// With no decoys left the aim snaps to the target centre each frame.
 			if (fakeTargetsToSeek == 0)
 			{
