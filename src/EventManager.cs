@@ -70,4 +70,8 @@ public class EventManager : MonoBehaviour {
     void OnSceneLoaded(Scene scene, LoadSceneMode mode) {
         TriggerEvent("OnSceneLoaded");
     }
+
+    void OnDestroy() {
+        SceneManager.sceneLoaded -= OnSceneLoaded;
+    }
 }
