@@ -17,7 +17,7 @@ public class ExtraTutorialClock : MonoBehaviour
             {
                 // Green is shown during a fatality or while a living player's movement is locked,
                 // overriding the phone colour.
-                if (MainPlayer.instance.IsOnFatalityMode() || (MainPlayer.instance.IsAlive() && MainPlayer.instance.MovementsLocked()))
+                if (MainPlayer.instance && (MainPlayer.instance.IsOnFatalityMode() || (MainPlayer.instance.IsAlive() && MainPlayer.instance.MovementsLocked())))
                 {
                     item.color = Color.green;
                 }
