@@ -39,7 +39,10 @@ public class FatalityAnimatorHelper : MonoBehaviour
         {
             FMODUnity.RuntimeManager.PlayOneShotAttached(lastCharData.killEventOverride, MainPlayer.instance.gameObject);
         }
-        FMODUnity.RuntimeManager.PlayOneShotAttached(standardFinishMelee, MainPlayer.instance.gameObject);
+        else
+        {
+            FMODUnity.RuntimeManager.PlayOneShotAttached(standardFinishMelee, MainPlayer.instance.gameObject);
+        }
         if(MainPlayer.instance)
         {
             MainPlayer.FlagFinishHit(1);
