@@ -364,9 +364,8 @@ public class FinalbossMastermind : Mastermind
 	{
 		for (int num = this.livingZombies.Count - 1; num >= 0; num--)
 		{
-			// A null entry makes IsAlive() throw whenever zombiesLeft is above zero, since the
-			// first test is then false.
-			if ((this.enemyCarsSystem.zombiesLeft <= 0 && this.livingZombies[num] == null) || !this.livingZombies[num].IsAlive())
+			// Destroyed (null) entries and dead zombies are dropped from the register.
+			if (this.livingZombies[num] == null || !this.livingZombies[num].IsAlive())
 			{
 				this.livingZombies.RemoveAt(num);
 			}
