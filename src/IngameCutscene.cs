@@ -272,6 +272,7 @@ public class IngameCutscene : MonoBehaviour
 			if (avoidSkippingLast && i == cutsceneParts.Length - 1)
 			{
 				// The last part is left for normal playback, which then ends the cutscene itself.
+				currentPart = Mathf.Max(currentPart, i - 1);
 				return;
 			}
 			cutsceneParts[i].gameObject.SetActive(true);
