@@ -934,6 +934,10 @@ public class IngameShop : MonoBehaviour
             // fallback when float error leaves the sum below the roll.
             for (int index = 0; index < weaponLimit; index++)
             {
+                if (weaponsOnSale.Count == 0)
+                {
+                    break;
+                }
                 float totalRoral = 0;
                 foreach (var rt in weaponsChancesOnSale)
                 {
