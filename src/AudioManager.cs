@@ -260,6 +260,7 @@ public class AudioManager : MonoBehaviour
         // Stopping with IMMEDIATE cuts any earlier line off at once, so only one streamer voice
         // plays at a time.
         streamerSoundState.stop(STOP_MODE.IMMEDIATE);
+        streamerSoundState.release();
         streamerSoundState = RuntimeManager.CreateInstance(evento);
         RuntimeManager.AttachInstanceToGameObject(streamerSoundState, transform);
 
@@ -294,6 +295,7 @@ public class AudioManager : MonoBehaviour
         // With the default prefix, a key "intro" becomes "event:/Voice Over/vo_streamer/intro".
         finalKey = preKey + finalKey;
         streamerSoundState.stop(STOP_MODE.IMMEDIATE);
+        streamerSoundState.release();
         streamerSoundState = RuntimeManager.CreateInstance(finalKey);
         RuntimeManager.AttachInstanceToGameObject(streamerSoundState, transform);
         

@@ -62,6 +62,7 @@ public class JackVoiceHelper : MonoBehaviour
         finalKey = preKey + finalKey;
         // Stops the previous voice first, so starting a new line always cuts off the old one.
         jackSoundState.stop(STOP_MODE.IMMEDIATE);
+        jackSoundState.release();
         jackSoundState = RuntimeManager.CreateInstance(finalKey);
         RuntimeManager.AttachInstanceToGameObject(jackSoundState, transform);
         // The delegate is kept in a field so it stays alive while FMOD can still call it.

@@ -251,6 +251,7 @@ public class TextAnimated : CutsceneElement {
     {
         // Any previous voice line is stopped before a new instance replaces it.
         streamerSoundState.stop(FMOD.Studio.STOP_MODE.IMMEDIATE);
+        streamerSoundState.release();
         streamerSoundState = FMODUnity.RuntimeManager.CreateInstance(fmodAudio);
         FMODUnity.RuntimeManager.AttachInstanceToGameObject(streamerSoundState, transform);
         // The delegate is kept in a field so it stays referenced while the native side may call
