@@ -326,6 +326,12 @@ public class LeaderboardsWindowV2 : MonoBehaviour
             currentLeaderboardName = currentLeaderboardHC;
         }
 
+        if (leadType == 2 && UploadingDaily() && !DailyIsAvailable()) {
+            uploadOrderState = 1;
+            leadType = 0;
+            this.currentLeaderboardType = 0;
+        }
+
         if (leadType == 2) {
             currentLeaderboardName += "_daily";
         }
@@ -394,6 +400,7 @@ public class LeaderboardsWindowV2 : MonoBehaviour
     }
 
     public void FindLeaderboard(string name) {
+        if (_leaderboard == null) return;
         SetLoading(true);
         _leaderboard.FindLeaderboard(name);
     }
