@@ -643,7 +643,7 @@ public class MadMulletCopTM : MonoBehaviour
 		{
 			if ((bool)instance)
 			{
-				instance.SetOptionProperty(PropertyType.languageText, 0f + (float)s);
+				instance.SetOptionProperty(PropertyType.languageText, (float)s / 11f);
 			}
 			if (s == 0)
 			{

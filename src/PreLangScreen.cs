@@ -31,7 +31,7 @@ public class PreLangScreen : MonoBehaviour
         }
         else
         {
-            MadMulletCopTM.instance.SetPropertyFloat(MadMulletCopTM.PropertyType.languageText, i);
+            MadMulletCopTM.instance.SetPropertyFloat(MadMulletCopTM.PropertyType.languageText, i / 11f);
         }
 
         onLanguageSelect.Invoke();
