@@ -82,16 +82,19 @@ public class MainLoading : MonoBehaviour
         // A negative ratio hides the bar.
         if (ratio >= 0)
         {            
-            loadbar.enabled = true;
-            Vector2 s = loadbar.rectTransform.sizeDelta;
-            s.x = loadbarMaxWid * ratio;
-            loadbar.rectTransform.sizeDelta = s;
+            if (loadbar)
+            {
+                loadbar.enabled = true;
+                Vector2 s = loadbar.rectTransform.sizeDelta;
+                s.x = loadbarMaxWid * ratio;
+                loadbar.rectTransform.sizeDelta = s;
+            }
             if (loadText)
             {
                 loadText.text = Mathf.Round(ratio*100).ToString() + "%";
             }
         }
-        else
+        else if (loadbar)
         {
 
             loadbar.enabled = false;

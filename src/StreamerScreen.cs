@@ -79,7 +79,7 @@ public class StreamerScreen : MonoBehaviour
     /// </summary>
     public void ShowLoadbar(float ratio)
     {
-        if(!GameDataHelper.i.showLoadBarAtStreamerScreen)
+        if(!GameDataHelper.i.showLoadBarAtStreamerScreen || !loadbar)
             return;
 
         if(ratio >= 0) {
