@@ -410,7 +410,10 @@ public class MMC : MonoBehaviour
             SceneManager.LoadScene(instance.bnam, LoadSceneMode.Single);
             instance.blank4LoadingScene = SceneManager.GetSceneByName(instance.bnam);
         }
-        SceneManager.SetActiveScene(instance.blank4LoadingScene);
+        if (instance.blank4LoadingScene.isLoaded)
+        {
+            SceneManager.SetActiveScene(instance.blank4LoadingScene);
+        }
         if (instance.lastSceneLoaded != "") {
             Scene sceneToCull = SceneManager.GetSceneByPath(instance.lastSceneLoaded);
             if (sceneToCull.IsValid() && sceneToCull.isLoaded) {
