@@ -768,7 +768,7 @@ public class MainPlayer : CharacterBasic
     {
         lockMovement = v;
 
-        MadMulletCopTM.DisableTabScreen(!v);
+        MadMulletCopTM.DisableTabScreen(v);
     }
 
     internal int GetWeaponIndex()
