@@ -324,7 +324,10 @@ public class MascotSys : MonoBehaviour
                             int nameEndingIndex = index + nameCheck.Length;
                             string part2 = currentText.Substring(nameEndingIndex, currentText.Length - nameEndingIndex);
                             currentText = part1 + part2;
+                            currentLetterIndex--;
+                            curRatio = (currentLetterIndex + 0f) / (currentText.Length + 0f);
                             ChangeMood(i);
+                            break;
 
                         }
                     }
@@ -360,7 +363,7 @@ public class MascotSys : MonoBehaviour
                         string[] names = System.Enum.GetNames(typeof(MascotExpressions));
                         for (int i = 0; i < names.Length; i++)
                         {
-                            auxString = auxString.Replace("/" + names[i], "");
+                            auxString = auxString.Replace("/" + names[i].ToLower(), "");
                         }
                         InGameHud.instance.cutsceneSkipper.ShowExtraSubtitle(auxString, true);
                     }
