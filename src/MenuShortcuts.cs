@@ -21,8 +21,6 @@ public class MenuShortcuts : MonoBehaviour
 		{
 			this.backButton.gameObject.SetActive(false);
 		}
-		// Runs even when backButton is unset, so the scene must assign it or Awake throws here.
-		instance.backButton.gameObject.SetActive(false);
 		// showItBoot holds a Show call made before this instance existed: -1 means none, 0 hidden,
 		// 1 shown.
 		if (MenuShortcuts.showItBoot >= 0)
