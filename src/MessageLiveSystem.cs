@@ -129,7 +129,10 @@ public class MessageLiveSystem : MonoBehaviour
 			return null;
 		}
 		MessageLive messageLive = MessageLiveSystem.ShowWarningMessageOnWorld(StringMap.getText("WARN_BLOCKED"), position, Color.red, stayAtScreen, false);
-		messageLive.AddObjectLiveRef(g);
+		if (g != null)
+		{
+			messageLive.AddObjectLiveRef(g);
+		}
 		return messageLive;
 	}
 
