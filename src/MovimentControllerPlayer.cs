@@ -128,6 +128,7 @@ public class MovimentControllerPlayer : MonoBehaviour
             }
         }
 
+        _velocityBody.y += Physics.gravity.y * gravityMultiply * Time.deltaTime;
         // executa deslocamento na direção e tempo definidos pelos calculos de velocidade do corpo em x, y e z
         myCharacterController.Move(_velocityBody * Time.deltaTime);
         // Near the ground a fall is damped by 10% per frame; hitting a ceiling while rising starts
