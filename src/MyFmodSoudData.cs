@@ -146,6 +146,7 @@ public class MyFmodSoudData {
         if (!Target || !Target.transform)
         {
             Debug.Log("error - no target set on this audioloop data");
+            return;
         }
 
 		FMODUnity.RuntimeManager.AttachInstanceToGameObject(soundState, Target.transform);
