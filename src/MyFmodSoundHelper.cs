@@ -33,6 +33,7 @@ public class MyFmodSoundHelper
 		jackSoundLength = -1;
 		// Any earlier sound is cut immediately before a new instance replaces it.
 		jackSoundState.stop(FMOD.Studio.STOP_MODE.IMMEDIATE);
+		jackSoundState.release();
 
 		jackSoundState = FMODUnity.RuntimeManager.CreateInstance(soundEvtRef);
 
