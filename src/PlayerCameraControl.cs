@@ -158,7 +158,8 @@ public class PlayerCameraControl : MonoBehaviour {
     }
 
     private void OnDestroy() {
-        EnableSoundListener(false);
+        if (instance == this)
+            EnableSoundListener(false);
     }
     private void OnEnable() {
         if (MadMulletCopTM.instance) {
@@ -175,7 +176,7 @@ public class PlayerCameraControl : MonoBehaviour {
     internal void ChangeRedBloodSettings(bool v) {
         usingRedBlood = v;
         if(redBloodRemoverEffect)
-            redBloodRemoverEffect.enabled = false;
+            redBloodRemoverEffect.enabled = !v;
     }
 
     /// <summary>
