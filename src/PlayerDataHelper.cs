@@ -802,12 +802,17 @@ public class PlayerDataHelper : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Calls ResetPlayTime by name after 5 seconds, so renaming that method breaks this; its
-	/// default argument leaves campaign time in place.
+	/// Calls ResetChapterPlayTime by name after 5 seconds, so renaming that method breaks this; it
+	/// leaves campaign time in place.
 	/// </summary>
 	public void BombPlayTime()
 	{
-		Invoke("ResetPlayTime", 5f);
+		Invoke("ResetChapterPlayTime", 5f);
+	}
+
+	private void ResetChapterPlayTime()
+	{
+		ResetPlayTime();
 	}
 
 	public void ResetNumEnemies()
