@@ -68,6 +68,8 @@ public class CurrentSaveData
     }
     public static System.Action showSavingMessage;
     public static System.Action showSavedMessage;
+    private static string lastSaveName = "";
+    private static bool saveRetried = false;
 
     /// <summary>
     /// Floats go through FloatToString, so the stored text never holds '.' or ','.
@@ -137,6 +139,7 @@ public class CurrentSaveData
             fileSavingName = forceName;
         }
         Debug.Log("saving "+fileSavingName);
+        lastSaveName = fileSavingName;
 
         pan.PlatformManager.WriteSave(fileSavingName, saveData, SaveCompleteCall);
 
@@ -150,7 +153,7 @@ public class CurrentSaveData
 
     /// <summary>
     /// Looks up the result by currentData.filename, not by a forced name. On a save problem it
-    /// calls Save again with no forced name, and repeats until the write succeeds.
+    /// calls Save once more with the last written name, and stops if that also fails.
     /// </summary>
     static void SaveCompleteCall()
     {
@@ -158,10 +161,19 @@ public class CurrentSaveData
         Debug.Log("save complete. success: " + fd.HasSaveProblem().Equals(false).ToString());
         if (fd.HasSaveProblem())
         {
-            Save();
+            if (!saveRetried)
+            {
+                saveRetried = true;
+                Save(lastSaveName);
+            }
+            else
+            {
+                saveRetried = false;
+            }
         }
         else
         {
+            saveRetried = false;
             if (showSavedMessage != null)
             {
                 showSavedMessage();
