@@ -74,6 +74,7 @@ public class ScreenChapterSelect : BaseWindowUI
             if (chapterButtons[i].gameObject == clickedBt && currentChapter != i)
             {
                 SetChapterIndex(i);
+                RefreshChapterDisplay();
             }
         }
     }
@@ -173,7 +174,7 @@ public class ScreenChapterSelect : BaseWindowUI
                 {
                     if (maxIndex >= (chapterButtons.Length - 2))
                     {
-                        maxIndex++;
+                        maxIndex = Mathf.Min(maxIndex + 1, chapterButtons.Length - 1);
                     }
                 }
             }
