@@ -23,7 +23,7 @@ public class ShopButtonHeroUpgrade : BaseShopButton
 		Debug.Log("c: "+heroUp);
 		Component hU = PlayerDataHelper.instance.gameObject.AddComponent(GetType());
 		Debug.Log("comp: "+hU);
-		ShopButtonHeroUpgrade sbhu = hU.GetComponent<ShopButtonHeroUpgrade>();
+		ShopButtonHeroUpgrade sbhu = hU as ShopButtonHeroUpgrade;
 		Debug.Log("sbhu: "+sbhu);
 
 		sbhu.AddToPlayer();
