@@ -114,8 +114,8 @@ public class SpriteFlicker : MonoBehaviour
         smoothQueue.Enqueue(newVal);
         lastSum += newVal;
         // Tint amount. With min 0 and max 1, a value of 0.3 gives 0.3. With min 0.5 and max 1, 0.8
-        // gives 1.6, which Lerp clamps to full tint.
-        float addVal = newVal/(maxIntensity-minIntensity);
+        // gives 0.6.
+        float addVal = (newVal - minIntensity)/(maxIntensity-minIntensity);
 
         // Counts in unscaled time, but only while the game is not paused.
         currCooldown -= Time.unscaledDeltaTime;
