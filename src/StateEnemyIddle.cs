@@ -16,6 +16,7 @@ public class StateEnemyIddle : StateMachineBehaviour {
     override public void OnStateUpdate(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) {
         if (!targetFound) {
             // The player can be missing, for example while the scene is loading.
+            if (!target) target = MainPlayer.instance;
             if (!target) return;
             if (Vector3.Distance(animator.transform.position, target.transform.position) < 6) {
                 animator.SetBool("targetAcquired", true);
