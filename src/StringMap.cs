@@ -331,6 +331,9 @@ public class StringMap : MonoBehaviour {
 				}
 			}
 
+			if (!instance.textDataDic.ContainsKey(newKey)) {
+				return key;
+			}
 			// The MOOD column is read like any language column and holds the line's mood tag.
 			moodTag = instance.textDataList[instance.textDataDic[newKey]][Language.MOOD];
 			return instance.textDataList[instance.textDataDic[newKey]][language];
