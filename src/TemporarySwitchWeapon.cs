@@ -57,8 +57,8 @@ public class TemporarySwitchWeapon : MonoBehaviour
 
     public Vector2 GetCurrentSpriteSize()
     {
-        // Expects the first child to hold a SpriteRenderer; rect.max is the top-right corner in
+        // Expects the first child to hold a SpriteRenderer; rect.size is the width and height in
         // texture pixels.
-        return array[_index].transform.GetChild(0).GetComponentInChildren<SpriteRenderer>().sprite.rect.max;
+        return array[_index].transform.GetChild(0).GetComponentInChildren<SpriteRenderer>().sprite.rect.size;
     }
 }
