@@ -208,8 +208,8 @@ public class TextAnimated : CutsceneElement {
                 THCol c = new THCol(opentag, closetag, a, start - a);
                 textTags.Add(c);
                 // Resumes scanning from where the closing tag was removed; the loop increment then
-                // steps past it.
-                a = start;
+                // lands on it.
+                a = start - 1;
             }
             a++;
         }
