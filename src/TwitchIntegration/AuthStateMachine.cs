@@ -100,9 +100,11 @@ namespace TwitchIntegration
         /// <returns>If the new status changed</returns>
         public bool CheckNewState()
         {
-            // MaybeResult can be unset while the request is pending; this reads Status from it
-            // without a check.
-            var newStatus = Twitch.API.GetAuthState().MaybeResult.Status;
+            // MaybeResult can be unset while the request is pending; no change is reported then.
+            var authState = Twitch.API.GetAuthState().MaybeResult;
+            if (authState == null)
+                return false;
+            var newStatus = authState.Status;
 
             if (newStatus == AuthStatus)
                 return false;
