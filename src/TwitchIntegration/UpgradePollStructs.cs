@@ -65,9 +65,9 @@ namespace TwitchIntegration {
                 return null;
             }
             if (options.Count == 1) {
-                return options[0];
+                return _winner = options[0];
             }
-            return options.ToList()[Random.Range(0, options.Count)];
+            return _winner = options.ToList()[Random.Range(0, options.Count)];
         }
 
         /// <summary>
