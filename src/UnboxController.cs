@@ -140,6 +140,10 @@ public class UnboxController : MonoBehaviour
         if (showingMad)
         {
             hideButtons = true;
+            foreach (var item in buttons)
+            {
+                item.gameObject.SetActive(false);
+            }
             this.enabled = false;
 
         }
