@@ -165,9 +165,9 @@ public class WaypointsLoop : MonoBehaviour
     }
 
     /// <summary>
-    /// Returns Vector2, so the 3D result is narrowed to its x and y before being stored in buffV3.
+    /// Projects the point onto the segment and clamps so the result stays between origin and end.
     /// </summary>
-    public Vector2 FindNearestPointOnLine(Vector3 origin, Vector3 end, Vector3 point)
+    public Vector3 FindNearestPointOnLine(Vector3 origin, Vector3 end, Vector3 point)
     {
         //Get heading
         Vector3 heading = (end - origin);
