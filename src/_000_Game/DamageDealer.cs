@@ -58,7 +58,7 @@ namespace _000_Game
                 Instantiate(Resources.Load("effects/explosive bullet explosion") as GameObject, hitpoint,
                     Quaternion.identity, transform.parent);
 
-            if (_attack != null && _attack.IsDisableable) gameObject.SetActive(true);
+            if (_attack != null && _attack.IsDisableable) gameObject.SetActive(false);
 
             int hitCount = 0;
             foreach (var c in hit.transform.GetComponents<CharacterZero>())
