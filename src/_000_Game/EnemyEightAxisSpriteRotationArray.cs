@@ -101,6 +101,7 @@ namespace _000_Game
                 {
                     if (spritesScriptable.isLoop)
                     {
+                        yield return _wait;
                         _spriteIndex = 0;
                         if (spritesScriptable.newLoopDelay > 0)
                         {
