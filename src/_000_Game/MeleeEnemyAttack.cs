@@ -63,7 +63,11 @@ namespace _000_Game
 
         public void CancelAttack()
         {
-            if (_attackCoroutine != null) StopCoroutine(_attackCoroutine);
+            if (_attackCoroutine != null)
+            {
+                StopCoroutine(_attackCoroutine);
+                if (_animator != null) _animator.SetBool(AttackBool, false);
+            }
             _attackCoroutine = null;
         }
 
