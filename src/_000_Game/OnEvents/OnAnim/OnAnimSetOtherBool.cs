@@ -8,11 +8,12 @@ namespace _000_Game.OnEvents.OnAnim
         [SerializeField] private Animator animator;
 
         /// <summary>
-        /// Replaces any inspector-assigned animator with this object's own.
+        /// Falls back to this object's own animator when none is assigned in the inspector.
         /// </summary>
         private void Awake()
         {
-            animator = GetComponent<Animator>();
+            if (animator == null)
+                animator = GetComponent<Animator>();
         }
 
         private void SetBool(bool b)
