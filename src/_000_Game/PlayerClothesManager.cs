@@ -25,12 +25,14 @@ namespace _000_Game
         #region Clothes
 
         /// <summary>
-        /// The type index is stored without resetting or checking the colour index, which must
-        /// still fit the new type's texture arrays.
+        /// The type index is stored, and the colour index is reset when it does not fit the new
+        /// type's texture arrays.
         /// </summary>
         public void SetClothesType(int index)
         {
             indexes.clothesIndex = index;
+            if (indexes.clothesColorIndex >= texture.clothes[indexes.clothesIndex].textureMale.Length)
+                indexes.clothesColorIndex = 0;
             SetClothesDirty();
         }
         
@@ -79,6 +81,8 @@ namespace _000_Game
         public void SetArmorType(int index)
         {
             indexes.armorIndex = index;
+            if (indexes.armorColorIndex >= texture.armor[indexes.armorIndex].maleTexture.Length)
+                indexes.armorColorIndex = 0;
             SetArmorDirty();
         }
         
@@ -122,8 +126,10 @@ namespace _000_Game
         public void SetCapeType(int index)
         {
             indexes.capeIndex = index;
-            // Hair visibility is refreshed before the cape is applied, using the colour index left
-            // over from the previous cape.
+            if (indexes.capeColorIndex >= texture.cape[indexes.capeIndex].textureMale.Length)
+                indexes.capeColorIndex = 0;
+            // Hair visibility is refreshed before the cape is applied, using the colour index kept
+            // from the previous cape when it still fits.
             UpdateHairEnabled();
             SetCapeDirty();
         }
@@ -138,6 +144,7 @@ namespace _000_Game
             if (indexes.capeColorIndex < 0)
                 indexes.capeColorIndex = texture.cape[indexes.capeIndex].textureMale.Length - 1;
 
+            UpdateHairEnabled();
             SetCapeDirty();
         }
 
@@ -166,6 +173,8 @@ namespace _000_Game
         public void SetHelmetType(int index)
         {
             indexes.helmetIndex = index;
+            if (indexes.helmetColorIndex >= texture.helmet[indexes.helmetIndex].texture.Length)
+                indexes.helmetColorIndex = 0;
             UpdateHairEnabled();
             SetHelmetDirty();
         }
@@ -180,6 +189,7 @@ namespace _000_Game
             if (indexes.helmetColorIndex < 0)
                 indexes.helmetColorIndex = texture.helmet[indexes.helmetIndex].texture.Length - 1;
 
+            UpdateHairEnabled();
             SetHelmetDirty();
         }
 

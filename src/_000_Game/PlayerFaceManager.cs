@@ -125,12 +125,15 @@ namespace _000_Game
         }
 
         /// <summary>
-        /// The colour index is not re-wrapped here, so switching to a type with fewer colours can
-        /// leave it out of range.
+        /// The colour index is reset when it does not fit the new type's colours.
         /// </summary>
         public void SetHairType(int index)
         {
             indexes.hairIndex = index;
+            if (indexes.hairColorIndex >= textures.hairType[indexes.hairIndex].texture.Length)
+            {
+                indexes.hairColorIndex = 0;
+            }
             
             SetHairDirty();
         }
@@ -176,6 +179,10 @@ namespace _000_Game
         public void SetBeardType(int index)
         {
             indexes.beardIndex = index;
+            if (indexes.beardColorIndex >= textures.beardType[indexes.beardIndex].texture.Length)
+            {
+                indexes.beardColorIndex = 0;
+            }
             
             SetBearDirty();
         }
@@ -214,6 +221,10 @@ namespace _000_Game
         public void SetMustacheType(int index)
         {
             indexes.mustacheIndex = index;
+            if (indexes.mustacheColorIndex >= textures.mustacheType[indexes.mustacheIndex].texture.Length)
+            {
+                indexes.mustacheColorIndex = 0;
+            }
             
             SetMustacheDirty();
         }
