@@ -46,10 +46,15 @@ namespace _000_Game {
 
         private IEnumerator DashCoroutine() {
             Vector3 initialPos = _transform.position;
-            // Loops until the player is at least distance from the start point.
+            var lastPos = initialPos;
+            // Loops until the player is at least distance from the start point, or stops moving (blocked).
             while (distance > Vector3.Distance(_transform.position, initialPos)) {
                 Move();
                 yield return null;
+                if (_transform.position == lastPos) {
+                    break;
+                }
+                lastPos = _transform.position;
             }
 
             yield return _dashWaitCooldown;
