@@ -61,6 +61,7 @@ namespace _000_Game {
         [SerializeField] private float heightLowerSpeed = 5f;
         private bool _isCrouched;
         private Coroutine _crouchCoroutine;
+        private Coroutine _heightCoroutine;
         
         [Header("Slide")]
         [Space]
@@ -204,10 +205,15 @@ namespace _000_Game {
             PlayerActionLineEffect.I.EnableLineEffect();
             currentSpeed = speedDash;
             var initialPos = _transform.position;
-            // Ends by distance, not time; if the player is blocked and never covers distanceDash,
-            // the loop never exits and currentSpeed stays at speedDash.
+            // Ends by distance, not time; if the player is blocked and stops moving before
+            // covering distanceDash, the dash ends early.
+            var lastPos = initialPos;
             while (distanceDash > Vector3.Distance(_transform.position, initialPos)) {
                 yield return null;
+                if (_transform.position == lastPos) {
+                    break;
+                }
+                lastPos = _transform.position;
             }
             
             currentSpeed = speed;
@@ -247,10 +253,10 @@ namespace _000_Game {
             pcr.SetYMinMaxRotation(yMinMaxRotationSlide);
             pcr.LimitXRotation(xMinMaxRotationSlide);
             
-            // Both coroutines start in the same frame and run together, each changing height in
-            // opposite directions until one reaches its end value.
-            StartCoroutine(LowerHeight());
-            StartCoroutine(IncreaseHeight());
+            // Starting a height coroutine stops the previous one, so only one changes height at a
+            // time.
+            ChangeHeight(LowerHeight());
+            ChangeHeight(IncreaseHeight());
 
             // These resets run in the same frame the slide begins because nothing above is
             // yielded; only the cooldown wait below takes time.
@@ -284,10 +290,10 @@ namespace _000_Game {
             // coroutines.
             currentSpeed = _isCrouched ? speedCrouch : speed;
             if (_isCrouched) {
-                StartCoroutine(LowerHeight());
+                ChangeHeight(LowerHeight());
             }
             else {
-                StartCoroutine(IncreaseHeight());
+                ChangeHeight(IncreaseHeight());
             }
         }
         
@@ -305,15 +311,22 @@ namespace _000_Game {
         
         private System.Collections.IEnumerator CrouchCoroutine() {
             currentSpeed = speedCrouch;
-            StartCoroutine(LowerHeight());
+            ChangeHeight(LowerHeight());
             
             // The crouch state lasts a single frame before height starts returning and speed is
             // restored.
             yield return null;
             
-            StartCoroutine(IncreaseHeight());
+            ChangeHeight(IncreaseHeight());
             currentSpeed = speed;
             _crouchCoroutine = null;
+        }
+
+        private void ChangeHeight(System.Collections.IEnumerator routine) {
+            if (_heightCoroutine != null) {
+                StopCoroutine(_heightCoroutine);
+            }
+            _heightCoroutine = StartCoroutine(routine);
         }
 
         private System.Collections.IEnumerator LowerHeight() {
