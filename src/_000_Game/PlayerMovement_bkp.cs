@@ -162,10 +162,14 @@ namespace _000_Game {
         private System.Collections.IEnumerator DashCoroutine() {
             currentSpeed = speedDash;
             var initialPos = _transform.position;
-            // Stops by distance covered, so a dash into a wall keeps running until the position
-            // gets far enough from the start.
+            // Stops by distance covered, or when the player stops moving (a dash into a wall).
+            var lastPos = initialPos;
             while (distanceDash > Vector3.Distance(_transform.position, initialPos)) {
                 yield return null;
+                if (_transform.position == lastPos) {
+                    break;
+                }
+                lastPos = _transform.position;
             }
 
             currentSpeed = speed;
@@ -186,13 +190,15 @@ namespace _000_Game {
         }
 
         private System.Collections.IEnumerator SlideCoroutine() {
-            // speedSlide is overwritten by speed in this same frame because nothing yields in
-            // between.
+            // speedSlide holds while the controller lowers, then eases down to minSpeedSlide.
             currentSpeed = speedSlide;
-            // Both coroutines run together from this frame, each pushing height toward its own end
-            // value.
-            StartCoroutine(LowerHeight());
-            StartCoroutine(IncreaseHeight());
+            // Lowering finishes first and raising follows after the slide slows down.
+            yield return StartCoroutine(LowerHeight());
+            while (currentSpeed > minSpeedSlide) {
+                currentSpeed -= speedDecreaseSlide * Time.deltaTime;
+                yield return null;
+            }
+            yield return StartCoroutine(IncreaseHeight());
 
             currentSpeed = speed;
             yield return _slideWaitCooldown;
@@ -206,11 +212,17 @@ namespace _000_Game {
 
             _isCrouched = !_isCrouched;
             currentSpeed = _isCrouched ? speedCrouch : speed;
-            if (_isCrouched) {
-                StartCoroutine(LowerHeight());
+            _crouchCoroutine = StartCoroutine(ToggleCrouchCoroutine(_isCrouched));
+        }
+
+        private System.Collections.IEnumerator ToggleCrouchCoroutine(bool lower) {
+            if (lower) {
+                yield return StartCoroutine(LowerHeight());
             } else {
-                StartCoroutine(IncreaseHeight());
+                yield return StartCoroutine(IncreaseHeight());
             }
+
+            _crouchCoroutine = null;
         }
 
         private void StartCrouch() {
@@ -227,12 +239,11 @@ namespace _000_Game {
 
         private System.Collections.IEnumerator CrouchCoroutine() {
             currentSpeed = speedCrouch;
-            StartCoroutine(LowerHeight());
-            // Both start in the same frame, so lowering and raising overlap instead of following
-            // one another.
-            StartCoroutine(IncreaseHeight());
+            yield return StartCoroutine(LowerHeight());
+            // Raising starts only after lowering has finished, so they follow one another.
+            yield return StartCoroutine(IncreaseHeight());
             yield return null;
-            // Speed goes back after one frame; only the height coroutines take longer.
+            // Speed goes back once the height has returned to its original value.
             currentSpeed = speed;
             _crouchCoroutine = null;
         }
