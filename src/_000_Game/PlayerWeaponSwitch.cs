@@ -80,7 +80,7 @@ namespace _000_Game {
             else if (_listWeaponsLeftHand[slot] == null && usingGangsta) {
                 IWeapon w = GetWeaponConfiguration(slot);
 
-                if (!w.RangedConfig().weapon.canUseGangsta) {
+                if (w != null && !w.RangedConfig().weapon.canUseGangsta) {
                     Destroy(w.RangedConfig().gameObject);
                     w = null;
                 }
@@ -140,9 +140,15 @@ namespace _000_Game {
            Debug.Log($"START PlayerWeaponSwitch {pickUp.weapon.name}");
             var index = -1;
             // Takes the first slot whose weapon has neither melee nor ranged config as a free
-            // slot; null slots are skipped and never chosen.
+            // slot; null slots count as free too.
             for (int i = 0; i < _listWeapons.Count; i++) {
                 // search for a blank list space
+                if (_listWeapons[i] == null) {
+                    if (index<0) {
+                        index = i;
+                    }
+                    continue;
+                }
                 if (_listWeapons[i] != null) {
                     if (_listWeapons[i].MeleeConfig() == null && _listWeapons[i].RangedConfig() == null) {
                         if (index<0) {
@@ -165,14 +171,16 @@ namespace _000_Game {
                             }
                         }
 
-                        if (!pickUp.IsOnGround()) {
-                            WeaponMeleeAnimationSprites.I.OnWeaponPickUpFromEnemy(pickUp.weapon.blur);
-                            Debug.Log("Picked weapon from enemy");
+                        if (_listWeapons[i].RangedConfig() != null && _listWeapons[i].RangedConfig().weapon == pickUp.weapon) {
+                            if (!pickUp.IsOnGround()) {
+                                WeaponMeleeAnimationSprites.I.OnWeaponPickUpFromEnemy(pickUp.weapon.blur);
+                                Debug.Log("Picked weapon from enemy");
+                            }
+                            // Reached for a ranged duplicate whose ammo was added, which
+                            // ends the whole search there.
+                            StartCoroutine(DestroyObj(pickUp.gameObject));
+                            return;
                         }
-                        // Reached for the first filled slot whose weapon is not the same, which
-                        // ends the whole search there.
-                        StartCoroutine(DestroyObj(pickUp.gameObject));
-                        return;
                     }
                 }
             }
