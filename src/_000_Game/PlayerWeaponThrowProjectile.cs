@@ -63,6 +63,15 @@ namespace _000_Game
             for (int i = 0; i < arrSpritesLength; i++)
             {
                 yield return _wait;
+                arrSpritesLength = arrSprites.Length;
+                if (i >= arrSpritesLength)
+                {
+                    if (arrSpritesLength == 0)
+                    {
+                        break;
+                    }
+                    i = 0;
+                }
                 spriteRenderer.sprite = arrSprites[i];
                 // When looping, the index is reset at the last frame so the for never exits.
                 // Without loop, the coroutine ends after the last frame and clears its handle.
