@@ -70,9 +70,9 @@ namespace _000_Game
         public void BounceThis(Vector3 hitPoint, Vector3 hitNormal)
         {
             Debug.Log($"Before: {direction}");
-            // Reflects the vector from the projectile to the hit point about the surface normal.
-            // The result is still applied in local space.
-            direction = Vector3.Reflect((hitPoint - transform.position).normalized, hitNormal);
+            // Reflects the world-space travel direction about the surface normal.
+            // The result is converted back to local space, where it is applied.
+            direction = _transform.InverseTransformDirection(Vector3.Reflect(_transform.TransformDirection(direction), hitNormal));
             Debug.Log($"After: {direction}");
         }
 
