@@ -34,6 +34,10 @@ namespace _000_Game
             if (refresh)
             {
                 refresh = false;
+                if (_animator == null)
+                {
+                    _animator = GetComponent(typeof(Animator)) as Animator;
+                }
                 OnWeaponSwitch(weapon, false);
             }
 		}
