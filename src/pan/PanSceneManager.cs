@@ -17,7 +17,9 @@ public class PanSceneManager: MonoBehaviour{
   }
   
   static public void LoadScene(string sceneNameToLoad){
-    SceneIsLoaded(sceneNameToLoad);
+    if(SceneIsLoaded(sceneNameToLoad) && !instance.smOrders.Exists(o => o.sceneName == sceneNameToLoad)){
+      return;
+    }
     instance.AddOrder(new SM_Order(sceneNameToLoad, true));
   }
 
