@@ -178,7 +178,7 @@ namespace pan
 
             Debug.Log("-=Loaded Playerprefs: " + loaded);
 
-            // An empty or missing file keeps the current data and still marks the file as loaded.
+            // An empty or missing file falls back to the backup, which marks the file as loaded.
             if (loaded != null && loaded != "")
             {
                 try
@@ -198,6 +198,11 @@ namespace pan
                     // true.
                     fileLoadedAlready = false;
                 }
+            }
+            else
+            {
+                fileLoadedAlready = false;
+                PlatformManager.LoadFile(PREFS_FILENAME_BACKUP, FileLoadedBackup);
             }
         }
 
