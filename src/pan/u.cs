@@ -51,8 +51,8 @@ public class u : MonoBehaviour
         Vector3 horizontalRight = new Vector3(horizontalForward.z, 0, -horizontalForward.x);
         moveVector = horizontalForward * moveVector.z + horizontalRight * moveVector.x;
 
-        // The result is negated, so callers get the opposite of the camera-aligned direction.
-        return -moveVector;
+        // The result is returned as is, so callers get the camera-aligned direction.
+        return moveVector;
     }
 
     /// <summary>
