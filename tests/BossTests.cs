@@ -106,6 +106,33 @@ public class BossTests : World
         Assert.False(bar.gameObject.activeSelf);
     }
 
+    // A kill zone ends a boss at once even after it has lost some health: it is left beaten for its finish.
+    [Fact]
+    public void WoundedBossIsBeatenAtOnceInAKillZone()
+    {
+        Arena();
+        CharacterZombieBoss boss = null;
+        Host.Build(() =>
+        {
+            boss = Scenes.BuildZombieBoss(new Vector3(0f, 0f, 6f), 300f);
+        });
+        Frames(2);
+        Hit(boss, 90f, boss.transform.position);
+        Frames(2);
+        Assert.False(boss.OnFinishMode());
+        Host.Build(() =>
+        {
+            GameObject zone = Node("KillZone");
+            zone.transform.position = boss.transform.position;
+            BoxCollider box = zone.AddComponent<BoxCollider>();
+            box.isTrigger = true;
+            box.size = new Vector3(4f, 4f, 4f);
+            zone.AddComponent<DamageTrigger>();
+        });
+        Frames(2);
+        Assert.True(boss.OnFinishMode());
+    }
+
     static Transform At(Transform parent, string name, float x)
     {
         Transform t = Node(name, parent).transform;
@@ -672,7 +699,10 @@ public class BossTests : World
         }
         Assert.Equal(3, wrecked);
         Assert.True(mecha.footJets[1].activeSelf);
+        // The shield takes the whole hit that breaks it: the mecha's health is untouched.
+        float health = mecha.character.healthCurrent;
         Hit(mecha.character, 10f, mecha.transform.position);
+        Assert.Equal(health, mecha.character.healthCurrent);
         Frames(5);
         Assert.True(mecha.character.isInvincible);
         Assert.True(mecha.footJets[0].activeSelf);
