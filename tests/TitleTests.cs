@@ -73,4 +73,20 @@ public class TitleTests : World
         Assert.Equal(Scenes.Stage1, SceneManager.GetActiveScene().name);
         Assert.Equal("savedata_1.mmcsav", CurrentSaveData.currentData.filename);
     }
+
+    [Fact]
+    public void AfterAClearChapterSelectCentresTheLastChapterAndAClickShowsThatChaptersClears()
+    {
+        File.WriteAllText(Path.Combine(dataPath, "PlayerPrefs_a"), "{\"list\":[{\"key\":\"NUM_CLRDGM\",\"data\":\"1\"},{\"key\":\"CHPCLR:0!2\",\"data\":\"1\"}]}");
+        File.WriteAllText(Path.Combine(dataPath, "savedata_1.mmcsav"), "{\"items\":[{\"key\":\"chapter\",\"value\":\"1\"}]}");
+        OptionsTests.OpenTitle();
+        Click("NewGameButton");
+        Host.Click(Slots().gameButtons[1].gameObject);
+        Frames(120);
+        Transform window = GameObject.Find("ChapterSelectWindow").transform;
+        Assert.Equal(window.Find("CenterRef").position.x, GameObject.Find("Chapter1").transform.position.x, 1);
+        Assert.False(window.Find("Cleared2").gameObject.activeSelf);
+        Click("Chapter0");
+        Assert.True(window.Find("Cleared2").gameObject.activeSelf);
+    }
 }
