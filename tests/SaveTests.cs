@@ -26,6 +26,21 @@ public class SaveTests : World
         Assert.Equal(1, MadMulletCopTM.GetSaveForSlot(2).GetInt("chapter", 0));
     }
 
+    [Fact]
+    public void ASaveThatCannotBeWrittenIsTriedOnceMoreAndThenStops()
+    {
+        Directory.CreateDirectory(Path.Combine(dataPath, "savedata_2.mmcsav"));
+        OptionsTests.OpenTitle();
+        int writes = 0;
+        CurrentSaveData.showSavingMessage = () => writes++;
+        CurrentSaveData.CreateEmptySaveData(MadMulletCopTM.GetGameFileName(2));
+        CurrentSaveData.AddInt("chapter", 1);
+        CurrentSaveData.Save();
+        Frames(60);
+        CurrentSaveData.showSavingMessage = null;
+        Assert.Equal(2, writes);
+    }
+
     [Theory]
     [InlineData("{broken", 7)]
     [InlineData("{\"list\":[{\"key\":\"KEPT\",\"data\":\"3\"}]}", 3)]
