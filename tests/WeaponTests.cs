@@ -115,14 +115,16 @@ public class WeaponTests : World
         Assert.Equal(bounces, bullet.transform.forward.z < 0f);
     }
 
-    // A pooled bullet goes back to its pool when it hits and the pool hands the same one out again.
+    // A pooled bullet goes back to its pool when it hits and the pool hands the same one out again,
+    // its pierce restored: each flight passes the first enemy into the one behind.
     [Fact]
     public void APooledBulletReturnsToItsPoolAndFliesAgain()
     {
         Arena.Build();
         CharacterArmedShooter enemy = Arena.Enemy("Enemy_WhiteSuit", new Vector3(10f, 1.5f, 5f));
-        enemy.healthCurrent = 99f;
-        Bullet prefab = Shot(Vector3.zero);
+        CharacterArmedShooter behind = Arena.Enemy("Enemy_WhiteSuit", new Vector3(10f, 1.5f, 8f));
+        enemy.healthCurrent = behind.healthCurrent = 99f;
+        Bullet prefab = Shot(Vector3.zero, b => b.piercingLeft = 1);
         prefab.gameObject.SetActive(false);
         PanPoolable poolable = prefab.gameObject.AddComponent<PanPoolable>();
         Bullet first = null;
@@ -139,6 +141,7 @@ public class WeaponTests : World
             Assert.Same(first, bullet);
         }
         Assert.Equal(97f, enemy.healthCurrent);
+        Assert.Equal(97f, behind.healthCurrent);
     }
 
     // An explosion hurts with falloff (half its damage at half its radius), nothing beyond it, and
