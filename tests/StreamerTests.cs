@@ -42,6 +42,19 @@ public class StreamerTests : World
         Assert.False(StreamerScreen.IsNotOnRestart());
     }
 
+    // On the game over screen a line ending in a mood tag is said in full without the tag.
+    [Fact]
+    public void AMascotLineEndingInAMoodTagIsSaidWithoutTheTag()
+    {
+        StreamerScreen screen = Screen();
+        StreamerScreen.ShowGameoverScreen();
+        Frames(5);
+        screen.mascotSys.TalkAgain("SEE YOU NEXT RUN /smile");
+        Frames(5);
+        Assert.Equal("SEE YOU NEXT RUN ", Said(screen.mascotSys.balloonText));
+        Assert.True(screen.mascotSys.FinishedTalking());
+    }
+
     // A kiosk build counts its retries and, at the session's death limit, sends the player to the main menu instead.
     [Fact]
     public void KioskRetriesEndAtTheDeathLimit()
