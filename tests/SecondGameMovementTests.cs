@@ -107,6 +107,33 @@ public class SecondGameMovementTests : World
         Assert.True(controller.enabled);
     }
 
+    [Fact]
+    public void ADashCutShortByAWallEndsAndTheNextDashWorks()
+    {
+        BuildPlayer(new Vector3(0f, 1f, 0f));
+        Host.Build(() =>
+        {
+            var wall = Node("Wall").AddComponent<BoxCollider>();
+            wall.size = new Vector3(10f, 4f, 1f);
+            wall.transform.position = new Vector3(0f, 2f, 4f);
+        });
+        Frames(1);
+        Host.Press(KeyCode.W);
+        Frames(1);
+        PauseCheatTests.Press(KeyCode.LeftShift);
+        Frames(10);
+        Assert.True(controller.transform.position.z < 3f, "dash through the wall to " + controller.transform.position.z);
+
+        // Past the 2 s cooldown, a dash back away from the wall covers its full distance.
+        Frames(130);
+        Host.Release(KeyCode.W);
+        Host.Press(KeyCode.S);
+        Frames(1);
+        PauseCheatTests.Press(KeyCode.LeftShift);
+        Frames(11);
+        Assert.True(controller.transform.position.z < -5f, "dash back from the wall to " + controller.transform.position.z);
+    }
+
     [Theory]
     [InlineData(0f, 5f, 180f, 8)]
     [InlineData(5f, 0f, 90f, 4)]
