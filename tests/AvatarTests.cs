@@ -76,6 +76,11 @@ public class AvatarTests : World
     {
         return new PlayerClothesManager.PlayerClothesTexture
         {
+            clothes = new[]
+            {
+                SecondGame.Asset<PlayerTextureClothesScriptable>(c => { c.textureMale = c.textureFemale = SecondGame.Tex(set + "Shirt", 2); c.displayName = new[] { "Red Shirt", "Blue Shirt" }; }),
+                SecondGame.Asset<PlayerTextureClothesScriptable>(c => { c.textureMale = c.textureFemale = SecondGame.Tex(set + "Apron", 1); c.displayName = new[] { "Apron" }; }),
+            },
             cape = new[] { SecondGame.Asset<PlayerTextureCapeScriptable>(c => { c.textureMale = c.textureFemale = SecondGame.Tex(set + "Cape", 1); c.isHairEnabled = new[] { true }; c.displayName = new[] { "Red Cape" }; }) },
             helmet = new[]
             {
@@ -180,5 +185,17 @@ public class AvatarTests : World
         clothes.SetHelmetType(0);
         Assert.True(hair.enabled);
         Assert.Equal("Cap", displayName.text);
+    }
+
+    [Fact]
+    public void SwitchingToClothesWithFewerColoursWearsTheirFirstColour()
+    {
+        Build();
+        clothes.SetClothesType(0);
+        clothes.SetClothesColor(1);
+        Assert.Equal("Blue Shirt", displayName.text);
+        clothes.SetClothesType(1);
+        Assert.Equal("Apron", displayName.text);
+        Assert.Equal("NApron0", AvatarScriptableInstance.Avatar.baseNormal.clothes.name);
     }
 }
