@@ -72,4 +72,24 @@ public class CarTests : World
         Assert.True(PlayerCar.instance.steeringArm.activeSelf);
         Assert.True(player.IsAlive());
     }
+
+    // The kick key (Q) ejects car parts only in debug builds: in a normal build a kick leaves the car's door on.
+    [Fact]
+    public void KickInANormalBuildLeavesTheCarPartsOn()
+    {
+        PauseCheatTests.StartRun();
+        PlayerCarMode mode = BuildCar();
+        DestroyableCarParts door = null;
+        Host.Build(() =>
+        {
+            door = Node("Door", mode.carObject.transform).AddComponent<DestroyableCarParts>();
+            door.gameObject.AddComponent<Rigidbody>();
+            door.hp = 3;
+            door.trashHolder1 = Node("Trash").transform;
+        });
+        Frames(5);
+        PauseCheatTests.Press(KeyCode.Q);
+        Assert.Equal("Car", door.transform.parent.name);
+        Assert.True(door.GetComponent<Rigidbody>().isKinematic);
+    }
 }
