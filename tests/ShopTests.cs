@@ -67,10 +67,14 @@ public class ShopTests : World
         Assert.Equal(card.weaponIndexNum, MainPlayer.instance.GetCurrentWeaponIndex());
     }
 
-    // An endless run of the given mode, from its intro stage to the first elevator's shop.
+    // An endless run of the given mode (on the game master already built, if any), from its intro stage to the first
+    // elevator's shop.
     static IngameShop Endless(int mode)
     {
-        Host.Build(() => Scenes.BuildGameMaster());
+        if (!MadMulletCopTM.instance)
+        {
+            Host.Build(() => Scenes.BuildGameMaster());
+        }
         Frames(2);
         MadMulletCopTM.instance.InitEndlessGameData(false, mode);
         Frames(300);
@@ -105,6 +109,20 @@ public class ShopTests : World
         Assert.Equal(3, shop.currentShopList.Count);
         Assert.Equal(3, shop.currentShopList.Distinct().Count());
         Assert.All(shop.currentShopList, card => Assert.Equal(weapons, card.IsWeaponButton()));
+    }
+
+    // With the uzi kept out of endless runs, the first endless shop has only two weapons besides the pistol in hand:
+    // it opens with those two cards.
+    [Fact]
+    public void FirstEndlessShopWithTwoWeaponsLeftOpensWithTwoCards()
+    {
+        Host.Build(() => Scenes.BuildGameMaster());
+        IngameShop shop = InGameHud.instance.gameShop.GetComponent<IngameShop>();
+        shop.weaponsAtSale[3].weaponForSale.GetComponent<BaseShopButton>().isEndlessAvailable = false;
+        Assert.Same(shop, Endless(0));
+        Assert.True(IngameShop.isShopOpen);
+        Assert.Equal(2, shop.currentShopList.Count);
+        Assert.All(shop.currentShopList, card => Assert.True(card.IsWeaponButton()));
     }
 
     // Speed boost at 5% a level, the other buffs maxed out: bought on floors 1 and 3 (the floor between leaves out
