@@ -153,7 +153,7 @@ public class MadMulletCopTM : MonoBehaviour
 
 	internal static void UnlockOhMyGoshi()
 	{
-		Debug.Log((object)"UNLOCKING OH MY GOSHIIIIIIIIII!!!!!");
+		Debug.Log("UNLOCKING OH MY GOSHIIIIIIIIII!!!!!");
 		if (PlayerPrefs.GetInt(OH_MY_GOCHI_UNLOCKED, 0) == 0)
 		{
 			PlayerPrefs.SetInt(OH_MY_GOCHI_UNLOCKED, 1);
@@ -163,18 +163,18 @@ public class MadMulletCopTM : MonoBehaviour
 
 	internal static void UnlockPermadeath()
 	{
-		Debug.Log((object)"UNLOCKING PERMADETH!!!!!");
+		Debug.Log("UNLOCKING PERMADETH!!!!!");
 		if (PlayerPrefs.GetInt(PERMADEATH_UNLOCKED, 0) == 0)
 		{
 			PlayerPrefs.SetInt(PERMADEATH_UNLOCKED, 1);
 		}
-		Debug.Log((object)("Permadeath unlocked: " + IsPermadeathEnabled()));
+		Debug.Log("Permadeath unlocked: " + IsPermadeathEnabled());
 		instance.FlagPrefsChange();
 	}
 
 	public void EnableGraphicRaycasters(bool enableIt)
 	{
-		Debug.Log((object)("<color=magenta> Enable graphic raycasters " + enableIt + "</color>"));
+		Debug.Log("<color=magenta> Enable graphic raycasters " + enableIt + "</color>");
 		UnityEngine.UI.GraphicRaycaster[] array = graphicRaycasters;
 		for (int i = 0; i < array.Length; i++)
 		{
@@ -191,14 +191,14 @@ public class MadMulletCopTM : MonoBehaviour
 
 	internal static bool IsPermadeathEnabled()
 	{
-		Debug.Log((object)("BOBOTA " + (PlayerPrefs.GetInt(PERMADEATH_UNLOCKED, 0) != 0) + "||" + GameDataHelper.i.ohMyGochiUnlockedByDefault + " || " + GameDataHelper.i.permadeathDebugMode));
+		Debug.Log("BOBOTA " + (PlayerPrefs.GetInt(PERMADEATH_UNLOCKED, 0) != 0) + "||" + GameDataHelper.i.ohMyGochiUnlockedByDefault + " || " + GameDataHelper.i.permadeathDebugMode);
 		return PlayerPrefs.GetInt(PERMADEATH_UNLOCKED, 0) != 0 || GameDataHelper.i.ohMyGochiUnlockedByDefault || GameDataHelper.i.permadeathDebugMode;
 	}
 
 	internal static void SetDefaultDifficulty()
 	{
 		instance.ChangeGameDifficulty(GameDifficulty.Normal);
-		Debug.Log((object)("Set default diff as " + instance.gameDifficulty));
+		Debug.Log("Set default diff as " + instance.gameDifficulty);
 	}
 
 	/// <summary>
@@ -321,14 +321,14 @@ public class MadMulletCopTM : MonoBehaviour
 		}
 		if (gameDifficulty == GameDifficulty.Permadeath)
 		{
-			Debug.Log((object)"PErmadeath FORCE mode");
+			Debug.Log("PErmadeath FORCE mode");
 			int chapter = 0;
 			int someFloorToInit = MMC.instance.GetFloorNumberForChapter(chapter);
 			MMC.SetSomeData(chapter, someFloorToInit);
 			MMC.SetCurrentChapterHC(0);
 		}
 		string sceneNameToLoad = MMC.GetSceneNameToLoad();
-		Debug.Log((object)("Loading game. MMC decided that scene " + sceneNameToLoad + " is a good one to go"));
+		Debug.Log("Loading game. MMC decided that scene " + sceneNameToLoad + " is a good one to go");
 		instance.LoadScene(sceneNameToLoad);
 		HideMenuScreens();
 	}
@@ -336,7 +336,7 @@ public class MadMulletCopTM : MonoBehaviour
 	internal void InitNewGame(string viadodaporra)
 	{
 		SetGameValues();
-		Debug.Log((object)"-=Init new game file and all=-");
+		Debug.Log("-=Init new game file and all=-");
 		SetEmptySaveFile(GetGameFileName());
 		ProceedToLoadOpeningSceneAfterSelectingGame();
 	}
@@ -349,7 +349,7 @@ public class MadMulletCopTM : MonoBehaviour
 	public void InitEndlessGameData(bool isEndgame = false, int endlessMode = 0)
 	{
 		SetGameValues();
-		Debug.Log((object)"-=Init ENDLESS game file and all=-");
+		Debug.Log("-=Init ENDLESS game file and all=-");
 		ChangeGameDifficulty(GameDifficulty.Normal);
 		int num = 1;
 		// The Ultimate endless value 2 is also chosen for a player who cleared the game but has
@@ -375,7 +375,7 @@ public class MadMulletCopTM : MonoBehaviour
 		{
 			text = MMC.GetEndlessSniperScene();
 		}
-		Debug.Log((object)("Loading endless game. MMC decided that scene " + text + " is a good one to go. CurrentFloor: " + CurrentSaveData.GetInt("floor", -666)));
+		Debug.Log("Loading endless game. MMC decided that scene " + text + " is a good one to go. CurrentFloor: " + CurrentSaveData.GetInt("floor", -666));
 		instance.LoadScene(text);
 		HideMenuScreens();
 	}
@@ -383,7 +383,7 @@ public class MadMulletCopTM : MonoBehaviour
 	public void SetUltimateEndlessData(bool isEndgame = false)
 	{
 		SetGameValues();
-		Debug.Log((object)"-=Init ENDLESS game file and all=-");
+		Debug.Log("-=Init ENDLESS game file and all=-");
 		ChangeGameDifficulty(GameDifficulty.Normal);
 		int newVal = 1;
 		if (isEndgame)
@@ -408,7 +408,7 @@ public class MadMulletCopTM : MonoBehaviour
 	internal void InitNewGameData(int saveSlot = 2)
 	{
 		SetGameValues();
-		Debug.Log((object)"-=Init new game file and all=-");
+		Debug.Log("-=Init new game file and all=-");
 		SetEmptySaveFile(GetGameFileName(saveSlot));
 	}
 
@@ -443,7 +443,7 @@ public class MadMulletCopTM : MonoBehaviour
 		SetChapterCompleteScreen(true);
 		num++;
 		PlayerPrefs.SetInt("NUM_CLRDGM", num);
-		Debug.Log((object)("Registrando num de clear: " + num + " armazenado: " + PlayerPrefs.GetInt("NUM_CLRDGM", 0)));
+		Debug.Log("Registrando num de clear: " + num + " armazenado: " + PlayerPrefs.GetInt("NUM_CLRDGM", 0));
 		instance.FlagPrefsChange();
 	}
 
@@ -560,7 +560,7 @@ public class MadMulletCopTM : MonoBehaviour
 		// GetPropertyFloat reads it live from ResolutionManager.
 		if (property == PropertyType.fullscreen)
 		{
-			Debug.Log((object)("toggle fullscreen: " + (val >= 1f)));
+			Debug.Log("toggle fullscreen: " + (val >= 1f));
 			ResolutionManager.Instance.ToggleFullscreen(val >= 1f);
 			return;
 		}
@@ -590,7 +590,7 @@ public class MadMulletCopTM : MonoBehaviour
 			{
 				Application.targetFrameRate = 144;
 			}
-			Debug.Log((object)("Frame Cap: " + Application.targetFrameRate + " vsync: " + QualitySettings.vSyncCount));
+			Debug.Log("Frame Cap: " + Application.targetFrameRate + " vsync: " + QualitySettings.vSyncCount);
 		}
 		ConfigData[] array = configData;
 		foreach (ConfigData val2 in array)
@@ -605,7 +605,7 @@ public class MadMulletCopTM : MonoBehaviour
 			BloodSwitcher.SetBlood(val == 1f);
 		}
 		string propertyName = GetPropertyName(property);
-		Debug.Log((object)("set property " + propertyName + " to " + val));
+		Debug.Log("set property " + propertyName + " to " + val);
 		PlayerPrefs.SetFloat(propertyName, val);
 		switch (property)
 		{
@@ -708,7 +708,7 @@ public class MadMulletCopTM : MonoBehaviour
 		if (val < 0f)
 		{
 			val = 0f;
-			Debug.Log((object)"eh aqui que vamos perguntar system language!");
+			Debug.Log("eh aqui que vamos perguntar system language!");
 		}
 		// Example: 0.25 × 12 = 3, which selects Spanish.
 		val = Mathf.Floor(val * 12f);
@@ -914,7 +914,7 @@ public class MadMulletCopTM : MonoBehaviour
 
 	public void InitNewGameFinally()
 	{
-		Debug.Log((object)"INIT GAME FINALLY");
+		Debug.Log("INIT GAME FINALLY");
 		instance.LoadScene(openingSceneName);
 		HideMenuScreens();
 	}
@@ -936,7 +936,7 @@ public class MadMulletCopTM : MonoBehaviour
 		// A missing difficulty entry defaults to 1, which is Easy.
 		ChangeGameDifficulty((GameDifficulty)CurrentSaveData.GetInt("difficulty", 1));
 		string sceneNameToLoad = MMC.GetSceneNameToLoad();
-		Debug.Log((object)("Loading game. MMC decided that scene " + sceneNameToLoad + " is a good one to go"));
+		Debug.Log("Loading game. MMC decided that scene " + sceneNameToLoad + " is a good one to go");
 		instance.LoadScene(sceneNameToLoad);
 		HideMenuScreens();
 	}
@@ -956,7 +956,7 @@ public class MadMulletCopTM : MonoBehaviour
 
 	internal void ANewInputWasAssigned()
 	{
-		Debug.Log((object)("new input assigned!" + withoutGamepadLock));
+		Debug.Log("new input assigned!" + withoutGamepadLock);
 		if (withoutGamepadLock)
 		{
 			withoutGamepadLock = false;
@@ -1077,7 +1077,7 @@ public class MadMulletCopTM : MonoBehaviour
 		}
 		if (!flag)
 		{
-			Debug.LogError((object)("tried to load " + desiredFilename + " but filename was not found"));
+			Debug.LogError("tried to load " + desiredFilename + " but filename was not found");
 			return false;
 		}
 		int chapter = CurrentSaveData.GetInt("chapter", -1);
@@ -1089,7 +1089,7 @@ public class MadMulletCopTM : MonoBehaviour
 		int difficulty = (int)instance.gameDifficulty;
 		CurrentSaveData.AddInt("difficulty", difficulty);
 		string sceneNameToLoad = MMC.GetSceneNameToLoad();
-		Debug.Log((object)("Loading game: " + desiredFilename + ". MMC decided that scene " + sceneNameToLoad + " is a good one to go"));
+		Debug.Log("Loading game: " + desiredFilename + ". MMC decided that scene " + sceneNameToLoad + " is a good one to go");
 		instance.LoadScene(sceneNameToLoad);
 		HideMenuScreens();
 		return true;
@@ -1115,7 +1115,7 @@ public class MadMulletCopTM : MonoBehaviour
 		}
 		if (!flag)
 		{
-			Debug.LogError((object)("tried to load " + gameFileName + " but filename was not found"));
+			Debug.LogError("tried to load " + gameFileName + " but filename was not found");
 			return false;
 		}
 		LoadCurrentFileValues();
@@ -1337,7 +1337,7 @@ public class MadMulletCopTM : MonoBehaviour
 		}
 		if (oldMouseLock != flag)
 		{
-			Debug.Log((object)("instance.playerIsPlayable: " + instance.playerIsPlayable + " - game is paused: " + gameIsPaused + " mouselock: " + flag));
+			Debug.Log("instance.playerIsPlayable: " + instance.playerIsPlayable + " - game is paused: " + gameIsPaused + " mouselock: " + flag);
 		}
 		oldMouseLock = flag;
 		InGameHud.SetMouseLock(flag);
@@ -1411,7 +1411,7 @@ public class MadMulletCopTM : MonoBehaviour
 			// logged-in user again.
 			if (!pan.PlatformManager.UserIsLogged())
 			{
-				Debug.Log((object)"The user was logged off - returning to main menu state");
+				Debug.Log("The user was logged off - returning to main menu state");
 				ChangeState(st_boot);
 			}
 			UpdateTitleScreenProcedures();
@@ -1519,47 +1519,47 @@ public class MadMulletCopTM : MonoBehaviour
 
 	private void MakeGeneralThrophyCheck()
 	{
-		Debug.Log((object)"-=General Throphy System: start=-");
+		Debug.Log("-=General Throphy System: start=-");
 		if (PlayerPrefs.GetInt("SNEKRS_UNLOCKED", 0) != 0)
 		{
-			Debug.Log((object)"-=legacy sneakers data fix=-");
+			Debug.Log("-=legacy sneakers data fix=-");
 			PlayerPrefs.SetInt("SNEKRS_UNLOCKED", 0);
 			GameDataHelper.UnlockNewSneakers(1);
 		}
-		Debug.Log((object)"-=General Throphy System: gold=-");
+		Debug.Log("-=General Throphy System: gold=-");
 		EndlessResultsScreen.YellowSneakersUnlocked(0);
-		Debug.Log((object)"-=General Throphy System: roulette=-");
+		Debug.Log("-=General Throphy System: roulette=-");
 		EndlessResultsScreen.YellowSneakersUnlocked(1);
-		Debug.Log((object)"-=General Throphy System: kick=-");
+		Debug.Log("-=General Throphy System: kick=-");
 		EndlessResultsScreen.YellowSneakersUnlocked(3);
-		Debug.Log((object)"-=General Throphy System: boomer=-");
+		Debug.Log("-=General Throphy System: boomer=-");
 		if (MMC.instance.GameClearedOn(GameDifficulty.SuperEasy))
 		{
 			GameDataHelper.UnlockNewSneakers(4);
 			GameDataHelper.FlagAchievCount(50);
 		}
-		Debug.Log((object)"-=General Throphy System: challenge=-");
+		Debug.Log("-=General Throphy System: challenge=-");
 		if (MMC.instance.GameClearedOn(GameDifficulty.Challenge))
 		{
 			MMC.UnlockChallengeSneakers();
 		}
-		Debug.Log((object)"-=General Throphy System: hard=-");
+		Debug.Log("-=General Throphy System: hard=-");
 		if (MMC.instance.GameClearedOn(GameDifficulty.Hard))
 		{
 			MMC.UnlockHardSneakers();
 		}
-		Debug.Log((object)"-=General Throphy System: hard=-");
+		Debug.Log("-=General Throphy System: hard=-");
 		if (MMC.instance.GameClearedOn(GameDifficulty.Insane))
 		{
 			MMC.UnlockChallengeSneakers();
 			MMC.UnlockHardSneakers();
 		}
-		Debug.Log((object)"-=General Throphy System: perma=-");
+		Debug.Log("-=General Throphy System: perma=-");
 		if (MMC.instance.GameClearedOn(GameDifficulty.Permadeath))
 		{
 			GameDataHelper.UnlockNewSneakers(6);
 		}
-		Debug.Log((object)"-=General Throphy System: extra=-");
+		Debug.Log("-=General Throphy System: extra=-");
 		GameDataHelper.MakeExtraSneakersCheck();
 		trophyCheck = 0;
 	}
@@ -1652,7 +1652,7 @@ public class MadMulletCopTM : MonoBehaviour
 
 	private void ChangeState(int newState)
 	{
-		Debug.Log((object)(" GAME MASTER STATE: " + newState));
+		Debug.Log(" GAME MASTER STATE: " + newState);
 		// Making sure a save exists is done only on the first change out of the initial -1 state,
 		// when entering game directly.
 		if (state == -1 && newState == st_game)
@@ -1664,7 +1664,7 @@ public class MadMulletCopTM : MonoBehaviour
 		{
 			bootState = -1;
 		}
-		Debug.Log((object)("---------new state: " + newState));
+		Debug.Log("---------new state: " + newState);
 		RefreshWideBlackBars();
 	}
 
@@ -1726,7 +1726,7 @@ public class MadMulletCopTM : MonoBehaviour
 	{
 		if (Input.GetKeyDown(KeyCode.Escape) || PlayerInput.PressedPause())
 		{
-			Debug.Log((object)("pressed pause. can pause? " + MenuShortcuts.NoPauseLock()));
+			Debug.Log("pressed pause. can pause? " + MenuShortcuts.NoPauseLock());
 			if (MenuShortcuts.NoPauseLock())
 			{
 				if (gameIsPaused)
@@ -1917,13 +1917,13 @@ public class MadMulletCopTM : MonoBehaviour
 		if (MMC.IsLoading())
 		{
 			StreamerScreen.instance.debugText.text += "dubl cll";
-			Debug.Log((object)("-we got a loadscene call during another scene load. new scene requested is " + sceneName));
+			Debug.Log("-we got a loadscene call during another scene load. new scene requested is " + sceneName);
 			return;
 		}
 		// This must be set before the coroutine starts, because the loading routine reads it to
 		// decide whether to tear down game objects.
 		isLoadingMainMenu = sceneName == mainmenuSceneName;
-		Debug.Log((object)("Load Scene Call to " + sceneName));
+		Debug.Log("Load Scene Call to " + sceneName);
 		// The load is run by MMC's coroutine, not by the private LoadYourAsyncScene in this class.
 		StartCoroutine(MMC.LoadYourAsyncScene(sceneName));
 	}
@@ -1934,7 +1934,7 @@ public class MadMulletCopTM : MonoBehaviour
 
 	protected IEnumerator ClearFmodStuff()
 	{
-		Debug.Log((object)"attempt to clear fmod stuff.");
+		Debug.Log("attempt to clear fmod stuff.");
 		yield return null;
 		// Resets FMOD's private quitting flag by reflection. If a later FMOD version renames the
 		// field, this only logs a warning.
@@ -1942,11 +1942,11 @@ public class MadMulletCopTM : MonoBehaviour
 		if (field != null)
 		{
 			field.SetValue(null, false);
-			Debug.Log((object)"Cleared fmod stuff?");
+			Debug.Log("Cleared fmod stuff?");
 		}
 		else
 		{
-			Debug.LogWarning((object)"Could not find RuntimeManager.isQuitting");
+			Debug.LogWarning("Could not find RuntimeManager.isQuitting");
 		}
 	}
 
@@ -2029,7 +2029,7 @@ public class MadMulletCopTM : MonoBehaviour
 		// reaches full. Unity stops progress at 0.9 while activation is held, which is why
 		// progress is divided by 0.9 below.
 		AsyncOperation asyncLoad = SceneManager.LoadSceneAsync(sceneName);
-		Debug.Log((object)("loading scene " + sceneName + " is loading mainmenu: " + isLoadingMainMenu));
+		Debug.Log("loading scene " + sceneName + " is loading mainmenu: " + isLoadingMainMenu);
 		asyncLoad.allowSceneActivation = false;
 		yield return 0;
 		while (!asyncLoad.isDone)
@@ -2107,7 +2107,7 @@ public class MadMulletCopTM : MonoBehaviour
 		SaveDataHelper saveDataHelper = new SaveDataHelper();
 		if (sDF_Parent == null)
 		{
-			Debug.Log((object)("loaded null file: " + s));
+			Debug.Log("loaded null file: " + s);
 			return saveDataHelper;
 		}
 		saveDataHelper.items = sDF_Parent.items;
