@@ -1285,7 +1285,7 @@ public class MadMulletCopTM : MonoBehaviour
 		SetGameValues();
 		// A scene started directly with a player or GameFlag present skips boot and goes straight
 		// into game state.
-		if ((Object)MainPlayer.instance != (Object)null || (Object)GameFlag.instance != (Object)null)
+		if (MainPlayer.instance != null || GameFlag.instance != null)
 		{
 			ChangeState(st_game);
 		}
