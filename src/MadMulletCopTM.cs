@@ -592,8 +592,7 @@ public class MadMulletCopTM : MonoBehaviour
 			}
 			Debug.Log("Frame Cap: " + Application.targetFrameRate + " vsync: " + QualitySettings.vSyncCount);
 		}
-		ConfigData[] array = configData;
-		foreach (ConfigData val2 in array)
+		foreach (ConfigData val2 in configData)
 		{
 			if (val2.property == property)
 			{
@@ -1063,8 +1062,7 @@ public class MadMulletCopTM : MonoBehaviour
 		List<SaveDataHelper> list = new List<SaveDataHelper>();
 		string[] allFilenames = pan.PlatformManager.GetAllFilenames();
 		bool flag = false;
-		string[] array = allFilenames;
-		foreach (string text in array)
+		foreach (string text in allFilenames)
 		{
 			if (text == desiredFilename)
 			{
@@ -1101,8 +1099,7 @@ public class MadMulletCopTM : MonoBehaviour
 		new List<SaveDataHelper>();
         string[] allFilenames = pan.PlatformManager.GetAllFilenames();
         bool flag = false;
-		string[] array = allFilenames;
-		foreach (string text in array)
+		foreach (string text in allFilenames)
 		{
 			if (text == gameFileName)
 			{
@@ -1244,8 +1241,7 @@ public class MadMulletCopTM : MonoBehaviour
 	/// </summary>
 	private ConfigData GetConfig(PropertyType property)
 	{
-		ConfigData[] array = configData;
-		foreach (ConfigData val in array)
+		foreach (ConfigData val in configData)
 		{
 			if (val.property == property)
 			{
@@ -1465,8 +1461,7 @@ public class MadMulletCopTM : MonoBehaviour
 	/// </summary>
 	private void TheGameIsClearToGo()
 	{
-		ConfigData[] array = configData;
-		foreach (ConfigData val in array)
+		foreach (ConfigData val in configData)
 		{
 			val.value = GetPropertyFloat(val.property);
 			SetOptionProperty(val.property, val.value);
