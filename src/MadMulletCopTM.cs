@@ -632,8 +632,7 @@ public class MadMulletCopTM : MonoBehaviour
 
 	public void ApplyCamFov()
 	{
-		float value = GetConfig(PropertyType.FOV).value;
-		PlayerCameraControl.instance.SetDefaultFov(value);
+		PlayerCameraControl.instance.SetDefaultFov(GetConfig(PropertyType.FOV).value);
 	}
 
 	public static void SetLanguageToLoadOnBoot(int s)
@@ -1358,7 +1357,7 @@ public class MadMulletCopTM : MonoBehaviour
 			}
 			debugTextOn = true;
 			Scene activeScene = SceneManager.GetActiveScene();
-			string text2 = (debugText.text = "Level: " + activeScene.path + " Chapter: " + MMC.GetCurrentChapterIndex() + " Floor " + MMC.instance.GetCurrentFloorNumber() + "gamever: " + Application.version + " difficulty: " + gameDifficulty + "\nlevel time: " + HudPhone.FormatTimeFull(MainPlayer.GetStageTime()) + " Speedrun time: " + HudPhone.FormatTimeFull(MainPlayer.GetGameSessionTime()));
+			debugText.text = "Level: " + activeScene.path + " Chapter: " + MMC.GetCurrentChapterIndex() + " Floor " + MMC.instance.GetCurrentFloorNumber() + "gamever: " + Application.version + " difficulty: " + gameDifficulty + "\nlevel time: " + HudPhone.FormatTimeFull(MainPlayer.GetStageTime()) + " Speedrun time: " + HudPhone.FormatTimeFull(MainPlayer.GetGameSessionTime());
 		}
 	}
 	private void Update()
