@@ -709,9 +709,9 @@ public class MadMulletCopTM : MonoBehaviour
 			Debug.Log("eh aqui que vamos perguntar system language!");
 		}
 		// Example: 0.25 × 12 = 3, which selects Spanish.
-		val = Mathf.Floor(val * 12f);
+		val = Mathf.Floor(val * numLanguages);
 		bool setBrVa = false;
-		if (val >= (float)12)
+		if (val >= numLanguages)
 		{
 			val = 11f;
 		}
