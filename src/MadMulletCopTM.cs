@@ -142,13 +142,13 @@ public class MadMulletCopTM : MonoBehaviour
 	/// </summary>
 	internal static bool IsMaxAllowedDifficulty(GameDifficulty maxDifficultyAllowed)
 	{
-		int num = (int)instance.gameDifficulty;
-        int num2 = (int)maxDifficultyAllowed;
-        if (num > 5)
+		int difficulty = (int)instance.gameDifficulty;
+        int maxDifficulty = (int)maxDifficultyAllowed;
+        if (difficulty > 5)
 		{
-			num = 5;
+			difficulty = 5;
 		}
-		return num > num2;
+		return difficulty > maxDifficulty;
 	}
 
 	internal static void UnlockOhMyGoshi()
@@ -304,14 +304,14 @@ public class MadMulletCopTM : MonoBehaviour
 
 	public void ProceeedToChapterSceneAfterSelectChapter()
 	{
-		bool flag = false;
+		bool goToBoss = false;
 		if(GameDataHelper.i.forceCheatsInBuild && goToBossNextCheat)
 		{
 			goToBossNextCheat = false;
-			flag = true;
+			goToBoss = true;
         }
-		Debug.Log("VAI PRO BOSS: " + flag);
-		if (!flag)
+		Debug.Log("VAI PRO BOSS: " + goToBoss);
+		if (!goToBoss)
 		{
 			MMC.SetTutorialLevelNext();
 		}
@@ -351,13 +351,13 @@ public class MadMulletCopTM : MonoBehaviour
 		SetGameValues();
 		Debug.Log("-=Init ENDLESS game file and all=-");
 		ChangeGameDifficulty(GameDifficulty.Normal);
-		int num = 1;
+		int endlessValue = 1;
 		// The Ultimate endless value 2 is also chosen for a player who cleared the game but has
 		// not unlocked shoe 1.
-		bool flag = PlayerClearedGame() && !GameDataHelper.ShoeIsUnlocked(1);
-		if (isEndgame || flag)
+		bool clearedWithoutShoe = PlayerClearedGame() && !GameDataHelper.ShoeIsUnlocked(1);
+		if (isEndgame || clearedWithoutShoe)
 		{
-			num = 2;
+			endlessValue = 2;
 		}
 		else
 		{
@@ -365,18 +365,18 @@ public class MadMulletCopTM : MonoBehaviour
 		}
 		// SetEndless runs before SetEmptySaveFile so that file gets its "floor" entry. It runs
 		// again after because SetEmptySaveFile calls SetGameValues, which resets endless to 0.
-		SetEndless(num);
+		SetEndless(endlessValue);
 		SetEmptySaveFile("permadeathdummy");
 		// Ultimate endless is set after the reset noted above, so IsUltimateEndlessGame sees 2.
-		SetEndless(num);
+		SetEndless(endlessValue);
 		this.endlessMode = endlessMode;
-		string text = MMC.GetEndlessIntroScene(isEndgame);
+		string sceneName = MMC.GetEndlessIntroScene(isEndgame);
 		if (IsEndessSniperOnly())
 		{
-			text = MMC.GetEndlessSniperScene();
+			sceneName = MMC.GetEndlessSniperScene();
 		}
-		Debug.Log("Loading endless game. MMC decided that scene " + text + " is a good one to go. CurrentFloor: " + CurrentSaveData.GetInt("floor", -666));
-		instance.LoadScene(text);
+		Debug.Log("Loading endless game. MMC decided that scene " + sceneName + " is a good one to go. CurrentFloor: " + CurrentSaveData.GetInt("floor", -666));
+		instance.LoadScene(sceneName);
 		HideMenuScreens();
 	}
 
@@ -397,12 +397,12 @@ public class MadMulletCopTM : MonoBehaviour
 
 	internal static bool IsCurrentlyOnCutsceneOfAnyKind()
 	{
-		bool flag = StreamerScreen.IsOnStreamerMode();
-		bool flag2 = InGameHud.NeedsWideBlockers();
+		bool onStreamerMode = StreamerScreen.IsOnStreamerMode();
+		bool needsWideBlockers = InGameHud.NeedsWideBlockers();
 		bool isOnCutscene = CutsceneSkipper.isOnCutscene;
-		bool flag3 = InGameHud.instance.cutsceneSys.IsPlaying();
-		bool flag4 = (bool)IngameCutscene.currentCutscene && IngameCutscene.currentCutscene.showWidebars && IngameCutscene.currentCutscene.IsActive();
-		return (flag || flag2 || isOnCutscene || flag3 || flag4) ? true : false;
+		bool cutscenePlaying = InGameHud.instance.cutsceneSys.IsPlaying();
+		bool widebarCutsceneActive = (bool)IngameCutscene.currentCutscene && IngameCutscene.currentCutscene.showWidebars && IngameCutscene.currentCutscene.IsActive();
+		return (onStreamerMode || needsWideBlockers || isOnCutscene || cutscenePlaying || widebarCutsceneActive) ? true : false;
 	}
 
 	internal void InitNewGameData(int saveSlot = 2)
@@ -439,11 +439,11 @@ public class MadMulletCopTM : MonoBehaviour
 
 	internal static void FlagPlayerClearedGame()
 	{
-		int num = PlayerPrefs.GetInt("NUM_CLRDGM", 0);
+		int clearCount = PlayerPrefs.GetInt("NUM_CLRDGM", 0);
 		SetChapterCompleteScreen(true);
-		num++;
-		PlayerPrefs.SetInt("NUM_CLRDGM", num);
-		Debug.Log("Registrando num de clear: " + num + " armazenado: " + PlayerPrefs.GetInt("NUM_CLRDGM", 0));
+		clearCount++;
+		PlayerPrefs.SetInt("NUM_CLRDGM", clearCount);
+		Debug.Log("Registrando num de clear: " + clearCount + " armazenado: " + PlayerPrefs.GetInt("NUM_CLRDGM", 0));
 		instance.FlagPrefsChange();
 	}
 
@@ -583,20 +583,20 @@ public class MadMulletCopTM : MonoBehaviour
 		}
 		if (property == PropertyType.vSync)
 		{
-			bool flag = val >= 1f;
-			QualitySettings.vSyncCount = (flag ? 1 : 0);
+			bool vSyncOn = val >= 1f;
+			QualitySettings.vSyncCount = (vSyncOn ? 1 : 0);
 			// Turning vSync off always resets the frame cap to 144.
-			if (!flag)
+			if (!vSyncOn)
 			{
 				Application.targetFrameRate = 144;
 			}
 			Debug.Log("Frame Cap: " + Application.targetFrameRate + " vsync: " + QualitySettings.vSyncCount);
 		}
-		foreach (ConfigData val2 in configData)
+		foreach (ConfigData config in configData)
 		{
-			if (val2.property == property)
+			if (config.property == property)
 			{
-				val2.value = val;
+				config.value = val;
 			}
 		}
 		if (property == PropertyType.redBlood)
@@ -1060,7 +1060,7 @@ public class MadMulletCopTM : MonoBehaviour
 	{
 		List<SaveDataHelper> list = new List<SaveDataHelper>();
 		string[] allFilenames = pan.PlatformManager.GetAllFilenames();
-		bool flag = false;
+		bool found = false;
 		foreach (string text in allFilenames)
 		{
 			if (text == desiredFilename)
@@ -1069,10 +1069,10 @@ public class MadMulletCopTM : MonoBehaviour
 				saveDataHelper.AddString("filename", text);
 				saveDataHelper.filename = text;
 				CurrentSaveData.SelectCurrentData(saveDataHelper);
-				flag = true;
+				found = true;
 			}
 		}
-		if (!flag)
+		if (!found)
 		{
 			Debug.LogError("tried to load " + desiredFilename + " but filename was not found");
 			return false;
@@ -1097,7 +1097,7 @@ public class MadMulletCopTM : MonoBehaviour
 		string gameFileName = GetGameFileName(slotIndex);
 		new List<SaveDataHelper>();
         string[] allFilenames = pan.PlatformManager.GetAllFilenames();
-        bool flag = false;
+        bool found = false;
 		foreach (string text in allFilenames)
 		{
 			if (text == gameFileName)
@@ -1106,10 +1106,10 @@ public class MadMulletCopTM : MonoBehaviour
 				saveDataHelper.AddString("filename", text);
 				saveDataHelper.filename = text;
 				CurrentSaveData.SelectCurrentData(saveDataHelper);
-				flag = true;
+				found = true;
 			}
 		}
-		if (!flag)
+		if (!found)
 		{
 			Debug.LogError("tried to load " + gameFileName + " but filename was not found");
 			return false;
@@ -1188,16 +1188,16 @@ public class MadMulletCopTM : MonoBehaviour
 	public void SetPropertyBool(PropertyType property, bool val)
 	{
 		ConfigData config = GetConfig(property);
-		float num = 1f;
+		float value = 1f;
 		if (!val)
 		{
-			num = 0f;
+			value = 0f;
 		}
 		if (config != null)
 		{
-			config.value = num;
+			config.value = value;
 		}
-		PlayerPrefs.SetFloat(GetPropertyName(property), num);
+		PlayerPrefs.SetFloat(GetPropertyName(property), value);
 		FlagPrefsChange();
 	}
 
@@ -1240,11 +1240,11 @@ public class MadMulletCopTM : MonoBehaviour
 	/// </summary>
 	private ConfigData GetConfig(PropertyType property)
 	{
-		foreach (ConfigData val in configData)
+		foreach (ConfigData config in configData)
 		{
-			if (val.property == property)
+			if (config.property == property)
 			{
-				return val;
+				return config;
 			}
 		}
 		return null;
@@ -1267,12 +1267,12 @@ public class MadMulletCopTM : MonoBehaviour
 
 	internal void SwitchesVHSFilter(bool turnItOn)
 	{
-		bool flag = GetPropertyBool(PropertyType.effectVHS);
-		flag = !flag;
+		bool vhsOn = GetPropertyBool(PropertyType.effectVHS);
+		vhsOn = !vhsOn;
         if (pan.PlatformManager.IsConsole())
-            flag = false;
+            vhsOn = false;
 
-        SetPropertyBool(PropertyType.effectVHS, flag);
+        SetPropertyBool(PropertyType.effectVHS, vhsOn);
 	}
 
 	private void Start()
@@ -1325,17 +1325,17 @@ public class MadMulletCopTM : MonoBehaviour
 	{
 		// The mouse is locked only when the player can play and nothing is paused or held.
 		// Disabled UI raycasters always force it locked.
-		bool flag = instance.playerIsPlayable && !gameIsPaused && !instance.gameIsTabPaused && !instance.extraKeeperFlag;
+		bool lockMouse = instance.playerIsPlayable && !gameIsPaused && !instance.gameIsTabPaused && !instance.extraKeeperFlag;
 		if (!instance.graphicRaycastersEnabled)
 		{
-			flag = true;
+			lockMouse = true;
 		}
-		if (oldMouseLock != flag)
+		if (oldMouseLock != lockMouse)
 		{
-			Debug.Log("instance.playerIsPlayable: " + instance.playerIsPlayable + " - game is paused: " + gameIsPaused + " mouselock: " + flag);
+			Debug.Log("instance.playerIsPlayable: " + instance.playerIsPlayable + " - game is paused: " + gameIsPaused + " mouselock: " + lockMouse);
 		}
-		oldMouseLock = flag;
-		InGameHud.SetMouseLock(flag);
+		oldMouseLock = lockMouse;
+		InGameHud.SetMouseLock(lockMouse);
 	}
 
 	private void UpdateDebugHud()
@@ -1460,10 +1460,10 @@ public class MadMulletCopTM : MonoBehaviour
 	/// </summary>
 	private void TheGameIsClearToGo()
 	{
-		foreach (ConfigData val in configData)
+		foreach (ConfigData config in configData)
 		{
-			val.value = GetPropertyFloat(val.property);
-			SetOptionProperty(val.property, val.value);
+			config.value = GetPropertyFloat(config.property);
+			SetOptionProperty(config.property, config.value);
 		}
 		// A language chosen before boot finished overrides the stored text language.
 		// languageToLoadOnBoot holds the normalized value that SetLanguageToLoadOnBoot produced.
@@ -1486,14 +1486,14 @@ public class MadMulletCopTM : MonoBehaviour
 
 	private void RefreshVolumeProperties()
 	{
-		float propertyFloat = GetPropertyFloat(PropertyType.volumeSFX);
-		float propertyFloat2 = GetPropertyFloat(PropertyType.volumeMusic);
-		float propertyFloat3 = GetPropertyFloat(PropertyType.volumeVoice);
-		float propertyFloat4 = GetPropertyFloat(PropertyType.volumeMaster);
-		RuntimeManager.StudioSystem.setParameterByName("par_volume_sfx", propertyFloat);
-		RuntimeManager.StudioSystem.setParameterByName("par_volume_voice", propertyFloat3);
-		RuntimeManager.StudioSystem.setParameterByName("par_volume_music", propertyFloat2);
-		RuntimeManager.StudioSystem.setParameterByName("par_volume_global", propertyFloat4);
+		float sfxVolume = GetPropertyFloat(PropertyType.volumeSFX);
+		float musicVolume = GetPropertyFloat(PropertyType.volumeMusic);
+		float voiceVolume = GetPropertyFloat(PropertyType.volumeVoice);
+		float masterVolume = GetPropertyFloat(PropertyType.volumeMaster);
+		RuntimeManager.StudioSystem.setParameterByName("par_volume_sfx", sfxVolume);
+		RuntimeManager.StudioSystem.setParameterByName("par_volume_voice", voiceVolume);
+		RuntimeManager.StudioSystem.setParameterByName("par_volume_music", musicVolume);
+		RuntimeManager.StudioSystem.setParameterByName("par_volume_global", masterVolume);
 	}
 
 	/// <summary>
@@ -1706,9 +1706,9 @@ public class MadMulletCopTM : MonoBehaviour
 	{
 		// The black bars show outside game state, while paused, and during any cutscene. The
 		// static flag mirrors what they show.
-		bool flag = state != st_game || gameIsPaused || IsCurrentlyOnCutsceneOfAnyKind();
-		HiStreetBackGuyNiceToMeetYa = flag;
-		widescreenBlackbars.SetActive(flag);
+		bool showBars = state != st_game || gameIsPaused || IsCurrentlyOnCutsceneOfAnyKind();
+		HiStreetBackGuyNiceToMeetYa = showBars;
+		widescreenBlackbars.SetActive(showBars);
 	}
 
 	public static void DisableTabScreen(bool disableIt)
@@ -1740,12 +1740,12 @@ public class MadMulletCopTM : MonoBehaviour
 			// Debug slowdown replaces the product of both scales with a fixed 0.125. The result is
 			// then capped by currentMaxTimescale. For example, 1.0 × 0.5 = 0.5 with a cap of 1
 			// gives 0.5.
-			float num = ((!debugSlowdownMode) ? (currentGameTimeScale * currentExtraGameTimeScale) : 0.125f);
-			if (num > currentMaxTimescale)
+			float timeScale = ((!debugSlowdownMode) ? (currentGameTimeScale * currentExtraGameTimeScale) : 0.125f);
+			if (timeScale > currentMaxTimescale)
 			{
-				num = currentMaxTimescale;
+				timeScale = currentMaxTimescale;
 			}
-			Time.timeScale = num;
+			Time.timeScale = timeScale;
 			// The extra scale recovers toward 1 at 5 per unscaled second. A value of 0.2 reaches 1
 			// in 0.16 s whatever the current timeScale is.
 			if (currentExtraGameTimeScale < 1f)
@@ -2097,16 +2097,16 @@ public class MadMulletCopTM : MonoBehaviour
 	public static SaveDataHelper SetSaveFile(string s)
 	{
 		// Unparseable or empty input gives an empty helper instead of null.
-		SDF_Parent sDF_Parent = JsonUtility.FromJson<SDF_Parent>(s);
+		SDF_Parent parsed = JsonUtility.FromJson<SDF_Parent>(s);
 		SaveDataHelper saveDataHelper = new SaveDataHelper();
-		if (sDF_Parent == null)
+		if (parsed == null)
 		{
 			Debug.Log("loaded null file: " + s);
 			return saveDataHelper;
 		}
-		saveDataHelper.items = sDF_Parent.items;
-		saveDataHelper.m_ConfigItemsToSave = sDF_Parent.m_ConfigItemsToSave;
-		saveDataHelper.filename = sDF_Parent.filename;
+		saveDataHelper.items = parsed.items;
+		saveDataHelper.m_ConfigItemsToSave = parsed.m_ConfigItemsToSave;
+		saveDataHelper.filename = parsed.filename;
 		saveDataHelper.LoadFromArray();
 		return saveDataHelper;
 	}
