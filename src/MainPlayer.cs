@@ -2092,8 +2092,7 @@ public class MainPlayer : CharacterBasic
         // RessurrectAt ends a restart with the player object disabled, so it is enabled here
         // again.
         instance.EnablePlayerObject(true); //overwrite the bool setter "wasRessurrected"
-        CS_Checkpoint c = instance.lastCheckpoint;
-        c.CommitCheckpoint();
+        instance.lastCheckpoint.CommitCheckpoint();
     }
 
     internal static bool HasCheckpoint()
@@ -2753,8 +2752,7 @@ public class MainPlayer : CharacterBasic
         // never bleed health on their own.
         if (isKilleable && !offlineMode && !AssistMode() && !onFatalityMode) //not killeable doesnt interfere with vital timer
         {
-            float delta = Time.deltaTime;
-            timeLeft -= delta;
+            timeLeft -= Time.deltaTime;
         }
 
         hudPhone.SetTimeLeft(timeLeft, false);
