@@ -23,7 +23,7 @@ public class MainPlayer : CharacterBasic
 
     float timeLeft = 10;
     public float minHealth = -1.5f;
-    public int state = -1;
+    public int state = st_waitInputGO;
     //0 - gameplay
     //-1 - popup wait input go
 
@@ -2049,12 +2049,9 @@ public class MainPlayer : CharacterBasic
         }
     }
 
-    /// <summary>
-    /// State 2 is st_pureloading.
-    /// </summary>
     private bool IsLoadingNewFloorStraight()
     {
-        return (state == 2);
+        return (state == st_pureloading);
     }
 
     internal void IsAvailableToSpawnPoint(PlayerSpawnPos playerSpawnPos)
@@ -2921,7 +2918,7 @@ public class MainPlayer : CharacterBasic
 
     public override bool IsAvailableForHunt()
     {
-        return base.IsAvailableForHunt() && !(state == 1);
+        return base.IsAvailableForHunt() && !(state == st_elevator);
     }
 
     /// <summary>
