@@ -42,7 +42,7 @@ public class PlayerInput : MonoBehaviour
     private bool burro = false;
     private TMP_SpriteAsset lastSpriteAsset;
 
-    private  int currentMode = -1;
+    private  int currentMode = modeWaitingInput;
 
     /// <summary>
     /// Hands out the first slot not yet assigned and marks it assigned, so each slot is given at
@@ -287,11 +287,11 @@ public class PlayerInput : MonoBehaviour
     {
         if (PlatformManager.IsGamepadOnly())
         {
-            ChangeCurrentMode(-1);
+            ChangeCurrentMode(modeWaitingInput);
         }
         else
         {
-            ChangeCurrentMode(0);
+            ChangeCurrentMode(modeMouse);
         }
     }
 
@@ -321,14 +321,14 @@ public class PlayerInput : MonoBehaviour
         if (lastConnectedDevice == obj)
         {
             MadMulletCopTM.instance.GameIsWithoutGamepad();
-            ChangeCurrentMode(-1);
+            ChangeCurrentMode(modeWaitingInput);
             Debug.Log("<color=red>device " + obj.Name + "/" + obj.DeviceClass.ToString() + "/" + obj.DeviceStyle.ToString() + " disconnected</color>");
         }
     }
 
     public static bool IsOnWaitingInputMode()
     {
-        return instance.currentMode == -1;
+        return instance.currentMode == modeWaitingInput;
     }
     //-1 = waiting for input (mouse, keyboard or gamepad)
     //0 = mouse/keyboard mode
@@ -339,7 +339,7 @@ public class PlayerInput : MonoBehaviour
         currentMode = newMode;
         // UI raycasting stays on in mouse and waiting modes so the pointer can still click, and is
         // turned off in gamepad mode.
-        MadMulletCopTM.instance.EnableGraphicRaycasters(currentMode == 0 || currentMode == -1);
+        MadMulletCopTM.instance.EnableGraphicRaycasters(currentMode == modeMouse || currentMode == modeWaitingInput);
         return;
     }
 
@@ -438,7 +438,7 @@ public class PlayerInput : MonoBehaviour
 
         // While waiting for input, only the A button (Action1) may pick gamepad mode, and the
         // held-button release is skipped.
-        if (instance.currentMode == -1)
+        if (instance.currentMode == modeWaitingInput)
         {
             UpdateGamepadmodeCheck(buttonAOnly: true);
 
@@ -703,9 +703,9 @@ public class PlayerInput : MonoBehaviour
     private void SetModeMouse(bool v)
     {
         if (v)
-            ChangeCurrentMode(0);
+            ChangeCurrentMode(modeMouse);
         else
-            ChangeCurrentMode(1);
+            ChangeCurrentMode(modeGamepad);
 
         // Counter rises on every mode change so other code can notice that input changed.
         lastUpdate += 1;
@@ -715,7 +715,7 @@ public class PlayerInput : MonoBehaviour
     public static bool IsMouseMode()
     {
         if (!instance) return false;
-        return instance.currentMode == 0;
+        return instance.currentMode == modeMouse;
     }
 
     private bool CheckIfPlayerCanJoin(int playerIndex = -1)
@@ -725,7 +725,7 @@ public class PlayerInput : MonoBehaviour
 
     internal static bool IsGamepad()
     {
-        return instance.currentMode == 1;
+        return instance.currentMode == modeGamepad;
     }
 
     internal static bool PressedPause()
@@ -760,7 +760,7 @@ public class PlayerInput : MonoBehaviour
         if (MadMulletCopTM.instance.GetPropertyFloat(MadMulletCopTM.PropertyType.gamepadVibrator) != 1) screenShakeIntensity = 0;
 
         // Only vibrates in gamepad mode; the 0.125 s timer in Update then stops it.
-        if (instance.currentMode == 1)
+        if (instance.currentMode == modeGamepad)
         {
             float v = screenShakeIntensity * 1;
             instance.lastConnectedDevice.Vibrate(v);
