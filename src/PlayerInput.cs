@@ -762,8 +762,7 @@ public class PlayerInput : MonoBehaviour
         // Only vibrates in gamepad mode; the 0.125 s timer in Update then stops it.
         if (instance.currentMode == modeGamepad)
         {
-            float v = screenShakeIntensity * 1;
-            instance.lastConnectedDevice.Vibrate(v);
+            instance.lastConnectedDevice.Vibrate(screenShakeIntensity * 1);
             instance.tf = 0.125f;
         }
     }
