@@ -427,10 +427,10 @@ public class PlayerInput : MonoBehaviour
     void Update()
     {
         // Stops vibration once its 0.125 s timer runs out.
-        if (tf > 0)
+        if (vibrationTimer > 0)
         {
-            tf -= Time.unscaledDeltaTime;
-            if (tf < 0)
+            vibrationTimer -= Time.unscaledDeltaTime;
+            if (vibrationTimer < 0)
             {
                 FlagShake(0);
             }
@@ -753,7 +753,7 @@ public class PlayerInput : MonoBehaviour
         return GetDefaultPlayer().PressedUpgradesWindow();
     }
 
-    float tf = 0;
+    float vibrationTimer = 0;
     internal static void FlagShake(float screenShakeIntensity = 1f)
     {
         // Vibration is forced to zero unless the vibrator setting is exactly 1.
@@ -763,7 +763,7 @@ public class PlayerInput : MonoBehaviour
         if (instance.currentMode == modeGamepad)
         {
             instance.lastConnectedDevice.Vibrate(screenShakeIntensity * 1);
-            instance.tf = 0.125f;
+            instance.vibrationTimer = 0.125f;
         }
     }
 }
