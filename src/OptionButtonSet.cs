@@ -137,8 +137,8 @@ public class OptionButtonSetBar : OptionButtonSet
         // The frame cap always uses the range 24 to 245, whatever the inspector holds.
         if (property == MadMulletCopTM.PropertyType.framecap)
         {
-            minValue = 24;
-            maxValue = 245;
+            minValue = MadMulletCopTM.minimunFramecapValue;
+            maxValue = MadMulletCopTM.maxFramecapValue;
         }
         float val = newval;
 
@@ -202,8 +202,8 @@ public class OptionButtonSetBar : OptionButtonSet
                 else if (property == MadMulletCopTM.PropertyType.framecap)
                 {
                     Debug.Log("v: "+ val);
-                    minValue = 24;
-                    maxValue = 245;
+                    minValue = MadMulletCopTM.minimunFramecapValue;
+                    maxValue = MadMulletCopTM.maxFramecapValue;
                     // The top of the range, 245, means no cap.
                     if (val >= maxValue)
                     {
@@ -241,8 +241,8 @@ public class OptionButtonSetBar : OptionButtonSet
     {
         if (property == MadMulletCopTM.PropertyType.framecap)
         {
-            minValue = 24;
-            maxValue = 245;
+            minValue = MadMulletCopTM.minimunFramecapValue;
+            maxValue = MadMulletCopTM.maxFramecapValue;
         }
         float val = MadMulletCopTM.instance.GetPropertyFloat(property);
         Debug.Log("fillval: " + val);
@@ -264,8 +264,8 @@ public class OptionButtonSetBar : OptionButtonSet
     {
         if (property == MadMulletCopTM.PropertyType.framecap)
         {
-            minValue = 24;
-            maxValue = 245;
+            minValue = MadMulletCopTM.minimunFramecapValue;
+            maxValue = MadMulletCopTM.maxFramecapValue;
         }
     }
 
