@@ -16,16 +16,15 @@ public class KriptoBloodWeirdTester : MonoBehaviour
 
             var settings = blood.GetComponent<BFX_BloodSettings>();
             Debug.Log("setts " + settings);
-            settings.GroundHeight = GetFloorDistance(transform.position);
+            settings.GroundHeight = GetFloorHeight(transform.position);
         }
     }
 
-    private float GetFloorDistance(Vector3 pos)
+    private float GetFloorHeight(Vector3 pos)
     {
         RaycastHit hit;
         Ray ray = new Ray(pos, transform.TransformDirection(Vector3.down) * 10f);
-        // Returns the floor's world y, not a distance; with no hit within 16 units it falls back
-        // to -1.6.
+        // With no hit within 16 units it falls back to -1.6.
         if (Physics.Raycast(ray, out hit, 4f + 12f))
         {
             Debug.DrawLine(pos, hit.point, Color.green, 5f);

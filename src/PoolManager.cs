@@ -250,7 +250,7 @@ public class PoolManager : MonoBehaviour
         GameObject gameObject = Object.Instantiate(bloodPrefabs[effectIdx].gameObject, hitpoint, rotation);
         BFX_BloodSettings component = gameObject.GetComponent<BFX_BloodSettings>();
         component.LightIntensityMultiplier = 1.6f;
-        component.GroundHeight = GetFloorDistance(hitpoint);
+        component.GroundHeight = GetFloorHeight(hitpoint);
         return gameObject;
     }
 
@@ -274,7 +274,7 @@ public class PoolManager : MonoBehaviour
 
         BFX_BloodSettings component = gameObject.GetComponent<BFX_BloodSettings>();
         component.LightIntensityMultiplier = 1.6f;
-        component.GroundHeight = GetFloorDistance(hitpoint);
+        component.GroundHeight = GetFloorHeight(hitpoint);
         // Stores the new splash, then destroys whatever sits in the next slot, so at most 63 older
         // splashes stay alive.
         kriptobloods[lastCriptoBlood] = gameObject;
@@ -302,7 +302,7 @@ public class PoolManager : MonoBehaviour
     /// <summary>
     /// Returns the floor hit height within 16 units below, or -1.6 when nothing is hit.
     /// </summary>
-    private static float GetFloorDistance(Vector3 pos)
+    private static float GetFloorHeight(Vector3 pos)
     {
         if (Physics.Raycast(new Ray(pos, Vector3.down * 10f), out var hitInfo, 16f, LayerData.instance.layerFloor))
         {

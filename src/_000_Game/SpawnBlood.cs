@@ -15,7 +15,7 @@ namespace _000_Game
         
         public Vector3 direction;
 
-        private float GetFloorDistance(Vector3 pos)
+        private float GetFloorHeight(Vector3 pos)
         {
             // Casts down up to 16 units on the floor layer; the times 10 only scales a direction
             // that Ray normalizes. Returns the floor height, or -1.6 when nothing is below.
