@@ -7,7 +7,7 @@ using UnityEngine;
 public class DogController : EnemyController
 {
     public float minDistanceToJumpAndBite = 4;
-    float lastJumpTime;
+    float timeSinceBite;
     public float biteDamage = 1;
     public float distanceToJump = 5;
 
@@ -65,8 +65,7 @@ public class DogController : EnemyController
     public override void UpdateControl()
     {
         base.UpdateControl();
-        // Despite its name, this counts the time since the last bite or turn reset.
-        lastJumpTime += Time.deltaTime;
+        timeSinceBite += Time.deltaTime;
     }
 
 
@@ -111,7 +110,7 @@ public class DogController : EnemyController
         base.InitHostileStateInstantly(newTarget);
         // Unlike InitHostileState, this skips the react sound and the half-second stagger.
         seekPos = currentTarget.transform.position;
-        lastJumpTime = 0;
+        timeSinceBite = 0;
         base.InitHostileState();
         InitSeek();
     }
@@ -120,7 +119,7 @@ public class DogController : EnemyController
     {
         PlayReact();
         seekPos = currentTarget.transform.position;
-        lastJumpTime = 0;
+        timeSinceBite = 0;
         base.InitHostileState();
         character.JustAddStaggerTime(0.5f);
         InitSeek();
@@ -139,7 +138,7 @@ public class DogController : EnemyController
         {
             BitHim();
         }
-        else if (character.IsGrounded() && lastJumpTime > 0.5f && bitMade)
+        else if (character.IsGrounded() && timeSinceBite > 0.5f && bitMade)
         {
             // The turn ends once the dog is grounded and more than 0.5 s has passed since the
             // bite.
@@ -152,7 +151,7 @@ public class DogController : EnemyController
         base.AttackTurnFinished();
         // A 0.7 s pause between turns, then the bite is armed again.
         character.JustAddStaggerTime(0.7f);
-        lastJumpTime = 0;
+        timeSinceBite = 0;
         bitReserved = true;
         bitMade = false;
     }
@@ -163,7 +162,7 @@ public class DogController : EnemyController
         character.JustAddStaggerTime(0.75f);
         bitReserved = false;
         character.SetAttack();
-        lastJumpTime = 0;
+        timeSinceBite = 0;
         bitMade = true;
     }
 
