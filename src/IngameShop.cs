@@ -469,7 +469,7 @@ public class IngameShop : MonoBehaviour
     /// </summary>
     void ShowRerollButton()
     {
-        int refreshNumbers = PlayerDataHelper.instance.IsShopRefreshAvailable();
+        int refreshNumbers = PlayerDataHelper.instance.GetShopRefreshesRemaining();
         rerollavailable = true;
         if (refreshNumbers > 0 || hasAdvancedRefresher())
         {
@@ -533,7 +533,7 @@ public class IngameShop : MonoBehaviour
 
     void SetRerollButtonAsAvailable()
     {
-        int refreshNumbers = PlayerDataHelper.instance.IsShopRefreshAvailable();
+        int refreshNumbers = PlayerDataHelper.instance.GetShopRefreshesRemaining();
         if (Quarelin)
         {
             refreshNumbers = 999;
@@ -580,7 +580,7 @@ public class IngameShop : MonoBehaviour
         {
             return;
         }
-        int refreshNumbers = PlayerDataHelper.instance.IsShopRefreshAvailable();
+        int refreshNumbers = PlayerDataHelper.instance.GetShopRefreshesRemaining();
        
        
         if (hasAdvancedRefresher())
@@ -616,7 +616,7 @@ public class IngameShop : MonoBehaviour
         PlayerDataHelper.instance.UsedShopRefresh();
         Text txt = rerollButton.GetComponentInChildren<Text>();
         string usageTxt = StringMap.getText("SHOP_REFRESH_OPTION");
-        usageTxt = usageTxt.Replace("[NUM]", PlayerDataHelper.instance.IsShopRefreshAvailable().ToString());
+        usageTxt = usageTxt.Replace("[NUM]", PlayerDataHelper.instance.GetShopRefreshesRemaining().ToString());
         StringMap.ApplyText(txt, usageTxt);
         if (hasAdvancedRefresher())
         {

@@ -454,7 +454,7 @@ public class PlayerDataHelper : MonoBehaviour
 	/// Negative counts are clamped to 0; with infinite rerolls the count is refilled to 666 on
 	/// every query, so UsedShopRefresh never runs it out.
 	/// </summary>
-	internal int IsShopRefreshAvailable()
+	internal int GetShopRefreshesRemaining()
 	{
 		if (numShopRefreshRemaining < 0)
 		{

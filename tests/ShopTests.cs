@@ -348,11 +348,11 @@ public class ShopTests : World
         PlayerDataHelper.instance.AddPermanentUpgrade(HeroUpgradeGeneral.HeroUpgradeType.ShopRefresher, true);
         IngameShop shop = Elevator();
         var first = shop.currentShopList.ToList();
-        int refreshes = PlayerDataHelper.instance.IsShopRefreshAvailable();
+        int refreshes = PlayerDataHelper.instance.GetShopRefreshesRemaining();
         Frames(400);
         Assert.True(Host.Click(shop.rerollButton));
         Assert.Equal(3, shop.currentShopList.Count);
         Assert.Empty(shop.currentShopList.Intersect(first));
-        Assert.Equal(refreshes - 1, PlayerDataHelper.instance.IsShopRefreshAvailable());
+        Assert.Equal(refreshes - 1, PlayerDataHelper.instance.GetShopRefreshesRemaining());
     }
 }
