@@ -700,7 +700,7 @@ public class PlayerCameraControl : MonoBehaviour {
 
     bool onWallrun;
 
-    internal void IsOnWallrun(bool onWallrunState) {
+    internal void SetOnWallrun(bool onWallrunState) {
         onWallrun = onWallrunState;
     }
 

@@ -1046,7 +1046,7 @@ public class PlayerControl : MonoBehaviour
             updateMovementControls = false;
         }
 
-        PlayerCameraControl.instance.IsOnWallrun(onWallrunState);
+        PlayerCameraControl.instance.SetOnWallrun(onWallrunState);
 
 
         if (onWallrunState)
