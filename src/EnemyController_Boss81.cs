@@ -219,12 +219,12 @@ public class EnemyController_Boss81 : EnemyController
         lastSpeechTime = 0;
         subtitleHpr.gameObject.SetActive(false);
         subtitleHpr.fmodAudio = evt;
-        var u = textkey;
-        int ppc = u.LastIndexOf("/") + 1;
-        u = u.Substring(ppc, u.Length - ppc);
-        Debug.Log("Boss fala " + u + " textkey: " + textkey);
+        var speechName = textkey;
+        int ppc = speechName.LastIndexOf("/") + 1;
+        speechName = speechName.Substring(ppc, speechName.Length - ppc);
+        Debug.Log("Boss fala " + speechName + " textkey: " + textkey);
 
-        subtitleHpr.textKey = u;
+        subtitleHpr.textKey = speechName;
         subtitleHpr.gameObject.SetActive(true);
     }
 
