@@ -593,13 +593,13 @@ public class EnemyController_Boss81 : EnemyController
                         //on a road hitters salvo, aim at a random point of a laser lane
                         if (onRocketRoadHittersSalvo)
                         {
-                            int caghad = pelderen.Utils.Random(0, hardcodedCannonsData.Length);
-                            var difapo = hardcodedCannonsData[caghad];
+                            int laneIndex = pelderen.Utils.Random(0, hardcodedCannonsData.Length);
+                            var lane = hardcodedCannonsData[laneIndex];
                             {
-                                float lba = pelderen.Utils.Random(0f, 0.25f);
-                                Vector3 cahrec = Vector3.Lerp(difapo.start.position, difapo.end.position, lba);
+                                float laneFraction = pelderen.Utils.Random(0f, 0.25f);
+                                Vector3 targetPos = Vector3.Lerp(lane.start.position, lane.end.position, laneFraction);
 
-                                (b as BulletHomingMissile).SetFixedTargetPos(cahrec);
+                                (b as BulletHomingMissile).SetFixedTargetPos(targetPos);
                             }
 
                         }
@@ -631,11 +631,11 @@ public class EnemyController_Boss81 : EnemyController
             if (weaponLocked && hardcodedNExt)
             {
                 hardcodedNExt = false;
-                int peines = 0;
+                int cannonIndex = 0;
                 foreach (var item in currentCannons)
                 {
-                    item.ForcePlanOfAttack(currendHCData[peines].start.position, currendHCData[peines].end.position);
-                    peines++;
+                    item.ForcePlanOfAttack(currendHCData[cannonIndex].start.position, currendHCData[cannonIndex].end.position);
+                    cannonIndex++;
                 }
             }
             else if (!hardcodedNExt)
