@@ -342,7 +342,7 @@ public class EnemyController_Boss81 : EnemyController
         return dashTime > 0;
     }
 
-    float doi;
+    float ghostTrailTimer;
     public FMODUnity.EventReference dashSound;
 
     /// <summary>
@@ -357,16 +357,16 @@ public class EnemyController_Boss81 : EnemyController
         {
             ExitDashTime();
         }
-        doi -= Time.deltaTime;
-        if (doi < 0)
+        ghostTrailTimer -= Time.deltaTime;
+        if (ghostTrailTimer < 0)
         {
             if (!finalform)
             {
-                doi += 0.1f;
+                ghostTrailTimer += 0.1f;
             }
             else
             {
-                doi += 0.025f;
+                ghostTrailTimer += 0.025f;
             }
             GameObject g = Instantiate(dashObjRef, dashObjRef.transform.position + dashObjRef.transform.forward * -2, dashObjRef.transform.rotation, dashObjRef.transform.parent);
             g.transform.localScale = dashObjRef.transform.localScale;
