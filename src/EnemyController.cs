@@ -105,14 +105,14 @@ public class EnemyController : BaseController
 	{
 		for (int i = 0; i < EnemyController.enemyControllers.Count; i++)
 		{
-			bool flag = false;
+			bool isNear = false;
 			if (show)
 			{
 				// Outline by proximity is used only within 20 units. Calling with show false
 				// clears every outline.
-				flag = (Vector3.Distance(centerpos, EnemyController.enemyControllers[i].transform.position) < 20f);
+				isNear = (Vector3.Distance(centerpos, EnemyController.enemyControllers[i].transform.position) < 20f);
 			}
-			EnemyController.enemyControllers[i].Show(show & flag);
+			EnemyController.enemyControllers[i].Show(show & isNear);
 		}
 	}
 
@@ -143,40 +143,40 @@ public class EnemyController : BaseController
 		}
 		// outlineByHighlight is a countdown set to 0.35 s by HighlightThis. While it runs, it
 		// picks color 2 and forces the outline on.
-		bool flag = this.outlineByHighlight > 0f;
-		if (flag)
+		bool highlighted = this.outlineByHighlight > 0f;
+		if (highlighted)
 		{
 			this.outlineByHighlight -= Time.deltaTime;
 		}
 		if (this.outline)
 		{
-			this.outline.color = (flag ? 2 : 1);
-			this.outline.enabled = (this.character.IsAlive() && (this.outlineByProximity | flag));
+			this.outline.color = (highlighted ? 2 : 1);
+			this.outline.enabled = (this.character.IsAlive() && (this.outlineByProximity | highlighted));
 		}
 	}
 
 	public static EnemyController GetNearestEnemyOnViewForFatality(Vector3 pos, Vector3 lookDir, float maxLookRange, bool forceKickAll = false)
 	{
-		float num = maxLookRange + 1f;
-		int num2 = -1;
+		float nearestDistance = maxLookRange + 1f;
+		int nearestIndex = -1;
 		for (int i = 0; i < EnemyController.enemyControllers.Count; i++)
 		{
 			if (!(EnemyController.enemyControllers[i] == null) && !EnemyController.enemyControllers[i].avoidFatalityOverride && EnemyController.enemyControllers[i].character.IsAvailableForFatality())
 			{
 				if (forceKickAll || EnemyController.enemyControllers[i].IsKickableByDashSlide())
 				{
-					float num3 = Vector3.Distance(pos, EnemyController.enemyControllers[i].transform.position);
-					if (num3 < num && PlayerCameraControl.TargetIsOnView(EnemyController.enemyControllers[i].transform.position, 0.75f))
+					float distance = Vector3.Distance(pos, EnemyController.enemyControllers[i].transform.position);
+					if (distance < nearestDistance && PlayerCameraControl.TargetIsOnView(EnemyController.enemyControllers[i].transform.position, 0.75f))
 					{
-						num = num3;
-						num2 = i;
+						nearestDistance = distance;
+						nearestIndex = i;
 					}
 				}
 			}
 		}
-		if (num2 >= 0)
+		if (nearestIndex >= 0)
 		{
-			return EnemyController.enemyControllers[num2];
+			return EnemyController.enemyControllers[nearestIndex];
 		}
 		return null;
 	}
@@ -190,14 +190,14 @@ public class EnemyController : BaseController
 		// This returns a shared static list that is cleared on every call. Callers must copy it if
 		// they keep it.
 		EnemyController.enemiesToReturn.Clear();
-		float num = maxLookRange + 1f;
+		float maxDistance = maxLookRange + 1f;
 		for (int i = 0; i < EnemyController.enemyControllers.Count; i++)
 		{
 			if (!(EnemyController.enemyControllers[i] == null) && EnemyController.enemyControllers[i].character.IsAvailableForHunt())
 			{
 				if (forceKickAll || EnemyController.enemyControllers[i].IsKickableByDashSlide())
 				{
-					if (Vector3.Distance(pos, EnemyController.enemyControllers[i].transform.position) < num)
+					if (Vector3.Distance(pos, EnemyController.enemyControllers[i].transform.position) < maxDistance)
 					{
 						EnemyController.enemiesToReturn.Add(EnemyController.enemyControllers[i]);
 					}
@@ -209,66 +209,66 @@ public class EnemyController : BaseController
 
 	public static EnemyController GetNearestEnemyOnView(Vector3 pos, Vector3 lookDir, float maxLookRange, bool forceKickAll = false)
 	{
-		float num = maxLookRange + 1f;
-		int num2 = -1;
+		float nearestDistance = maxLookRange + 1f;
+		int nearestIndex = -1;
 		for (int i = 0; i < EnemyController.enemyControllers.Count; i++)
 		{
 			if (!(EnemyController.enemyControllers[i] == null) && EnemyController.enemyControllers[i].character.IsAvailableForHunt())
 			{
 				if (forceKickAll || EnemyController.enemyControllers[i].IsKickableByDashSlide())
 				{
-					float num3 = Vector3.Distance(pos, EnemyController.enemyControllers[i].transform.position);
-					if (num3 < num && PlayerCameraControl.TargetIsOnView(EnemyController.enemyControllers[i].transform.position, 0.75f))
+					float distance = Vector3.Distance(pos, EnemyController.enemyControllers[i].transform.position);
+					if (distance < nearestDistance && PlayerCameraControl.TargetIsOnView(EnemyController.enemyControllers[i].transform.position, 0.75f))
 					{
-						num = num3;
-						num2 = i;
+						nearestDistance = distance;
+						nearestIndex = i;
 					}
 				}
 			}
 		}
-		if (num2 >= 0)
+		if (nearestIndex >= 0)
 		{
-			return EnemyController.enemyControllers[num2];
+			return EnemyController.enemyControllers[nearestIndex];
 		}
 		return null;
 	}
 
 	public static EnemyController GetNearestEnemyOnCenter(Vector3 pos, Vector3 lookDir, float maxLookRange, bool forceKickAll = false, float minDot = 0.95f, bool regulateByDistance = false)
 	{
-		float num = minDot;
-		int num2 = -1;
-		float num3 = 99999f;
-		float num4 = 20f;
-		float num5 = 0f;
+		float dotThreshold = minDot;
+		int bestIndex = -1;
+		float nearestDistance = 99999f;
+		float distanceScale = 20f;
+		float bestScore = 0f;
 		for (int i = 0; i < EnemyController.enemyControllers.Count; i++)
 		{
-			float num6 = num;
+			float requiredDot = dotThreshold;
 			if (!(EnemyController.enemyControllers[i] == null) && EnemyController.enemyControllers[i].character.IsAvailableForHunt() && !EnemyController.enemyControllers[i].OnAmbushJump())
 			{
 				if (forceKickAll || EnemyController.enemyControllers[i].IsKickableByDashSlide())
 				{
-					float num7 = Vector3.Distance(pos, EnemyController.enemyControllers[i].transform.position);
+					float distance = Vector3.Distance(pos, EnemyController.enemyControllers[i].transform.position);
 					// The distance is clamped to 2..20 and scaled to 0.1..1. With
 					// regulateByDistance, that fraction lerps the required dot from 0.98 up to 1,
 					// so far targets must sit nearer the crosshair. For example, 11 m gives 0.55
 					// and a dot above 0.989.
-					float num8 = Mathf.Clamp(num7, 2f, num4);
-					num8 /= num4;
+					float distanceRatio = Mathf.Clamp(distance, 2f, distanceScale);
+					distanceRatio /= distanceScale;
 					if (regulateByDistance)
 					{
-						num6 = Mathf.Lerp(0.98f, 1f, num8);
+						requiredDot = Mathf.Lerp(0.98f, 1f, distanceRatio);
 					}
-					if (num7 <= maxLookRange)
+					if (distance <= maxLookRange)
 					{
-						float num9 = PlayerCameraControl.TargetIsOnCenterDot(EnemyController.enemyControllers[i].transform.position);
-						if (num9 > num6)
+						float centerDot = PlayerCameraControl.TargetIsOnCenterDot(EnemyController.enemyControllers[i].transform.position);
+						if (centerDot > requiredDot)
 						{
 							if (regulateByDistance)
 							{
-								if (num7 < num3)
+								if (distance < nearestDistance)
 								{
-									num3 = num7;
-									num2 = i;
+									nearestDistance = distance;
+									bestIndex = i;
 								}
 							}
 							else
@@ -278,24 +278,24 @@ public class EnemyController : BaseController
 								// (dot - minDot) / (1 - minDot). For example, with maxLookRange
 								// 20, minDot 0.95, d 10 and dot 0.99, the score is 0.5 + 0.8 =
 								// 1.3.
-								float num10 = Mathf.Clamp(num7, 1f, maxLookRange);
-								float num11 = 1f - num10 / maxLookRange;
-								float num12 = 1f - minDot;
+								float clampedDistance = Mathf.Clamp(distance, 1f, maxLookRange);
+								float closeness = 1f - clampedDistance / maxLookRange;
+								float dotSpan = 1f - minDot;
 								// This guards the divide when minDot is 1 or more, or below 0. The
 								// span falls back to 1 in those cases.
-								if (num12 <= 0f || num12 > 1f)
+								if (dotSpan <= 0f || dotSpan > 1f)
 								{
-									num12 = 1f;
+									dotSpan = 1f;
 								}
-								float num13 = (num9 - minDot) / num12;
-								float num14 = num11 + num13;
-								if (num14 > num5)
+								float centeredness = (centerDot - minDot) / dotSpan;
+								float score = closeness + centeredness;
+								if (score > bestScore)
 								{
 									// The threshold rises to this target's dot, so later
 									// candidates must be both more centered and higher scoring.
-									num = num9;
-									num5 = num14;
-									num2 = i;
+									dotThreshold = centerDot;
+									bestScore = score;
+									bestIndex = i;
 								}
 							}
 						}
@@ -303,9 +303,9 @@ public class EnemyController : BaseController
 				}
 			}
 		}
-		if (num2 >= 0)
+		if (bestIndex >= 0)
 		{
-			return EnemyController.enemyControllers[num2];
+			return EnemyController.enemyControllers[bestIndex];
 		}
 		return null;
 	}
@@ -316,99 +316,100 @@ public class EnemyController : BaseController
 
 	/// <summary>
 	/// Works like GetNearestEnemyOnCenter, but the enemy pass and the AutoaimTargetHelper pass
-	/// share num, num2 and num3. Because the helper targets run second, any helper target that
-	/// passes becomes the pick. The flag then records which list num2 indexes into.
+	/// share dotThreshold, bestIndex and nearestDistance. Because the helper targets run second, any
+	/// helper target that passes becomes the pick. bestIsHelperTarget then records which list
+	/// bestIndex indexes into.
 	/// </summary>
 	public static CharacterZero GetNearestEnemyOnCenterAutoAimVer(Vector3 pos, Vector3 lookDir, float maxLookRange, bool forceKickAll = false, float minDot = 0.95f, bool regulateByDistance = false)
 	{
-		float num = minDot;
-		int num2 = -1;
-		float num3 = 99999f;
-		float num4 = 20f;
-		float num5 = 0.965f;
-		bool flag = false;
+		float dotThreshold = minDot;
+		int bestIndex = -1;
+		float nearestDistance = 99999f;
+		float distanceScale = 20f;
+		float regulatedMinDot = 0.965f;
+		bool bestIsHelperTarget = false;
 		for (int i = 0; i < EnemyController.enemyControllers.Count; i++)
 		{
-			float num6 = num;
+			float requiredDot = dotThreshold;
 			if (!(EnemyController.enemyControllers[i] == null) && EnemyController.enemyControllers[i].character.IsAvailableForHunt())
 			{
 				if (forceKickAll || EnemyController.enemyControllers[i].IsKickableByDashSlide())
 				{
-					float num7 = Vector3.Distance(pos, EnemyController.enemyControllers[i].transform.position);
-					float num8 = Mathf.Clamp(num7, 2f, num4);
-					num8 /= num4;
+					float distance = Vector3.Distance(pos, EnemyController.enemyControllers[i].transform.position);
+					float distanceRatio = Mathf.Clamp(distance, 2f, distanceScale);
+					distanceRatio /= distanceScale;
 					if (regulateByDistance)
 					{
-						num6 = Mathf.Lerp(num5, 1f, num8);
+						requiredDot = Mathf.Lerp(regulatedMinDot, 1f, distanceRatio);
 					}
-					if (num7 <= maxLookRange)
+					if (distance <= maxLookRange)
 					{
-						float num9 = PlayerCameraControl.TargetIsOnCenterDot(EnemyController.enemyControllers[i].transform.position);
-						if (num9 > num6)
+						float centerDot = PlayerCameraControl.TargetIsOnCenterDot(EnemyController.enemyControllers[i].transform.position);
+						if (centerDot > requiredDot)
 						{
 							if (regulateByDistance)
 							{
-								if (num7 < num3)
+								if (distance < nearestDistance)
 								{
-									num3 = num7;
-									num2 = i;
+									nearestDistance = distance;
+									bestIndex = i;
 								}
 							}
 							else
 							{
-								num = num9;
-								num2 = i;
+								dotThreshold = centerDot;
+								bestIndex = i;
 							}
 						}
 					}
 				}
 			}
 		}
-		// The threshold num carries over from the enemy pass. Without regulateByDistance, a helper
+		// dotThreshold carries over from the enemy pass. Without regulateByDistance, a helper
 		// target must therefore beat the best enemy's center dot to win.
 		for (int j = 0; j < AutoaimTargetHelper.targets.Count; j++)
 		{
-			float num10 = num;
+			float requiredDot = dotThreshold;
 			if (!(AutoaimTargetHelper.targets[j] == null) && !(AutoaimTargetHelper.targets[j].character == null) && AutoaimTargetHelper.targets[j].character.IsAlive())
 			{
-				float num11 = Vector3.Distance(pos, AutoaimTargetHelper.targets[j].transform.position);
-				float num12 = Mathf.Clamp(num11, 2f, num4);
-				num12 /= num4;
+				float distance = Vector3.Distance(pos, AutoaimTargetHelper.targets[j].transform.position);
+				float distanceRatio = Mathf.Clamp(distance, 2f, distanceScale);
+				distanceRatio /= distanceScale;
 				if (regulateByDistance)
 				{
-					num10 = Mathf.Lerp(num5, 1f, num12);
+					requiredDot = Mathf.Lerp(regulatedMinDot, 1f, distanceRatio);
 				}
-				if (num11 <= maxLookRange)
+				if (distance <= maxLookRange)
 				{
-					float num13 = PlayerCameraControl.TargetIsOnCenterDot(AutoaimTargetHelper.targets[j].transform.position);
-					if (num13 > num10)
+					float centerDot = PlayerCameraControl.TargetIsOnCenterDot(AutoaimTargetHelper.targets[j].transform.position);
+					if (centerDot > requiredDot)
 					{
 						if (regulateByDistance)
 						{
-							if (num11 < num3)
+							if (distance < nearestDistance)
 							{
-								num3 = num11;
-								num2 = j;
-								flag = true;
+								nearestDistance = distance;
+								bestIndex = j;
+								bestIsHelperTarget = true;
 							}
 						}
 						else
 						{
-							num = num13;
-							num2 = j;
-							flag = true;
+							dotThreshold = centerDot;
+							bestIndex = j;
+							bestIsHelperTarget = true;
 						}
 					}
 				}
 			}
 		}
-		if (num2 >= 0)
+		if (bestIndex >= 0)
 		{
-			if (flag)
+			if (bestIsHelperTarget)
 			{
-				return AutoaimTargetHelper.targets[num2].character;
+				return AutoaimTargetHelper.targets[bestIndex].character;
 			}
-			return EnemyController.enemyControllers[num2].character;
+			return EnemyController.enemyControllers[bestIndex].character;
 		}
 		return null;
 	}
@@ -498,12 +499,12 @@ public class EnemyController : BaseController
 		// If no ceiling lies within 64 units, the enemy spawns 32 units up. Otherwise it spawns
 		// one unit below the hit point so it is not inside the ceiling. A downward force and 0.75
 		// s of stagger make the fall land before it can act.
-		Vector3 vector = base.transform.position + Vector3.up * 32f;
+		Vector3 spawnPos = base.transform.position + Vector3.up * 32f;
 		if (Physics.Raycast(base.transform.position, Vector3.up, out raycastHit, 64f))
 		{
-			vector = raycastHit.point - Vector3.up;
+			spawnPos = raycastHit.point - Vector3.up;
 		}
-		this.character.SetPosition(vector, false);
+		this.character.SetPosition(spawnPos, false);
 		this.character.EnableCharacter(true);
 		this.Jump(1f);
 		this.character.SetForceVector(new Vector3(0f, -20f, 0f));
@@ -558,9 +559,9 @@ public class EnemyController : BaseController
 	{
 		if (this.currentTarget != null)
 		{
-			Vector3 vector = this.currentTarget.transform.position - base.transform.position;
-			this.character.SetDesiredWalkDirection(vector.normalized);
-			if (this.character.IsGrounded(false) && this.BgBlockAhead(base.transform.position, vector.normalized))
+			Vector3 toTarget = this.currentTarget.transform.position - base.transform.position;
+			this.character.SetDesiredWalkDirection(toTarget.normalized);
+			if (this.character.IsGrounded(false) && this.BgBlockAhead(base.transform.position, toTarget.normalized))
 			{
 				this.Jump(1f);
 			}
@@ -637,16 +638,16 @@ public class EnemyController : BaseController
 		this.avoidPlayerAimTurn = false;
 		this.reactionTimer = 1f;
 		this.Jump(0.5f);
-		Vector3 vector = this.character.GetRight();
+		Vector3 rollForce = this.character.GetRight();
 		if (Utils.Random(0f, 1f) > 0.5f)
 		{
-			vector *= -1f;
+			rollForce *= -1f;
 		}
 		// The sideways push picks a random left or right, gets a fixed upward part, and is scaled
 		// by 3. This gives (±3, 1.5, ±3) in the right vector's terms.
-		vector.y = 0.5f;
-		vector *= 3f;
-		this.character.SetForceVector(vector);
+		rollForce.y = 0.5f;
+		rollForce *= 3f;
+		this.character.SetForceVector(rollForce);
 		this.jumpedBefore = true;
 	}
 
@@ -663,7 +664,7 @@ public class EnemyController : BaseController
 	internal virtual void CommitAttack()
 	{
 		this.character.Attack(this.currentTarget, false);
-		bool flag = false;
+		bool returnToRest = false;
 		if (this.IsTargetAvailable())
 		{
 			this.targetDistance = Vector3.Distance(base.transform.position, this.currentTarget.transform.position);
@@ -672,7 +673,7 @@ public class EnemyController : BaseController
 				// The reactionTimer window splits the attack. The timer has just dropped below 0,
 				// and while it is above -0.5 the enemy keeps aiming and firing. After that the
 				// turn ends.
-				flag = true;
+				returnToRest = true;
 			}
 			else if (this.reactionTimer > -0.5f)
 			{
@@ -686,9 +687,9 @@ public class EnemyController : BaseController
 		}
 		else
 		{
-			flag = true;
+			returnToRest = true;
 		}
-		if (flag)
+		if (returnToRest)
 		{
 			this.InitCoolState();
 		}
@@ -715,13 +716,13 @@ public class EnemyController : BaseController
 
 	internal virtual void AttackTurnFinished()
 	{
-		bool flag = this.TargetIsAvailableForAttack(this.currentTarget, this.attackRange);
-		if (flag && this.advanceBetweenAttacks && Utils.LuckyOne() > 0.5f)
+		bool attackAgain = this.TargetIsAvailableForAttack(this.currentTarget, this.attackRange);
+		if (attackAgain && this.advanceBetweenAttacks && Utils.LuckyOne() > 0.5f)
 		{
-			flag = false;
+			attackAgain = false;
 		}
 		this.character.AttackTurnFinished();
-		if (flag)
+		if (attackAgain)
 		{
 			this.AttackAgain();
 			return;
@@ -785,20 +786,20 @@ public class EnemyController : BaseController
 			return false;
 		}
 		RaycastHit raycastHit;
-		Vector3 vector = currentTarget.GetCenterPos() - this.character.GetCenterPos();
+		Vector3 toTarget = currentTarget.GetCenterPos() - this.character.GetCenterPos();
 		// Explicit targets skip the line-of-sight test but still need range and availability.
 		if (this.forceExplicitTarget)
 		{
 			return true;
 		}
-		if (Physics.Raycast(this.character.GetCenterPos(), vector, out raycastHit, attackRange, (int)LayerData.instance.enemyViewMask))
+		if (Physics.Raycast(this.character.GetCenterPos(), toTarget, out raycastHit, attackRange, (int)LayerData.instance.enemyViewMask))
 		{
 			if (raycastHit.transform != null && raycastHit.transform == currentTarget.transform)
 			{
 				return true;
 			}
 		}
-		else if (vector.magnitude < attackRange)
+		else if (toTarget.magnitude < attackRange)
 		{
 			return true;
 		}
@@ -930,15 +931,15 @@ public class EnemyController : BaseController
 	{
 		// This returns a fresh list and, unlike the other queries, includes dead or null-destroyed
 		// entries.
-		List<EnemyController> list = new List<EnemyController>();
+		List<EnemyController> closeEnemies = new List<EnemyController>();
 		for (int i = 0; i < EnemyController.enemyControllers.Count; i++)
 		{
 			if (Vector3.Distance(p, EnemyController.enemyControllers[i].transform.position) <= dis)
 			{
-				list.Add(EnemyController.enemyControllers[i]);
+				closeEnemies.Add(EnemyController.enemyControllers[i]);
 			}
 		}
-		return list;
+		return closeEnemies;
 	}
 
 	internal void ReceiveSamuraiAttack(CharacterZero.DamageType damageType = CharacterZero.DamageType.Sword)
