@@ -129,11 +129,11 @@ public class PlayerDataHelper : MonoBehaviour
 		}
 		else if (MadMulletCopTM.IsEndlessGame() && (upgradeType == HeroUpgradeGeneral.HeroUpgradeType.WeaponUpgradesLv1 || upgradeType == HeroUpgradeGeneral.HeroUpgradeType.WeaponUpgradesLv2))
 		{
-			foreach (GeneralUpgradeData permanentUpgrade2 in permanentUpgrades)
+			foreach (GeneralUpgradeData permanentUpgrade in permanentUpgrades)
 			{
-				if (permanentUpgrade2.upgradeType == upgradeType)
+				if (permanentUpgrade.upgradeType == upgradeType)
 				{
-					return permanentUpgrade2.enabled;
+					return permanentUpgrade.enabled;
 				}
 			}
 		}
@@ -218,26 +218,26 @@ public class PlayerDataHelper : MonoBehaviour
 
 	internal float GetFullPlaytime(bool campaign = false)
 	{
-		float num = 0f;
+		float total = 0f;
 		Debug.Log("-retrieving player total time- num beated levels: " + beatenLevelTime.Count + " asked for campaign " + campaign + " campaign lvls " + beatenLevelTimeCampaign.Count);
 		if (campaign)
 		{
 			foreach (float item in beatenLevelTimeCampaign)
 			{
 				Debug.Log("time " + item + ".");
-				num += item;
+				total += item;
 			}
 		}
 		else
 		{
-			foreach (float item2 in beatenLevelTime)
+			foreach (float item in beatenLevelTime)
 			{
-				Debug.Log("time " + item2 + ".");
-				num += item2;
+				Debug.Log("time " + item + ".");
+				total += item;
 			}
 		}
-		Debug.Log("total time: " + num);
-		return num;
+		Debug.Log("total time: " + total);
+		return total;
 	}
 
 	private void SetTalkingProtag()
@@ -361,16 +361,16 @@ public class PlayerDataHelper : MonoBehaviour
 		{
 			return;
 		}
-		BaseShopButton component = weaponCardByIndex.GetComponent<BaseShopButton>();
-		for (int num = selectedButtons.Count - 1; num >= 0; num--)
+		BaseShopButton card = weaponCardByIndex.GetComponent<BaseShopButton>();
+		for (int i = selectedButtons.Count - 1; i >= 0; i--)
 		{
-			if (selectedButtons[num].IsWeaponButton())
+			if (selectedButtons[i].IsWeaponButton())
 			{
-				selectedButtons.RemoveAt(num);
+				selectedButtons.RemoveAt(i);
 			}
 		}
-		Debug.Log("adicionando cartao arma " + component);
-		selectedButtons.Insert(0, component);
+		Debug.Log("adicionando cartao arma " + card);
+		selectedButtons.Insert(0, card);
 	}
 
 	/// <summary>
@@ -395,20 +395,20 @@ public class PlayerDataHelper : MonoBehaviour
 	/// </summary>
 	public int GetUpgradeIndex(int weaponIndex)
 	{
-		int num = 0;
+		int upgradeIndex = 0;
 		if (weaponIndex < 0)
 		{
 			return 0;
 		}
 		if (weaponIndex < weaponUpgrades.Length && weaponUpgrades.Length != 0)
 		{
-			num = weaponUpgrades[weaponIndex];
+			upgradeIndex = weaponUpgrades[weaponIndex];
 		}
-		if (num < 0)
+		if (upgradeIndex < 0)
 		{
-			num = 0;
+			upgradeIndex = 0;
 		}
-		return num;
+		return upgradeIndex;
 	}
 
 	internal int GetSelectedKeeperSlot()
@@ -476,21 +476,21 @@ public class PlayerDataHelper : MonoBehaviour
 	{
 		// Shows the total percent at the next level, e.g. 5 percent per level at level 2 shows
 		// "15%"; maybeNot shows the level-1 value.
-		int num = GetBuffData(upgradeType).level + 1;
+		int level = GetBuffData(upgradeType).level + 1;
 		if (maybeNot)
 		{
-			num = 1;
+			level = 1;
 		}
-		string text = (GetBuffData(upgradeType).percentPerLevel * num).ToString();
+		string label = (GetBuffData(upgradeType).percentPerLevel * level).ToString();
 		if (upgradeType == IncrementalUpgrades.liveVest)
 		{
-			text += "s";
+			label += "s";
 		}
 		else
 		{
-			text += "%";
+			label += "%";
 		}
-		return text;
+		return label;
 	}
 
 	/// <summary>
@@ -536,22 +536,22 @@ public class PlayerDataHelper : MonoBehaviour
 	internal static float GetEnemyBulletSpeedRatio()
 	{
 		IncrementalUpgradeSet buffData = instance.GetBuffData(IncrementalUpgrades.slowBullets);
-		float num = 1f;
+		float speedRatio = 1f;
 		if (buffData != null)
 		{
 			// Each level slows enemy bullets by percentPerLevel percent, e.g. level 3 at 10
 			// percent gives 1 - 0.3 = 0.7 of normal speed.
-			num = 1f - (float)buffData.level * buffData.percentPerLevel * 0.01f;
+			speedRatio = 1f - (float)buffData.level * buffData.percentPerLevel * 0.01f;
 		}
 		else
 		{
-			num = 1f;
+			speedRatio = 1f;
 		}
-		if (num <= 0.1f)
+		if (speedRatio <= 0.1f)
 		{
-			Debug.Log("We have a serious problem here. level of slow bullets: " + buffData.level + " v: " + num);
+			Debug.Log("We have a serious problem here. level of slow bullets: " + buffData.level + " v: " + speedRatio);
 		}
-		return num;
+		return speedRatio;
 	}
 
 	/// <summary>
@@ -627,27 +627,27 @@ public class PlayerDataHelper : MonoBehaviour
 		{
 			CurrentSaveData.AddString("WEP" + i, weaponUpgrades[i] + "");
 		}
-		string text = "";
+		string storedPerms = "";
 		// Permanent upgrades are stored as a comma-separated list of enum names, e.g.
 		// "ShopRefresher,UpgradeKeeperSimple,". Entries already in the stored string are not
 		// written twice, and names are only ever added here, never removed.
-		text = ((!GameDataHelper.i.permsStoredOnPlayerPrefs) ? CurrentSaveData.GetString(permsKey, "") : pan.PlayerPrefs.GetString(permsKey, ""));
+		storedPerms = ((!GameDataHelper.i.permsStoredOnPlayerPrefs) ? CurrentSaveData.GetString(permsKey, "") : pan.PlayerPrefs.GetString(permsKey, ""));
 		foreach (GeneralUpgradeData permanentUpgrade in permanentUpgrades)
 		{
 			// The check is a substring test on the whole stored string, not a match on whole
 			// entries.
-			if (!text.Contains(permanentUpgrade.upgradeType + ""))
+			if (!storedPerms.Contains(permanentUpgrade.upgradeType + ""))
 			{
-				text = text + permanentUpgrade.upgradeType + ",";
+				storedPerms = storedPerms + permanentUpgrade.upgradeType + ",";
 			}
 		}
 		if (GameDataHelper.i.permsStoredOnPlayerPrefs)
 		{
-			pan.PlayerPrefs.SetData(permsKey, text);
+			pan.PlayerPrefs.SetData(permsKey, storedPerms);
 		}
 		else
 		{
-			CurrentSaveData.AddString(permsKey, text);
+			CurrentSaveData.AddString(permsKey, storedPerms);
 		}
 		// The player prefs are only flushed when saving and loading is allowed; the other store
 		// only gets the value added here.
@@ -671,33 +671,33 @@ public class PlayerDataHelper : MonoBehaviour
 
 	public int GetDefaultWeaponUpgradeIndex()
 	{
-		int @int = CurrentSaveData.GetInt("CurrentWeapon", 0);
-		return GetUpgradeIndex(@int);
+		int currentWeapon = CurrentSaveData.GetInt("CurrentWeapon", 0);
+		return GetUpgradeIndex(currentWeapon);
 	}
 
 	internal int LoadStoredValuesAndGetCurrentWeapon(int weaponFallback = 0)
 	{
 		Debug.Log("--LoadStoredValues--");
-		string text = "";
+		string storedPerms = "";
 		// Reads from the same store that StoreSaveValues writes to, depending on the same setting.
-		text = ((!GameDataHelper.i.permsStoredOnPlayerPrefs) ? CurrentSaveData.GetString(permsKey, "") : pan.PlayerPrefs.GetString(permsKey, ""));
+		storedPerms = ((!GameDataHelper.i.permsStoredOnPlayerPrefs) ? CurrentSaveData.GetString(permsKey, "") : pan.PlayerPrefs.GetString(permsKey, ""));
 		PermanentUpgradesAvailable();
-		string[] array = text.Split(',');
+		string[] permNames = storedPerms.Split(',');
 		// In the editor the loaded entries are appended to the list already set up on the object
 		// instead of replacing it, so duplicates are possible there.
 		if (!Application.isEditor)
 		{
 			permanentUpgrades.Clear();
 		}
-		string[] array2 = array;
-		foreach (string text2 in array2)
+		string[] array2 = permNames;
+		foreach (string permName in array2)
 		{
-			Debug.Log("adding perm " + text2);
+			Debug.Log("adding perm " + permName);
 			// The trailing comma leaves an empty last entry, which is skipped. Any other entry
 			// that is not an enum name makes Enum.Parse throw.
-			if (!(text2 == ""))
+			if (!(permName == ""))
 			{
-				HeroUpgradeGeneral.HeroUpgradeType heroUpgradeType = (HeroUpgradeGeneral.HeroUpgradeType)Enum.Parse(typeof(HeroUpgradeGeneral.HeroUpgradeType), text2);
+				HeroUpgradeGeneral.HeroUpgradeType heroUpgradeType = (HeroUpgradeGeneral.HeroUpgradeType)Enum.Parse(typeof(HeroUpgradeGeneral.HeroUpgradeType), permName);
 				Debug.Log("adding enum to perms list: " + heroUpgradeType);
 				permanentUpgrades.Add(new GeneralUpgradeData(heroUpgradeType, val: true));
 			}
@@ -709,10 +709,10 @@ public class PlayerDataHelper : MonoBehaviour
 		}
 		// The loaded current weapon is written back, so the fallback is persisted when no value
 		// existed.
-		int @int = CurrentSaveData.GetInt("CurrentWeapon", weaponFallback);
-		CurrentSaveData.AddInt("CurrentWeapon", @int);
-		Debug.Log("Loading Stored PlayerdataValues. CurrentWeapon saved: " + @int);
-		return @int;
+		int currentWeapon = CurrentSaveData.GetInt("CurrentWeapon", weaponFallback);
+		CurrentSaveData.AddInt("CurrentWeapon", currentWeapon);
+		Debug.Log("Loading Stored PlayerdataValues. CurrentWeapon saved: " + currentWeapon);
+		return currentWeapon;
 	}
 
 	public int GetDefaultWeaponIndex()
@@ -861,104 +861,104 @@ public class PlayerDataHelper : MonoBehaviour
 		{
 			return;
 		}
-		int num = 0;
-		BaseShopButton baseShopButton = null;
-		BaseShopButton baseShopButton2 = null;
-		BaseShopButton baseShopButton3 = null;
+		int nonWeaponCount = 0;
+		BaseShopButton lastNonWeaponCard = null;
+		BaseShopButton firstNonWeaponCard = null;
+		BaseShopButton weaponCard = null;
 		if (!MadMulletCopTM.IsEndessKickOnly())
 		{
-			foreach (BaseShopButton selectedButton in selectedButtons)
+			foreach (BaseShopButton card in selectedButtons)
 			{
-				if (!selectedButton.IsWeaponButton())
+				if (!card.IsWeaponButton())
 				{
-					baseShopButton = selectedButton;
-					if (!baseShopButton2)
+					lastNonWeaponCard = card;
+					if (!firstNonWeaponCard)
 					{
-						baseShopButton2 = selectedButton;
+						firstNonWeaponCard = card;
 					}
-					num++;
+					nonWeaponCount++;
 				}
 				else
 				{
-					baseShopButton3 = selectedButton;
+					weaponCard = card;
 				}
 			}
 			// Only one weapon card is kept and it is moved to the front of the list; roulette and
 			// sniper-only modes swap it for the card of the weapon actually in use.
-			if ((bool)baseShopButton3)
+			if ((bool)weaponCard)
 			{
-				for (int num2 = selectedButtons.Count - 1; num2 >= 0; num2--)
+				for (int i = selectedButtons.Count - 1; i >= 0; i--)
 				{
-					if (selectedButtons[num2].IsWeaponButton())
+					if (selectedButtons[i].IsWeaponButton())
 					{
-						selectedButtons.RemoveAt(num2);
+						selectedButtons.RemoveAt(i);
 					}
 				}
 				if (MadMulletCopTM.IsEndessWeaponRoulette())
 				{
 					int weaponIndexAfterLoading = MainPlayer.instance.GetWeaponIndexAfterLoading();
-					baseShopButton3 = InGameHud.instance.gameShop.GetComponent<IngameShop>().GetWeaponCardByIndex(weaponIndexAfterLoading).GetComponent<BaseShopButton>();
+					weaponCard = InGameHud.instance.gameShop.GetComponent<IngameShop>().GetWeaponCardByIndex(weaponIndexAfterLoading).GetComponent<BaseShopButton>();
 				}
 				else if (MadMulletCopTM.IsEndessSniperOnly())
 				{
-					baseShopButton3 = InGameHud.instance.gameShop.GetComponent<IngameShop>().GetWeaponCardByIndex(MainPlayer.GetSelectedWeaponIndex()).GetComponent<BaseShopButton>();
+					weaponCard = InGameHud.instance.gameShop.GetComponent<IngameShop>().GetWeaponCardByIndex(MainPlayer.GetSelectedWeaponIndex()).GetComponent<BaseShopButton>();
 				}
-				selectedButtons.Insert(0, baseShopButton3);
+				selectedButtons.Insert(0, weaponCard);
 			}
 		}
 		else
 		{
-			foreach (BaseShopButton selectedButton2 in selectedButtons)
+			foreach (BaseShopButton card in selectedButtons)
 			{
-				if (!selectedButton2.IsWeaponButton())
+				if (!card.IsWeaponButton())
 				{
-					baseShopButton = selectedButton2;
-					if (!baseShopButton2)
+					lastNonWeaponCard = card;
+					if (!firstNonWeaponCard)
 					{
-						baseShopButton2 = selectedButton2;
+						firstNonWeaponCard = card;
 					}
-					num++;
+					nonWeaponCount++;
 				}
 			}
-			for (int num3 = selectedButtons.Count - 1; num3 >= 0; num3--)
+			for (int i = selectedButtons.Count - 1; i >= 0; i--)
 			{
-				if (selectedButtons[num3].IsWeaponButton())
+				if (selectedButtons[i].IsWeaponButton())
 				{
-					selectedButtons.RemoveAt(num3);
+					selectedButtons.RemoveAt(i);
 				}
 			}
 			// In kick-only endless mode weapon cards are stripped and not reinserted, and the
 			// count is lowered by one before the cap check.
-			num--;
+			nonWeaponCount--;
 		}
 		// In endless mode the non-weapon card count is capped: past 9 the oldest non-weapon card
 		// is dropped and the remaining cards are reapplied from a clean upgrade state.
-		if (num <= 9)
+		if (nonWeaponCount <= 9)
 		{
 			return;
 		}
-		new List<BaseShopButton>().Add(baseShopButton);
-		selectedButtons.Remove(baseShopButton2);
-		bool flag = instance.HasGeneralUpgrade(HeroUpgradeGeneral.HeroUpgradeType.Bulldozer);
+		new List<BaseShopButton>().Add(lastNonWeaponCard);
+		selectedButtons.Remove(firstNonWeaponCard);
+		bool hadBulldozer = instance.HasGeneralUpgrade(HeroUpgradeGeneral.HeroUpgradeType.Bulldozer);
 		// Upgrades are wiped with resetUpgradesOnly, so the floor number is kept, and with
 		// isFirstEndlessRefresh false, so weapon upgrade levels and the endless first-elevator
 		// state survive the reapply.
 		ResetUpgrades(resetUpgradesOnly: true, sweepKeeperList: false, isFirstEndlessRefresh: false);
 		Debug.Log("-= REAPLICAR CARTOES (limit 10 endless thing) =-");
-		foreach (BaseShopButton selectedButton3 in selectedButtons)
+		foreach (BaseShopButton card in selectedButtons)
 		{
-			HeroUpgradeGeneral heroUpgradeGeneral = selectedButton3 as HeroUpgradeGeneral;
+			HeroUpgradeGeneral heroUpgradeGeneral = card as HeroUpgradeGeneral;
 			// WorkingElevator cards are skipped when the kept cards are replayed; every other
 			// card, weapon cards included, is committed again.
 			if (!heroUpgradeGeneral || heroUpgradeGeneral.upgradeType != HeroUpgradeGeneral.HeroUpgradeType.WorkingElevator)
 			{
-				selectedButton3.CommitChoice();
+				card.CommitChoice();
 			}
 		}
 		// Bulldozer is checked before and after the replay; if replaying dropped it, the player's
 		// bulldozer state is reset explicitly.
-		bool flag2 = instance.HasGeneralUpgrade(HeroUpgradeGeneral.HeroUpgradeType.Bulldozer);
-		if (flag && !flag2)
+		bool hasBulldozer = instance.HasGeneralUpgrade(HeroUpgradeGeneral.HeroUpgradeType.Bulldozer);
+		if (hadBulldozer && !hasBulldozer)
 		{
 			MainPlayer.instance.ResetBulldozer();
 		}
@@ -980,27 +980,27 @@ public class PlayerDataHelper : MonoBehaviour
 		{
 			keeperSelectedRef = buttRef.GetComponent<BaseShopButton>();
 		}
-		int num = -1;
+		int foundIndex = -1;
 		for (int i = 0; i < selectedButtons.Count; i++)
 		{
 			if (selectedButtons[i].gameObject == buttRef)
 			{
 				Debug.Log("found keeper on loop list " + i);
-				num = i;
+				foundIndex = i;
 			}
 		}
-		keeperSelected = num;
+		keeperSelected = foundIndex;
 		if (keeperSelected >= 0)
 		{
-			Debug.Log("<color=white>Selected keeper. Card internal index at </color>" + num);
-			Debug.Log("Card internal card is " + selectedButtons[num]);
+			Debug.Log("<color=white>Selected keeper. Card internal index at </color>" + foundIndex);
+			Debug.Log("Card internal card is " + selectedButtons[foundIndex]);
 			return;
 		}
 		Debug.Log("<color=white>Selected keeper. No card case.</color>");
 		int currentWeaponIndex = MainPlayer.instance.GetCurrentWeaponIndex();
-		BaseShopButton component = InGameHud.instance.gameShop.GetComponent<IngameShop>().GetWeaponCardByIndex(currentWeaponIndex).GetComponent<BaseShopButton>();
-		selectedButtons.Add(component);
-		Debug.Log("No card case. Get one: " + component);
+		BaseShopButton card = InGameHud.instance.gameShop.GetComponent<IngameShop>().GetWeaponCardByIndex(currentWeaponIndex).GetComponent<BaseShopButton>();
+		selectedButtons.Add(card);
+		Debug.Log("No card case. Get one: " + card);
 		keeperSelected = 0;
 	}
 
@@ -1016,17 +1016,17 @@ public class PlayerDataHelper : MonoBehaviour
 	/// </summary>
 	internal void GetLastCardsAfterRetry()
 	{
-		List<BaseShopButton> list = new List<BaseShopButton>();
-		BaseShopButton baseShopButton = null;
+		List<BaseShopButton> keptCards = new List<BaseShopButton>();
+		BaseShopButton keptCard = null;
 		Debug.Log("has simple keeper: " + HasUpgrade(HeroUpgradeGeneral.HeroUpgradeType.UpgradeKeeperSimple) + " has adv keeper " + HasUpgrade(HeroUpgradeGeneral.HeroUpgradeType.UpgradeKeeperAdvanced));
 		if (UsesUpgradeKeeper())
 		{
-			string text = "";
+			string cardsText = "";
 			for (int i = 0; i < selectedButtons.Count; i++)
 			{
-				text += selectedButtons[i];
+				cardsText += selectedButtons[i];
 			}
-			Debug.Log("keeper select: " + keeperSelected + "last cards count: " + selectedButtons.Count + " list: " + text);
+			Debug.Log("keeper select: " + keeperSelected + "last cards count: " + selectedButtons.Count + " list: " + cardsText);
 			// The shop lock stays on only while the kept card is recommitted and is always
 			// released below, even when no keeper upgrade is owned.
 			IngameShop.fakeShopLock = true;
@@ -1034,27 +1034,27 @@ public class PlayerDataHelper : MonoBehaviour
 			{
 				Debug.Log("Opting for KeeperSelect Ref");
 				keeperSelectedRef.CommitChoice();
-				baseShopButton = keeperSelectedRef;
-				if (!list.Contains(keeperSelectedRef))
+				keptCard = keeperSelectedRef;
+				if (!keptCards.Contains(keeperSelectedRef))
 				{
-					list.Add(keeperSelectedRef);
+					keptCards.Add(keeperSelectedRef);
 				}
-				InGameHud.instance.ShowRessurrectedCards(list);
+				InGameHud.instance.ShowRessurrectedCards(keptCards);
 			}
 			else
 			{
 				Debug.Log("Opting for List Index Select. This should not happen");
 				if (selectedButtons.Count > 0)
 				{
-					int num = selectedButtons.Count - 1;
-					if (HasUpgrade(HeroUpgradeGeneral.HeroUpgradeType.UpgradeKeeperAdvanced) && keeperSelected >= 0 && keeperSelected < num)
+					int cardIndex = selectedButtons.Count - 1;
+					if (HasUpgrade(HeroUpgradeGeneral.HeroUpgradeType.UpgradeKeeperAdvanced) && keeperSelected >= 0 && keeperSelected < cardIndex)
 					{
-						num = keeperSelected;
+						cardIndex = keeperSelected;
 					}
-					selectedButtons[num].CommitChoice();
-					baseShopButton = selectedButtons[num];
-					list.Add(selectedButtons[num]);
-					InGameHud.instance.ShowRessurrectedCards(list);
+					selectedButtons[cardIndex].CommitChoice();
+					keptCard = selectedButtons[cardIndex];
+					keptCards.Add(selectedButtons[cardIndex]);
+					InGameHud.instance.ShowRessurrectedCards(keptCards);
 				}
 			}
 		}
@@ -1062,9 +1062,9 @@ public class PlayerDataHelper : MonoBehaviour
 		// cleared.
 		IngameShop.fakeShopLock = false;
 		selectedButtons.Clear();
-		if (baseShopButton != null)
+		if (keptCard != null)
 		{
-			selectedButtons.Add(baseShopButton);
+			selectedButtons.Add(keptCard);
 		}
 		keeperSelected = -1;
 		keeperSelectedRef = null;
