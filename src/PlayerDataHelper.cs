@@ -689,8 +689,7 @@ public class PlayerDataHelper : MonoBehaviour
 		{
 			permanentUpgrades.Clear();
 		}
-		string[] array2 = permNames;
-		foreach (string permName in array2)
+		foreach (string permName in permNames)
 		{
 			Debug.Log("adding perm " + permName);
 			// The trailing comma leaves an empty last entry, which is skipped. Any other entry
