@@ -278,16 +278,16 @@ public class PoolManager : MonoBehaviour
         // Stores the new splash, then destroys whatever sits in the next slot, so at most 63 older
         // splashes stay alive.
         kriptobloods[lastCriptoBlood] = gameObject;
-        int num = lastCriptoBlood + 1;
+        int nextIndex = lastCriptoBlood + 1;
         // Same value as numKriptoBlods.
-        if (num >= 64)
+        if (nextIndex >= 64)
         {
-            num = 0;
+            nextIndex = 0;
         }
 
-        if ((bool)kriptobloods[num])
+        if ((bool)kriptobloods[nextIndex])
         {
-            Object.Destroy(kriptobloods[num]);
+            Object.Destroy(kriptobloods[nextIndex]);
         }
 
         lastCriptoBlood++;
@@ -334,8 +334,8 @@ public class PoolManager : MonoBehaviour
             return;
         }
 
-        int num = u.Range(0, elementalParts.Length);
-        ElementalData elementalData = elementalParts[num];
+        int partIndex = u.Range(0, elementalParts.Length);
+        ElementalData elementalData = elementalParts[partIndex];
         for (int i = 0; i < instance.elementalRooster.Length; i++)
         {
             if (instance.elementalRooster[i].elementType == elementalData.elementType)
@@ -352,8 +352,8 @@ public class PoolManager : MonoBehaviour
             return;
         }
 
-        int num = u.Range(0, elementalParts.Length);
-        ElementalData elementalData = elementalParts[num];
+        int partIndex = u.Range(0, elementalParts.Length);
+        ElementalData elementalData = elementalParts[partIndex];
         for (int i = 0; i < instance.elementalRooster.Length; i++)
         {
             if (instance.elementalRooster[i].elementType == elementalData.elementType)
@@ -365,8 +365,8 @@ public class PoolManager : MonoBehaviour
 
     internal void ShowBulletEffects(Bullet bullet, RaycastHit hit)
     {
-        int num = 3;
-        for (int i = 0; i < num; i++)
+        int effectCount = 3;
+        for (int i = 0; i < effectCount; i++)
         {
             CreateElementalAt(hit.point, ElementType.Steel, smallVersion: true);
         }
