@@ -279,8 +279,7 @@ public class PoolManager : MonoBehaviour
         // splashes stay alive.
         kriptobloods[lastCriptoBlood] = gameObject;
         int nextIndex = lastCriptoBlood + 1;
-        // Same value as numKriptoBlods.
-        if (nextIndex >= 64)
+        if (nextIndex >= numKriptoBlods)
         {
             nextIndex = 0;
         }
@@ -291,7 +290,7 @@ public class PoolManager : MonoBehaviour
         }
 
         lastCriptoBlood++;
-        if (lastCriptoBlood >= 64)
+        if (lastCriptoBlood >= numKriptoBlods)
         {
             lastCriptoBlood = 0;
         }
