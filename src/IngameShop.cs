@@ -1523,9 +1523,7 @@ public class IngameShop : MonoBehaviour
 
     bool CardSelected()
     {
-        var s = EventSystem.current.currentSelectedGameObject;
-
-        return s;
+        return EventSystem.current.currentSelectedGameObject;
     }
 
     void SelectGamepadButton(int i)
