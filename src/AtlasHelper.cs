@@ -126,7 +126,7 @@ public class AtlasHelper : MonoBehaviour
 					pan.PlayerPrefs.SetInt("SpriteResQuality", query);
 				}
 			}
-			return (int)query;
+			return query;
 		}
         return (int)instance.currentResType;
     }

@@ -249,7 +249,7 @@ public class BossLifeBar : MonoBehaviour
         lastUpdatedHealth = ratio;
 
         // Segments lit are rounded: with 10 bars, a ratio of 0.34 lights 3.
-        int progress = Mathf.RoundToInt((float)(ratio * (float)bars.Length));
+        int progress = Mathf.RoundToInt(ratio * (float)bars.Length);
         int progress2 = progress;
         int progress3 = progress;
         // During the fill-in the red layer leads by two segments and the blue layer by one; for 3

@@ -114,7 +114,7 @@ public class CharacterHydraBoss : CharacterBossBase
         if (tentaclesIndependentHealth == false)
         {
             healthCurrent -= damageValue;
-            int rTentacles = Mathf.CeilToInt((float)healthCurrent / healthMax * initTentacles);
+            int rTentacles = Mathf.CeilToInt(healthCurrent / healthMax * initTentacles);
             if (rTentacles < liveTentacles)
             {
                 for (int i = tentacles.Count - 1; i >= 0; i--)

@@ -24,13 +24,13 @@ public class ShowTotalPlaytime : MonoBehaviour
 		if(stageTime)
 		{
 			// The "sec" suffix uses half the font size; size 36 gives <size=18>.
-			int textWeightSec = Mathf.RoundToInt((float)stageTime.fontSize*0.5f);
+			int textWeightSec = Mathf.RoundToInt(stageTime.fontSize*0.5f);
 			stageTime.text = HudPhone.FormatTimeFull(step, false)+"<size="+textWeightSec+">sec</size>";
 		}
 
 		if(totalTime)
 		{
-			int textWeightSec = Mathf.RoundToInt((float)totalTime.fontSize*0.5f);
+			int textWeightSec = Mathf.RoundToInt(totalTime.fontSize*0.5f);
 			totalTime.text = HudPhone.FormatTimeFull(total, false)+"<size="+textWeightSec+">sec</size>";
 		}
 	}

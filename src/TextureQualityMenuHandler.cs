@@ -82,7 +82,7 @@ public class TextureQualityMenuHandler : OptBtBase {
         float cur = (float)(AtlasHelper.instance.GetCurrentQualityIndex());
         // Maps the index onto a 0..1 slider; with three levels, index 1 gives 0.5. With a single
         // level the divisor is zero.
-        float v = (float)cur / (len - 1f);
+        float v = cur / (len - 1f);
         slider.value = v;
         StringMap.instance.FixMyFont(text);
         // Only the first three indices have labels; a higher index leaves the previous label in
