@@ -23,7 +23,7 @@ public class CS_ActorRecreator : MonoBehaviour
         // the first enable.
         if (!charRef)
         {
-            charRef = (GameObject)Instantiate(charBasic.gameObject, charBasic.gameObject.transform.position,
+            charRef = Instantiate(charBasic.gameObject, charBasic.gameObject.transform.position,
                 charBasic.gameObject.transform.rotation, charBasic.transform.parent);
             charRef.SetActive(false);
         }
