@@ -70,7 +70,7 @@ namespace _000_Game
         private void Awake()
         {
             // persistent keeps the object across scene loads.
-            if (persistent) DontDestroyOnLoad(((Component)this).gameObject);
+            if (persistent) DontDestroyOnLoad(gameObject);
             OnAwake();
         }
 
