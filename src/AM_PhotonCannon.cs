@@ -235,7 +235,7 @@ public class AM_PhotonCannon : MonoBehaviour {
 					// cleared in InitAttack.
 					if(!hits.Contains(hitInfo.collider.gameObject))//SI NO, FUNCIONA MAL, HACE DOBLE DAÑO EN WILL
                     {
-						MainPlayer.instance.DoDamage(DamagePerSecond, hitInfo.point, CharacterZero.DamageType.ShockLight, dir, (CharacterZero)owner);
+						MainPlayer.instance.DoDamage(DamagePerSecond, hitInfo.point, CharacterZero.DamageType.ShockLight, dir, owner);
 						hits.Add(hitInfo.collider.gameObject);
 					}
 				}
@@ -243,7 +243,7 @@ public class AM_PhotonCannon : MonoBehaviour {
 				{
 					// Without instantHit the damage is spread over time, so DamagePerSecond is per
 					// second of contact.
-					MainPlayer.instance.DoDamage(Time.deltaTime*DamagePerSecond, hitInfo.point, CharacterZero.DamageType.ShockLight, dir, (CharacterZero)owner);
+					MainPlayer.instance.DoDamage(Time.deltaTime*DamagePerSecond, hitInfo.point, CharacterZero.DamageType.ShockLight, dir, owner);
 				}
 			}
 

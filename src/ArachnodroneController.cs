@@ -166,6 +166,6 @@ public class ArachnodroneController : EnemyController {
 	{
 		Jump(0.5f);
 		bitReserved = false;
-        currentTarget.DoDamage(biteDamage, transform.position, CharacterZero.DamageType.Melee, currentTarget.transform.position - transform.position, (CharacterZero)character);
+        currentTarget.DoDamage(biteDamage, transform.position, CharacterZero.DamageType.Melee, currentTarget.transform.position - transform.position, character);
     }
 }

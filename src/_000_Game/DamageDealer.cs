@@ -90,8 +90,7 @@ namespace _000_Game
                     forcePush = 32;
                 }
                 
-                // The owner must be a CharacterZero or null, or the cast throws.
-                var killshot = c.DoDamage(damageAmmount, hitpoint, damageType, transform.forward * forcePush, (CharacterZero)bullet.bulletOwner);
+                var killshot = c.DoDamage(damageAmmount, hitpoint, damageType, transform.forward * forcePush, bullet.bulletOwner);
 
                 // The type changes after DoDamage, so this target takes the previous type; the
                 // field keeps the new value for later targets and hits.
