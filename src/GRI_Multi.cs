@@ -13,8 +13,7 @@ public class GRI_Multi : GRI_Pistol
     public override void GRIOnEnable()
     {
         base.GRIOnEnable();
-        GRI_Base[] array = multiParts;
-        foreach (GRI_Base part in array)
+        foreach (GRI_Base part in multiParts)
         {
             if ((bool)part)
             {
@@ -63,8 +62,7 @@ public class GRI_Multi : GRI_Pistol
     public override void SetAnimatorTrigger(string key)
     {
         base.SetAnimatorTrigger(key);
-        GRI_Base[] array = multiParts;
-        foreach (GRI_Base part in array)
+        foreach (GRI_Base part in multiParts)
         {
             if ((bool)part)
             {
@@ -76,8 +74,7 @@ public class GRI_Multi : GRI_Pistol
     public override void SetTrigger(string trigger)
     {
         base.SetTrigger(trigger);
-        GRI_Base[] array = multiParts;
-        foreach (GRI_Base part in array)
+        foreach (GRI_Base part in multiParts)
         {
             if ((bool)part)
             {
@@ -89,8 +86,7 @@ public class GRI_Multi : GRI_Pistol
     public override void SetTrigger(int trigger)
     {
         base.SetTrigger(trigger);
-        GRI_Base[] array = multiParts;
-        foreach (GRI_Base part in array)
+        foreach (GRI_Base part in multiParts)
         {
             if ((bool)part)
             {
