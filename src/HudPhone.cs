@@ -875,8 +875,7 @@ public class HudPhone : MonoBehaviour
 
     public void ShowFinishBlockedWarning()
     {
-        bool val = MainPlayer.instance.dashFinishBlocked;
-        bossFinishBlockedWarning.SetActive(val);
+        bossFinishBlockedWarning.SetActive(MainPlayer.instance.dashFinishBlocked);
     }
 
     internal void ResetPhoneAnimation()
