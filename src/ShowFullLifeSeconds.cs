@@ -14,8 +14,7 @@ public class ShowFullLifeSeconds : MonoBehaviour
 		// Offline mode shows a fixed +100 life text in place of the seconds bonus.
 		if(MainPlayer.instance && MainPlayer.instance.OnOfflineMode())
 		{
-			string str = "+100 "+StringMap.getText("PHONE_LIFE");
-			textfield.text = str;
+			textfield.text = "+100 "+StringMap.getText("PHONE_LIFE");
 			return;
 		}
 
