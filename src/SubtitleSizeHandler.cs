@@ -52,8 +52,7 @@ public class SubtitleSizeHandler : OptBtBase {
 	}
 
 	private void RefreshResolutions() {
-		float val = MadMulletCopTM.instance.GetPropertyFloat(MadMulletCopTM.PropertyType.subtitleSize);
-		slider.value = val;
+		slider.value = MadMulletCopTM.instance.GetPropertyFloat(MadMulletCopTM.PropertyType.subtitleSize);
 		int ncursorIndex = GetSubtitleTypeIndex();
 		StringMap.instance.FixMyFont(text);
 		if (ncursorIndex == 0) {
