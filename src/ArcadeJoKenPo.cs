@@ -486,8 +486,7 @@ public class ArcadeJoKenPo : MonoBehaviour
 				possibles.Add(i);
 			}
 		}
-		int v = possibles[pelderen.Utils.Random(0, possibles.Count)];
-		enemyChoice = v;
+		enemyChoice = possibles[pelderen.Utils.Random(0, possibles.Count)];
 		ShowEnemyChoice();
 	}
 
