@@ -253,8 +253,7 @@ public class WindowUpgrades : MonoBehaviour {
 				glitchTimes = 3;
 				cutsceneState = 3;
 				for (int i = 1; i < bgs.Count; i++) {
-					var b = bgs[i];
-					bgRefsToUse.Add(b);
+					bgRefsToUse.Add(bgs[i]);
 				}
 				ShowRandomGlitches();
 			}
