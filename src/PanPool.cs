@@ -43,8 +43,7 @@ public class PanPool {
     internal void PopulateList(int v) {
         List<PanPoolable> temp = new List<PanPoolable>();
         for (int i = 0; i < v; i++) {
-            var b = GetObject();
-            temp.Add(b);
+            temp.Add(GetObject());
         }
 
         foreach (var item in temp) {
