@@ -205,8 +205,7 @@ public class TextAnimated : CutsceneElement {
                 int end2 = currentText.IndexOf(">", start + 1) + 1;
                 string closetag = currentText.Substring(start, end2 - start);
                 currentText = currentText.Substring(0, start) + currentText.Substring(end2, currentText.Length - end2);
-                THCol c = new THCol(opentag, closetag, a, start - a);
-                textTags.Add(c);
+                textTags.Add(new THCol(opentag, closetag, a, start - a));
                 // Resumes scanning from where the closing tag was removed; the loop increment then
                 // lands on it.
                 a = start - 1;
