@@ -12,8 +12,7 @@ public class TutorialSwitcher : MonoBehaviour
     private void Awake()
     {
         current = this;
-        bool tutorialState = GameDataHelper.i.tutorialEnabled;
-        UpdateTuts(tutorialState);
+        UpdateTuts(GameDataHelper.i.tutorialEnabled);
     }
     /// <summary>
     /// Polls the flag so changes made elsewhere apply without a call. lastEnabled limits it to one
