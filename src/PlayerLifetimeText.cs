@@ -8,7 +8,6 @@ public class PlayerLifetimeText : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        var livit = HudPhone.instance.GetHealthPercent();
-        text.text = livit;
+        text.text = HudPhone.instance.GetHealthPercent();
     }
 }
