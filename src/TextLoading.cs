@@ -12,8 +12,7 @@ public class TextLoading : TranslateText {
 
     public override void ApplyText(string textToApply)
     {
-        string k = StringMap.getText("LOAD_LOROTA_" + index.ToString());
-        base.ApplyText(k);
+        base.ApplyText(StringMap.getText("LOAD_LOROTA_" + index.ToString()));
         index++;
         // Cycles 1 through 9, then back to 1.
         if (index > 9)
