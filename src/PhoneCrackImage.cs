@@ -21,7 +21,7 @@ public class PhoneCrackImage : MonoBehaviour
 	{
 		if (this.flagLateFix)
 		{
-			this.image.enabled = (MMC.GetCurrentChapterIndex() >= 5);
+			this.image.enabled = (MMC.GetCurrentChapterIndex() >= chapterBreak);
 			this.flagLateFix = false;
 		}
 	}
