@@ -282,7 +282,7 @@ public class WeaponMelee : WeaponBase
 				// stays true for the rest of the hold.
 				if (!WeaponMelee.heatingOn)
 				{
-					this.deflectWindow = 0.0425f;
+					this.deflectWindow = deflectTime;
 				}
 				WeaponMelee.heatingOn = true;
 				this.lastClickTime += UnityEngine.Time.deltaTime;
