@@ -297,7 +297,7 @@ public class WeaponBase : MonoBehaviour
         playerCameraControl.ChangeCrosshair(crosshairName);
         playerCameraControl.ShowCrosshair(UsesCrosshair());
         // A short 0.5 s lockout after equipping before the first shot, using the reload timer.
-        reloadTimer = 0.5f;
+        reloadTimer = equipTime;
         currentMagazine = GetMagazineSize();
         HandChainAmmo.ChangeAmmoCode(chainAmmoCode);
         if (IsAimPossible())
