@@ -7,7 +7,7 @@ using UnityEngine;
 public class DamageScreenIndicator : MonoBehaviour
 {
     const float lifeTimeMax = 1.5f; 
-    float lifetime = 1.5f;
+    float lifetime = lifeTimeMax;
     float originalSize = 1;
     bool boot = false;
     float dmg = 1;
