@@ -142,7 +142,7 @@ public class TextAnimated : CutsceneElement {
     }
 
     public void SetEmptyText () {
-        ShowNewText(" ", null);
+        ShowNewText(emptyText, null);
     }
 
     void HideMyText (TextAnimated textAnimated) {
