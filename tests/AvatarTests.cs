@@ -37,7 +37,7 @@ static class SecondGame
     }
 }
 
-// J32: the avatar: face and clothes choices reach the *Update components through PlayerAvatarManager.
+// The avatar: face and clothes choices reach the *Update components through PlayerAvatarManager.
 public class AvatarTests : World
 {
     PlayerAvatarSpriteReferences asset;

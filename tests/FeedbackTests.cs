@@ -9,7 +9,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// J30 against a local SMTP server (Debian's python3-aiosmtpd, installed by .ci/run) with STARTTLS.
+// The feedback form against a local SMTP server (Debian's python3-aiosmtpd, installed by .ci/run) with STARTTLS.
 // Its certificate joins the trusted roots of this test process (read once, at the first TLS use).
 public class FeedbackTests : World
 {

@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// J33: the second game's combat: mouse buttons fire and swing, hits push and take health, reload, combos, health and its reactions, the HUD.
+// The second game's combat: mouse buttons fire and swing, hits push and take health, reload, combos, health and its reactions, the HUD.
 public class SecondGameCombatTests : World
 {
     const int CrateLayer = 14;

@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.Events;
 using Xunit;
 
-// J34: the second game's movement: keys and mouse into PlayerMovement, the camera and the climb, the camera system and the billboards.
+// The second game's movement: keys and mouse into PlayerMovement, the camera and the climb, the camera system and the billboards.
 public class SecondGameMovementTests : World
 {
     const int LedgeLayer = 15;
