@@ -139,7 +139,7 @@ public static partial class Scenes
                 case MadMulletCopTM.PropertyType.volumeMusic:
                     config[i].value = 0.5f;
                     break;
-                // On SubtitleSizeHandler's steps of a third: big, as 0.5 showed.
+                // On SubtitleSizeHandler's steps of a third: 2/3 is big.
                 case MadMulletCopTM.PropertyType.subtitleSize:
                     config[i].value = 2f / 3f;
                     break;
