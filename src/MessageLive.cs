@@ -98,32 +98,31 @@ public class MessageLive : MonoBehaviour
 
 	public void UpdatePosOnWorld()
 	{
-		Vector3 vector = this.worldPos;
 		RectTransform canvasRect = MessageLiveSystem.GetCanvasRect();
-		Vector3 vector2 = CameraCache.main.WorldToScreenPoint(vector);
-		float num2 = (float)Screen.height * 0.5f;
-		int num3 = Screen.height + 20;
+		Vector3 screenPos = CameraCache.main.WorldToScreenPoint(this.worldPos);
+		float halfScreenHeight = (float)Screen.height * 0.5f;
+		int offscreenY = Screen.height + 20;
 		// A point behind the camera has mirrored coordinates, so it is pushed off the top or
 		// bottom edge and then clamped to the nearest border.
-		if (vector2.z < 0f)
+		if (screenPos.z < 0f)
 		{
-			if (vector2.y <= num2)
+			if (screenPos.y <= halfScreenHeight)
 			{
-				vector2.y = (float)num3;
+				screenPos.y = (float)offscreenY;
 			}
-			else if (vector2.y > num2)
+			else if (screenPos.y > halfScreenHeight)
 			{
-				vector2.y = (float)this.minimum;
+				screenPos.y = (float)this.minimum;
 			}
 		}
-		vector2.x /= (float)Screen.width;
-		vector2.y /= (float)Screen.height;
-		vector2.x = Mathf.Clamp(vector2.x, 0.1f, 0.9f);
-		vector2.y = Mathf.Clamp(vector2.y, 0.1f, 0.9f);
+		screenPos.x /= (float)Screen.width;
+		screenPos.y /= (float)Screen.height;
+		screenPos.x = Mathf.Clamp(screenPos.x, 0.1f, 0.9f);
+		screenPos.y = Mathf.Clamp(screenPos.y, 0.1f, 0.9f);
 		Vector2 sizeDelta = canvasRect.sizeDelta;
 		float x = sizeDelta.x;
 		float y = sizeDelta.y;
-		this.messScreenObj.SetAnchoredPosition(new Vector2(x * vector2.x - x / 2f, vector2.y * y - y / 2f));
+		this.messScreenObj.SetAnchoredPosition(new Vector2(x * screenPos.x - x / 2f, screenPos.y * y - y / 2f));
 	}
 
 	internal void SetColor(Color color)
@@ -241,11 +240,11 @@ public class MessageLive : MonoBehaviour
 			effectColor.a = outline.effectColor.a;
 			outline.effectColor = effectColor;
 		}
-		foreach (Outline outline2 in messageLive.outlines0)
+		foreach (Outline outline in messageLive.outlines0)
 		{
-			Color effectColor2 = color;
-			effectColor2.a = outline2.effectColor.a;
-			outline2.effectColor = effectColor2;
+			Color effectColor = color;
+			effectColor.a = outline.effectColor.a;
+			outline.effectColor = effectColor;
 		}
 		return messageLive;
 	}
@@ -320,24 +319,24 @@ public class MessageLive : MonoBehaviour
 			screenPosition *= -1f;
 		}
 		angle = Mathf.Atan2(screenPosition.y, screenPosition.x);
-		float num = Mathf.Tan(angle);
+		float slope = Mathf.Tan(angle);
 		if (screenPosition.x > 0f)
 		{
-			screenPosition = new Vector3(screenBounds.x, screenBounds.x * num, 0f);
+			screenPosition = new Vector3(screenBounds.x, screenBounds.x * slope, 0f);
 		}
 		else
 		{
-			screenPosition = new Vector3(-screenBounds.x, -screenBounds.x * num, 0f);
+			screenPosition = new Vector3(-screenBounds.x, -screenBounds.x * slope, 0f);
 		}
 		if (screenPosition.y > screenBounds.y)
 		{
 			// If the point goes past the top or bottom edge, x is taken from the same slope so the
 			// point lands on that edge.
-			screenPosition = new Vector3(screenBounds.y / num, screenBounds.y, 0f);
+			screenPosition = new Vector3(screenBounds.y / slope, screenBounds.y, 0f);
 		}
 		else if (screenPosition.y < -screenBounds.y)
 		{
-			screenPosition = new Vector3(-screenBounds.y / num, -screenBounds.y, 0f);
+			screenPosition = new Vector3(-screenBounds.y / slope, -screenBounds.y, 0f);
 		}
 		screenPosition += screenCentre;
 	}
