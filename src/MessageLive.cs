@@ -101,7 +101,7 @@ public class MessageLive : MonoBehaviour
 		RectTransform canvasRect = MessageLiveSystem.GetCanvasRect();
 		Vector3 screenPos = CameraCache.main.WorldToScreenPoint(this.worldPos);
 		float halfScreenHeight = (float)Screen.height * 0.5f;
-		int offscreenY = Screen.height + 20;
+		int offscreenY = Screen.height + margin;
 		// A point behind the camera has mirrored coordinates, so it is pushed off the top or
 		// bottom edge and then clamped to the nearest border.
 		if (screenPos.z < 0f)
@@ -387,7 +387,7 @@ public class MessageLive : MonoBehaviour
 
 	private Vector3 worldPos;
 
-	private int minimum = -20;
+	private int minimum = -margin;
 
 	public bool isStacked = true;
 
