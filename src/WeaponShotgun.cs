@@ -35,47 +35,47 @@ public class WeaponShotgun : WeaponBase
 	internal override Bullet DoShoot(bool altShot = false)
 	{
 		Bullet result = null;
-		bool flag = false;
-		bool flag2 = false;
-		bool flag3 = false;
-		bool flag4 = false;
-		bool flag5 = false;
-		bool flag6 = false;
+		bool kickAndShootBonus = false;
+		bool weaponBuyerBonus = false;
+		bool artOfWarBonus = false;
+		bool ninjaDemonBonus = false;
+		bool frostShot = false;
+		bool firstShotBonus = false;
 		if (MainPlayer.IsMainPlayer(this.owner.gameObject))
 		{
 			if (MainPlayer.instance.kickAndShootBonus)
 			{
-				flag = true;
+				kickAndShootBonus = true;
 				MainPlayer.instance.FlagKicknShootBonus(false);
 			}
 			if (MainPlayer.instance.WeaponBuyerCondition())
 			{
-				flag2 = true;
+				weaponBuyerBonus = true;
 				MainPlayer.instance.FlagWeaponBuyerShot();
 			}
 			if (MainPlayer.instance.ArtOfWarCondition())
 			{
-				flag3 = true;
+				artOfWarBonus = true;
 				MainPlayer.instance.FlagArtOfWarShot();
 			}
 			if (MainPlayer.instance.NinjaDemonCondition())
 			{
-				flag4 = true;
+				ninjaDemonBonus = true;
 				MainPlayer.instance.FlagNinjaDemon();
 			}
 			if (this.CheckFrostShotCondition())
 			{
-				flag5 = true;
+				frostShot = true;
 			}
 			if (this.CheckFirstShotCondition())
 			{
-				flag6 = true;
+				firstShotBonus = true;
 			}
 		}
-		int num = this.numPellets;
+		int pelletCount = this.numPellets;
 		if (this.reloadV3Gauge > 0)
 		{
-			num += 24 * this.reloadV3Gauge;
+			pelletCount += 24 * this.reloadV3Gauge;
 		}
 		for (int i = 0; i < this.cumulativeShellsToDrop.Length; i++)
 		{
@@ -83,32 +83,32 @@ public class WeaponShotgun : WeaponBase
 			this.cumulativeShellsToDrop[i].enabled = i < this.reloadV3Gauge * 2;
 		}
 		this.SetV3GaugeValue(0);
-		for (int j = 0; j < num; j++)
+		for (int j = 0; j < pelletCount; j++)
 		{
 			// Every pellet receives the same bonuses. The one-shot bonus flags were consumed once
 			// above, before the loop, not once per pellet.
 			result = base.DoShoot(false);
-			if (flag)
+			if (kickAndShootBonus)
 			{
 				result.SetDoubleDamage(2f);
 			}
-			if (flag2)
+			if (weaponBuyerBonus)
 			{
 				result.SetDoubleDamage(2f);
 			}
-			if (flag3)
+			if (artOfWarBonus)
 			{
 				result.SetDoubleDamage(2f);
 			}
-			if (flag4)
+			if (ninjaDemonBonus)
 			{
 				result.SetDoubleDamage(2f);
 			}
-			if (flag5)
+			if (frostShot)
 			{
 				result.SetFrostShot();
 			}
-			if (flag6)
+			if (firstShotBonus)
 			{
 				result.SetDoubleDamage(2f);
 			}
