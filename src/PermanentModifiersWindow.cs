@@ -51,8 +51,7 @@ public class PermanentModifiersWindow : MonoBehaviour
 		int num = 0;
 		foreach (ModifierButton modifierButton in this.modifierButtons)
 		{
-			bool flag2 = modifierButton.IsAvailable();
-			if (flag2)
+			if (modifierButton.IsAvailable())
 			{
 				flag = true;
 			}
@@ -272,9 +271,7 @@ public class PermanentModifiersWindow : MonoBehaviour
 				if (modifierButton.gameObject == clickedButton)
 				{
 					this.ConfirmClick(modifierButton);
-					string text = "selected perm button ";
-					ModifierButton modifierButton2 = modifierButton;
-					Debug.Log(text + ((modifierButton2 != null) ? modifierButton2.ToString() : null));
+					Debug.Log("selected perm button " + modifierButton);
 				}
 				else
 				{
