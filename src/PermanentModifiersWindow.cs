@@ -47,22 +47,22 @@ public class PermanentModifiersWindow : MonoBehaviour
 	/// </summary>
 	internal bool AllPermsCollectedQuestion()
 	{
-		bool flag = false;
-		int num = 0;
+		bool anyAvailable = false;
+		int collectedCount = 0;
 		foreach (ModifierButton modifierButton in this.modifierButtons)
 		{
 			if (modifierButton.IsAvailable())
 			{
-				flag = true;
+				anyAvailable = true;
 			}
 			else
 			{
-				num++;
+				collectedCount++;
 			}
 		}
-		bool flag3 = PlayerDataHelper.instance.PermanentUpgradesAvailable();
-		Debug.Log("Perms all collected: " + (!flag).ToString() + " num collected: " + num);
-		return !flag || !flag3;
+		bool permanentUpgradesAvailable = PlayerDataHelper.instance.PermanentUpgradesAvailable();
+		Debug.Log("Perms all collected: " + (!anyAvailable).ToString() + " num collected: " + collectedCount);
+		return !anyAvailable || !permanentUpgradesAvailable;
 	}
 
 	/// <summary>
@@ -243,8 +243,8 @@ public class PermanentModifiersWindow : MonoBehaviour
 		{
 			if (j == v)
 			{
-				PointerEventData pointerEventData2 = new PointerEventData(EventSystem.current);
-				ExecuteEvents.Execute<IPointerEnterHandler>(this.modifierButtons[v].gameObject, pointerEventData2, ExecuteEvents.pointerEnterHandler);
+				PointerEventData pointerEventData = new PointerEventData(EventSystem.current);
+				ExecuteEvents.Execute<IPointerEnterHandler>(this.modifierButtons[v].gameObject, pointerEventData, ExecuteEvents.pointerEnterHandler);
 				EventSystem.current.SetSelectedGameObject(this.modifierButtons[j].gameObject);
 			}
 		}
