@@ -328,8 +328,7 @@ public class CharacterDrone : CharacterArmedShooter
                 num = base.transform.position.y + 1f;
             }
         }
-        float num2 = num;
-        float num3 = base.transform.position.y - num2;
+        float num3 = base.transform.position.y - num;
         // Below target height the drone is buoyed with force proportional to the gap and switches
         // to the higher drag.
         if (num3 < 0f)
