@@ -267,16 +267,16 @@ public class CharacterDrone : CharacterArmedShooter
             {
                 return;
             }
-            RaycastHit hitInfo2;
-            if (Physics.Raycast(base.transform.position, Vector3.down, out hitInfo2, flyHeight, LayerData.instance.flyActorGround))
+            RaycastHit groundHit;
+            if (Physics.Raycast(base.transform.position, Vector3.down, out groundHit, flyHeight, LayerData.instance.flyActorGround))
             {
                 Vector3 velocity = rigidbody.velocity;
-                float num = 1f;
-                // Lift grows as the drone nears the ground: at half of flyHeight, num is 0.5,
+                float lift = 1f;
+                // Lift grows as the drone nears the ground: at half of flyHeight, lift is 0.5,
                 // adding 1.5·fixedDeltaTime·100 to vertical speed.
-                num -= hitInfo2.distance / flyHeight;
-                num = Mathf.Clamp01(num);
-                velocity.y += (1f + num) * Time.fixedDeltaTime * 100f;
+                lift -= groundHit.distance / flyHeight;
+                lift = Mathf.Clamp01(lift);
+                velocity.y += (1f + lift) * Time.fixedDeltaTime * 100f;
                 rigidbody.velocity = velocity;
             }
         }
@@ -311,29 +311,29 @@ public class CharacterDrone : CharacterArmedShooter
         }
         // Without ground below, the target height defaults to 5 units under the drone, so it
         // sinks.
-        float num = base.transform.position.y - 5f;
+        float targetHeight = base.transform.position.y - 5f;
         RaycastHit hitInfo;
         if (Physics.Raycast(base.transform.position, Vector3.down, out hitInfo, flyHeight + 5f, LayerData.instance.flyActorGround))
         {
-            num = hitInfo.point.y + flyHeight;
+            targetHeight = hitInfo.point.y + flyHeight;
             Debug.DrawLine(base.transform.position, hitInfo.point + Vector3.up * flyHeight);
         }
         if (controller.TargetIsAvailable())
         {
-            num = controller.currentTarget.GetCenterPos().y + 1f;
+            targetHeight = controller.currentTarget.GetCenterPos().y + 1f;
             // While chasing, it aims 1 unit above the target's centre but never climbs more than 1
             // unit above its current height in one step.
-            if (num > base.transform.position.y + 1f)
+            if (targetHeight > base.transform.position.y + 1f)
             {
-                num = base.transform.position.y + 1f;
+                targetHeight = base.transform.position.y + 1f;
             }
         }
-        float num3 = base.transform.position.y - num;
+        float heightAboveTarget = base.transform.position.y - targetHeight;
         // Below target height the drone is buoyed with force proportional to the gap and switches
         // to the higher drag.
-        if (num3 < 0f)
+        if (heightAboveTarget < 0f)
         {
-            rigidbody.AddForceAtPosition(Vector3.up * floatingPower * Mathf.Abs(num3), base.transform.position);
+            rigidbody.AddForceAtPosition(Vector3.up * floatingPower * Mathf.Abs(heightAboveTarget), base.transform.position);
             if (!underwater)
             {
                 underwater = true;
