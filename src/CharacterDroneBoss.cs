@@ -74,12 +74,12 @@ public class CharacterDroneBoss : CharacterBossBase
 			return false;
 		}
 		Debug.Log("Redam " + damageValue + " type " + damageType);
-		float num = droneBossParts.DoDamage(damageValue, contactPoint);
+		float partsHealthRatio = droneBossParts.DoDamage(damageValue, contactPoint);
 		// Boss health mirrors the fraction returned by the parts, e.g. 0.4 of a 500 max gives 200.
-		healthCurrent = healthMax * num;
+		healthCurrent = healthMax * partsHealthRatio;
 		// Only at or below the finish-him threshold does the base damage path run; above it damage
 		// is handled by the parts alone.
-		if (num <= BossLifeBar.MinBossHealthOnFinishHim)
+		if (partsHealthRatio <= BossLifeBar.MinBossHealthOnFinishHim)
 		{
 			return base.DoDamage(damageValue, contactPoint, damageType, hitDirection, attacker);
 		}
@@ -139,12 +139,12 @@ public class CharacterDroneBoss : CharacterBossBase
 			if (rigidbody.velocity.y <= 0.1f && Physics.Raycast(base.transform.position, Vector3.down, out hitInfo2, dis, LayerData.instance.flyActorGround))
 			{
 				Vector3 velocity = rigidbody.velocity;
-				float num = 1f;
-				num -= hitInfo2.distance / dis;
-				num = Mathf.Clamp01(num);
+				float lift = 1f;
+				lift -= hitInfo2.distance / dis;
+				lift = Mathf.Clamp01(lift);
 				// Stronger lift than ordinary drones: up to 3·fixedDeltaTime·100 at ground level,
 				// and other forces are cleared while it hovers.
-				velocity.y += (1f + num * 2f) * Time.fixedDeltaTime * 100f;
+				velocity.y += (1f + lift * 2f) * Time.fixedDeltaTime * 100f;
 				rigidbody.velocity = velocity;
 				SetForceVector(Vector3.zero);
 			}
