@@ -204,17 +204,17 @@ public class CharacterArmedShooter : CharacterBasic
 			UnityEngine.Debug.DrawLine(raycastHit.point, raycastHit.point + Vector3.right, Color.blue);
 			UnityEngine.Debug.DrawLine(origin, origin + Vector3.down * 0.5f, Color.green);
 		}
-		bool flag = Physics.Raycast(origin, direction, out raycastHit, groundCheckDistance, (int)LayerData.instance.defaultMask);
-		if (flag)
+		bool grounded = Physics.Raycast(origin, direction, out raycastHit, groundCheckDistance, (int)LayerData.instance.defaultMask);
+		if (grounded)
 		{
 			this.lastIsGroundedCollider = raycastHit.collider;
 			base.IsGroundedCheckForDeadThings(raycastHit);
 		}
 		else if (this.characterController)
 		{
-			flag = this.characterControllerIsGrounded;
+			grounded = this.characterControllerIsGrounded;
 		}
-		return flag;
+		return grounded;
 	}
 
 	internal override void GetKilled(CharacterZero.DeathType killcode = CharacterZero.DeathType.standard)
@@ -240,28 +240,28 @@ public class CharacterArmedShooter : CharacterBasic
 
 	public void LateDeathColliderResize()
 		{
-		CharacterController component = base.GetComponent<CharacterController>();
-		if (component)
+		CharacterController charController = base.GetComponent<CharacterController>();
+		if (charController)
 		{
 				this.ChangeCharHeight(1f);
 			// ChangeCharHeight(1) runs before the multiplications, so they scale the height it
 			// leaves.
-			component.height *= 0.3f;
-			component.radius *= 0.75f;
-			Vector3 center = component.center;
+			charController.height *= 0.3f;
+			charController.radius *= 0.75f;
+			Vector3 center = charController.center;
 			center.y = -0.5f;
-			component.center = center;
+			charController.center = center;
 		}
 		else
 		{
-			CapsuleCollider component2 = base.GetComponent<CapsuleCollider>();
-			if (component2)
+			CapsuleCollider capsule = base.GetComponent<CapsuleCollider>();
+			if (capsule)
 			{
-				component2.height *= 0.3f;
-				component2.radius *= 0.75f;
-				Vector3 center2 = component2.center;
-				center2.y = -0.5f;
-				component2.center = center2;
+				capsule.height *= 0.3f;
+				capsule.radius *= 0.75f;
+				Vector3 capsuleCenter = capsule.center;
+				capsuleCenter.y = -0.5f;
+				capsule.center = capsuleCenter;
 			}
 		}
 	}
@@ -297,10 +297,10 @@ public class CharacterArmedShooter : CharacterBasic
 
 	public override bool HitByPlayerKick(Vector3 position, Vector3 dir, float ratio = 1f, CharacterZero.DamageType damageType = CharacterZero.DamageType.Standard)
 	{
-		float num = 1f;
+		float kickStrength = 1f;
 		if (PlayerDataHelper.instance.HasGeneralUpgrade(HeroUpgradeGeneral.HeroUpgradeType.StrongKicks))
 		{
-			num = 2f;
+			kickStrength = 2f;
 			InGameHud.instance.perksHud.ShowMessageTimer(PerksHud.PerkHudMessage.StrongKicks, 1f, false);
 		}
 		if (this.playerKickKillsInstantly)
@@ -308,18 +308,18 @@ public class CharacterArmedShooter : CharacterBasic
 			UnityEngine.Debug.Log("insta kick kill " + damageType.ToString());
 			ScoreSystem.GrantScore(ScoreSystem.ScoreType.KickSomeAss, base.transform.position + dir.normalized * 5f, false);
 			// Damage of current health plus 10 is always lethal, whatever the health is.
-			this.DoDamage(this.healthCurrent + 10f, position, CharacterZero.DamageType.Push, dir * num);
+			this.DoDamage(this.healthCurrent + 10f, position, CharacterZero.DamageType.Push, dir * kickStrength);
 			return true;
 		}
 		// Base kick damage is 0.5125, or 1.025 with the strong kicks upgrade. The same factor of 2
 		// scales the push direction and the ratio passed to base.
-		this.DoDamage(0.5125f * num, position, CharacterZero.DamageType.Push, dir * num);
+		this.DoDamage(0.5125f * kickStrength, position, CharacterZero.DamageType.Push, dir * kickStrength);
 		// The Blocking animation plays only when KickStunPenalty returns false.
 		if (this.animator && !this.KickStunPenalty())
 		{
 			this.animator.Play("Blocking");
 		}
-		return base.HitByPlayerKick(position, dir, ratio * num, damageType);
+		return base.HitByPlayerKick(position, dir, ratio * kickStrength, damageType);
 	}
 
 	internal override void SetStaggered()
@@ -451,8 +451,8 @@ public class CharacterArmedShooter : CharacterBasic
 	{
 		// A roughly 50% chance picks whether the chest blow and body are mirrored. The negation
 		// does not change the odds.
-		bool flag = pelderen.Utils.Random(0f, 1f) > 0.5f;
-		flag = !flag;
+		bool mirrored = pelderen.Utils.Random(0f, 1f) > 0.5f;
+		mirrored = !mirrored;
 		// The chest blow reuses the sword chop death path and its SetDieSword trigger.
 		base.SetDieSwordChop(false);
 		if (this.animator)
@@ -470,7 +470,7 @@ public class CharacterArmedShooter : CharacterBasic
 			{
 				gameObject = UnityEngine.Object.Instantiate<GameObject>(this.chestBlow, this.billboardRef.position, this.billboardRef.rotation, base.transform.parent);
 			}
-			if (flag)
+			if (mirrored)
 			{
 				Vector3 localScale = gameObject.transform.localScale;
 				localScale.x *= -1f;
