@@ -687,10 +687,9 @@ public class CharacterArmedShooter : CharacterBasic
 	{
 		base.FlagFatalityMade();
 		// Finish objects are hidden after the base fatality logic has run.
-		GameObject[] array = this.disableOnFinish;
-		for (int i = 0; i < array.Length; i++)
+		for (int i = 0; i < this.disableOnFinish.Length; i++)
 		{
-			GameObject gameObject = array[i];
+			GameObject gameObject = this.disableOnFinish[i];
 			if (gameObject)
 			{
 				gameObject.SetActive(false);
@@ -702,10 +701,9 @@ public class CharacterArmedShooter : CharacterBasic
 	{
 		// On grab the finish objects are hidden before base.GrabbedOnFinish runs. Null entries are
 		// skipped.
-		GameObject[] array = this.disableOnFinish;
-		for (int i = 0; i < array.Length; i++)
+		for (int i = 0; i < this.disableOnFinish.Length; i++)
 		{
-			GameObject gameObject = array[i];
+			GameObject gameObject = this.disableOnFinish[i];
 			if (gameObject)
 			{
 				gameObject.SetActive(false);
