@@ -21,7 +21,7 @@ public class CharacterBossBase : CharacterArmedShooter
 	/// <summary>
 	/// Current blink state: true means the sprites are tinted red.
 	/// </summary>
-	private bool sbv;
+	private bool spritesRed;
 
 	public EventReference[] finishHitSounds;
 
@@ -99,15 +99,15 @@ public class CharacterBossBase : CharacterArmedShooter
 		if (spriteBlinkInterval < 0f)
 		{
 			spriteBlinkInterval += 0.25f;
-			sbv = !sbv;
-			SetSpritesRed(sbv);
+			spritesRed = !spritesRed;
+			SetSpritesRed(spritesRed);
 		}
 	}
 
-	private void SetSpritesRed(bool sbv)
+	private void SetSpritesRed(bool red)
 	{
 		Color color = Color.white;
-		if (sbv)
+		if (red)
 		{
 			color = Color.red;
 			color.g=0.4f;
