@@ -37,9 +37,9 @@ public class CharacterBossBase : CharacterArmedShooter
 
 	private float jump_r;
 
-	private Vector3 p1;
+	private Vector3 finishJumpStart;
 
-	private Vector3 p2;
+	private Vector3 finishJumpTarget;
 
 	private bool isOnFinishHimMode;
 
@@ -56,11 +56,11 @@ public class CharacterBossBase : CharacterArmedShooter
 		base.StartChar();
 		if (!finishHimCenterpos)
 		{
-			p2 = base.transform.position;
+			finishJumpTarget = base.transform.position;
 		}
 		else
 		{
-			p2 = finishHimCenterpos.position;
+			finishJumpTarget = finishHimCenterpos.position;
 		}
 		if (timerText)
 		{
@@ -201,7 +201,7 @@ public class CharacterBossBase : CharacterArmedShooter
 			base.EnterOnFinishHimMode();
 			isOnFinishHimMode = true;
 			jump_r = 0f;
-			p1 = base.transform.position;
+			finishJumpStart = base.transform.position;
 			SetJump();
 			Invoke("LateJumpAnim",0.5f);
 			// Large enough that the finish phase never times out in practice, so recovery only
@@ -330,11 +330,11 @@ public class CharacterBossBase : CharacterArmedShooter
 			jump_r += Time.deltaTime * 0.75f;
 			jump_r = Mathf.Clamp01(jump_r);
 			Vector3 pos = transform.position;
-			float num = p1.y;
+			float num = finishJumpStart.y;
 			num += Mathf.Sin(jump_r * 3.14159274f) * 3f;
 			// Lerp sets x and z; y is then overwritten by the arc so the end height equals the
 			// start height, not the target's.
-			pos = Vector3.Lerp(p1, p2, jump_r);
+			pos = Vector3.Lerp(finishJumpStart, finishJumpTarget, jump_r);
 			pos.y = num;
 			SetPosition(pos, false);
 			if (jump_r >= 1f)
