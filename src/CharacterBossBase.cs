@@ -246,11 +246,11 @@ public class CharacterBossBase : CharacterArmedShooter
 	{
 		// Anything at or below -666 hides the timer panel; only a change of visibility toggles the
 		// panel.
-		bool flag = time > -666f;
-		if (flag != timerIsShow)
+		bool showTimer = time > -666f;
+		if (showTimer != timerIsShow)
 		{
-			timerText.transform.parent.gameObject.SetActive(flag);
-			timerIsShow = flag;
+			timerText.transform.parent.gameObject.SetActive(showTimer);
+			timerIsShow = showTimer;
 		}
 		if (time > -666f)
 		{
@@ -280,14 +280,14 @@ public class CharacterBossBase : CharacterArmedShooter
 
 	public override bool DoDamage(float damageValue, Vector3 contactPoint, DamageType damageType, Vector3 hitDirection, CharacterZero attacker)
 	{
-		bool flag = base.DoDamage(damageValue, contactPoint, damageType, hitDirection, attacker);
+		bool damaged = base.DoDamage(damageValue, contactPoint, damageType, hitDirection, attacker);
 		// Damage events fire only for live hits outside finish mode; the event itself is raised
 		// next frame in UpdateChar.
-		if (flag && IsAlive() && !OnFinishMode())
+		if (damaged && IsAlive() && !OnFinishMode())
 		{
 			FlagBossDamage();
 		}
-		return flag;
+		return damaged;
 	}
 
 	internal void FlagBossDamage()
@@ -330,12 +330,12 @@ public class CharacterBossBase : CharacterArmedShooter
 			jump_r += Time.deltaTime * 0.75f;
 			jump_r = Mathf.Clamp01(jump_r);
 			Vector3 pos = transform.position;
-			float num = finishJumpStart.y;
-			num += Mathf.Sin(jump_r * 3.14159274f) * 3f;
+			float arcY = finishJumpStart.y;
+			arcY += Mathf.Sin(jump_r * 3.14159274f) * 3f;
 			// Lerp sets x and z; y is then overwritten by the arc so the end height equals the
 			// start height, not the target's.
 			pos = Vector3.Lerp(finishJumpStart, finishJumpTarget, jump_r);
-			pos.y = num;
+			pos.y = arcY;
 			SetPosition(pos, false);
 			if (jump_r >= 1f)
 			{
