@@ -113,8 +113,7 @@ public class CharacterBossBase : CharacterArmedShooter
 			color.g=0.4f;
 			color.b=0.4f;
 		}
-		SpriteRenderer[] array = spritesToBlink;
-		foreach (SpriteRenderer spriteRenderer in array)
+		foreach (SpriteRenderer spriteRenderer in spritesToBlink)
 		{
 			spriteRenderer.color = color;
 		}
