@@ -20,22 +20,22 @@ public class ElevatorDoorSystem : MonoBehaviour
 	{
 		for (int i = 0; i < this.doors.Length; i++)
 		{
-			Vector3 b = this.closedPos[i];
+			Vector3 targetPos = this.closedPos[i];
 			if (this.isOpen)
 			{
-				b = this.doorsOpenRef[i].localPosition;
+				targetPos = this.doorsOpenRef[i].localPosition;
 			}
-			float num = 1f;
+			float speedFactor = 1f;
 			if (this.closeFasterIfCloser)
 			{
 				// Speed factor: 1 at 12 units or more; at 6 units 1 + 0.5 × 12 = 7; at 0 units 13.
-				float num2 = Vector3.Distance(MainPlayer.instance.GetCenterPos(), base.transform.position);
-				if (num2 < 12f)
+				float playerDistance = Vector3.Distance(MainPlayer.instance.GetCenterPos(), base.transform.position);
+				if (playerDistance < 12f)
 				{
-					num += (1f - num2 / 12f) * 12f;
+					speedFactor += (1f - playerDistance / 12f) * 12f;
 				}
 			}
-			this.doors[i].transform.localPosition = Vector3.Lerp(this.doors[i].transform.localPosition, b, Time.deltaTime * this.speed * num);
+			this.doors[i].transform.localPosition = Vector3.Lerp(this.doors[i].transform.localPosition, targetPos, Time.deltaTime * this.speed * speedFactor);
 		}
 	}
 
