@@ -44,11 +44,11 @@ public class ElevatorBox : MonoBehaviour
 	// Token: 0x06005158 RID: 20824 RVA: 0x002F21A0 File Offset: 0x002F03A0
 	private void Update()
 	{
-		// fl is set only by ForceOpen: 1 forces open, 2 forces closed, 0 leaves the doors to
-		// player distance. While forced, only doorSystems[0] is driven.
-		if (this.fl > 0)
+		// forcedDoorState is set only by ForceOpen: 1 forces open, 2 forces closed, 0 leaves the
+		// doors to player distance. While forced, only doorSystems[0] is driven.
+		if (this.forcedDoorState > 0)
 		{
-			this.isOpen = (this.fl == 1);
+			this.isOpen = (this.forcedDoorState == 1);
 			// Doors stay shut while the player rides the elevator, overriding both forced and
 			// proximity opening.
 			if (MainPlayer.IsOnElevator())
@@ -99,9 +99,9 @@ public class ElevatorBox : MonoBehaviour
 			elevatorDoorSystem.SetIsOpen(this.isOpen);
 			return;
 		}
-		if (this.fl > 0)
+		if (this.forcedDoorState > 0)
 		{
-			this.isOpen = (this.fl == 1);
+			this.isOpen = (this.forcedDoorState == 1);
 			this.doorSystems[1].SetIsOpen(this.isOpen);
 		}
 	}
@@ -111,10 +111,10 @@ public class ElevatorBox : MonoBehaviour
 	{
 		if (openIt)
 		{
-			this.fl = 1;
+			this.forcedDoorState = 1;
 			return;
 		}
-		this.fl = 2;
+		this.forcedDoorState = 2;
 	}
 
 	// Token: 0x0600515A RID: 20826 RVA: 0x002F22F0 File Offset: 0x002F04F0
@@ -298,7 +298,7 @@ public class ElevatorBox : MonoBehaviour
 	private bool isOpen;
 
 	// Token: 0x040056C8 RID: 22216
-	private int fl;
+	private int forcedDoorState;
 
 	// Token: 0x040056C9 RID: 22217
 	public bool isEndLevel;
