@@ -78,19 +78,19 @@ public class ElevatorBox : MonoBehaviour
 				elevatorDoorSystem = this.doorSystems[1];
 				this.doorSystems[0].isOpen = false;
 			}
-			float num = Vector3.Distance(elevatorDoorSystem.transform.position, MainPlayer.instance.transform.position);
+			float playerDistance = Vector3.Distance(elevatorDoorSystem.transform.position, MainPlayer.instance.transform.position);
 			if (this.isKeyLockedElevator)
 			{
 				// Within 2.5 units a key-locked door only unlocks if the player holds the key; it
 				// opens on a later frame, since this branch leaves isOpen unchanged.
-				if (num < 2.5f && MainPlayer.instance.HasElevatorKey())
+				if (playerDistance < 2.5f && MainPlayer.instance.HasElevatorKey())
 				{
 					this.isKeyLockedElevator = false;
 				}
 			}
 			else
 			{
-				this.isOpen = (num < 2.5f);
+				this.isOpen = (playerDistance < 2.5f);
 			}
 			if (MainPlayer.IsOnElevator())
 			{
@@ -129,19 +129,19 @@ public class ElevatorBox : MonoBehaviour
 			// The exit marker shows only in standard mode with no streamer mode, wide blockers,
 			// cutscene or movement lock. Without the upgrade, the marker is neither shown nor
 			// hidden here.
-			bool flag = !MainPlayer.IsOnElevator() && ElevatorBox.currentEndLevelElevator != null;
+			bool showGps = !MainPlayer.IsOnElevator() && ElevatorBox.currentEndLevelElevator != null;
 			bool onStreamerMode = StreamerScreen.IsOnStreamerMode();
 			bool needsWideBlockers = InGameHud.NeedsWideBlockers();
 			bool isOnCutscene = CutsceneSkipper.isOnCutscene;
 			bool cutscenePlaying = InGameHud.instance.cutsceneSys.IsPlaying();
 			bool playerLocked = !MainPlayer.instance.IsPlayable() || MainPlayer.instance.IsPlayerMovementLocked();
 			MadMulletCopTM.IsCurrentlyOnCutsceneOfAnyKind();
-			bool flag2 = onStreamerMode | needsWideBlockers | isOnCutscene | cutscenePlaying | playerLocked;
-			if (!MainPlayer.instance.IsOnStandardMode() || flag2)
+			bool hudBlocked = onStreamerMode | needsWideBlockers | isOnCutscene | cutscenePlaying | playerLocked;
+			if (!MainPlayer.instance.IsOnStandardMode() || hudBlocked)
 			{
-				flag = false;
+				showGps = false;
 			}
-			if (flag)
+			if (showGps)
 			{
 				InGameHud.instance.ShowGPSAt(base.transform.position);
 				return;
