@@ -367,14 +367,14 @@ public class LeaderboardsWindow : MonoBehaviour
         }
         SetDownloading(settings);
         // Global asks five entries either side, others three, giving up to 11 or 7 entries.
-        int num = -3;
-        int num2 = 3;
+        int rangeStart = -3;
+        int rangeEnd = 3;
         if (settings == LeaderboardRequestType.k_ELeaderboardDataRequestGlobal)
         {
-            num = -5;
-            num2 = 5;
+            rangeStart = -5;
+            rangeEnd = 5;
         }
-        _leaderboard.RequestEntries(settings, num, num2);
+        _leaderboard.RequestEntries(settings, rangeStart, rangeEnd);
         return true;
     }
 
