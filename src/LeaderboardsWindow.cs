@@ -478,7 +478,7 @@ public class LeaderboardsWindow : MonoBehaviour
             t.anchoredPosition = v;
         }
 
-        // The formatted time is discarded; the row shows the raw hundredths.
+        // The formatted time is discarded; the row shows the raw score.
         bool format = true;
         string sIn = m_nScore.ToString();
         if (format)
