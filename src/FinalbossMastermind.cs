@@ -154,7 +154,7 @@ public class FinalbossMastermind : Mastermind
 			}
 			// The static flag is consumed here so that only the next load can skip the fall intro.
 			FinalbossMastermind.skipFallIntroFlag = false;
-			((Component)this.boss81Controller).gameObject.SetActive(false);
+			this.boss81Controller.gameObject.SetActive(false);
 			if (this.state == 0 || this.state == 1)
 			{
 				this.EnterPartIntro();
@@ -202,7 +202,7 @@ public class FinalbossMastermind : Mastermind
 	public void InitializeFinalFinalFinalBattle()
 	{
 		Debug.Log("--Initializing Final Battle!!!--");
-		((Component)this.boss81ControllerFinal).gameObject.SetActive(true);
+		this.boss81ControllerFinal.gameObject.SetActive(true);
 		this.boss81ControllerFinal.SetDamageSprite(1f);
 		this.boss81ControllerFinal.SetMainPlayerAsTarget();
 		this.boss81ControllerFinal.InitTrulyFinalAttack();
@@ -253,7 +253,7 @@ public class FinalbossMastermind : Mastermind
 
 	private void ShowFakeEnding2()
 	{
-		((Component)this.boss81Controller).gameObject.SetActive(false);
+		this.boss81Controller.gameObject.SetActive(false);
 		Debug.Log("SHow Ending 2!!!");
 		this.state = this.stPartIII;
 		foreach (GameObject gameObject in this.disableOnEnd2)
@@ -316,7 +316,7 @@ public class FinalbossMastermind : Mastermind
 						// destroyed or deactivated count as gone.
 						for (int num2 = this.currentHomingMissiles.Count - 1; num2 >= 0; num2--)
 						{
-							if (this.currentHomingMissiles[num2] == null || !((Component)this.currentHomingMissiles[num2]).gameObject.activeSelf)
+							if (this.currentHomingMissiles[num2] == null || !this.currentHomingMissiles[num2].gameObject.activeSelf)
 							{
 								this.currentHomingMissiles.RemoveAt(num2);
 							}
@@ -608,8 +608,8 @@ public class FinalbossMastermind : Mastermind
 		this.boss81Controller.ShowShieldBroken();
 		this.shieldDestroyied = true;
 		this.DoPartialDestruction();
-		Transform transform = ((Component)this.boss81Controller.character.billboardRef).transform;
-		GameObject gameObject = UnityEngine.Object.Instantiate(this.explosionRef, transform.position + ((Component)transform).transform.forward * 3f, transform.rotation, ((Component)this.boss81Controller).transform.parent);
+		Transform transform = this.boss81Controller.character.billboardRef.transform;
+		GameObject gameObject = UnityEngine.Object.Instantiate(this.explosionRef, transform.position + transform.transform.forward * 3f, transform.rotation, this.boss81Controller.transform.parent);
 		gameObject.transform.localScale = gameObject.transform.localScale * 4f;
 		UnityEngine.Object.Destroy(gameObject, 5f);
 		// Overrides the 3 s pause that DoPartialDestruction set, so the explosion gets 7 s before
@@ -661,7 +661,7 @@ public class FinalbossMastermind : Mastermind
 		this.nextAttack = FinalbossMastermind.B8MA.LaserAssault;
 		this.waitingForNewAttack = true;
 		this.partsLeft = this.stPartsLeft;
-		((Component)this.boss81Controller).gameObject.SetActive(true);
+		this.boss81Controller.gameObject.SetActive(true);
 		this.boss81Controller.character.SetInvencibility(false);
 	}
 
