@@ -294,8 +294,8 @@ public class FinalbossMastermind : Mastermind
 			{
 				// Example: health 60/100 gives floor(3 × 0.6) + 1 = 2, which is below partsLeft 3,
 				// so a part is destroyed and a zombie assault is queued.
-				float num = this.boss81Controller.character.healthCurrent / this.boss81Controller.character.healthMax;
-				if (Mathf.FloorToInt(3f * num) + 1 < this.partsLeft)
+				float healthRatio = this.boss81Controller.character.healthCurrent / this.boss81Controller.character.healthMax;
+				if (Mathf.FloorToInt(3f * healthRatio) + 1 < this.partsLeft)
 				{
 					this.DoPartialDestruction();
 					this.nextAttack = FinalbossMastermind.B8MA.ZombieAssault;
