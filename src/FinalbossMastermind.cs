@@ -256,13 +256,13 @@ public class FinalbossMastermind : Mastermind
 		this.boss81Controller.gameObject.SetActive(false);
 		Debug.Log("SHow Ending 2!!!");
 		this.state = this.stPartIII;
-		foreach (GameObject gameObject in this.disableOnEnd2)
+		foreach (GameObject obj in this.disableOnEnd2)
 		{
-			gameObject.SetActive(false);
+			obj.SetActive(false);
 		}
-		foreach (GameObject gameObject2 in this.enableOnEnd2)
+		foreach (GameObject obj in this.enableOnEnd2)
 		{
-			gameObject2.SetActive(true);
+			obj.SetActive(true);
 		}
 	}
 
