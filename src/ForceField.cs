@@ -53,7 +53,7 @@ public class ForceField : MonoBehaviour
     {
         if (this.hovlLaser2z)
         {
-            ((Component)this.hovlLaser2z).gameObject.SetActive(false);
+            this.hovlLaser2z.gameObject.SetActive(false);
         }
         // Enemies spawned by position tools are added to the key list before the key setup below.
         if (this.enemyPT_Refs.Count > 0)
@@ -73,7 +73,7 @@ public class ForceField : MonoBehaviour
                 this.enemyKey[i].wasKilled += this.CheckEnemyKeyCondition;
                 if (this.hovlLaser2z)
                 {
-                    GameObject gameObject = Instantiate(((Component)this.hovlLaser2z).gameObject, ((Component)this.hovlLaser2z).transform.position, ((Component)this.hovlLaser2z).transform.rotation, ((Component)this.hovlLaser2z).transform.parent);
+                    GameObject gameObject = Instantiate(this.hovlLaser2z.gameObject, this.hovlLaser2z.transform.position, this.hovlLaser2z.transform.rotation, this.hovlLaser2z.transform.parent);
                     Hovl_Laser2Z component = gameObject.GetComponent<Hovl_Laser2Z>();
                     this.lasers.Add(component);
                     gameObject.SetActive(true);
@@ -106,7 +106,7 @@ public class ForceField : MonoBehaviour
                 }
                 if (i >= 0 && this.lasers.Count > i && this.lasers[i] != null)
                 {
-                    UnityEngine.Object.Destroy(((Component)this.lasers[i]).gameObject);
+                    UnityEngine.Object.Destroy(this.lasers[i].gameObject);
                 }
                 if (this.lasers.Count > i && this.lasers.Count > 0)
                 {
@@ -128,7 +128,7 @@ public class ForceField : MonoBehaviour
         {
             if (this.lasers[i] != null)
             {
-                UnityEngine.Object.Destroy(((Component)this.lasers[i]).gameObject);
+                UnityEngine.Object.Destroy(this.lasers[i].gameObject);
             }
         }
         this.lasers.Clear();
@@ -196,8 +196,8 @@ public class ForceField : MonoBehaviour
                 {
                     if (this.lasers.Count > i && this.lasers[i] != null)
                     {
-                        ((Component)this.lasers[i]).transform.LookAt(((Component)this.enemyKey[i]).transform.position);
-                        ((Hovl_LaserZ)this.lasers[i]).UpdateLaser(((Component)this.lasers[i]).transform.position, ((Component)this.enemyKey[i]).transform.position);
+                        this.lasers[i].transform.LookAt(this.enemyKey[i].transform.position);
+                        ((Hovl_LaserZ)this.lasers[i]).UpdateLaser(this.lasers[i].transform.position, this.enemyKey[i].transform.position);
                     }
                 }
             }
@@ -232,35 +232,35 @@ public class ForceField : MonoBehaviour
 
     private void ProcessCollision(Collider other, float r = 1f)
     {
-        if (!MainPlayer.IsMainPlayer(((Component)other).gameObject))
+        if (!MainPlayer.IsMainPlayer(other.gameObject))
         {
             return;
         }
         // Assigned but not used below.
         Vector3 position = base.transform.position;
-        position.y = ((Component)MainPlayer.instance).transform.position.y;
+        position.y = MainPlayer.instance.transform.position.y;
         if (this.explosionOnHit)
         {
             Instantiate(this.explosionOnHit, base.transform.position, base.transform.rotation, base.transform.parent);
         }
         if (this.playerCollisionEffect)
         {
-            ((Component)this.playerCollisionEffect).transform.position = ((Component)other).transform.position;
+            this.playerCollisionEffect.transform.position = other.transform.position;
             this.playerCollisionEffect.Play();
         }
         if (!this.playFmodSoundOnCollision)
         {
-            AudioManager.instance.PlayEnemyHit(((Component)other).transform, true);
+            AudioManager.instance.PlayEnemyHit(other.transform, true);
         }
         else
         {
-            AudioManager.instance.PlayAudio(this.onCollisionSound, ((Component)other).transform.position);
+            AudioManager.instance.PlayAudio(this.onCollisionSound, other.transform.position);
         }
         if (this.randomB4Test)
         {
             // In test mode the player is pushed 5 units to the side of the field they are on;
             // otherwise the normal hit-by-force response applies.
-            if (Vector3.Dot((((Component)other).transform.position - base.transform.position).normalized, base.transform.right) > 0f)
+            if (Vector3.Dot((other.transform.position - base.transform.position).normalized, base.transform.right) > 0f)
             {
                 MainPlayer.instance.SetForceVector(base.transform.right * 5f);
             }
