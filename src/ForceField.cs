@@ -294,18 +294,18 @@ public class ForceField : MonoBehaviour
         {
             component.enabled = false;
         }
-        foreach (GameObject gameObject in this.disableOnUnlock)
+        foreach (GameObject obj in this.disableOnUnlock)
         {
-            if (gameObject)
+            if (obj)
             {
-                gameObject.SetActive(false);
+                obj.SetActive(false);
             }
         }
-        foreach (GameObject gameObject2 in this.enableOnUnlock)
+        foreach (GameObject obj in this.enableOnUnlock)
         {
-            if (gameObject2)
+            if (obj)
             {
-                gameObject2.SetActive(true);
+                obj.SetActive(true);
             }
         }
         // Sends SetOff only while the test animation is on, so the field is not left showing after
