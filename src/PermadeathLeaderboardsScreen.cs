@@ -75,13 +75,13 @@ public class PermadeathLeaderboardsScreen : MonoBehaviour
 	/// </summary>
 	private void OnEnable()
 	{
-		foreach (GameObject gameObject in this.enableOnEnter)
+		foreach (GameObject obj in this.enableOnEnter)
 		{
-			gameObject.SetActive(true);
+			obj.SetActive(true);
 		}
-		foreach (GameObject gameObject2 in this.disableOnEnter)
+		foreach (GameObject obj in this.disableOnEnter)
 		{
-			gameObject2.SetActive(false);
+			obj.SetActive(false);
 		}
 		this.leaderboards.gameObject.SetActive(false);
 		this.TurnMeOn();
