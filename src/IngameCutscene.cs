@@ -118,17 +118,17 @@ public class IngameCutscene : MonoBehaviour
 
 		// The off, on, off pass makes each restart part run its enable and disable handlers once
 		// and end inactive.
-		foreach (GameObject gameObject in restartParts)
+		foreach (GameObject obj in restartParts)
 		{
-			gameObject.SetActive(value: false);
+			obj.SetActive(value: false);
 		}
-		foreach (GameObject gameObject2 in restartParts)
+		foreach (GameObject obj in restartParts)
 		{
-			gameObject2.SetActive(value: true);
+			obj.SetActive(value: true);
 		}
-		foreach (GameObject gameObject3 in restartParts)
+		foreach (GameObject obj in restartParts)
 		{
-			gameObject3.SetActive(value: false);
+			obj.SetActive(value: false);
 		}
 
 
