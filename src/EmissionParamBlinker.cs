@@ -23,9 +23,9 @@ public class EmissionParamBlinker : MonoBehaviour
 		{
 			this.lastSum -= this.smoothQueue.Dequeue();
 		}
-		float num = UnityEngine.Random.Range(this.minIntensity, this.maxIntensity);
-		this.smoothQueue.Enqueue(num);
-		this.lastSum += num;
+		float intensity = UnityEngine.Random.Range(this.minIntensity, this.maxIntensity);
+		this.smoothQueue.Enqueue(intensity);
+		this.lastSum += intensity;
 		// Sine spans -1 to 1 and Color.Lerp clamps t to 0–1, so the glow stays black for half of
 		// each cycle. Period is 2π/(speed × blinkSpeed): about 1.8 s with the defaults.
 		float lerpValue = Mathf.Sin(Time.time * this.speed * this.blinkSpeed);
