@@ -2,10 +2,8 @@ using System;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
-// Token: 0x02000BEA RID: 3050
 public class ElevatorBox : MonoBehaviour
 {
-	// Token: 0x06005155 RID: 20821 RVA: 0x002F20CD File Offset: 0x002F02CD
 	private void Awake()
 	{
 		// Awake runs before MMC may exist; in that case the refresh is deferred to Update through
@@ -13,7 +11,6 @@ public class ElevatorBox : MonoBehaviour
 		this.UpdateFloorIndicators();
 	}
 
-	// Token: 0x06005156 RID: 20822 RVA: 0x002F20D8 File Offset: 0x002F02D8
 	private void Start()
 	{
 		// A non-end-level box yields to the elevator carried over from the previous scene: the
@@ -35,13 +32,11 @@ public class ElevatorBox : MonoBehaviour
 		this.UpdateFloorIndicators();
 	}
 
-	// Token: 0x06005157 RID: 20823 RVA: 0x002F0B67 File Offset: 0x002EED67
 	public void LateUnlock()
 	{
 		ElevatorBox.elevatorLocked = false;
 	}
 
-	// Token: 0x06005158 RID: 20824 RVA: 0x002F21A0 File Offset: 0x002F03A0
 	private void Update()
 	{
 		// forcedDoorState is set only by ForceOpen: 1 forces open, 2 forces closed, 0 leaves the
@@ -106,7 +101,6 @@ public class ElevatorBox : MonoBehaviour
 		}
 	}
 
-	// Token: 0x06005159 RID: 20825 RVA: 0x002F22D9 File Offset: 0x002F04D9
 	public void ForceOpen(bool openIt)
 	{
 		if (openIt)
@@ -117,7 +111,6 @@ public class ElevatorBox : MonoBehaviour
 		this.forcedDoorState = 2;
 	}
 
-	// Token: 0x0600515A RID: 20826 RVA: 0x002F22F0 File Offset: 0x002F04F0
 	private void ShowEndLevelGPS()
 	{
 		if (!MainPlayer.instance || !MainPlayer.instance.IsPlayable())
@@ -150,14 +143,12 @@ public class ElevatorBox : MonoBehaviour
 		}
 	}
 
-	// Token: 0x0600515B RID: 20827 RVA: 0x002F23D3 File Offset: 0x002F05D3
 	public void ShowPanelScreenSprite(int spriteCode)
 	{
 		// spriteCode indexes countingScreenSprites directly and must be within its bounds.
 		this.screenSprite.sprite = this.countingScreenSprites[spriteCode];
 	}
 
-	// Token: 0x0600515C RID: 20828 RVA: 0x002F23E8 File Offset: 0x002F05E8
 	internal void ChangeElevator(ElevatorBox eb)
 	{
 		// The player's local offset is saved and restored so they keep their spot inside the box.
@@ -179,13 +170,11 @@ public class ElevatorBox : MonoBehaviour
 		this.UpdateFloorIndicators();
 	}
 
-	// Token: 0x0600515D RID: 20829 RVA: 0x002A0DCD File Offset: 0x0029EFCD
 	internal void FlagAsEndLevel()
 	{
 		this.isEndLevel = true;
 	}
 
-	// Token: 0x0600515E RID: 20830 RVA: 0x002F24B8 File Offset: 0x002F06B8
 	private void OnTriggerEnter(Collider other)
 	{
 		// endLevelTriggered makes this fire once per box, and only for the living main player.
@@ -209,7 +198,6 @@ public class ElevatorBox : MonoBehaviour
 		}
 	}
 
-	// Token: 0x0600515F RID: 20831 RVA: 0x002F2592 File Offset: 0x002F0792
 	public void UpdateFloorIndicators()
 	{
 		if (!MMC.instance)
@@ -220,7 +208,6 @@ public class ElevatorBox : MonoBehaviour
 		this.RefreshIndicators();
 	}
 
-	// Token: 0x06005160 RID: 20832 RVA: 0x002F25AC File Offset: 0x002F07AC
 	private void RefreshIndicators()
 	{
 		string currentFloorNumber = MMC.instance.GetCurrentFloorNumber();
@@ -237,7 +224,6 @@ public class ElevatorBox : MonoBehaviour
 		this.lateFloorIndicatorsRefreshFlag = false;
 	}
 
-	// Token: 0x06005161 RID: 20833 RVA: 0x002F2607 File Offset: 0x002F0807
 	public static void DestroyOnLoad(GameObject aGO)
 	{
 		// The shared root is created in the active scene, and reparenting under it moves the
@@ -250,43 +236,31 @@ public class ElevatorBox : MonoBehaviour
 		aGO.transform.parent = ElevatorBox.m_DestroyOnLoadGO;
 	}
 
-	// Token: 0x06005162 RID: 20834 RVA: 0x002F2634 File Offset: 0x002F0834
 	internal void DestroyOnLoadFalse()
 	{
 		ElevatorBox.DestroyOnLoad(base.gameObject);
 	}
 
-	// Token: 0x040056B7 RID: 22199
 	public ElevatorDoorSystem[] doorSystems;
 
-	// Token: 0x040056B8 RID: 22200
 	public SpriteRenderer screenSprite;
 
-	// Token: 0x040056B9 RID: 22201
 	public Sprite[] countingScreenSprites;
 
-	// Token: 0x040056BA RID: 22202
 	public static ElevatorBox currentElevator;
 
-	// Token: 0x040056BB RID: 22203
 	public Transform playerStopPointRef;
 
-	// Token: 0x040056BC RID: 22204
 	public TextMesh[] floorIndicators;
 
-	// Token: 0x040056BD RID: 22205
 	public bool isKeyLockedElevator;
 
-	// Token: 0x040056BE RID: 22206
 	public static ElevatorBox currentEndLevelElevator;
 
-	// Token: 0x040056BF RID: 22207
 	public bool isCheckpointElevator;
 
-	// Token: 0x040056C0 RID: 22208
 	public bool isChapterSkipElevator;
 
-	// Token: 0x040056C1 RID: 22209
 	public bool isStreamerShopSkip;
 
 	/// <summary>
@@ -294,21 +268,15 @@ public class ElevatorBox : MonoBehaviour
 	/// </summary>
 	public static bool elevatorLocked;
 
-	// Token: 0x040056C7 RID: 22215
 	private bool isOpen;
 
-	// Token: 0x040056C8 RID: 22216
 	private int forcedDoorState;
 
-	// Token: 0x040056C9 RID: 22217
 	public bool isEndLevel;
 
-	// Token: 0x040056CA RID: 22218
 	private bool endLevelTriggered;
 
-	// Token: 0x040056CB RID: 22219
 	private bool lateFloorIndicatorsRefreshFlag;
 
-	// Token: 0x040056CC RID: 22220
 	private static Transform m_DestroyOnLoadGO;
 }
