@@ -1,9 +1,7 @@
 using UnityEngine;
 
-// Token: 0x02000BEE RID: 3054
 public class EnableIfUpgradePresent : MonoBehaviour
 {
-	// Token: 0x0600517E RID: 20862 RVA: 0x002F29E0 File Offset: 0x002F0BE0
 	private void Start()
 	{
 		bool flag = false;
@@ -23,9 +21,7 @@ public class EnableIfUpgradePresent : MonoBehaviour
 		base.gameObject.SetActive(flag);
 	}
 
-	// Token: 0x040056DE RID: 22238
 	public HeroUpgradeGeneral.HeroUpgradeType[] upgrades;
 
-	// Token: 0x040056DF RID: 22239
 	public bool enableIfUpgradePresent = true;
 }

@@ -1,9 +1,7 @@
 using UnityEngine;
 
-// Token: 0x02000BF2 RID: 3058
 public class EndgameContentUnlocker : MonoBehaviour
 {
-	// Token: 0x060051F4 RID: 20980 RVA: 0x002B7DCC File Offset: 0x002B5FCC
 	private void OnEnable()
 	{
 		// Runs on every enable; FlagPrefsChange follows the prefs write.
