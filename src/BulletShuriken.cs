@@ -19,20 +19,20 @@ public class BulletShuriken : Bullet
     {
         if (nativeRicochets > 0)
         {
-            int nrn = this.nativeRicochets - 1;
+            int childRicochets = this.nativeRicochets - 1;
             // Each ricochet splits into more copies: with 3 ricochets left, 3 copies spawn with 2
             // each; from 2, 4 copies spawn with -1, which ends the chain.
-            int amt = 5 - nrn;
+            int amt = 5 - childRicochets;
 
-            if (nrn <= 1) nrn = -1;
+            if (childRicochets <= 1) childRicochets = -1;
 
             for (int i = 0; i < amt; i++)
             {
                 GameObject go = Instantiate(shurikenRef, transform.position, transform.rotation, transform.parent);
-                go.GetComponent<BulletShuriken>().nativeRicochets = nrn;
+                go.GetComponent<BulletShuriken>().nativeRicochets = childRicochets;
 
-                Vector3 cffrd = reflect + Utils.RandomVec3(-0.25f);
-                Vector3 tar = transform.position + cffrd * 3;
+                Vector3 spreadDir = reflect + Utils.RandomVec3(-0.25f);
+                Vector3 tar = transform.position + spreadDir * 3;
                 go.transform.LookAt(tar);
                 // Copies are nudged 0.05 along the reflection so they don't start inside the
                 // surface.
