@@ -176,10 +176,10 @@ public class CharacterShieldGuy : CharacterArmedShooter
             //see foot ref... dificult to reach.
             bool severeDamage = false;
            Vector3 genToContact= (footRef.transform.position - contactPoint).normalized;
-            float dppp = Vector3.Dot(hitDirection.normalized, genToContact);
+            float footAimDot = Vector3.Dot(hitDirection.normalized, genToContact);
             // Hits near the feet, within 0.8 units, or aimed at the feet count as severe and wear
             // the shield twice as fast.
-            severeDamage = ((footRef.position - contactPoint).magnitude < 0.8f || dppp > 0.8f);
+            severeDamage = ((footRef.position - contactPoint).magnitude < 0.8f || footAimDot > 0.8f);
 
             if (partialImmunity)
             {
