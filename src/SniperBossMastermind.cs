@@ -214,16 +214,16 @@ public class SniperBosssMastermind : MonoBehaviour
         selected.transform.position = spawn.position;
         selected.transform.parent = spawn.parent;
         selected.SetActive(true);
-        EnemyControllerSniper sndpscri = selected.GetComponent<EnemyControllerSniper>();
-        currentEnemy.Add(sndpscri);
-        sndpscri.SetExplicitTarget(MainPlayer.instance);
+        EnemyControllerSniper sniper = selected.GetComponent<EnemyControllerSniper>();
+        currentEnemy.Add(sniper);
+        sniper.SetExplicitTarget(MainPlayer.instance);
         // Difficulty grows with kills. For example, 20 of 40 gives 0.5, which becomes 0.375 with
         // two snipers, with a floor of 0.05. With masterDifficultyRatio 0.5 the value passed is
         // 0.5 × 0.5 × 1.3 = 0.325.
         float rati = Mathf.Clamp(deceasedEnemies, 0, maxEnemiesForRatio) / maxEnemiesForRatio;
         if (simultaneousSnipers > 1) { rati *= 0.75f; }
         if (rati < 0.05f) { rati = 0.05f; }
-        sndpscri.SetDiffRatio(rati*masterDifficultyRatio*1.3f);
+        sniper.SetDiffRatio(rati*masterDifficultyRatio*1.3f);
         // Can go below zero on the last wave.
         enemyWaves[currentWave].numEnemies--;
     }
