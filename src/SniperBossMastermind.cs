@@ -117,9 +117,9 @@ public class SniperBosssMastermind : MonoBehaviour
     {
         // Kills are capped at 17 so the kill part stays under 1. The result averages kill progress
         // and lost health: 9 kills and 40% health lost give 0.25 + 0.2 = 0.45.
-        float num1 = deceasedEnemies;
-        if (num1 > 17) { num1 = 17; }
-        float rato1 = num1 / 18f;
+        float kills = deceasedEnemies;
+        if (kills > 17) { kills = 17; }
+        float rato1 = kills / 18f;
         float rato2 = 1f-MainPlayer.instance.GetRealHealthRatio();
         generalRatio = (rato1*0.5f) + (rato2*0.5f);
         Debug.Log("rato1: " + rato1+" rato2: "+ rato2 + " ratof: " + generalRatio);
