@@ -50,9 +50,9 @@ public class CharacterHiddenShooter : CharacterArmedShooter {
 	}
 
 	internal void SetDieFallCar(Vector3 hitDirection) {
-		Vector3 fdri = hitDirection.normalized * -16f;
-		fdri.y += 1.5f;
-		SetForceVector(fdri);
+		Vector3 fallForce = hitDirection.normalized * -16f;
+		fallForce.y += 1.5f;
+		SetForceVector(fallForce);
 		SetPosition(transform.position + Vector3.up * 0.25f, false);
 		GetKilled(DeathType.flying);
 		animator.SetTrigger("SetFallCar", true);
