@@ -105,7 +105,7 @@ public class EnemyAttackSystem : MonoBehaviour
     }
 
 
-    float espwval;
+    float carSpawnTimer;
     private void UpdateEnemySpawn()
     {
         if (!isActive)
@@ -113,19 +113,19 @@ public class EnemyAttackSystem : MonoBehaviour
 
         if ((activeCars.Count < maxEnemyCars) && (maxCars > 0))
         {
-            espwval += Time.deltaTime;
+            carSpawnTimer += Time.deltaTime;
             // The spawn delay grows with the cars on the field: 3 s with none, 4.75 s with one,
             // 6.5 s with two.
-            if(espwval > 3f + (activeCars.Count * 1.75f))
+            if(carSpawnTimer > 3f + (activeCars.Count * 1.75f))
             {
                 SpawnNewEnemyCar();
-                espwval = 0;
+                carSpawnTimer = 0;
             }
             
         }
         else
         {
-            espwval = 0;
+            carSpawnTimer = 0;
         }
 
         // Destroyed cars show up as null and are pruned from the end so removal keeps the indices
