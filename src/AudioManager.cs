@@ -346,9 +346,9 @@ public class AudioManager : MonoBehaviour
     {
         // Reads back whatever pointer the last PlayStreamerVoice or PlayLengthVoice stored as user
         // data; only the length from the instance's own description is kept.
-        streamerSoundState.getUserData(out System.IntPtr ukasist);
+        streamerSoundState.getUserData(out System.IntPtr userDataPtr);
 
-        EventDescription nEventDesc = new EventDescription(ukasist);
+        EventDescription nEventDesc = new EventDescription(userDataPtr);
 
         streamerSoundState.getDescription(out EventDescription eventDesc);
         int eventLength = 0;
