@@ -7,7 +7,7 @@ public class StageTrigger: MonoBehaviour {
     public bool triggerOnlyIfPlayerReady;
     public bool disableAfterTriggered = true;
 
-    bool watt;
+    bool waitingForPlayerReady;
 
     private void OnTriggerEnter(Collider other)
     {
@@ -18,12 +18,12 @@ public class StageTrigger: MonoBehaviour {
             {
                 if (!triggerOnlyIfPlayerReady)
                 {
-                    Calli();
+                    FireTrigger();
                 }
                 else
                 {
                     // Deferred: Update fires it once StreamerScreen exists and is not restarting.
-                    watt = true;
+                    waitingForPlayerReady = true;
                 }
             }
         }
@@ -31,14 +31,14 @@ public class StageTrigger: MonoBehaviour {
 
     private void Update()
     {
-        if (watt && StreamerScreen.instance && StreamerScreen.IsNotOnRestart())
+        if (waitingForPlayerReady && StreamerScreen.instance && StreamerScreen.IsNotOnRestart())
         {
-            Calli();
-            watt = false;
+            FireTrigger();
+            waitingForPlayerReady = false;
         }
     }
 
-    private void Calli()
+    private void FireTrigger()
     {
         eventOnTriggerEnter.Invoke();
         // Deactivating stops any further triggers from this object.
