@@ -47,9 +47,9 @@ public class GRI_Base : MonoBehaviour
     [SerializeField]
     public bool isBloody;
 
-    private bool kn;
+    private bool awakened;
 
-    private bool ka;
+    private bool hasAnimator;
 
     public bool avoidInstantShotState;
 
@@ -83,12 +83,12 @@ public class GRI_Base : MonoBehaviour
     }
 
     /// <summary>
-    /// Idempotent: kn makes later calls no-ops, so every setter below can call it safely before
-    /// Awake has run. ka records whether an Animator was found.
+    /// Idempotent: awakened makes later calls no-ops, so every setter below can call it safely before
+    /// Awake has run. hasAnimator records whether an Animator was found.
     /// </summary>
     public virtual void GRIAwake()
     {
-        if (kn)
+        if (awakened)
         {
             return;
         }
@@ -98,9 +98,9 @@ public class GRI_Base : MonoBehaviour
             // Parameters reset to defaults when the object is disabled, so each re-enable starts
             // from a known animator state.
             animator.writeDefaultValuesOnDisable = true;
-            ka = true;
+            hasAnimator = true;
         }
-        kn = true;
+        awakened = true;
     }
 
     private void Update()
@@ -172,9 +172,9 @@ public class GRI_Base : MonoBehaviour
 
     private bool aniinittest()
     {
-        if (kn)
+        if (awakened)
         {
-            return ka;
+            return hasAnimator;
         }
         GRIAwake();
         return animator != null;
