@@ -28,7 +28,7 @@ public class EnemyControllerDroneBoss : EnemyController {
     CharacterDroneBoss charboss;
     public Sprite[] openEyeSprites;
     public Sprite[] closeEyeSprites;
-    private bool cf;
+    private bool chargeSoundPending;
     private bool dischargeMade;
     public AM_PhotonCannon attack1Module;
     public ZLSprite43 eyeSpriteAnimated;
@@ -110,7 +110,7 @@ public class EnemyControllerDroneBoss : EnemyController {
     }
     void PlayChargingSound() {
         AudioManager.instance.PlayAudio(soundCharge, transform);
-        cf = false;
+        chargeSoundPending = false;
     }
     void InitAttack1() {
         if (!charboss.IsBossAvailable()) {
@@ -265,10 +265,10 @@ public class EnemyControllerDroneBoss : EnemyController {
         InGameHud.instance.ShowBossBar(character, true);
     }
     /// <summary>
-    /// cf lets the charging sound play only once for each volley.
+    /// chargeSoundPending lets the charging sound play only once for each volley.
     /// </summary>
     void SetCharge0Attack() {
-        cf = true;
+        chargeSoundPending = true;
         attack0FireInterval = 1.125f;
         float ratio = character.GetEasyRatio();
         // attackTime is set 0.25 s above the fire interval. This leaves room while the countdown
@@ -294,7 +294,7 @@ public class EnemyControllerDroneBoss : EnemyController {
         }
         else if (attack0FireInterval < 0.5f) {
             psChargingRadial.Play();
-            if (cf) {
+            if (chargeSoundPending) {
                 PlayChargingSound();
             }
         }
