@@ -155,7 +155,7 @@ public class EnemyControllerDroneBoss : EnemyController {
         AudioManager.instance.PlayAudio(soundBallsShock, transform);
         Vector3 rotation = Vector3.zero;
         bool tweakForBillboard = false;
-        int num = numRadialBullets;
+        int bulletCount = numRadialBullets;
         Quaternion spawnRot = transform.rotation;
         if (currentTarget) {
             Vector3 atTarget = currentTarget.GetCenterPos();
@@ -176,9 +176,9 @@ public class EnemyControllerDroneBoss : EnemyController {
         }
         // The volley covers a 120 degree arc starting 60 degrees left of the aim: with 16 bullets
         // they are 7.5 degrees apart, from -60 to +52.5.
-        var div = 120f / (num + 0f);
+        var div = 120f / (bulletCount + 0f);
         if (tweakForBillboard) {
-            div = 120f / (num + 0f);
+            div = 120f / (bulletCount + 0f);
             rotation.x -= 60f;
         }
         else {
@@ -186,7 +186,7 @@ public class EnemyControllerDroneBoss : EnemyController {
         }
         Quaternion.Euler(rotation);
         var bullets = new System.Collections.Generic.List<Bullet>();
-        for (int i = 0; i < num; ++i) {
+        for (int i = 0; i < bulletCount; ++i) {
             float numberAngle = div * i;
             var fac =  Quaternion.identity;
             var go = _000_Game.PoolManager.Instance.GetInstance(attackRadialBullet.transform).gameObject;
