@@ -9,8 +9,8 @@ public class CharacterPoolguy : CharacterArmedShooter
     public GameObject headToRoll;
 
     private bool ded;
-    private Vector3 sp;
-    private Vector3 ep;
+    private Vector3 sinkStart;
+    private Vector3 sinkEnd;
 
     private float rato;
 
@@ -35,8 +35,8 @@ public class CharacterPoolguy : CharacterArmedShooter
         if (!ded)
         {
             ded = true;
-            this.sp = transform.position;
-            this.ep = transform.position - Vector3.up * 2.5f;
+            this.sinkStart = transform.position;
+            this.sinkEnd = transform.position - Vector3.up * 2.5f;
             this.rato = 0;
             var head = Instantiate(headToRoll, headRef.transform.position, headRef.transform.rotation, transform.parent);
             Destroy(head, 5f);
@@ -54,7 +54,7 @@ public class CharacterPoolguy : CharacterArmedShooter
             acc += Time.deltaTime * 0.25f;
             rato += Time.deltaTime * 0.5f * acc;
             this.rato = Mathf.Clamp01(this.rato);
-            this.SetPosition(Vector3.Lerp(sp, ep, rato), false);
+            this.SetPosition(Vector3.Lerp(sinkStart, sinkEnd, rato), false);
         }
     }
 
