@@ -12,7 +12,7 @@ public class BossFinishTalker : MonoBehaviour
     public EventReference[] quotesToSay;
     public EventReference damageEvent;
     bool active;
-    int qi;
+    int quoteIndex;
     bool bulok;
     void Start()
     {
@@ -44,11 +44,11 @@ public class BossFinishTalker : MonoBehaviour
             if(!soundBox.IsSoundSpeaking()) interv -= Time.deltaTime;
             if(interv < 0)
             {
-                if(qi < quotesToSay.Length)
+                if(quoteIndex < quotesToSay.Length)
                 {
-                    soundBox.PlaySound(quotesToSay[qi]);
+                    soundBox.PlaySound(quotesToSay[quoteIndex]);
                     interv = 3;
-                    qi ++;
+                    quoteIndex ++;
                     return;
                 }
 
