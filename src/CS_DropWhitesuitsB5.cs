@@ -12,7 +12,7 @@ public class CS_DropWhitesuitsB5 : MonoBehaviour
     public ParticleSystem[] swordEffects;
 
     private float intv = 1f;
-    private int ie = 0;
+    private int enemyIndex = 0;
     // Use this for initialization
     void Start()
     {
@@ -60,23 +60,23 @@ public class CS_DropWhitesuitsB5 : MonoBehaviour
                 }
 
                 Vector3 di = PlayerCameraControl.instance.transform.forward;
-                Vector3 po = enemies[ie].character.GetCenterPos();
+                Vector3 po = enemies[enemyIndex].character.GetCenterPos();
                 if (isSlash)
                 {
-                    po = enemies[ie].character.headRef.position;
+                    po = enemies[enemyIndex].character.headRef.position;
                 }
 
                 ParticleSystem ps = swordEffects[sE];
                 ps.transform.position = po - di * 0.2f;
-                enemies[ie].transform.parent = this.transform.parent;
+                enemies[enemyIndex].transform.parent = this.transform.parent;
                 ps.transform.parent = this.transform.parent;
                 ps.Play();
                 // Damage is current health plus one, so one hit always kills.
-                enemies[ie].character.DoDamage(enemies[ie].character.healthCurrent + 1, po - di * 0.02f, dt, di);
-                ie++;
+                enemies[enemyIndex].character.DoDamage(enemies[enemyIndex].character.healthCurrent + 1, po - di * 0.02f, dt, di);
+                enemyIndex++;
                 // The enemies array must not be empty, since the first kill reads index 0 before
                 // this check.
-                if (ie >= enemies.Length)
+                if (enemyIndex >= enemies.Length)
                 {
 
                     gameObject.SetActive(false);
