@@ -14,7 +14,7 @@ public class PreLanguageScreen : MonoBehaviour
     /// <summary>
     /// -1 waits for boot to end, 1 slides the current label toward targetPos.
     /// </summary>
-    private int st = -1;
+    private int state = -1;
 
     private void Awake()
     {
@@ -24,7 +24,7 @@ public class PreLanguageScreen : MonoBehaviour
 
     private void Update()
     {
-        switch (st)
+        switch (state)
         {
             case -1:
                 if (!MadMulletCopTM.instance.IsOnBoot())
@@ -48,7 +48,7 @@ public class PreLanguageScreen : MonoBehaviour
 
     private void ShowLanguageScreen()
     {
-        st = 1;
+        state = 1;
         ShowCurrLang(fromRight: true);
     }
 
