@@ -66,9 +66,9 @@ public class PreLanguageScreen : MonoBehaviour
         targetPos = currentLangDisplayed.anchoredPosition;
         // Starts one scaled label width right or left of its rest position; width 200 at scale 1
         // from the right starts 200 units over.
-        float num = ((!fromRight) ? (-1f) : 1f);
+        float side = ((!fromRight) ? (-1f) : 1f);
         Vector2 anchoredPosition = currentLangDisplayed.anchoredPosition;
-        anchoredPosition.x += currentLangDisplayed.sizeDelta.x * num * currentLangDisplayed.transform.localScale.x;
+        anchoredPosition.x += currentLangDisplayed.sizeDelta.x * side * currentLangDisplayed.transform.localScale.x;
         currentLangDisplayed.anchoredPosition = anchoredPosition;
         Text componentInChildren = currentLangDisplayed.GetComponentInChildren<Text>(true);
         // Any language other than English shows Portuguese.
@@ -106,14 +106,14 @@ public class PreLanguageScreen : MonoBehaviour
     /// </summary>
     public void ClickNext(bool next)
     {
-        int num = MadMulletCopTM.instance.GetLanguageIndex();
-        num++;
-        if (num > 1)
+        int languageIndex = MadMulletCopTM.instance.GetLanguageIndex();
+        languageIndex++;
+        if (languageIndex > 1)
         {
-            num = 0;
+            languageIndex = 0;
         }
 
-        MadMulletCopTM.instance.SetOptionProperty(MadMulletCopTM.PropertyType.languageText, num / 11f);
+        MadMulletCopTM.instance.SetOptionProperty(MadMulletCopTM.PropertyType.languageText, languageIndex / 11f);
         ShowCurrLang(next);
     }
 }
