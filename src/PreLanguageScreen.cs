@@ -82,8 +82,7 @@ public class PreLanguageScreen : MonoBehaviour
         }
 
         currentLangDisplayed.gameObject.SetActive(value: true);
-        GameObject[] array = resetOnRefresh;
-        foreach (GameObject gameObject in array)
+        foreach (GameObject gameObject in resetOnRefresh)
         {
             // Off then on reruns OnEnable on these objects so they refresh for the new language.
             gameObject.SetActive(value: false);
