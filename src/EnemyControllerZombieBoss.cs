@@ -112,8 +112,8 @@ public class EnemyControllerZombieBoss : EnemyControllerZombie
 			base.DoAltAttack(isGrounded);
 			return;
 		}
-		float num = 0.25f;
-		Invoke("DirtyPhotonStart", num);
+		float photonDelay = 0.25f;
+		Invoke("DirtyPhotonStart", photonDelay);
 		// First laser speed is kept as the base so the difficulty bonus, at most +1, does not pile
 		// up over repeated attacks.
 		if (prt < 0f)
@@ -130,7 +130,7 @@ public class EnemyControllerZombieBoss : EnemyControllerZombie
 		}
 		// Stagger covers the firing time plus the 0.25 s start delay so the boss stays put while
 		// its eyes fire.
-		float time = photonEyes[0].GetTotalUseTime() + num;
+		float time = photonEyes[0].GetTotalUseTime() + photonDelay;
 		character.JustAddStaggerTime(time);
 		character.SetAttack();
 	}
