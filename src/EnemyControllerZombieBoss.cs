@@ -120,8 +120,7 @@ public class EnemyControllerZombieBoss : EnemyControllerZombie
 		{
 			prt = photonEyes[0].laserSpeed;
 		}
-		AM_PhotonCannon[] array = photonEyes;
-		foreach (AM_PhotonCannon aM_PhotonCannon in array)
+		foreach (AM_PhotonCannon aM_PhotonCannon in photonEyes)
 		{
 			if ((bool)aM_PhotonCannon)
 			{
