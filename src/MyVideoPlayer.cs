@@ -24,7 +24,7 @@ public class MyVideoPlayer : MonoBehaviour
 
 
 	public bool haltOnGamePause = true;
-	private float lt = 0.1f;
+	private float playDelay = 0.1f;
 
 
 	/// <summary>
@@ -164,8 +164,8 @@ public class MyVideoPlayer : MonoBehaviour
 			// while timeScale is 0.
 			if (videoPlayer.isPrepared)
 			{
-				lt -= Time.unscaledDeltaTime;
-				if (lt < 0)
+				playDelay -= Time.unscaledDeltaTime;
+				if (playDelay < 0)
 				{
 					PlayCurrentVideo();
 				}
