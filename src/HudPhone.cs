@@ -71,8 +71,8 @@ public class HudPhone : MonoBehaviour
     public GameObject mascotSubtitles;
     public Image damageSymbol;
 
-    float bi = 1;
-    bool onbi = true;
+    float blinkTimer = 1;
+    bool blinkHidden = true;
     string lastTimerText = "";
     internal string timerTextToShow = "";
     internal string roundedTextToShow = "";
@@ -708,21 +708,21 @@ public class HudPhone : MonoBehaviour
         // Any change in the text resets the cycle to visible.
         if (timerTextToShow == lastTimerText)
         {
-            bi -= Time.deltaTime;
-            if (bi < 0)
+            blinkTimer -= Time.deltaTime;
+            if (blinkTimer < 0)
             {
-                bi = 0.35f;
-                onbi = !onbi;
+                blinkTimer = 0.35f;
+                blinkHidden = !blinkHidden;
             }
-            if (onbi)
+            if (blinkHidden)
             {
                 timeTextToOutput = "";
             }
         }
         else
         {
-            onbi = false;
-            bi = 0.35f;
+            blinkHidden = false;
+            blinkTimer = 0.35f;
         }
 
         if (MainPlayer.instance.NoTimeMode())
