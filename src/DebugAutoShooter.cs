@@ -4,19 +4,19 @@ public class DebugAutoShooter : MonoBehaviour
 {
     public float cadency = 2;
     public GameObject bullet;
-    float c;
+    float shotTimer;
     void Start()
     {
     }
 
     void Update()
     {
-        c -=Time.deltaTime;
-        if (c < 0)
+        shotTimer -=Time.deltaTime;
+        if (shotTimer < 0)
         {
-            // Adding cadency rather than resetting keeps the average interval steady, and c starts
+            // Adding cadency rather than resetting keeps the average interval steady, and shotTimer starts
             // at 0 so the first shot fires on the first frame.
-            c += cadency;
+            shotTimer += cadency;
             Shoot();
         }
     }
