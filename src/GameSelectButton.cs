@@ -19,7 +19,7 @@ public class GameSelectButton : MonoBehaviour
     private Color targetColor;
 
     public Color[] arrColor;
-    private int c = 0;
+    private int colorIndex = 0;
 
     /// <summary>
     /// A chapterIndex below 0 marks an empty slot, which shows "new game" and hides the icon and
@@ -86,13 +86,13 @@ public class GameSelectButton : MonoBehaviour
     {
         if (currTime <= Time.deltaTime)
         {
-            targetColor = arrColor[c];
+            targetColor = arrColor[colorIndex];
             currTime = timeLerp;
-            c++;
+            colorIndex++;
 
-            if (c >= arrColor.Length)
+            if (colorIndex >= arrColor.Length)
             {
-                c = 0;
+                colorIndex = 0;
             }
         }
         else
