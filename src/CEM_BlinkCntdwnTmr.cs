@@ -15,7 +15,7 @@ public class CEM_BlinkCntdwnTmr : CutsceneElement
 
     public float tf = 0f;
 
-    private bool c = true;
+    private bool showing = true;
 
     private string starterText;
 
@@ -66,9 +66,9 @@ public class CEM_BlinkCntdwnTmr : CutsceneElement
                 // Adding the interval rather than resetting keeps the blink rhythm steady when a
                 // frame overshoots.
                 tf += blinkInterval;
-                c = !c;
+                showing = !showing;
 
-                if (c)
+                if (showing)
                 {
                     ShowTime();
                 }
