@@ -11,7 +11,7 @@ public class ScreenBlinkerControl : MonoBehaviour
 	int blinkType=-1;
 	float blinkTimer=0;
 	private float btim;
-	private bool b;
+	private bool visible;
 	// Use this for initialization
 	void Awake () {
 		alphagroup=GetComponent<CanvasGroup>();
@@ -24,7 +24,7 @@ public class ScreenBlinkerControl : MonoBehaviour
 		// toggles every 0.025s.
 		blinkTimer = 0.125f;
 		alphagroup.alpha=1f;
-		b=true;
+		visible=true;
 		btim=0;
 		blinkType=0;
 	}
@@ -34,7 +34,7 @@ public class ScreenBlinkerControl : MonoBehaviour
 		if (!MadMulletCopTM.instance.IsScreenBlinkAllowed()) return;
 		blinkTimer = 0.07f;
 		alphagroup.alpha=1f;
-		b=true;
+		visible=true;
 		// btim 1 is longer than the 0.07s blink, so no toggle happens: one solid flash.
 		btim=1;
 		blinkType=0;
@@ -54,7 +54,7 @@ public class ScreenBlinkerControl : MonoBehaviour
 	public void ShowWhiteFade(float time, bool fadeout = true){
 		if (!MadMulletCopTM.instance.IsScreenWhitefadeAllowed()) return;
 		blinkTimer=0;
-		b=true;
+		visible=true;
 		btim=time;
 		if (!fadeout){
 			blinkType=1; //fade in
@@ -73,12 +73,12 @@ public class ScreenBlinkerControl : MonoBehaviour
 				// Ending the blink always leaves the alpha at 0, whatever state the toggle was in.
 				if (blinkTimer<=0){
 					alphagroup.alpha=0f;	
-					b=false;
+					visible=false;
 					return;
 				}
 				if (btim<0){
-					b=!b;
-					if (b){
+					visible=!visible;
+					if (visible){
 						alphagroup.alpha=1;
 					}
 					else{

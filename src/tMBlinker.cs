@@ -3,7 +3,7 @@ using TMPro;
 public class TMBlinker : MonoBehaviour {
 	public float interval = 0.1f;
 	float inte;
-	bool b = false;
+	bool visible = false;
 	TextMeshPro text;
 	/// <summary>
 	/// The TextMeshPro component has to sit on this object; inte starts at 0, so the first frame
@@ -18,8 +18,8 @@ public class TMBlinker : MonoBehaviour {
 			// Adding the interval instead of resetting keeps the blink rate steady when frames are
 			// uneven.
 			inte += interval;
-			b = !b;
-			text.enabled = b;
+			visible = !visible;
+			text.enabled = visible;
 		}
 	}
 }
