@@ -7,17 +7,17 @@ using UnityEngine.UI;
 public class LazyTextBlinker : MonoBehaviour
 {
     public Text text;
-    float fu = 0f;
-    bool b = true;
+    float blinkTimer = 0f;
+    bool blank = true;
     void Update()
     {
-        fu -= Time.deltaTime;
-        if (fu < 0f)
+        blinkTimer -= Time.deltaTime;
+        if (blinkTimer < 0f)
         {
             // Adding rather than resetting keeps the rhythm steady when frame times vary.
-            fu += 0.2f;
-            b = !b;
-            if (b)
+            blinkTimer += 0.2f;
+            blank = !blank;
+            if (blank)
             {
                 text.text = "";
             }
