@@ -292,12 +292,12 @@ public class TamagochanAnimControl : MonoBehaviour
         inEnding = false;
         ShowBigBaloon(false);
     }
-    private bool b = true;
+    private bool visible = true;
 
     private bool buttonsEnabled = false;
     private bool dumbF = false;
 
-    private float f = 0;
+    private float blinkTimer = 0;
     private float evolvingScreenTime = 0;
 
     private bool dumbButtsEnabled = false;
@@ -322,15 +322,15 @@ public class TamagochanAnimControl : MonoBehaviour
 
         if (dumbF)
         {
-            f -= Time.deltaTime;
-            if (f < 0)
+            blinkTimer -= Time.deltaTime;
+            if (blinkTimer < 0)
             {
-                // Toggles every 1/8 s, so the timer blinks four full times per second. Adding to f
+                // Toggles every 1/8 s, so the timer blinks four full times per second. Adding to blinkTimer
                 // keeps the leftover time, so the rate doesn't drift.
-                f += 1 / 8f;
-                b = !b;
+                blinkTimer += 1 / 8f;
+                visible = !visible;
                 if (totalTimer)
-                    if (b)
+                    if (visible)
                     {
                         totalTimer.text = HudPhone.FormatTimeWithHours2(totalgameTime);
                     }
