@@ -23,18 +23,18 @@ public class Damager : MonoBehaviour
     public bool skipIfDashing;
     internal float originalDamage = 1f;
     public bool enemyExplodeAfterBgHit;
-    private bool bt;
+    private bool initialized;
 
     void Awake()
     {
         AwakeBullet();
         // Keeps the first damage as originalDamage even if Awake runs again.
-        if (bt)
+        if (initialized)
         {
             return;
         }
 
-        bt = true;
+        initialized = true;
         this.originalDamage = this.damage;
     }
 

@@ -23,7 +23,7 @@ public class LegSprite : MonoBehaviour
 
     private Sprite standardSprite;
     private Image sr;
-    private bool b;
+    private bool initialized;
     private bool usesMaskSprite;
     private bool onHue;
     private bool useHue;
@@ -31,10 +31,10 @@ public class LegSprite : MonoBehaviour
     void OnEnable() {
         // Caches the Image and its original sprite once. A later enable would capture a shoe
         // sprite instead.
-        if (!b) {
+        if (!initialized) {
             sr = gameObject.GetComponent<Image>();
             standardSprite = sr.sprite;
-            b = true;
+            initialized = true;
 
             usesMaskSprite = platinumMask != null;
             ShowMaskSprite(onHue);

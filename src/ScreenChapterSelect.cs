@@ -17,7 +17,7 @@ public class ScreenChapterSelect : BaseWindowUI
 
     public GameObject[] buttonsToHideOnDifficultySelect;
     public GameObject difficultySelectWindow;
-    bool b;
+    bool initialized;
     public GameObject[] clearedDifficultObjs;
 
     public GameObject[] medalObjs;
@@ -31,9 +31,9 @@ public class ScreenChapterSelect : BaseWindowUI
     {
         // Runs once. It moves centerRef to the first button's position, which Update then uses as
         // the carousel anchor.
-        if (!b)
+        if (!initialized)
         {
-            b = true;
+            initialized = true;
             centerRef.transform.position = chapterButtons[0].transform.position;
         }
 

@@ -18,7 +18,7 @@ public class SetLight : MonoBehaviour {
 
     private float lightDefaultIntensity;
 
-    private bool b = false;
+    private bool initialized = false;
 
     private float timer = 0;
 
@@ -28,8 +28,8 @@ public class SetLight : MonoBehaviour {
 
     private void boot() {
         // Runs once; SetLightOn also calls it, since that can be reached before Awake has run.
-        if(b){return;}
-        b = true;
+        if(initialized){return;}
+        initialized = true;
 
         _light = GetComponent<Light>();
         if(_light) {

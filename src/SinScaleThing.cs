@@ -4,12 +4,12 @@ public class SinScaleThing : MonoBehaviour
 {
 	float val = 0;
 	Vector3 scal;
-	bool bt = false;
+	bool initialized = false;
 	void Update()
 	{
-		if (!bt)
+		if (!initialized)
 		{
-			bt = true;
+			initialized = true;
 			scal = transform.localScale;
 		}
 		// The scale swings between 0.7 and 0.9 of the first scale with a period of about 4.2 s,

@@ -7,7 +7,7 @@ using UnityEngine.UI;
 /// </summary>
 public class SneakerPrizeOnMenu : MonoBehaviour
 {
-    bool bt;
+    bool initialized;
     Vector3 scal;
     public int sneakerIndex=2;
     public bool hideBeforeFirstEndlessSneaker;
@@ -20,9 +20,9 @@ public class SneakerPrizeOnMenu : MonoBehaviour
     {
         // Caches the authored scale only once, so the pulse below never compounds across repeated
         // enables.
-        if (!bt)
+        if (!initialized)
         {
-            bt = true;
+            initialized = true;
             scal = transform.localScale;
         }
         if (hideBeforeFinish && GameDataHelper.ShoeIsUnlocked(1) || !hideBeforeFinish)
