@@ -11,7 +11,7 @@ public class CharacterGhostBoss : CharacterBossBase {
 	public bool isVulnerable;
 	float vulnerableTimer;
 	public bool onAttackPhase;
-	bool bu;
+	bool firstFinishDone;
 	int attacksMx;
 	internal bool tutPhase = true;
 
@@ -153,13 +153,13 @@ public class CharacterGhostBoss : CharacterBossBase {
 	internal override void FlagFatalityMade() {
 		// The first finish records the starting count and, at full ratio, removes none; later
 		// finishes remove one each.
-		if (!bu) {
+		if (!firstFinishDone) {
 			attacksMx = attacksToDie;
 			if (PlayerDataHelper.instance.GetBossKillerRatio() < 1f) {
 				attacksToDie -= 1;
 			}
 			Debug.Log("t die: " + attacksToDie);
-			bu = true;
+			firstFinishDone = true;
 		} else {
 			attacksToDie -= 1;
 			tutPhase = false;
