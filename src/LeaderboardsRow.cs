@@ -16,8 +16,8 @@ public class LeaderboardsRow : MonoBehaviour
     public Image[] bgs;
 
     public RawImage rawimage;
-    Color co;
-    bool f = true;
+    Color defaultBgColor;
+    bool bgColorUncaptured = true;
     /// <summary>
     /// Shows one ranking entry and activates the row; with a null texture the previous picture
     /// stays.
@@ -37,12 +37,12 @@ public class LeaderboardsRow : MonoBehaviour
         {
             // The prefab background colour is captured once, on the first call, so a row reused
             // for a non-main player gets its original colour back.
-            if (f)
+            if (bgColorUncaptured)
             {
-                co = bgs[0].color;
-                f = false;
+                defaultBgColor = bgs[0].color;
+                bgColorUncaptured = false;
             }
-            Color c = co;
+            Color c = defaultBgColor;
             if (isMainPlayer)
             {
                 // Half yellow, half white gives a pale yellow (1, 1, 0.5) for the main player.
