@@ -35,34 +35,34 @@ public class KillBossCam : MonoBehaviour
     /// </summary>
     private string GetRobisLeft()
 	{
-        int num = startMaxRobis;
+        int robisLeft = startMaxRobis;
         var currentChapter = MMC.GetCurrentChapterIndex();
         if (currentChapter >= 0)
         {
-            num--;
+            robisLeft--;
         }
         if (currentChapter >= 1)
         {
-            num--;
+            robisLeft--;
         }
         if (currentChapter >= 4)
         {
-            num--;
+            robisLeft--;
         }
         if (currentChapter >= 5)
         {
-            num--;
+            robisLeft--;
         }
         if (currentChapter >= 6)
         {
-            num--;
+            robisLeft--;
         }
         if (currentChapter >= 7)
         {
-            num--;
+            robisLeft--;
         }
         
-        return num + "";
+        return robisLeft + "";
     }
 
     public void CloseScreen()
