@@ -157,8 +157,8 @@ public class MessageLiveSystem : MonoBehaviour
 			// exactly.
 			position = position + PlayerCameraControl.instance.transform.forward + PlayerCameraControl.instance.transform.up * -0.5f;
 		}
-		float num = 0.0125f;
-		MessageLive messageLive = MessageLiveSystem.ShowNumberMessageOnWorld(text, position + pelderen.Utils.RandomVec3(num, num, num), Color.yellow, true, true);
+		float jitter = 0.0125f;
+		MessageLive messageLive = MessageLiveSystem.ShowNumberMessageOnWorld(text, position + pelderen.Utils.RandomVec3(jitter, jitter, jitter), Color.yellow, true, true);
 		messageLive.EnableMovingUp();
 		return messageLive;
 	}
