@@ -141,8 +141,8 @@ public class StreamerScreen : MonoBehaviour
         }
         else if (pelderen.Utils.Random(0, 1f) < 0.3f)
         {
-            int num = pelderen.Utils.Random(4, 11);
-            audioCode = "MC_ENDLESS_GAMEOVER_" + num.ToString();
+            int lineNumber = pelderen.Utils.Random(4, 11);
+            audioCode = "MC_ENDLESS_GAMEOVER_" + lineNumber.ToString();
             txt = StringMap.GetText(audioCode, out subtitleCode);
         }
         instance.mascotSys.TalkTextAndAudio(txt, subtitleCode, audioCode);
@@ -180,8 +180,8 @@ public class StreamerScreen : MonoBehaviour
                     }
                     else
                     {
-                        int num = pelderen.Utils.Random(4, 11);
-                        audioCode = "MC_ENDLESS_GAMEOVER_" + num.ToString();
+                        int lineNumber = pelderen.Utils.Random(4, 11);
+                        audioCode = "MC_ENDLESS_GAMEOVER_" + lineNumber.ToString();
                         txt = StringMap.GetText(audioCode, out subtitleCode);
                     }
                 }
@@ -325,8 +325,8 @@ public class StreamerScreen : MonoBehaviour
                         txt = StringMap.GetRandomText("MC_ENDLESS_START_1", out subtitleCode, out audioCode);
                     }
                     else {
-                        int num = pelderen.Utils.Random(2, 4);
-                        audioCode = "MC_AFTER_PURCHASE_" + num.ToString();
+                        int lineNumber = pelderen.Utils.Random(2, 4);
+                        audioCode = "MC_AFTER_PURCHASE_" + lineNumber.ToString();
                         txt = StringMap.GetText(audioCode, out subtitleCode);
                     }
                 }
