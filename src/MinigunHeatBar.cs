@@ -29,9 +29,9 @@ public class MinigunHeatBar : MonoBehaviour
 		{
 			// Splits the ratio into equal bands, and the clamp keeps a ratio of 1 on the last
 			// entry. For example, with 4 colours a ratio of 0.6 gives index 2.
-			int num = Mathf.FloorToInt(badassRatio * ((float)this.colors.Length + 0f));
-			num = Mathf.Clamp(num, 0, this.colors.Length - 1);
-			color = this.colors[num];
+			int colorIndex = Mathf.FloorToInt(badassRatio * ((float)this.colors.Length + 0f));
+			colorIndex = Mathf.Clamp(colorIndex, 0, this.colors.Length - 1);
+			color = this.colors[colorIndex];
 		}
 		else
 		{
