@@ -134,10 +134,10 @@ public class EnemyControllerZombie : EnemyController
 			{
 				// Pushes down harder the closer it gets: at half of four times the reach, 2.5 + 25
 				// = 27.5 per second.
-				float num = 2.5f;
+				float downForce = 2.5f;
 				float t = 1f - vector.magnitude / (meleeAttackDistance * 4f);
-				num += Mathf.Lerp(0f, 50f, t);
-				character.AddForceVector(Vector3.down * Time.deltaTime * num);
+				downForce += Mathf.Lerp(0f, 50f, t);
+				character.AddForceVector(Vector3.down * Time.deltaTime * downForce);
 			}
 			return;
 		}
