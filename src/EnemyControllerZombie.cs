@@ -122,11 +122,11 @@ public class EnemyControllerZombie : EnemyController
 		character.Attack(currentTarget);
 		Vector3 position = currentTarget.transform.position;
 		Vector3 vector = currentTarget.transform.position - base.transform.position;
-		bool b = character.IsGrounded();
+		bool grounded = character.IsGrounded();
 		// During a jump attack the melee range is four times larger so the leap can connect.
 		if (vector.magnitude <= meleeAttackDistance || (onJumpAttack && vector.magnitude <= meleeAttackDistance * 4f))
 		{
-			if (b)
+			if (grounded)
 			{
 				DoAttack();
 			}
@@ -142,7 +142,7 @@ public class EnemyControllerZombie : EnemyController
 			return;
 		}
 		// Close to the target mid-leap, it keeps its launch direction instead of steering.
-		if (!b && onJumpAttack && vector.magnitude < 4f)
+		if (!grounded && onJumpAttack && vector.magnitude < 4f)
 		{
 			vector = jumpDirection;
 		}
@@ -152,7 +152,7 @@ public class EnemyControllerZombie : EnemyController
 			if (u.Range(0f, 1f) < 0.75f)
 			{
 				character.SetDesiredWalkDirection(vector.normalized * 2f);
-				DoAltAttack(b);
+				DoAltAttack(grounded);
 			}
 			timeSinceLastJump = 0f;
 		}
