@@ -34,8 +34,8 @@ public class DumbPoolFuck
         if (pool[index] == null)
         {
             // An empty elementRefs makes this index out of range.
-            int num = UnityEngine.Random.Range(0, elementRefs.Length);
-            gameObject = UnityEngine.Object.Instantiate(elementRefs[num]);
+            int refIndex = UnityEngine.Random.Range(0, elementRefs.Length);
+            gameObject = UnityEngine.Object.Instantiate(elementRefs[refIndex]);
             pool[index] = gameObject;
         }
         else
@@ -57,8 +57,8 @@ public class DumbPoolFuck
         GameObject gameObject = null;
         if (poolSmall[indexSmall] == null)
         {
-            int num = UnityEngine.Random.Range(0, elementRefsSmall.Length);
-            gameObject = UnityEngine.Object.Instantiate(elementRefsSmall[num]);
+            int refIndex = UnityEngine.Random.Range(0, elementRefsSmall.Length);
+            gameObject = UnityEngine.Object.Instantiate(elementRefsSmall[refIndex]);
             poolSmall[indexSmall] = gameObject;
         }
         else
