@@ -91,10 +91,10 @@ public class MovimentControllerPlayer : MonoBehaviour
         if (inMovimentEvent)
         {
             distCovered += Time.deltaTime;
-            float num = distCovered / ventTime;
-            Debug.Log(num);
-            myTransform.position = Vector3.Lerp(refVentPlayerController.startMarker.position, refVentPlayerController.endMarker.position, num);
-            if (num >= 1f)
+            float progress = distCovered / ventTime;
+            Debug.Log(progress);
+            myTransform.position = Vector3.Lerp(refVentPlayerController.startMarker.position, refVentPlayerController.endMarker.position, progress);
+            if (progress >= 1f)
             {
                 // On arrival the player is lifted one unit before the controller resumes.
                 myTransform.Translate(Vector3.up);
