@@ -224,15 +224,15 @@ public class EnemyControllerSeatShotgun : EnemyController
 					lookinLeft = !lookinLeft;
 					fakeAimStart = fakeAim;
 					fakeAimEnd = currentTarget.transform.position + pelderen.Utils.RandomVec3(2.5f, 2.5f, 2.5f);
-					float num = fakeSeekStartingRange * 0.5f;
-					num += fakeSeekStartingRange * 0.5f * ((float)fakeTargetsToSeek / (float)maxFakeTargetsToSeek);
+					float sweepOffset = fakeSeekStartingRange * 0.5f;
+					sweepOffset += fakeSeekStartingRange * 0.5f * ((float)fakeTargetsToSeek / (float)maxFakeTargetsToSeek);
 					if (lookinLeft)
 					{
-						fakeAimEnd += -base.transform.right * num;
+						fakeAimEnd += -base.transform.right * sweepOffset;
 					}
 					else
 					{
-						fakeAimEnd += base.transform.right * num;
+						fakeAimEnd += base.transform.right * sweepOffset;
 					}
 				}
 				else if (fakeTargetsToSeek == 1)

@@ -170,17 +170,17 @@ public class EnemyControllerSniper : EnemyController
 			{
 				lookinLeft = !lookinLeft;
 				currentFakeTarget = currentTarget.transform.position + pelderen.Utils.RandomVec3(4f, 12f, 4f);
-				float num = fakeSeekStartingRange * 0.5f;
+				float sweepOffset = fakeSeekStartingRange * 0.5f;
 				// Offset goes from the full range down to half as sweeps run out; at 12 with max 4
 				// and 2 left, 6 + 6 * 0.5 = 9.
-				num += fakeSeekStartingRange * 0.5f * ((float)fakeTargetsToSeek / (float)maxFakeTargetsToSeek);
+				sweepOffset += fakeSeekStartingRange * 0.5f * ((float)fakeTargetsToSeek / (float)maxFakeTargetsToSeek);
 				if (lookinLeft)
 				{
-					currentFakeTarget += -base.transform.right * num;
+					currentFakeTarget += -base.transform.right * sweepOffset;
 				}
 				else
 				{
-					currentFakeTarget += base.transform.right * num;
+					currentFakeTarget += base.transform.right * sweepOffset;
 				}
 			}
 			else if (fakeTargetsToSeek == 1)
