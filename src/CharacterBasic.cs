@@ -72,7 +72,6 @@ public class CharacterBasic : CharacterZero
     private Vector3 moveDir;
     private float kickStunTime;
     private Vector3 kickStunDir;
-    private CharacterBasic lastStomped;
     internal bool fatalityMade;
     private float flyingDeadtimer;
     private bool finalCollision;
@@ -737,7 +736,6 @@ public class CharacterBasic : CharacterZero
                     if (bEnemy)
                     {
                         bEnemy.DoDamage(1f, GetCenterPos(), DamageType.Standard, Vector3.down, this);
-                        lastStomped = bEnemy;
                     }
                 }
             }
