@@ -124,8 +124,15 @@ public class BrainRestart : MonoBehaviour
         gbi = 0;
         safe = 0;
 
-        // Starts the first final message; Update then advances gbi from here.
+        // Starts the first final message; Update then advances gbi from here. When it is also the
+        // last one, the white fade and the end cutscene start here, as in Update.
         finalMessages[gbi].Play(restartMessages.Length);
+        if (gbi >= finalMessages.Length-1)
+        {
+            fucked = true;
+            PlayerCameraControl.instance.screenblinkcontrol.ShowWhiteFade(1, false);
+            Invoke("FuckOff", 1);
+        }
     }
     bool last;
     bool awaitnnext;
