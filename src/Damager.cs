@@ -72,6 +72,7 @@ public class Damager : MonoBehaviour
         }
 
         DoHeadshotNoEffectThing(hit.point);
+        var hitDamageType = damageType;
 
         int hitCount = 0;
         var listOfCharacters = hit.transform.GetComponents<CharacterZero>();
@@ -117,15 +118,14 @@ public class Damager : MonoBehaviour
                 forceMod = 32f;
             }
 
-            var didIt = attackable.DoDamage(damageVal, p, damageType, transform.forward * forceMod, this.bulletOwner);
+            var didIt = attackable.DoDamage(damageVal, p, hitDamageType, transform.forward * forceMod, this.bulletOwner);
 
-            // From here on damageType stays Explosion for later targets and later hits of this
-            // bullet.
+            // From here on the type is Explosion for later targets of this hit.
             if (isPlayer)
             {
                 if (doExplosion)
                 {
-                    damageType = CharacterZero.DamageType.Explosion;
+                    hitDamageType = CharacterZero.DamageType.Explosion;
                 }
             }
 
@@ -213,6 +213,7 @@ public class Damager : MonoBehaviour
         }
 
         DoHeadshotNoEffectThing(target.transform.position);
+        var hitDamageType = damageType;
 
         int hitCount = 0;
         var listOfCharacters = target.GetComponents<CharacterZero>();
@@ -256,7 +257,7 @@ public class Damager : MonoBehaviour
                 forceMod = 32f;
             }
 
-            var didIt = attackable.DoDamage(damageVal, p, damageType, transform.forward * forceMod, this.bulletOwner);
+            var didIt = attackable.DoDamage(damageVal, p, hitDamageType, transform.forward * forceMod, this.bulletOwner);
             // Runs for every target that passes the checks, even when DoDamage returns false.
             PostAttackEffectAt(attackable);
 
@@ -264,7 +265,7 @@ public class Damager : MonoBehaviour
             {
                 if (doExplosion)
                 {
-                    damageType = CharacterZero.DamageType.Explosion;
+                    hitDamageType = CharacterZero.DamageType.Explosion;
                 }
             }
             if (didIt)
