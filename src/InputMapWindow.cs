@@ -208,16 +208,6 @@ public class InputMapWindow : BaseWindowUI
     {
         Debug.Log("pressed binding: "+binding.DeviceClass+" - "+ binding.DeviceStyle + " - "+binding.Name + " - "+binding.BindingSourceType);                 
 
-        // The pressed binding is removed from every customizable action before the cancel check,
-        // so a key ends up on at most one action.
-        for (int i = 0; i < PlayerInput.player.customizablePlayerActions.Count; i++)
-        {
-            if (PlayerInput.player.customizablePlayerActions[i].Bindings.Contains(binding))
-            {
-                PlayerInput.player.customizablePlayerActions[i].RemoveBinding(binding);
-            }
-        }
-
         // Escape, the player's cancel binding, or any binding owned by a non-customizable action
         // ends listening without adding anything.
         if (binding == new KeyBindingSource( new Key[]{ Key.Escape } )  || PlayerInput.player.BindIsCancel(binding) || BindIsNotAvailable(binding))
@@ -228,6 +218,16 @@ public class InputMapWindow : BaseWindowUI
             return false;
         }            
 
+
+        // The pressed binding is removed from every customizable action once the cancel check
+        // has passed, so a key ends up on at most one action.
+        for (int i = 0; i < PlayerInput.player.customizablePlayerActions.Count; i++)
+        {
+            if (PlayerInput.player.customizablePlayerActions[i].Bindings.Contains(binding))
+            {
+                PlayerInput.player.customizablePlayerActions[i].RemoveBinding(binding);
+            }
+        }
 
         action.AddBinding(binding);
         pressAnyKeyText.transform.parent.gameObject.SetActive(false);
