@@ -888,9 +888,8 @@ public class MadMulletCopTM : MonoBehaviour
         string[] allFilenames = pan.PlatformManager.GetAllFilenames();
         foreach (string text in allFilenames)
 		{
-			// The || means every file name passes this test, including "PlayerPrefs_a". The first
-			// file listed becomes the current save.
-			if (text != "PlayerPrefs_a" || text.Contains(".mmcsav"))
+			// Only save files are listed; the first one becomes the current save.
+			if (text != "PlayerPrefs_a" && text.Contains(".mmcsav"))
 			{
 				SaveDataHelper saveDataHelper = SetSaveFile(pan.PlatformManager.GetLoadFile(text));
 				saveDataHelper.AddString("filename", text);
