@@ -55,7 +55,7 @@ public class MyFmodAudioLoop : MonoBehaviour {
 
 	public void StopSound()
 	{
-		soundData.FMOD_EndAudioLoop();
+		soundData.StopLoop();
 	}
 
 	internal void SetParam(float v)
