@@ -15,16 +15,15 @@ public class TimedEvents : MonoBehaviour {
     void Update () {
         if (enabled) {
             if (index < timedEvents.Length) {
-                // An entry whose time starts at zero or below never fires and blocks every later
-                // entry.
+                // An entry whose time starts at zero or below fires on the update that reaches it.
                 if (timedEvents[index].timeToStart > 0) {
                     // The countdown edits the serialized data, so the events do not restart
                     // without resetting it.
                     timedEvents[index].timeToStart -= Time.deltaTime;
-                    if (timedEvents[index].timeToStart <= 0) {
-                        timedEvents[index].evento.Invoke();
-                        index++;
-                    }
+                }
+                if (timedEvents[index].timeToStart <= 0) {
+                    timedEvents[index].evento.Invoke();
+                    index++;
                 }
             }
         }
