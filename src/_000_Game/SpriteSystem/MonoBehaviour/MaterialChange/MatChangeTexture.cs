@@ -58,11 +58,14 @@ namespace _000_Game.SpriteSystem.MonoBehaviour.MaterialChange
         }
 
         /// <summary>
-        /// Shows the new first texture immediately. A cycle already running is not restarted.
+        /// Shows the new first texture immediately. A cycle already running restarts on the new
+        /// array.
         /// </summary>
         public void SetTextureArray(Texture[] tex)
         {
             arrTextures = tex;
+            StopAllCoroutines();
+            _coroutine = null;
             SetCoroutineDirty();
         }
     }
