@@ -34,13 +34,13 @@ public class FeedbackForm : BaseWindowUI
             return;
         }
 
-        this.isSending = true;
-
         string mail = userMailField.text;
 
         MailMessage mailMessage = new MailMessage();
         // The address typed by the player becomes both the sender and the credential user name.
+        // An empty or invalid address throws here, before the form is locked.
         mailMessage.From = new System.Net.Mail.MailAddress(mail);
+        this.isSending = true;
         mailMessage.To.Add("feedback@studio-mail.example"); //<== Sends email to this address
         mailMessage.Subject = "Email de feedback do MMC";
         mailMessage.Body = userMessageField.text;
