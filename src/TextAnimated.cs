@@ -258,9 +258,9 @@ public class TextAnimated : CutsceneElement {
         streamerCallback = SoundCallback;
         timelineHandle = GCHandle.Alloc(timelineInfo);
         streamerSoundState.setUserData(GCHandle.ToIntPtr(timelineHandle));
-        // Only timeline markers are registered, so the programmer-sound branch in SoundCallback
-        // receives no events from this registration.
-        streamerSoundState.setCallback(streamerCallback, FMOD.Studio.EVENT_CALLBACK_TYPE.TIMELINE_MARKER);
+        // SOUND_PLAYED hands SoundCallback the played sound, whose length sets the subtitle's
+        // lifetime, as in AudioManager.
+        streamerSoundState.setCallback(streamerCallback, FMOD.Studio.EVENT_CALLBACK_TYPE.SOUND_PLAYED);
         streamerSoundState.start();
     }
 
@@ -268,7 +268,7 @@ public class TextAnimated : CutsceneElement {
     FMOD.RESULT SoundCallback(FMOD.Studio.EVENT_CALLBACK_TYPE type, System.IntPtr instancePtr, System.IntPtr parameterPtr)
     {
         var instance = new FMOD.Studio.EventInstance(instancePtr);
-        if (type == FMOD.Studio.EVENT_CALLBACK_TYPE.CREATE_PROGRAMMER_SOUND)
+        if (type == FMOD.Studio.EVENT_CALLBACK_TYPE.SOUND_PLAYED)
         {
             var sound = new FMOD.Sound(parameterPtr);
             FMOD.RESULT result;
