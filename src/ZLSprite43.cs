@@ -62,7 +62,10 @@ public class ZLSprite43 : MonoBehaviour {
         if (poolMode) {
             currentFrame = 0;
             if (spriteRenderer == null) spriteRenderer = GetComponent<Renderer>() as SpriteRenderer;
-            spriteRenderer.sprite = sprites[currentFrame];
+            if (rendererMode)
+                spriteRenderer.sprite = sprites[currentFrame];
+            else
+                image.sprite = sprites[currentFrame];
         }
         isPlaying = true;
 
