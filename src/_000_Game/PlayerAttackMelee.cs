@@ -170,8 +170,8 @@ namespace _000_Game
 
             var iW = PlayerAttackController.I.arrWeapons[0];
 
-            // Non-melee in slot 0 hides the melee sprites; slot 1 is never read here.
-            if (!PlayerAttackController.I.arrWeapons[0].Weapon().isMelee)
+            // An empty or non-melee slot 0 hides the melee sprites; slot 1 is never read here.
+            if (iW == null || !iW.Weapon().isMelee)
             {
                 weaponMeleeAnimationSprites.OnWeaponOff();
                 return;
