@@ -326,11 +326,12 @@ namespace _000_Game
         }
 
         /// <summary>
-        /// Shows only the right hand's ammo as mag/reserve.
+        /// Shows only the right hand's ammo as mag/reserve; without a right-hand gun it shows
+        /// nothing.
         /// </summary>
         public void TemporaryUpdateGUI()
         {
-            if (magText == null) return;
+            if (magText == null || !_ranged[0]) return;
             
             var infiniteAmmo = _ranged[0].weapon.infiniteAmmo;
             magText.text = infiniteAmmo ? "∞/∞" : $"{_ranged[0].mag}/{_ranged[0].totalAmmo}";
