@@ -254,12 +254,14 @@ namespace _000_Game {
             pcr.LimitXRotation(xMinMaxRotationSlide);
             
             // Starting a height coroutine stops the previous one, so only one changes height at a
-            // time.
+            // time. The slide lasts while the controller lowers.
             ChangeHeight(LowerHeight());
+            while (_characterController.height > heightSlide) {
+                yield return null;
+            }
             ChangeHeight(IncreaseHeight());
 
-            // These resets run in the same frame the slide begins because nothing above is
-            // yielded; only the cooldown wait below takes time.
+            // These resets run once the controller has lowered, as it starts rising again.
             currentSpeed = speed;
             _animator.SetBool(IsSlidingBool, false);
             _isSliding = false;
