@@ -223,9 +223,9 @@ public class OptionButtonSetBar : OptionButtonSet
         }
 
         float tempfillv = val2;
-        // The fill only uses this formula for the 0 to 1 range, where it leaves the value as it
-        // is; other ranges give the raw stored value.
-        if (minValue == 0 && maxValue == 1)
+        // Other ranges than 0 to 1 are mapped to the fill's 0 to 1, e.g. a frame cap of 134.5
+        // gives 0.5.
+        if (minValue != 0 || maxValue != 1)
         {
             float trueMax = maxValue - minValue;
             tempfillv = ((val2 - minValue) / trueMax);
