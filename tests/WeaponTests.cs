@@ -144,6 +144,28 @@ public class WeaponTests : World
         Assert.Equal(97f, behind.healthCurrent);
     }
 
+    // An explosive roll on a piercing bullet's first enemy leaves the next one, hit with no roll, to
+    // die where it stands rather than be blown away.
+    [Fact]
+    public void APiercingBulletsExplosionStaysWithTheEnemyItRolledOn()
+    {
+        Arena.Build();
+        IncrementalUpgradeSet explosive = new IncrementalUpgradeSet(PlayerDataHelper.IncrementalUpgrades.explosiveAmmo, 100);
+        PlayerDataHelper.instance.currentUpgrades.Add(explosive);
+        CharacterArmedShooter front = Arena.Enemy("Enemy_WhiteSuit", new Vector3(10f, 1.5f, 5f));
+        CharacterArmedShooter behind = Arena.Enemy("Enemy_WhiteSuit", new Vector3(10f, 1.5f, 40f));
+        front.healthCurrent = 99f;
+        behind.healthCurrent = 1f;
+        Frames(1);
+        Shot(new Vector3(10f, 1.6f, 1f), b => b.piercingLeft = 1);
+        Frames(2);
+        Assert.True(front.healthCurrent < 90f);
+        PlayerDataHelper.instance.currentUpgrades.Remove(explosive);
+        Frames(20);
+        Assert.False(behind.IsAlive());
+        Assert.Equal(40f, behind.transform.position.z, 1);
+    }
+
     // An explosion hurts with falloff (half its damage at half its radius), nothing beyond it, and
     // clears itself away after its lifetime either way.
     [Theory]
