@@ -107,6 +107,18 @@ public class OptionsTests : World
         Assert.Equal(expected / 2f, GameObject.Find("MouseSensitivity").GetComponentInChildren<Slider>().value, 3);
     }
 
+    // A bar over 0 to 2 fills to its value's place in the range.
+    [Fact]
+    public void BarsFillToTheirValuesPlaceInTheRange()
+    {
+        OpenTitle();
+        Host.Click("OptionsButton");
+        OptionButtonSetBar bar = GameObject.Find("MouseSensitivity").GetComponent<OptionButtonSetBar>();
+        bar.fillBase = new GameObject("Fill").AddComponent<Image>();
+        Host.Click("MouseSensitivityDown");
+        Assert.Equal(0.475f, bar.fillBase.fillAmount, 3);
+    }
+
     // Choices wrap at both ends; the hand-drawn dot hides the icon, the cross shows its sprite.
     [Theory]
     [InlineData("CrosshairNext", 1, 1, "Dot", false)]
