@@ -158,6 +158,27 @@ public class SecondGameCombatTests : World
         Assert.False(right.anim.GetBool("Reload"));
     }
 
+    // A gun in the left hand alone fires shot after shot and leaves the ammo text as it was.
+    [Fact]
+    public void ALeftGunWithAnEmptyRightHandKeepsFiring()
+    {
+        BuildPlayer();
+        WeaponRangedConfiguration left = null;
+        Host.Build(() => left = Weapon<WeaponRangedConfiguration>("Left", false));
+        magText.text = "";
+        left.FlipThisWeaponSide();
+        controller.WeaponSwitch(left, 1);
+        left.anim.Play("Idle");
+        Click(1);
+        Frames(10);
+        Assert.Equal(1, left.mag);
+        left.OnWeaponAnimationEndShooting();
+        Click(1);
+        Assert.Equal(0, left.mag);
+        Assert.Equal(2, Object.FindObjectsOfType<ProjectileMovement>().Length);
+        Assert.Equal("", magText.text);
+    }
+
     [Theory]
     [InlineData(false)]
     [InlineData(true)]
