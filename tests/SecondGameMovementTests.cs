@@ -72,6 +72,31 @@ public class SecondGameMovementTests : World
         Assert.Equal(1f, controller.height);
     }
 
+    // A slide while walking lowers the player to the slide height, then stands it back up.
+    [Fact]
+    public void ASlideLowersThePlayerAndThenStandsItBackUp()
+    {
+        BuildPlayer(new Vector3(0f, 1f, 0f));
+        Host.Build(() =>
+        {
+            PlayerMovement movement = controller.GetComponent<PlayerMovement>();
+            Scenes.SetField(movement, "referenceSlide", Node("SlideReference", controller.transform).transform);
+            Scenes.SetField(movement, "raycastGroup", Node("SlideRaycasts", controller.transform).AddComponent<CastRaycastGroup>());
+        });
+        Host.Press(KeyCode.W);
+        Frames(5);
+        Host.Press(KeyCode.LeftControl);
+        float lowest = controller.height;
+        for (int i = 0; i < 20; i++)
+        {
+            Frames(1);
+            lowest = Mathf.Min(lowest, controller.height);
+        }
+        Assert.Equal(1f, lowest, 2);
+        Frames(20);
+        Assert.Equal(2f, controller.height);
+    }
+
     [Fact]
     public void AJumpForwardAtALedgeClimbsOntoItsEdge()
     {
