@@ -159,6 +159,29 @@ public class AvatarTests : World
         Assert.Null(asset.baseNormal.body);
     }
 
+    // A body colour whose head has fewer frames, picked while the head cycles, shows its frame and the head cycles again on the first colour.
+    [Fact]
+    public void PickingAHeadWithFewerFramesWhileItCyclesKeepsTheHeadAnimating()
+    {
+        Build();
+        var textures = Textures("N");
+        textures.head[0] = SecondGame.Asset<PlayerTextureHeadScriptable>(h => h.male = h.female = SecondGame.Tex("Blink", 3));
+        Scenes.SetField(face, "textures", textures);
+        face.SetBodyColor(0);
+        Frames(8);
+        face.SetBodyColor(1);
+        Frames(30);
+        Assert.Equal("NHead0", head.material.mainTexture.name);
+        face.SetBodyColor(0);
+        string seen = "";
+        for (int i = 0; i < 30; i++)
+        {
+            Frames(1);
+            seen += head.material.mainTexture.name;
+        }
+        Assert.Contains("Blink2", seen);
+    }
+
     [Theory]
     [InlineData(new[] { 1 }, "NHairF1")]
     [InlineData(new[] { -1 }, "NHairF2")]
