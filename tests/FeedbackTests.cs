@@ -50,6 +50,9 @@ public class FeedbackTests : World
                         form.smtpPort = port;
                     });
                     Frames(1);
+                    // A mistyped address is refused without locking the form, so the corrected one goes out.
+                    form.userMailField.text = "player.example.org";
+                    Assert.Throws<FormatException>(() => form.SendForm());
                     form.userMailField.text = "player@example.org";
                     form.userMessageField.text = "The elevator music is great";
                     form.SendForm();
