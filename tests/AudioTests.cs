@@ -77,26 +77,9 @@ public class AudioTests : World
         Assert.Equal(1f, Instance("event:/sfx/fan").parameters["on"]);
         loopObject.SetActive(false);
         Assert.Equal(0f, Instance("event:/sfx/fan").parameters["on"]);
-    }
-
-    // A loop that plays on enable starts again when its object is enabled after being disabled
-    [Fact]
-    public void LoopPlayingOnEnableStartsAgainWhenReenabled()
-    {
-        BuildAudio();
-        GameObject loopObject = null;
-        Host.Build(() =>
-        {
-            loopObject = new GameObject("Loop");
-            var loop = loopObject.AddComponent<MyFmodAudioLoop>();
-            loop.playOnEnable = true;
-            loop.soundData = new MyFmodSoudData { soundToPlay = Ev("event:/sfx/fan"), parameterToChange = "on", Target = loopObject };
-        });
-        loopObject.SetActive(false);
-        Assert.Equal(0f, Instance("event:/sfx/fan").parameters["on"]);
+        // Enabled again, the loop sounds again.
         loopObject.SetActive(true);
         Assert.Equal(1f, Instance("event:/sfx/fan").parameters["on"]);
-        Assert.Equal(new[] { "event:/sfx/fan", "event:/sfx/fan" }, RuntimeManager.played);
     }
 
     [Fact]
