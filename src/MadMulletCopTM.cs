@@ -889,7 +889,7 @@ public class MadMulletCopTM : MonoBehaviour
         foreach (string text in allFilenames)
 		{
 			// Only save files are listed; the first one becomes the current save.
-			if (text != "PlayerPrefs_a" && text.Contains(".mmcsav"))
+			if (text.Contains(".mmcsav"))
 			{
 				SaveDataHelper saveDataHelper = SetSaveFile(pan.PlatformManager.GetLoadFile(text));
 				saveDataHelper.AddString("filename", text);
