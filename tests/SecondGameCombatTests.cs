@@ -179,6 +179,30 @@ public class SecondGameCombatTests : World
         Assert.Equal("", magText.text);
     }
 
+    // The second button throws the held knife; once a gun has taken its slot there is no knife to throw.
+    [Fact]
+    public void TheSecondButtonThrowsOnlyAKnifeStillHeld()
+    {
+        BuildPlayer();
+        WeaponMeleeConfiguration knife = null;
+        WeaponRangedConfiguration gun = null;
+        Host.Build(() =>
+        {
+            knife = Weapon<WeaponMeleeConfiguration>("Knife", true);
+            knife.weapon.canThrow = true;
+            knife.weapon.throwPrefab = "secondgame/Bullet";
+            gun = Weapon<WeaponRangedConfiguration>("Gun", false);
+        });
+        controller.WeaponSwitch(knife, 0);
+        Click(1);
+        Frames(10);
+        Assert.Single(Object.FindObjectsOfType<ProjectileMovement>());
+        controller.WeaponSwitch(gun, 0);
+        Click(1);
+        Frames(10);
+        Assert.Single(Object.FindObjectsOfType<ProjectileMovement>());
+    }
+
     [Theory]
     [InlineData(false)]
     [InlineData(true)]

@@ -170,9 +170,11 @@ namespace _000_Game
 
             var iW = PlayerAttackController.I.arrWeapons[0];
 
-            // An empty or non-melee slot 0 hides the melee sprites; slot 1 is never read here.
+            // An empty or non-melee slot 0 hides the melee sprites and lets go of the melee weapon;
+            // slot 1 is never read here.
             if (iW == null || !iW.Weapon().isMelee)
             {
+                meleeWeapon = null;
                 weaponMeleeAnimationSprites.OnWeaponOff();
                 return;
             }
