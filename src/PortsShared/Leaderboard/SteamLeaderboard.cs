@@ -199,7 +199,13 @@ namespace PortsShared.Leaderboard
                 {
                     // No mipmaps, and linear so the pixel bytes are not treated as sRGB.
                     ret = new Texture2D((int)ImageWidth, (int)ImageHeight, TextureFormat.RGBA32, false, true);
-                    ret.LoadRawTextureData(Image);
+                    // Steam's rows run top-down and a texture's bottom-up, so the rows are loaded
+                    // in reverse order.
+                    byte[] Flipped = new byte[Image.Length];
+                    int RowSize = (int)ImageWidth * 4;
+                    for (int y = 0; y < ImageHeight; y++)
+                        System.Array.Copy(Image, y * RowSize, Flipped, ((int)ImageHeight - 1 - y) * RowSize, RowSize);
+                    ret.LoadRawTextureData(Flipped);
                     ret.Apply();
                 }
             }
