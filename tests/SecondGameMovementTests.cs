@@ -72,6 +72,22 @@ public class SecondGameMovementTests : World
         Assert.Equal(1f, controller.height);
     }
 
+    // The older movement component walks by the same keys.
+    [Fact]
+    public void TheBackupMovementWalksByTheKeys()
+    {
+        Host.Build(() =>
+        {
+            controller = Node("Player").AddComponent<CharacterController>();
+            controller.gameObject.AddComponent<Animator>();
+            controller.gameObject.AddComponent<PlayerMovement_bkp>();
+        });
+        Host.Press(KeyCode.W);
+        Frames(30);
+        Assert.Equal(6f, controller.transform.position.z, 0);
+        Assert.True(controller.GetComponent<Animator>().GetBool("IsWalking"));
+    }
+
     // A slide while walking lowers the player to the slide height, then stands it back up.
     [Fact]
     public void ASlideLowersThePlayerAndThenStandsItBackUp()

@@ -112,7 +112,7 @@ namespace _000_Game {
         }
 
         private void Move() {
-            // _moveInput is never written in this class, so it stays zero unless set from outside.
+            _moveInput = new Vector2(Input.GetAxis("Horizontal"), Input.GetAxis("Vertical"));
             _moveDirection = _moveInput.y * _transform.forward + _moveInput.x * _transform.right;
             
             _moveDirection *= currentSpeed * Time.deltaTime;
